@@ -12,17 +12,10 @@ using System.Security.Authentication;
 #endif
 
 
-#if UNITY_EDITOR
-using UnityEditor;
-#endif
-using UnityEngine.Audio;
 
-using BrineRix.ShockBallAndroid.localization;
 using System.Collections;
 
-using GameToolkit.Localization;
 
-using ComplexKit;
 
 
 
@@ -794,7 +787,7 @@ public partial class TalbeVan : MonoBehaviour
 			sock.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.KeepAlive, true);
 		}catch(SocketException ex)
 		{
-			if(ex.ErrorCode!=10035)
+			if(ex.SocketErrorCode!=SocketError.WouldBlock)
 			{
 				badSocket = true;
 				readySocket = false;

@@ -5,7 +5,6 @@ using System;
 using System.Security.Cryptography;
 using GoogleMobileAds.Api;
 using System.Net.Sockets;
-using UnityEngine.Networking;
 
 public partial class TalbeVan : MonoBehaviour {
 
@@ -382,7 +381,7 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private GameObject menuManufactureConfirm;
 
-	private Texture mapTexture;		// Карта на странице "поиск базы"
+	private Texture2D mapTexture;		// Карта на странице "поиск базы"
 
 	private Texture2D mapTextureFrom;
 

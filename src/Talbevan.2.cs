@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using SimpleJSON;
-using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -684,7 +682,7 @@ public partial class TalbeVan : MonoBehaviour {
 
                                     // Hit volume scales with the ricochet count of bullet 0,
                                     // capped at 3.
-                                    ushort volFire = bullet[0].ricochet;
+                                    ushort volFire = (ushort)bullet[0].ricochet;
                                     if(volFire > 3) volFire = 3;
 
                                     audio1.PlayOneShot(clip[0],volFire*xVolume[0]*volume/10);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's particle system: it keeps the emission flag the code sets.
+// Stand-in for Unity's particle system: nothing is emitted; it keeps the values the code sets.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -6,6 +6,7 @@ namespace UnityEngine
         internal bool emitting = true;
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
+        public float startDelay { get; set; }
 
         public struct EmissionModule
         {

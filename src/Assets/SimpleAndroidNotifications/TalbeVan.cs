@@ -4,9 +4,7 @@ using UnityEngine.AI;
 using System;
 using System.Security.Cryptography;
 using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
 using System.IO;
 #if UNITY_ANDROID || UNITY_EDITOR
 using Assets.SimpleAndroidNotifications;
