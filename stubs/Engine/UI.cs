@@ -9,11 +9,11 @@ namespace UnityEngine.UI
         string s = "";
         public string text { get { return s; } set { s = Shown(this, s, value); } }
 
-        // Null is kept as "", as Unity does; a new value is logged.
+        // Null is kept as "", as Unity does; a new value on a shown object is logged.
         internal static string Shown(Component c, string old, string value)
         {
             if (value == null) value = "";
-            if (value != old) EngineLoop.Log.Add("text " + c.gameObject.path + " = " + value.Replace("\n", "\\n"));
+            if (value != old && c.gameObject.activeInHierarchy) EngineLoop.Log.Add("text " + c.gameObject.path + " = " + value.Replace("\r", "").Replace("\n", "\\n"));
             return value;
         }
     }

@@ -1,0 +1,117 @@
+// Stand-in for the Unity player, and the game's start: it makes the scene object with the TalbeVan
+// component, points the server address at this machine, runs frames (FixedUpdate every 0.02 s of
+// game time, Update each frame) and takes typed commands for the player's hands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class Player
+{
+    public const float frameTime = 0.02f;
+    public const int framesAfterCommand = 25;   // time for a request and its answer
+    public readonly TalbeVan game;
+
+    public Player(string dataPath, string ip)
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = dataPath;
+        game = GameObject.Find("TalbeVan").AddComponent<TalbeVan>();
+        game.ip = ip;
+    }
+
+    public const string help = "click N [name] | down N [name] | up N [name] | cam N | type PATH TEXT | pick PATH N | " +
+        "toggle PATH on|off | touch X Y | drag X1 Y1 X2 Y2 | event NAME | back | text PATH | run N | quit";
+
+    // Does one command, then runs the frames that follow it; returns what changed on screen.
+    public List<string> Do(string line)
+    {
+        string[] a = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        List<string> seen = new List<string>();
+        if (a.Length == 0) return seen;
+        int frames = framesAfterCommand;
+        switch (a[0])
+        {
+            case "click": Press("clickButton", a); break;
+            case "down": Press("DownButton", a); break;
+            case "up": Press("UpButton", a); break;
+            case "cam": game.setCam(int.Parse(a[1])); break;
+            case "type": GameObject.Find(a[1]).GetComponent<Text>().text = a.Length > 2 ? a[2] : ""; break;  // the text an input field shows
+            case "pick": GameObject.Find(a[1]).GetComponent<Dropdown>().value = int.Parse(a[2]); break;
+            case "toggle": GameObject.Find(a[1]).GetComponent<Toggle>().isOn = a[2] == "on"; break;
+            case "touch":
+            case "drag":
+                float[] p = Array.ConvertAll(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)[1..], s => float.Parse(s, CultureInfo.InvariantCulture));
+                Touch(TouchPhase.Began, p[0], p[1]);
+                if (a[0] == "drag")
+                    for (int i = 1; i <= 10; i++) Touch(TouchPhase.Moved, p[0] + (p[2] - p[0]) * i / 10, p[1] + (p[3] - p[1]) * i / 10);
+                Touch(TouchPhase.Ended, p[p.Length - 2], p[p.Length - 1]);
+                Input.touchList.Clear();
+                break;
+            case "event": EngineLoop.Call(game, a[1]); break;
+            case "back": Input.keysDown.Add(KeyCode.Escape); frames = 1; break;
+            case "text":
+                seen.Add(a[1] + " = " + GameObject.Find(a[1]).GetComponent<Text>().text);
+                return seen;
+            case "run": frames = int.Parse(a[1]); break;
+            default: seen.Add("commands: " + help); return seen;
+        }
+        Run(frames);
+        // A text set several times shows its last value
+        List<string> log = EngineLoop.TakeLog();
+        for (int i = 0; i < log.Count; i++)
+            if (!log[i].StartsWith("text ") || log.FindIndex(i + 1, l => l.StartsWith(log[i].Substring(0, log[i].IndexOf(" = ") + 3))) < 0) seen.Add(log[i]);
+        foreach (Exception e in EngineLoop.Errors) seen.Add("error: " + e.GetType().Name + ": " + e.Message);
+        EngineLoop.Errors.Clear();
+        return seen;
+    }
+
+    public void Run(int frames)
+    {
+        for (int i = 0; i < frames; i++) EngineLoop.Frame(frameTime);
+    }
+
+    // A UI button: the pressed object (by its name, where a handler reads it) is the selected one.
+    void Press(string method, string[] a)
+    {
+        GameObject pressed = null;
+        if (a.Length > 2)
+        {
+            pressed = GameObject.all.Find(g => g.name == a[2] && g.activeInHierarchy);
+            EventSystem.current.currentSelectedGameObject = pressed ?? new GameObject(a[2]);
+        }
+        EngineLoop.Call(game, method, int.Parse(a[1]));
+        if (a.Length > 2 && pressed == null) UnityEngine.Object.Destroy(EventSystem.current.currentSelectedGameObject);
+    }
+
+    void Touch(TouchPhase phase, float x, float y)
+    {
+        Input.touchList.Clear();
+        Input.touchList.Add(new Touch { fingerId = 0, phase = phase, position = new Vector2(x, y) });
+        EngineLoop.Frame(frameTime);
+    }
+
+    static void Main(string[] args)
+    {
+        string ip = "127.0.0.1", data = Application.persistentDataPath;
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            if (args[i] == "--ip") ip = args[i + 1];
+            else if (args[i] == "--data") data = args[i + 1];
+        }
+        Player player = new Player(data, ip);
+        Console.WriteLine("TalbeVan on the stand-in player; server " + ip + ":8301, saves in " + data);
+        Console.WriteLine(help);
+        Print(player.Do("run 50"));
+        string line;
+        while (!Application.quitCalled && (line = Console.ReadLine()) != null && line.Trim() != "quit")
+            Print(player.Do(line));
+    }
+
+    static void Print(List<string> lines)
+    {
+        foreach (string l in lines) Console.WriteLine("  " + l);
+    }
+}
