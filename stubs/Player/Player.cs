@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -17,6 +18,9 @@ public class Player
     public Player(string dataPath, string ip)
     {
         EngineLoop.Reset();
+        // A start is a new process: the game's static fields (the socket flags) start at their defaults
+        foreach (FieldInfo f in typeof(TalbeVan).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
         Application.persistentDataPath = dataPath;
         game = GameObject.Find("TalbeVan").AddComponent<TalbeVan>();
         game.ip = ip;
@@ -26,12 +30,20 @@ public class Player
         "toggle PATH on|off | touch X Y | drag X1 Y1 X2 Y2 | event NAME | back | text PATH | run N | quit";
 
     // Does one command, then runs the frames that follow it; returns what changed on screen.
+    // Commands joined by ';' follow each other with no frames between (a double tap).
     public List<string> Do(string line)
+    {
+        string[] parts = line.Split(';');
+        List<string> seen = new List<string>();
+        for (int i = 0; i < parts.Length; i++) seen.AddRange(Do(parts[i], i < parts.Length - 1 ? 0 : framesAfterCommand));
+        return seen;
+    }
+
+    List<string> Do(string line, int frames)
     {
         string[] a = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         List<string> seen = new List<string>();
         if (a.Length == 0) return seen;
-        int frames = framesAfterCommand;
         switch (a[0])
         {
             case "click": Press("clickButton", a); break;
