@@ -425,6 +425,7 @@ public partial class TalbeVan : MonoBehaviour
         fonMenu.SetActive (false);
         menuBuildButtons.SetActive(true);
         menuBuildButtonPut.SetActive(false);
+        menuBuildButtonBack.SetActive(true);    // showBuildObject hides it for the centre building
         menu.SetActive (true);
         showMenuCam();
         stateMenu = 8;

@@ -1013,7 +1013,7 @@ public partial class TalbeVan : MonoBehaviour
 
                                         // Removes the picked item and shifts the rest down one, so
                                         // the ground list stays packed; the freed last entry is
-                                        // cleared.
+                                        // cleared and given an object of its own.
                                         for (i = soldierSetArm; i < countGround; i++)
                                         {
                                             ground[i] = ground[i + 1];
@@ -1021,6 +1021,7 @@ public partial class TalbeVan : MonoBehaviour
                                         }
 
                                         groundGO[i] = null;
+                                        ground[i] = new Ground();
                                     }
                                     break;
 
@@ -1070,6 +1071,7 @@ public partial class TalbeVan : MonoBehaviour
                                         }
 
                                         groundGO[i] = null;
+                                        ground[i] = new Ground();
                                     }
                                     break;
 
@@ -1157,6 +1159,7 @@ public partial class TalbeVan : MonoBehaviour
                                             }
 
                                             groundGO[i] = null;
+                                            ground[i] = new Ground();
                                         }
                                     }
                                     break;
@@ -1741,7 +1744,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                 else
                 {
-                    if (bases[nomBase].countBuildings + 1 > build2Base[bases[nomBase].tip - 1])
+                    if (bases[nomBase].countBuildings2 + 1 > build2Base[bases[nomBase].tip - 1])
                     {
                         showMessage(constString[14] + build2Base[bases[nomBase].tip - 1] + constString[15], 0, 0);
                         break;

@@ -395,6 +395,7 @@ public partial class TalbeVan : MonoBehaviour
                                     groundGO[i] = groundGO[i+1];
                                 }
                                 groundGO[i] = null;//NULL, because index out of range
+                                ground[i] = new Ground();
                                 break;
                             case  2: case  4: case  6: case  8: case 10: case 16: case 18: case 20: case 22: case 23:
                             case 24: case 32: case 34: case 36: case 38: case 40: case 42: case 44: case 52: case 54:
@@ -405,6 +406,7 @@ public partial class TalbeVan : MonoBehaviour
                                     groundGO[i] = groundGO[i+1];
                                 }
                                 groundGO[i] = null;//NULL, because index out of range
+                                ground[i] = new Ground();
                                 break;
                             case 31://stuff poepmetal
 //Conditions of friend/foe stuff is opposite with Poepmetal stuff!
@@ -435,6 +437,7 @@ public partial class TalbeVan : MonoBehaviour
                                     groundGO[i] = groundGO[i+1];
                                 }
                                 groundGO[i] = null;//NULL, because index out of range
+                                ground[i] = new Ground();
                                 break;
                         }
                         break;
@@ -2087,7 +2090,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                 break;
                                                             case 26: case 29: case 30:
                                                                 if ((technology[25] & n1) != 0 && (technology[28] & n1) != 0 && (technology[29] & n1) != 0) {
-                                                                    showMessage(constString[6] + "\r\n\r\n" + constString[68] + "\r\n" + nameArm[26] + " m" + (1 + (n >> 6)) + str, 0, 0);
+                                                                    showMessage(constString[67] + "\r\n\r\n" + constString[68] + "\r\n" + nameArm[26] + " m" + (1 + (n >> 6)) + str, 0, 0);
                                                                 } else {
                                                                     showMessage(constString[67] + str, 0, 0);
                                                                 }
@@ -2101,7 +2104,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                 break;
                                                             case 46: case 49: case 50:
                                                                 if ((technology[45] & n1) != 0 && (technology[48] & n1) != 0 && (technology[49] & n1) != 0) {
-                                                                    showMessage(constString[6] + "\r\n\r\n" + constString[68] + "\r\n" + nameArm[46] + " m" + (1 + (n >> 6)) + str, 0, 0);
+                                                                    showMessage(constString[67] + "\r\n\r\n" + constString[68] + "\r\n" + nameArm[46] + " m" + (1 + (n >> 6)) + str, 0, 0);
                                                                 } else {
                                                                     showMessage(constString[67] + str, 0, 0);
                                                                 }
@@ -2115,7 +2118,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                 break;
                                                             case 58: case 61: case 62:
                                                                 if ((technology[57] & n1) != 0 && (technology[60] & n1) != 0 && (technology[61] & n1) != 0) {
-                                                                    showMessage(constString[6] + "\r\n\r\n" + constString[68] + "\r\n" + nameArm[58] + " m" + (1 + (n >> 6)) + str, 0, 0);
+                                                                    showMessage(constString[67] + "\r\n\r\n" + constString[68] + "\r\n" + nameArm[58] + " m" + (1 + (n >> 6)) + str, 0, 0);
                                                                 } else {
                                                                     showMessage(constString[67] + str, 0, 0);
                                                                 }

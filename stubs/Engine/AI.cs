@@ -2,12 +2,17 @@
 // navigation mesh: the floor is flat, and at each fixed step an agent walks its speed times the step
 // straight toward its destination, facing the way it goes. Obstacles keep their settings.
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
+        static readonly List<NavMeshAgent> made = new List<NavMeshAgent>();     // every one made or copied
+        internal NavMeshAgent() { made.Add(this); }
+        internal override void Copied() { made.Add(this); }
+
         Vector3 dest;
         bool hasPath;
 
@@ -43,7 +48,12 @@ namespace UnityEngine.AI
         [ModuleInitializer]
         internal static void Hook()
         {
-            EngineLoop.onFixedStep += () => { foreach (NavMeshAgent a in Registry.Live<NavMeshAgent>()) a.Walk(Time.fixedDeltaTime); };
+            EngineLoop.onFixedStep += () =>
+            {
+                made.RemoveAll(a => a.destroyed || a.gameObject.destroyed);
+                foreach (NavMeshAgent a in made.ToArray()) if (a.gameObject.activeInHierarchy) a.Walk(Time.fixedDeltaTime);
+            };
+            EngineLoop.onReset += () => made.Clear();
         }
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for Unity's physics (Physics, Collider, CapsuleCollider, MeshCollider, Rigidbody, RaycastHit).
 // Nothing is simulated. Every collider is a box around its transform: a unit box turned and scaled
 // with it, as the code gives colliders no shape of their own. The battlefield floor, the object named
-// "Pole", is an endless flat plane at its height. Casts report the nearest enabled collider along the
+// "Pole", is an endless flat plane at its height; its fence, "Zabor", is four walls fenceHeight high
+// around it at the field's half size (the shadow camera's size, which the code fits to the field), met
+// from inside. Casts report the nearest enabled collider along the
 // way; at each fixed step, pairs with a trigger that start or stop overlapping get OnTriggerEnter/Exit.
 using System;
 using System.Collections.Generic;
@@ -15,6 +17,10 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        internal static readonly List<Collider> made = new List<Collider>();     // every one made or copied
+        internal Collider() { made.Add(this); }
+        internal override void Copied() { made.Add(this); }
+
         public bool enabled = true;
         // The code never sets it: the scene's triggers are art that is not here, so the player or a
         // test marks them.
@@ -92,6 +98,7 @@ namespace UnityEngine
         internal struct Box
         {
             public bool floor;
+            public float fence;     // the fence's half size
             public Vector3 c;
             public Vector3[] ax;
             public float[] h;
@@ -102,6 +109,12 @@ namespace UnityEngine
             Transform t = col.transform;
             Box b = new Box { c = t.position };
             if (col.gameObject.name == "Pole") { b.floor = true; return b; }
+            if (col.gameObject.name == "Zabor")
+            {
+                if (shadow == null) shadow = GameObject.all.Find(g => g.name == "CamShadow");
+                b.fence = shadow == null ? 0 : shadow.GetComponent<Camera>().orthographicSize;
+                return b;
+            }
             Vector3 s = t.lossyScale;
             b.ax = new[] { t.right.normalized, t.up.normalized, t.forward.normalized };
             b.h = new[] { Math.Abs(s.x) / 2, Math.Abs(s.y) / 2, Math.Abs(s.z) / 2 };
@@ -126,6 +139,21 @@ namespace UnityEngine
                     n = Vector3.up;
                     float gap = o.y - s.Reach(n) - b.c.y;
                     if (d.y < 0 && gap >= 0) t = gap / -d.y;
+                }
+                else if (b.fence > 0)
+                {
+                    // From inside, the wall it runs toward, below the fence's top.
+                    float tw = float.PositiveInfinity;
+                    Vector3[] ax = { Vector3.right, new Vector3(0, 0, 1) };
+                    foreach (Vector3 a in ax)
+                    {
+                        float e = b.fence - s.Reach(a), p = Vector3.Dot(a, o - b.c), v = Vector3.Dot(a, d);
+                        if (Math.Abs(p) > e + 1e-3f) { tw = float.NaN; break; }     // on the wall counts as inside
+                        if (Math.Abs(v) < 1e-9f) continue;
+                        float ta = ((v > 0 ? e : -e) - p) / v;
+                        if (ta < tw) { tw = ta; n = v > 0 ? -a : a; }
+                    }
+                    if (tw >= 0 && (o + tw * d).y - b.c.y <= fenceHeight) t = tw;
                 }
                 else
                 {
@@ -152,16 +180,14 @@ namespace UnityEngine
             return hit.collider != null;
         }
 
-        // Every live collider: enabled, on an active object. The floor gets a collider if it has none.
+        const float fenceHeight = 2f;
+        static GameObject shadow;
+
+        // Every live collider: enabled, on an active object.
         internal static List<Collider> Colliders()
         {
-            List<Collider> l = new List<Collider>();
-            foreach (GameObject g in Registry.Objects())
-            {
-                if (g.name == "Pole" && g.GetComponent<Collider>() == null) g.AddComponent<MeshCollider>();
-                foreach (Component c in Registry.ComponentsOf(g)) if (c is Collider k && k != null && k.enabled) l.Add(k);
-            }
-            return l;
+            Collider.made.RemoveAll(c => c.destroyed || c.gameObject.destroyed);
+            return Collider.made.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
         }
 
         // Trigger checks, run after each fixed step.
@@ -169,6 +195,9 @@ namespace UnityEngine
 
         static void Step()
         {
+            // The floor and fence get a collider if they have none.
+            foreach (GameObject g in GameObject.all)
+                if ((g.name == "Pole" || g.name == "Zabor") && g.activeInHierarchy && g.GetComponent<Collider>() == null) g.AddComponent<MeshCollider>();
             List<Collider> cs = Colliders();
             if (!cs.Exists(c => c.isTrigger)) { touching.Clear(); return; }
             List<Box> shapes = new List<Box>();
@@ -209,6 +238,7 @@ namespace UnityEngine
         // Separating axes for two boxes; a box meets the floor when it spans its height.
         static bool Overlap(Box a, Box b)
         {
+            if (a.fence > 0 || b.fence > 0) return false;
             if (a.floor || b.floor)
             {
                 if (a.floor && b.floor) return false;
@@ -236,7 +266,7 @@ namespace UnityEngine
         internal static void Hook()
         {
             EngineLoop.onFixedStep += Step;
-            EngineLoop.onReset += () => touching.Clear();
+            EngineLoop.onReset += () => { touching.Clear(); Collider.made.Clear(); shadow = null; };
         }
     }
 

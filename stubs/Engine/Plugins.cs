@@ -141,10 +141,11 @@ namespace UnityEngine
             return Result<FieldType>(javaName + "." + fieldName);
         }
 
-        // A Java object handed back stands for what gave it; any other value is the default.
+        // A Java object or string handed back stands for what gave it; any other value is the default.
         static T Result<T>(string from)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(from, true);
+            if (typeof(T) == typeof(string)) return (T)(object)from;
             return default(T);
         }
         static object[] Prepend(string m, object[] args)

@@ -137,6 +137,9 @@ public partial class GameServer
             case 4: Unit4(command); break;
             case 6: Unit6(command); break;
             case 7: Unit7(command); break;
+            case 8: Unit8(command); break;
+            case 9: Unit9(command); break;
+            case 10: Unit10(command); break;
             case 11: Unit11(command); break;
             case 12: Unit12(command); break;
             case 13: Unit13(command); break;
@@ -144,7 +147,7 @@ public partial class GameServer
             case 15: Unit15(command); break;
             case 16: Unit16(command); break;
             case 25: Unit25(command); break;
-            default: NoAnswer(); break;     // 5 is the banner port's; 8-10 battle: not yet
+            default: NoAnswer(); break;     // 5 is the banner port's
         }
     }
 
@@ -326,6 +329,7 @@ public partial class GameServer
         Soldier s = new Soldier();
         s.idSoldier = ++nextSoldier;
         s.idBase = idBase;
+        s.timeMax = s.energyMax = s.healthMax = plainStat;
         return s;
     }
 

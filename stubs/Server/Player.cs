@@ -64,4 +64,5 @@ public class Player
     public byte[] technology = new byte[64];
     public Base[] bases = new Base[4];                 // the four base slots
     public List<Soldier> soldiers = new List<Soldier>();
+    public Battle battle;                               // the battle going on (Battle.cs), or null
 }

@@ -1,7 +1,7 @@
 // The game server stand-in: one method per request unit outside battle. Each applies the request as
 // it states it and writes the answer the client's reader (src/TalbeVan.6.cs) consumes. No game
-// rules: funds stay as they are, new soldiers have zero stats, things that take time are ready
-// readyDelay seconds after their request.
+// rules: funds stay as they are, new soldiers have plain stats (plainStat), things that take time
+// are ready readyDelay seconds after their request.
 using System;
 using System.Collections.Generic;
 
@@ -14,9 +14,10 @@ public partial class GameServer
     // Purchase counts 6-11 are these store items.
     private static readonly ushort[] purchaseItems = { 256, 512, 3072, 7936, 5888, 6144 };
 
-    // 0/0 ask message: nothing new (easy 0).
+    // 0/0 ask message: a battle's result, else nothing new (easy 0).
     private void Unit0(byte command)
     {
+        if (BattleResult()) return;         // a battle's end (Battle.cs)
         Answer(0, 0, optNone);
         outp.saveByte(0);
     }
@@ -109,19 +110,18 @@ public partial class GameServer
         outp.saveByte(Helipads(b));
     }
 
-    // 4/0 get all; 4/1 battle load: no battle is kept yet, so state 0.
+    // 4/0 get all; 4/1 battle load.
     private void Unit4(byte command)
     {
         if (command != 0)
         {
-            Answer(4, command, optNone);
-            outp.saveByte(0);
+            BattleLoad(command);            // Battle.cs
             return;
         }
         // A base without its centre building puts the client in build mode: no ready checks then.
         bool build = Array.Exists(player.bases, b => b != null && !b.buildings.Exists(o => o.tip == 0));
         Answer(4, 0, build ? optNone : optCheck);
-        outp.saveByte(0);                   // state: no battle
+        outp.saveByte(BattleState());       // a battle going on: the client asks its load (4/1)
         outp.saveUShort(player.level);
         outp.saveInt(player.funds);
         outp.saveInt(player.sponsorSum);
@@ -552,7 +552,8 @@ public partial class GameServer
         }
     }
 
-    // 16/0 show, 16/1 hide (until readyDelay later), 16/2 the hiding time is over.
+    // 16/0 show, 16/1 hide (until readyDelay later), 16/2 the hiding time is over; each answer runs
+    // the client's ready checks, so timers due together follow one another.
     private void Unit16(byte command)
     {
         Base b = FindBase(inp.getUInt());
@@ -567,7 +568,7 @@ public partial class GameServer
             case 1: b.fHidden = Now() + readyDelay; break;
             case 2: if (b.fHidden <= Now()) b.fHidden = 0; break;
         }
-        Answer(16, command, command == 2 ? optNone : optCheck);
+        Answer(16, command, optCheck);
         outp.saveUInt(b.idBase);
         outp.saveUInt(b.fHidden);
         outp.saveInt(player.funds);

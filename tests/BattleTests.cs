@@ -1,0 +1,238 @@
+extern alias server;
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Issue 8: training and hints (J31), helicopter mission (J32), NPC battle (J33), load and deployment (J34),
+// end turn (J47), retreat (J49), the opponents' turn (J50), the result (J51).
+public class BattleTests
+{
+    static server::Player OnServer(Game g)
+    {
+        return (server::Player)typeof(server::GameServer).GetField("player", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(g.server);
+    }
+
+    // The game closed and started again on the same saves: 4/0 brings the server's state (and its battle).
+    static void Relaunch(Game g)
+    {
+        typeof(Game).GetField("player").SetValue(g, new Player(g.data, Game.ip));
+        g.Do("run 50");
+    }
+
+    // A new player whose soldier (armed with a loaded machine gun when armed) crews a light helicopter
+    // of base 0, with fuel items in the store; at the main menu.
+    static Game Crew(int fuel, bool armed)
+    {
+        Game g = new Game().NewPlayer();
+        server::Player p = OnServer(g);
+        server::Base b = p.bases[0];
+        b.helicopters[0] = 1 << 14 | 1;
+        server::Soldier s = new server::Soldier { idSoldier = 1, idBase = b.idBase, nomerHelicopter = 0, timeMax = 100, energyMax = 100, healthMax = 100 };
+        if (armed) s.arm[0] = 256 | 255;
+        p.soldiers.Add(s);
+        if (fuel > 0) b.store.Add(new server::Item { arm = 31 << 8, count = (ushort)fuel });
+        Relaunch(g);
+        return g;
+    }
+
+    // A training battle without hints.
+    static Game Training()
+    {
+        return new Game().NewPlayer().Do("click 2", "click 301", "click 104", "click 105");
+    }
+
+    static TalbeVan.Soldier[] Side(Game g, string side)
+    {
+        return g.Get<TalbeVan.Soldier[]>(side);
+    }
+
+    // End of the step, then the opponents' step played by the client until the player's step or the end.
+    static void EndTurn(Game g)
+    {
+        g.Do("click 1706");
+        for (int i = 0; i < 40000 && g.Get<byte>("stepInBattle") != 1 && g.Get<byte>("state") != 0; i++)
+        {
+            g.player.Run(1);
+            if ((g.Get<ushort>("stateMenu0") & 1024) != 0) g.Do("event FallEnd");
+        }
+        g.Do("run 100");                                    // a hit's flash ends, then the result is asked
+    }
+
+    // J31
+    [Fact]
+    public void TrainingWithHintsHasTheTutorialsLayout()
+    {
+        using (Game g = new Game())
+        {
+            g.NewPlayer().Do("click 2", "click 301");
+            Assert.Equal("A training battle against a weak enemy. You may want to read the encyclopedia first (Cancel). Start the training?", Game.Text("MessageText"));
+            g.Do("click 104");
+            Assert.Equal("Show hints during the training battle?", Game.Text("MessageText"));
+            g.Do("click 104");
+            Assert.Equal("Training battle. Your squad has landed near the enemy. Double-tap the ground to move the selected soldier.", Game.Text("MessageText"));
+            Assert.True(Game.Shown("MenuInBattle") && Game.Shown("MenuHand"));
+            Assert.Equal(2, g.Get<int>("helpI"));
+            Assert.Equal(new short[] { -2900, -1300 }, new[] { Side(g, "soldierBattle")[1].posX, Side(g, "soldierBattle")[1].posZ });
+            Assert.Equal(new short[] { 3800, 3300 }, new[] { Side(g, "soldierAlien")[3].posX, Side(g, "soldierAlien")[3].posZ });
+            Assert.Equal(4, Array.FindAll(Side(g, "soldierAlien"), s => s.idBase != 0).Length);
+            // Step 2 waits for a move: the next-soldier button is not taken
+            g.Do("click 104", "click 1702");
+            Assert.Equal(0, g.Get<short>("nomSoldier"));
+            Assert.Equal(2, g.Get<int>("helpI"));
+        }
+    }
+
+    // J32
+    [Fact]
+    public void HelicopterMissionNeedsFuel()
+    {
+        using (Game g = Crew(0, false))
+        {
+            g.Do("click 2", "click 302", "click 710 0");
+            Assert.Equal("Not enough fuel in the store for this helicopter.", Game.Text("MessageText"));
+            Assert.True(Game.Shown("MenuMain"));
+            Assert.Null(OnServer(g).battle);
+        }
+        using (Game g = Crew(1, false))
+        {
+            g.Do("click 2", "click 302", "click 710 0");
+            Assert.Equal(2, g.Get<byte>("state"));
+            Assert.True(Game.Shown("MenuInBattle"));
+            Assert.Equal(1, Side(g, "soldierBattle")[0].idSoldier);
+            Assert.Equal("Aaron Acker", Game.Text("MenuInBattleHeader"));
+            Assert.Single(Array.FindAll(Side(g, "soldierAlien"), a => a.idBase != 0));
+        }
+    }
+
+    // J33
+    [Fact]
+    public void NpcBattleNeedsACrew()
+    {
+        using (Game g = new Game())
+        {
+            g.NewPlayer().Do("click 2", "click 303");
+            Assert.Equal("No helicopter at a visible base has soldiers on board.", Game.Text("MessageText"));
+            Assert.True(Game.Shown("MenuBases"));
+        }
+        using (Game g = Crew(0, false))
+        {
+            g.Do("click 2", "click 303");
+            Assert.Equal("Searching for an opponent...", Game.Text("MenuSearchHeader"));
+            Assert.False(Game.Shown("MenuSearch"));
+            Assert.True(Game.Shown("MenuInBattle"));
+            Assert.Equal(2, g.Get<byte>("state"));
+            Assert.Equal(2, OnServer(g).battle.state);
+        }
+    }
+
+    // J34
+    [Fact]
+    public void UnitsAreDeployedReportedAndKeptOnRelaunch()
+    {
+        using (Game g = Training())
+        {
+            TalbeVan.Soldier[] own = Side(g, "soldierBattle"), aliens = Side(g, "soldierAlien");
+            server::Battle b = OnServer(g).battle;
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.InRange(own[i].posX, -1400, 1400);
+                Assert.InRange(own[i].posZ, -1400, 1400);
+                Assert.True(Math.Abs(aliens[i].posX) >= 3000 || Math.Abs(aliens[i].posZ) >= 3000);
+                Assert.Equal(own[i].GO.transform.position.x, own[i].posX / 100f, 3);
+                Assert.Equal(new[] { own[i].posX, own[i].posZ, aliens[i].posX }, new[] { b.own[i].posX, b.own[i].posZ, b.aliens[i].posX });
+            }
+            short x = own[2].posX, z = own[2].posZ;
+            Relaunch(g);
+            own = Side(g, "soldierBattle");
+            Assert.True(Game.Shown("MenuInBattle"));
+            Assert.Equal(new[] { x, z }, new[] { own[2].posX, own[2].posZ });
+        }
+    }
+
+    // J47
+    [Fact]
+    public void EndTurnGivesTheStepAwayButNotDuringTheTutorial()
+    {
+        using (Game g = new Game())
+        {
+            g.NewPlayer().Do("click 2", "click 301", "click 104", "click 104", "click 104", "click 1706");
+            Assert.Equal(1, g.Get<byte>("stepInBattle"));
+            Assert.Equal(1, OnServer(g).battle.step);
+        }
+        using (Game g = Training())
+        {
+            g.Do("click 1706");
+            Assert.Equal(0, OnServer(g).battle.step);
+            Assert.False(Game.Shown("MenuInBattle"));
+            Assert.False(Game.Shown("rings"));
+        }
+    }
+
+    // J50
+    [Fact]
+    public void OpponentsPlayTheirStepAndGiveItBack()
+    {
+        using (Game g = Training())
+        {
+            EndTurn(g);
+            Assert.Equal(1, g.Get<byte>("stepInBattle"));
+            Assert.True(Game.Shown("MenuInBattle"));
+            server::Battle b = OnServer(g).battle;
+            Assert.Equal(1, b.step);
+            Assert.All(b.aliens, a => Assert.True(a.time < 100));      // they acted: reloaded, shot, moved
+            Assert.All(b.aliens, a => Assert.NotEqual(256, a.arm[0]));  // the magazine is in
+            Assert.All(Side(g, "soldierBattle"), s => Assert.True(s.idBase == 0 || s.time == 100));
+        }
+        using (Game g = Crew(1, false))                                 // state 16: the civilians walk after the aliens
+        {
+            g.Do("click 2", "click 304", "click 710 0");
+            server::Unit c = OnServer(g).battle.civilians[0];
+            short x = c.posX, z = c.posZ;
+            Assert.Equal(new[] { x, z }, new[] { Side(g, "soldierNeutral")[0].posX, Side(g, "soldierNeutral")[0].posZ });
+            EndTurn(g);
+            Assert.Equal(1, g.Get<byte>("stepInBattle"));
+            Assert.NotEqual(new[] { x, z }, new[] { c.posX, c.posZ });
+            Assert.Equal(new[] { c.posX, c.posZ }, new[] { Side(g, "soldierNeutral")[0].posX, Side(g, "soldierNeutral")[0].posZ });
+        }
+    }
+
+    // J49
+    [Fact]
+    public void RetreatEndsTheBattle()
+    {
+        using (Game g = Training())
+        {
+            g.Do("click 1707", "click 1704");
+            Assert.False(Game.Shown("Message"));                     // not while the chooser is open
+            g.Do("click 106", "click 1704");
+            Assert.Equal("Leave the battle? All your soldiers will fly back.", Game.Text("MessageText"));
+            g.Do("click 104", "run 10");
+            Assert.True(Game.Shown("MenuResult"));
+            Assert.Equal("Defeat", Game.Text("ResultHeader"));
+            Assert.Equal("Your squad retreated.", Game.Text("Result11Text"));
+            Assert.Equal(0, g.Get<byte>("state"));
+            Assert.Null(OnServer(g).battle);
+        }
+    }
+
+    // J51
+    [Fact]
+    public void LastUnitDownShowsTheResultAndTheMainMenuFollows()
+    {
+        using (Game g = Crew(1, true))
+        {
+            g.Do("click 2", "click 302", "click 710 0");
+            OnServer(g).battle.own[0].health = 99;                  // one hit more and it is down
+            for (int n = 0; n < 40 && g.Get<byte>("state") != 0; n++) EndTurn(g);   // until a shot finds it
+            // Mostly the soldier falls; a ricochet may also bring the alien down twice first
+            bool lost = OnServer(g).soldiers.Count == 0;            // a fallen soldier stays on the field
+            Assert.True(Game.Shown("MenuResult"));
+            Assert.Equal(lost ? "Defeat" : "Victory", Game.Text("ResultHeader"));
+            Assert.False(Game.Shown("Result11Text"));
+            g.Do("click 1800");
+            Assert.True(Game.Shown("MenuMain"));
+            Assert.Equal(lost ? 0 : 1, Array.FindAll(g.Get<TalbeVan.Soldier[]>("soldiers"), s => s.idBase != 0).Length);
+        }
+    }
+}
