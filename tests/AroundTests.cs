@@ -10,14 +10,6 @@ using Xunit;
 // reconnect, long press, FPS counter.
 public class AroundTests
 {
-    // The game started again on the same saves (the old scene goes).
-    static Player Restart(Game g)
-    {
-        Player p = new Player(g.data, Game.ip);
-        Assert.DoesNotContain(p.Do("run 50"), l => l.StartsWith("error: "));
-        return p;
-    }
-
     static T Field<T>(Player p, string field)
     {
         return (T)typeof(TalbeVan).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p.game);
@@ -37,7 +29,7 @@ public class AroundTests
             Assert.True(Game.Shown("MenuMain"));
             Assert.False(Game.Shown("MenuOptions"));
             Assert.Equal(60, Application.targetFrameRate);
-            Player p = Restart(g);
+            Player p = g.Relaunch().player;
             Assert.Equal(60, Application.targetFrameRate);
             p.Do("click 12");
             Assert.Equal(new[] { 1, 7, 3 }, new[] { Picked("FPS"), Picked("SpeedTrace"), Picked("Volume") });
@@ -68,7 +60,7 @@ public class AroundTests
             s.saveInt(11);
             s.saveBool(true);
             s.close();
-            Restart(g).Do("click 12");
+            g.Relaunch().player.Do("click 12");
             Assert.Equal(new[] { 0, 4, 3 }, new[] { Picked("FPS"), Picked("SpeedTrace"), Picked("Volume") });
             Assert.False(Game.Object("FlagSpec").GetComponent<Toggle>().isOn);
         }
@@ -85,7 +77,7 @@ public class AroundTests
             ulong time = g.Get<ulong>("messageTime");
             uint id = g.Get<uint>("idClient");
             Assert.NotEqual(0ul, time);
-            Player p = Restart(g);
+            Player p = g.Relaunch().player;
             Assert.False(Game.Shown("NicForm"));
             Assert.True(Game.Shown("MenuMain"));
             Assert.Equal("Bob", Game.Text("Nic"));

@@ -9,12 +9,6 @@ using Xunit;
 // Bases (J14-J17, J19, J20, J23), research (J21) and manufacture (J22) on the player against the server stand-in.
 public class BaseTests
 {
-    // The server's state of its one player.
-    static server::Player State(Game g)
-    {
-        return (server::Player)typeof(server::GameServer).GetField("player", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(g.server);
-    }
-
     static string Cs(Game g, int n)
     {
         return g.Get<string[]>("constString")[n];
@@ -52,7 +46,7 @@ public class BaseTests
     // Everything that takes time is due on the server; skip time (main menu) brings the game to it.
     static void Due(Game g)
     {
-        foreach (server::Base b in State(g).bases)
+        foreach (server::Base b in g.state.bases)
         {
             if (b == null) continue;
             b.buildings.ForEach(o => o.ready = Math.Min(o.ready, 1));
@@ -83,7 +77,7 @@ public class BaseTests
     // The touch on building n of the first base.
     static string Touch(Game g, int n)
     {
-        server::Building o = State(g).bases[0].buildings[n];
+        server::Building o = g.state.bases[0].buildings[n];
         return Touch(o.posX / 100f, o.posZ / 100f);
     }
 
@@ -91,11 +85,6 @@ public class BaseTests
     static bool Shown(string parent, string name)
     {
         return GameObject.all.Exists(o => o.name == name && o.transform.parent != null && o.transform.parent.gameObject.name == parent && o.activeInHierarchy);
-    }
-
-    static string Message()
-    {
-        return Game.Shown("Message") ? Game.Text("MessageText") : null;
     }
 
     // Jobs -------------------------------------------------------------------------------------------
@@ -131,12 +120,12 @@ public class BaseTests
             Start(g).Do("click 1", "click 212");
             Assert.True(Game.Shown("BaseNameForm") && Game.Shown("BaseNameSize"));
             g.Do("type BaseNameText Beta", "pick BaseNameSize 2", "click 102");
-            Assert.Equal("Beta", State(g).bases[1].name);
-            Assert.Equal(3, State(g).bases[1].tip);
+            Assert.Equal("Beta", g.state.bases[1].name);
+            Assert.Equal(3, g.state.bases[1].tip);
             Assert.True(Shown("MenuBuild", "MenuBuildButtonPut"));
             Assert.False(Shown("MenuBuild", "ButtonBack"));
             g.Do("click 830");
-            Assert.Equal(0, State(g).bases[1].buildings[0].tip);
+            Assert.Equal(0, g.state.bases[1].buildings[0].tip);
             Assert.True(Shown("MenuBuild", "ButtonBack"));
             g.Do("click 800");
             Assert.True(Game.Shown("MenuBases"));
@@ -155,7 +144,7 @@ public class BaseTests
             g.Do("type BaseNameText Gamma", "click 102");
             Assert.True(Game.Shown("MenuBases"));
             Assert.Equal("Gamma", Game.Text("NameBase"));
-            Assert.Equal("Gamma", State(g).bases[0].name);
+            Assert.Equal("Gamma", g.state.bases[0].name);
         }
     }
 
@@ -165,16 +154,16 @@ public class BaseTests
         using (Game g = new Game())
         {
             Start(g).Do("click 1", "click 210");
-            Assert.Equal(Cs(g, 2) + "Alpha" + Cs(g, 3), Message());
+            Assert.Equal(Cs(g, 2) + "Alpha" + Cs(g, 3), Game.Message());
             g.Do("click 104");
             Assert.Equal("Show", Game.Text("ButtonHiddenText"));
             Assert.True(Shown("ButtonBase1", "Hidden"));
-            Assert.NotEqual(0u, State(g).bases[0].fHidden);
+            Assert.NotEqual(0u, g.state.bases[0].fHidden);
             g.Do("click 210");
-            Assert.Null(Message());
+            Assert.Null(Game.Message());
             Assert.Equal("Hide", Game.Text("ButtonHiddenText"));
             Assert.False(Shown("ButtonBase1", "Hidden"));
-            Assert.Equal(0u, State(g).bases[0].fHidden);
+            Assert.Equal(0u, g.state.bases[0].fHidden);
         }
     }
 
@@ -188,12 +177,12 @@ public class BaseTests
             for (int t = 1; t <= 21; t++)
             {
                 g.Do("click " + (800 + t));
-                Assert.True(t <= 8 ? Message().StartsWith(names[t]) : Game.Shown("MessageRawImage" + (t - 8)));
+                Assert.True(t <= 8 ? Game.Message().StartsWith(names[t]) : Game.Shown("MessageRawImage" + (t - 8)));
                 g.Do("click 104", $"drag 640 360 {640 + (t % 7 - 3) * 50} {270 + t / 7 * 60}");
                 if (t == 1) g.Do("click 831");
                 g.Do("click 830");
             }
-            server::Base b = State(g).bases[0];
+            server::Base b = g.state.bases[0];
             Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, b.buildings.ConvertAll(o => o.tip));
             Assert.Equal(18, b.buildings[1].posRY);
             Assert.Equal(14, b.buildings2.Count);
@@ -209,16 +198,16 @@ public class BaseTests
         using (Game g = new Game())
         {
             Ready(g).Do("click 1", "click 203").Do(Touch(g, 5));      // the laboratory
-            Assert.Equal("Laboratory\r\n\r\n" + Cs(g, 82), Message());
+            Assert.Equal("Laboratory\r\n\r\n" + Cs(g, 82), Game.Message());
             g.Do("click 104");
-            Assert.DoesNotContain(State(g).bases[0].buildings, o => o.tip == 5);
+            Assert.DoesNotContain(g.state.bases[0].buildings, o => o.tip == 5);
             Assert.Equal(7, g.Get<TalbeVan.Base[]>("bases")[0].countBuildings);
             g.Do("click 800");
             NewBase(g, "Beta", 0);
             g.Do("click 211", "click 203").Do(Touch(0, 0));
-            Assert.Equal(Cs(g, 78) + "\r\n" + Cs(g, 79), Message());
+            Assert.Equal(Cs(g, 78) + "\r\n" + Cs(g, 79), Game.Message());
             g.Do("click 104");
-            Assert.Null(State(g).bases[0]);
+            Assert.Null(g.state.bases[0]);
             Assert.True(Game.Shown("MenuBases"));
             Assert.Equal("Beta", Game.Text("NameBase"));
         }
@@ -238,11 +227,11 @@ public class BaseTests
             Assert.Equal("2", Game.Text("ResearchCount1"));
             Assert.True(Game.Shown("MenuResearchConfirm") && !Game.Shown("MenuResearchNew"));
             g.Do("click 910");
-            Assert.Equal(2, State(g).bases[0].research[0].count);
+            Assert.Equal(2, g.state.bases[0].research[0].count);
             g.Do("click 900", "click 200");
             Due(g);
-            Assert.StartsWith(Cs(g, 67), Message());
-            Assert.Empty(State(g).bases[0].research);
+            Assert.StartsWith(Cs(g, 67), Game.Message());
+            Assert.Empty(g.state.bases[0].research);
         }
     }
 
@@ -254,15 +243,15 @@ public class BaseTests
             Workshop(g).Do("click 1101");
             Assert.True(Shown("MenuChooseContent", "1"));
             g.Do("click 710 1", "click 710 1");
-            Assert.Equal("2x Machine gun m1\r\n\r\n" + Cs(g, 17) + "1000", Message());
+            Assert.Equal("2x Machine gun m1\r\n\r\n" + Cs(g, 17) + "1000", Game.Message());
             g.Do("click 104");
             Assert.True(Game.Shown("MenuManufacture"));
             Assert.Equal("2x Machine gun m1", Game.Text("MenuManufactureItem1"));
-            Assert.Equal(1, State(g).bases[0].product[0].tip);
+            Assert.Equal(1, g.state.bases[0].product[0].tip);
             g.Do("click 1100", "click 200");
             Due(g);
-            Assert.EndsWith(Cs(g, 71), Message());
-            Assert.Contains(State(g).bases[0].store, e => e.arm == 256 && e.count == 2);
+            Assert.EndsWith(Cs(g, 71), Game.Message());
+            Assert.Contains(g.state.bases[0].store, e => e.arm == 256 && e.count == 2);
         }
     }
 
@@ -284,13 +273,13 @@ public class BaseTests
             foreach (int t in new[] { 1, 2, 4, 5 }) Put(g, t, 60 * t - 180, 40);
             g.Do("click 800", "click 200");
             Due(g);
-            Assert.Equal(Cs(g, 62) + "\r\nLiving quarters, Dining room, Showers, Laboratory\r\n" + Cs(g, 63) + " Alpha\r\n" + Cs(g, 64), Message());
+            Assert.Equal(Cs(g, 62) + "\r\nLiving quarters, Dining room, Showers, Laboratory\r\n" + Cs(g, 63) + " Alpha\r\n" + Cs(g, 64), Game.Message());
             // The hiding and a research both due: the base is shown again, then the research message
             g.Do("click 104", "click 1", "click 210", "click 104", "click 207", "click 1304", "click 1301", "click 204", "click 901", "click 710 31", "click 900", "click 200");
             Due(g);
             Assert.Equal("Hide", Game.Text("ButtonHiddenText"));
-            Assert.Equal(0u, State(g).bases[0].fHidden);
-            Assert.StartsWith(Cs(g, 67), Message());
+            Assert.Equal(0u, g.state.bases[0].fHidden);
+            Assert.StartsWith(Cs(g, 67), Game.Message());
         }
     }
 
@@ -307,8 +296,8 @@ public class BaseTests
             Assert.True(Game.Shown("MenuBases"));
             g.Do("click 215", "type BaseNameText", "click 102");
             Assert.True(Game.Shown("BaseNameForm"));
-            Assert.Equal("Alpha", State(g).bases[0].name);
-            Assert.Null(State(g).bases[1]);
+            Assert.Equal("Alpha", g.state.bases[0].name);
+            Assert.Null(g.state.bases[1]);
         }
     }
 
@@ -318,17 +307,17 @@ public class BaseTests
         using (Game g = new Game())
         {
             Start(g).Do("click 1", "click 203");
-            State(g).funds = 9999;
+            g.state.funds = 9999;
             Put(g, 9, 60, 40);      // its answer brings the funds
             g.Do("click 801");
-            Assert.Equal(Cs(g, 0), Message());
+            Assert.Equal(Cs(g, 0), Game.Message());
             g.Do("click 104", "click 800", "click 212", "type BaseNameText Beta", "click 102");
             Assert.True(Game.Shown("MenuBases"));
-            Assert.Equal(Cs(g, 0), Message());
-            Assert.Null(State(g).bases[1]);
+            Assert.Equal(Cs(g, 0), Game.Message());
+            Assert.Null(g.state.bases[1]);
             g.Do("click 104", "click 210", "click 104");
-            Assert.Equal(Cs(g, 0), Message());
-            Assert.Equal(0u, State(g).bases[0].fHidden);
+            Assert.Equal(Cs(g, 0), Game.Message());
+            Assert.Equal(0u, g.state.bases[0].fHidden);
         }
     }
 
@@ -341,17 +330,17 @@ public class BaseTests
             RawImage put = Game.Object("MenuBuildButtonPut").GetComponent<RawImage>();
             Assert.Equal(Color.red, put.color);         // on the centre building
             g.Do("click 830");
-            Assert.Single(State(g).bases[0].buildings);
+            Assert.Single(g.state.bases[0].buildings);
             g.Do("drag 640 360 600 360");
             Assert.Equal(Color.white, put.color);
             g.Do("drag 640 360 1240 360", "click 830");     // beyond the half-width 45 of a small base
-            Assert.Single(State(g).bases[0].buildings);
+            Assert.Single(g.state.bases[0].buildings);
             Assert.True(Shown("MenuBuild", "MenuBuildButtonPut"));
             g.Do("click 800");
-            Assert.Equal(Cs(g, 160), Message());
+            Assert.Equal(Cs(g, 160), Game.Message());
             g.Do("click 104");
             Assert.True(Shown("MenuBuild", "MenuBuildButtons") && !Shown("MenuBuild", "MenuBuildButtonPut"));
-            Assert.Single(State(g).bases[0].buildings);
+            Assert.Single(g.state.bases[0].buildings);
         }
     }
 
@@ -361,16 +350,16 @@ public class BaseTests
         using (Game g = new Game())
         {
             Start(g).Do("click 1", "click 203");
-            server::Base b = State(g).bases[0];
+            server::Base b = g.state.bases[0];
             for (int i = 0; i < 23; i++) b.buildings.Add(new server::Building { tip = 1, posX = (short)(i * 300 - 3000), posZ = -3000 });
             for (int i = 0; i < 98; i++) b.buildings2.Add(new server::Building { tip = 9, posX = (short)(i % 10 * 300 - 3000), posZ = (short)(i / 10 * 300) });
             Put(g, 9, 60, 40);      // 99 objects
             g.Do("click 807");
-            Assert.Equal(Cs(g, 14) + "24" + Cs(g, 15), Message());
+            Assert.Equal(Cs(g, 14) + "24" + Cs(g, 15), Game.Message());
             g.Do("click 104");
             Put(g, 10, 120, 40);    // 100
             g.Do("click 811");
-            Assert.Equal(Cs(g, 14) + "100" + Cs(g, 15), Message());
+            Assert.Equal(Cs(g, 14) + "100" + Cs(g, 15), Game.Message());
             Assert.Equal(100, b.buildings2.Count);
         }
     }
@@ -381,16 +370,16 @@ public class BaseTests
         using (Game g = new Game())
         {
             Ready(g).Do("click 1", "click 207", "click 1304", "click 1301", "click 203").Do(Touch(0, 0));
-            Assert.Equal(Cs(g, 78) + "\r\n" + Cs(g, 80), Message());
+            Assert.Equal(Cs(g, 78) + "\r\n" + Cs(g, 80), Game.Message());
             Assert.False(Game.Shown("MessageButtonCancel"));
             g.Do("click 104").Do(Touch(g, 1));      // the living quarters
-            Assert.Equal("Living quarters\r\n\r\n" + Cs(g, 81), Message());
+            Assert.Equal("Living quarters\r\n\r\n" + Cs(g, 81), Game.Message());
             g.Do("click 104");
             Put(g, 1, 0, 100);
             g.Do(Touch(g, 8));                      // under construction
-            Assert.Equal(Cs(g, 130) + " Living quarters.\n" + Cs(g, 131) + " 1 " + Cs(g, 132) + ".\r\n\r\n" + Cs(g, 82), Message());
+            Assert.Equal(Cs(g, 130) + " Living quarters.\n" + Cs(g, 131) + " 1 " + Cs(g, 132) + ".\r\n\r\n" + Cs(g, 82), Game.Message());
             g.Do("click 105");
-            Assert.Equal(9, State(g).bases[0].buildings.Count);
+            Assert.Equal(9, g.state.bases[0].buildings.Count);
         }
     }
 
@@ -402,21 +391,21 @@ public class BaseTests
             Start(g).Do("click 1", "click 203");
             foreach (int t in new[] { 1, 2, 4, 5 }) Put(g, t, 60 * t - 180, 40);
             g.Do("click 800", "click 204", "click 901");     // the laboratory is not finished
-            Assert.Equal(Cs(g, 21), Message());
+            Assert.Equal(Cs(g, 21), Game.Message());
             g.Do("click 104", "click 900", "click 200");
             Due(g);
             g.Do("click 104", "click 1", "click 204", "click 901");
-            Assert.Equal(Cs(g, 22), Message());
+            Assert.Equal(Cs(g, 22), Game.Message());
             g.Do("click 104", "click 900", "click 207", "click 1304", "click 1304", "click 1301", "click 204", "click 901", "click 710 31", "click 903");
             Assert.Equal("1", Game.Text("ResearchCount1"));
             g.Do("click 902", "click 902");
-            Assert.Equal(Cs(g, 22), Message());
+            Assert.Equal(Cs(g, 22), Game.Message());
             Assert.Equal("2", Game.Text("ResearchCount1"));
             g.Do("click 104", "click 900");
-            Assert.Equal(Cs(g, 160), Message());
+            Assert.Equal(Cs(g, 160), Game.Message());
             g.Do("click 104", "click 204");
             Assert.Equal("1", Game.Text("ResearchCount1"));
-            Assert.Equal(1, State(g).bases[0].research[0].count);
+            Assert.Equal(1, g.state.bases[0].research[0].count);
         }
     }
 
@@ -426,12 +415,12 @@ public class BaseTests
         using (Game g = new Game())
         {
             Ready(g);
-            server::Player p = State(g);
+            server::Player p = g.state;
             p.technology[28] = p.technology[29] = 1;        // kinds 29 and 30 known, an artefact of kind 26 in store
             p.bases[0].store.Add(new server::Item { arm = 26 << 8, count = 1 });
             g.Do("click 1", "click 207", "click 1304", "click 1301", "click 204", "click 901", "click 710 282", "click 900", "click 200");
             Due(g);
-            Assert.StartsWith(Cs(g, 67) + "\r\n\r\n" + Cs(g, 68), Message());
+            Assert.StartsWith(Cs(g, 67) + "\r\n\r\n" + Cs(g, 68), Game.Message());
         }
     }
 
@@ -441,15 +430,15 @@ public class BaseTests
         using (Game g = new Game())
         {
             Workshop(g);
-            State(g).funds = 500;       // the answer to the first order brings it
+            g.state.funds = 500;       // the answer to the first order brings it
             g.Do("click 1101", "click 710 1", "click 710 1", "click 104", "click 1101", "click 710 1", "click 710 1", "click 104");
-            Assert.Equal(Cs(g, 0), Message());
-            Assert.Single(State(g).bases[0].product);
+            Assert.Equal(Cs(g, 0), Game.Message());
+            Assert.Single(g.state.bases[0].product);
             g.Do("click 104", "click 1102", "click 1102");
-            Assert.Equal(Cs(g, 24), Message());
+            Assert.Equal(Cs(g, 24), Game.Message());
             Assert.Equal("2", Game.Text("ManufactureCount1"));
             g.Do("click 104", "click 1100");
-            Assert.Equal(Cs(g, 160), Message());
+            Assert.Equal(Cs(g, 160), Game.Message());
             g.Do("click 104", "click 205");
             Assert.Equal("1", Game.Text("ManufactureCount1"));
         }

@@ -8,31 +8,19 @@ using Xunit;
 // end turn (J47), retreat (J49), the opponents' turn (J50), the result (J51).
 public class BattleTests
 {
-    static server::Player OnServer(Game g)
-    {
-        return (server::Player)typeof(server::GameServer).GetField("player", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(g.server);
-    }
-
-    // The game closed and started again on the same saves: 4/0 brings the server's state (and its battle).
-    static void Relaunch(Game g)
-    {
-        typeof(Game).GetField("player").SetValue(g, new Player(g.data, Game.ip));
-        g.Do("run 50");
-    }
-
     // A new player whose soldier (armed with a loaded machine gun when armed) crews a light helicopter
     // of base 0, with fuel items in the store; at the main menu.
     static Game Crew(int fuel, bool armed)
     {
         Game g = new Game().NewPlayer();
-        server::Player p = OnServer(g);
+        server::Player p = g.state;
         server::Base b = p.bases[0];
         b.helicopters[0] = 1 << 14 | 1;
         server::Soldier s = new server::Soldier { idSoldier = 1, idBase = b.idBase, nomerHelicopter = 0, timeMax = 100, energyMax = 100, healthMax = 100 };
         if (armed) s.arm[0] = 256 | 255;
         p.soldiers.Add(s);
         if (fuel > 0) b.store.Add(new server::Item { arm = 31 << 8, count = (ushort)fuel });
-        Relaunch(g);
+        g.Relaunch();
         return g;
     }
 
@@ -92,7 +80,7 @@ public class BattleTests
             g.Do("click 2", "click 302", "click 710 0");
             Assert.Equal("Not enough fuel in the store for this helicopter.", Game.Text("MessageText"));
             Assert.True(Game.Shown("MenuMain"));
-            Assert.Null(OnServer(g).battle);
+            Assert.Null(g.state.battle);
         }
         using (Game g = Crew(1, false))
         {
@@ -122,7 +110,7 @@ public class BattleTests
             Assert.False(Game.Shown("MenuSearch"));
             Assert.True(Game.Shown("MenuInBattle"));
             Assert.Equal(2, g.Get<byte>("state"));
-            Assert.Equal(2, OnServer(g).battle.state);
+            Assert.Equal(2, g.state.battle.state);
         }
     }
 
@@ -133,7 +121,7 @@ public class BattleTests
         using (Game g = Training())
         {
             TalbeVan.Soldier[] own = Side(g, "soldierBattle"), aliens = Side(g, "soldierAlien");
-            server::Battle b = OnServer(g).battle;
+            server::Battle b = g.state.battle;
             for (int i = 0; i < 4; i++)
             {
                 Assert.InRange(own[i].posX, -1400, 1400);
@@ -143,7 +131,7 @@ public class BattleTests
                 Assert.Equal(new[] { own[i].posX, own[i].posZ, aliens[i].posX }, new[] { b.own[i].posX, b.own[i].posZ, b.aliens[i].posX });
             }
             short x = own[2].posX, z = own[2].posZ;
-            Relaunch(g);
+            g.Relaunch();
             own = Side(g, "soldierBattle");
             Assert.True(Game.Shown("MenuInBattle"));
             Assert.Equal(new[] { x, z }, new[] { own[2].posX, own[2].posZ });
@@ -158,12 +146,12 @@ public class BattleTests
         {
             g.NewPlayer().Do("click 2", "click 301", "click 104", "click 104", "click 104", "click 1706");
             Assert.Equal(1, g.Get<byte>("stepInBattle"));
-            Assert.Equal(1, OnServer(g).battle.step);
+            Assert.Equal(1, g.state.battle.step);
         }
         using (Game g = Training())
         {
             g.Do("click 1706");
-            Assert.Equal(0, OnServer(g).battle.step);
+            Assert.Equal(0, g.state.battle.step);
             Assert.False(Game.Shown("MenuInBattle"));
             Assert.False(Game.Shown("rings"));
         }
@@ -178,7 +166,7 @@ public class BattleTests
             EndTurn(g);
             Assert.Equal(1, g.Get<byte>("stepInBattle"));
             Assert.True(Game.Shown("MenuInBattle"));
-            server::Battle b = OnServer(g).battle;
+            server::Battle b = g.state.battle;
             Assert.Equal(1, b.step);
             Assert.All(b.aliens, a => Assert.True(a.time < 100));      // they acted: reloaded, shot, moved
             Assert.All(b.aliens, a => Assert.NotEqual(256, a.arm[0]));  // the magazine is in
@@ -187,7 +175,7 @@ public class BattleTests
         using (Game g = Crew(1, false))                                 // state 16: the civilians walk after the aliens
         {
             g.Do("click 2", "click 304", "click 710 0");
-            server::Unit c = OnServer(g).battle.civilians[0];
+            server::Unit c = g.state.battle.civilians[0];
             short x = c.posX, z = c.posZ;
             Assert.Equal(new[] { x, z }, new[] { Side(g, "soldierNeutral")[0].posX, Side(g, "soldierNeutral")[0].posZ });
             EndTurn(g);
@@ -212,7 +200,7 @@ public class BattleTests
             Assert.Equal("Defeat", Game.Text("ResultHeader"));
             Assert.Equal("Your squad retreated.", Game.Text("Result11Text"));
             Assert.Equal(0, g.Get<byte>("state"));
-            Assert.Null(OnServer(g).battle);
+            Assert.Null(g.state.battle);
         }
     }
 
@@ -223,10 +211,10 @@ public class BattleTests
         using (Game g = Crew(1, true))
         {
             g.Do("click 2", "click 302", "click 710 0");
-            OnServer(g).battle.own[0].health = 99;                  // one hit more and it is down
+            g.state.battle.own[0].health = 99;                  // one hit more and it is down
             for (int n = 0; n < 40 && g.Get<byte>("state") != 0; n++) EndTurn(g);   // until a shot finds it
             // Mostly the soldier falls; a ricochet may also bring the alien down twice first
-            bool lost = OnServer(g).soldiers.Count == 0;            // a fallen soldier stays on the field
+            bool lost = g.state.soldiers.Count == 0;            // a fallen soldier stays on the field
             Assert.True(Game.Shown("MenuResult"));
             Assert.Equal(lost ? "Defeat" : "Victory", Game.Text("ResultHeader"));
             Assert.False(Game.Shown("Result11Text"));

@@ -12,7 +12,7 @@ using Xunit;
 // The game on the stand-in player against the server stand-in, both in this process.
 public class Game : IDisposable
 {
-    public readonly Player player;
+    public Player player;
     public readonly server::GameServer server;
     public readonly string data = Path.Combine(Path.GetTempPath(), "talbevan-test-" + Path.GetRandomFileName());
     public List<string> seen;
@@ -46,6 +46,25 @@ public class Game : IDisposable
         return this;
     }
 
+    // The game closed and started again on the same saves: its first answer (4/0) brings the server's state.
+    public Game Relaunch()
+    {
+        player = new Player(data, ip);
+        return Do("run 50");
+    }
+
+    // The server stand-in's state of the one player.
+    public server::Player state
+    {
+        get { return (server::Player)typeof(server::GameServer).GetField("player", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server); }
+    }
+
+    // The message box's text while it shows, else null.
+    public static string Message()
+    {
+        return Shown("Message") ? Text("MessageText") : null;
+    }
+
     // A new player with one base and its centre building, at the main menu.
     public Game NewPlayer()
     {
@@ -54,7 +73,7 @@ public class Game : IDisposable
 
     public static GameObject Object(string name)
     {
-        return GameObject.all.FindLast(g => g.name == name || g.path.EndsWith("/" + name));
+        return GameObject.all.FindLast(g => g.path == name || g.path.EndsWith("/" + name));
     }
 
     public static bool Shown(string name)

@@ -8,19 +8,6 @@ using Xunit;
 // Issue 7: main menu (J5), top list (J9), encyclopedia (J11), skip time (J12), sponsors (J13), restart (J3).
 public class MenuTests
 {
-    // The server's state of the one player.
-    static server::Player OnServer(Game g)
-    {
-        return (server::Player)typeof(server::GameServer).GetField("player", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(g.server);
-    }
-
-    // The game closed and started again on the same saves: its first answer (4/0) brings the server's state.
-    static void Relaunch(Game g)
-    {
-        typeof(Game).GetField("player").SetValue(g, new Player(g.data, Game.ip));
-        g.Do("run 50");
-    }
-
     // The text of the chooser's row named i, while it shows.
     static string Row(int i)
     {
@@ -59,7 +46,7 @@ public class MenuTests
         using (Game g = new Game())
         {
             g.NewPlayer();
-            OnServer(g).level = 5;
+            g.state.level = 5;
             g.Do("click 10");
             Assert.True(Game.Shown("MenuTop"));
             Assert.Equal("Lance Corporal Bob", Game.Text("TextTop0"));
@@ -105,9 +92,9 @@ public class MenuTests
         using (Game g = new Game())
         {
             g.NewPlayer();
-            OnServer(g).technology[0] = 5;      // machine gun m1 and m3
-            OnServer(g).technology[30] = 1;     // kind 31, named by a fixed string
-            Relaunch(g);
+            g.state.technology[0] = 5;      // machine gun m1 and m3
+            g.state.technology[30] = 1;     // kind 31, named by a fixed string
+            g.Relaunch();
             g.Do("click 13", "click 710 4");
             Assert.Equal("Machine gun", Row(1));
             Assert.Null(Row(2));
@@ -166,12 +153,12 @@ public class MenuTests
         using (Game g = new Game())
         {
             g.NewPlayer();
-            uint ready = OnServer(g).bases[0].buildings[0].ready;
+            uint ready = g.state.bases[0].buildings[0].ready;
             g.Do("click 14");
             Assert.InRange(g.Get<uint>("timeGame"), ready, ready + 1);     // the answer's time, in whole seconds
             Assert.True(Game.Shown("Message"));
             Assert.Equal("The work on\r\n\r\nat base Alpha\r\nis finished.", Game.Text("MessageText"));
-            Assert.Equal(0u, OnServer(g).bases[0].buildings[0].ready);
+            Assert.Equal(0u, g.state.bases[0].buildings[0].ready);
             Assert.True(Game.Shown("MenuMain"));
         }
     }
@@ -219,14 +206,14 @@ public class MenuTests
         using (Game g = new Game())
         {
             g.NewPlayer();
-            server::Player p = OnServer(g);
+            server::Player p = g.state;
             p.bases[0].buildings[0].ready = 0;
             p.bases[0].helicopters[0] = 2 << 14 | 1;
             p.bases[0].countScientists = 3;
             p.level = 4;
             p.sponsorSum = 500;
             p.sponsorCount = 2;
-            Relaunch(g);
+            g.Relaunch();
             g.Do("click 3");
             Assert.Equal("1", Game.Text("MenuBudgetQuantity1"));
             Assert.Equal("200000", Game.Text("MenuBudgetPrice1"));
@@ -250,7 +237,7 @@ public class MenuTests
         using (Game g = new Game())
         {
             g.NewPlayer();
-            uint old = OnServer(g).bases[0].idBase;
+            uint old = g.state.bases[0].idBase;
             g.Do("click 5", "click 501");
             Assert.True(Game.Shown("BaseNameForm"));
             Assert.False(Game.Shown("BaseNameSize"));
@@ -258,7 +245,7 @@ public class MenuTests
             Assert.True(Game.Shown("MenuBuild"));
             Assert.False(Game.Shown("MenuBuild/ButtonBack"));
             Assert.Equal("Beta", Game.Text("NameBase"));
-            Assert.Equal("Beta", OnServer(g).bases[0].name);
+            Assert.Equal("Beta", g.state.bases[0].name);
             Assert.NotEqual(old, g.Get<TalbeVan.Base[]>("bases")[0].idBase);
         }
     }
@@ -273,8 +260,8 @@ public class MenuTests
             Assert.True(Game.Shown("MenuMain"));
             g.Do("click 5", "click 501", "type BaseNameText", "click 102");
             Assert.True(Game.Shown("BaseNameForm"));
-            Assert.Equal("Alpha", OnServer(g).bases[0].name);
-            Assert.Single(OnServer(g).bases[0].buildings);
+            Assert.Equal("Alpha", g.state.bases[0].name);
+            Assert.Single(g.state.bases[0].buildings);
         }
     }
 }
