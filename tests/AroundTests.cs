@@ -215,7 +215,7 @@ public class AroundTests
         using (Game g = new Game())
         {
             // A store for the items to go to, made ready by skipping time
-            g.NewPlayer().Do("click 1", "click 203", "click 806", "click 104", "click 830", "click 800", "click 200", "click 14", "click 104");
+            g.NewPlayer().Do("click 1", "click 203", "click 806", "click 104", "drag 640 360 460 400", "click 830", "click 800", "click 200", "click 14", "click 104");
             g.Do("click 1", "click 207", "down 1314", "run 22");
             Assert.Equal("5", Game.Text("PurchaseGunCount"));
             g.Do("up 1314", "run 50");

@@ -14,18 +14,6 @@ public class BaseTests
         return g.Get<string[]>("constString")[n];
     }
 
-    // A new player at the main menu. The colliders of the base view are scene art the code does not make:
-    // a trigger box on each building and object prototype, and the ground (Pole) a little below them.
-    static Game Start(Game g)
-    {
-        foreach (Transform t in Game.Object("Proto2").transform.children.ToArray())
-        {
-            if (t.gameObject.name.StartsWith("pole")) t.Find("Pole").localPosition = new Vector3(0, -1, 0);
-            else t.gameObject.AddComponent<Collider>().isTrigger = true;
-        }
-        return g.NewPlayer();
-    }
-
     // In the build menu: picks type t, closes its info, drags the view by (dx, dy) pixels and puts it there.
     static void Put(Game g, int t, int dx, int dy)
     {
@@ -36,7 +24,7 @@ public class BaseTests
     // store and workshop, back at the main menu.
     static Game Ready(Game g)
     {
-        Start(g).Do("click 1", "click 203");
+        g.NewPlayer().Do("click 1", "click 203");
         for (int t = 1; t < 8; t++) Put(g, t, 60 * t - 240, 40);
         g.Do("click 800", "click 200");
         Due(g);
@@ -94,7 +82,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1");
+            g.NewPlayer().Do("click 1");
             Assert.True(Game.Shown("MenuBases"));
             Assert.Equal("Alpha", Game.Text("NameBase"));
             NewBase(g, "Beta", 0);
@@ -117,7 +105,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 212");
+            g.NewPlayer().Do("click 1", "click 212");
             Assert.True(Game.Shown("BaseNameForm") && Game.Shown("BaseNameSize"));
             g.Do("type BaseNameText Beta", "pick BaseNameSize 2", "click 102");
             Assert.Equal("Beta", g.state.bases[1].name);
@@ -138,7 +126,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 215");
+            g.NewPlayer().Do("click 1", "click 215");
             Assert.Equal("Alpha", Game.Object("BaseNameInputField").GetComponent<InputField>().text);
             Assert.False(Game.Shown("BaseNameSize"));
             g.Do("type BaseNameText Gamma", "click 102");
@@ -153,7 +141,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 210");
+            g.NewPlayer().Do("click 1", "click 210");
             Assert.Equal(Cs(g, 2) + "Alpha" + Cs(g, 3), Game.Message());
             g.Do("click 104");
             Assert.Equal("Show", Game.Text("ButtonHiddenText"));
@@ -172,7 +160,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 203");
+            g.NewPlayer().Do("click 1", "click 203");
             string[] names = g.Get<string[]>("nameOblect");
             for (int t = 1; t <= 21; t++)
             {
@@ -269,7 +257,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 203");
+            g.NewPlayer().Do("click 1", "click 203");
             foreach (int t in new[] { 1, 2, 4, 5 }) Put(g, t, 60 * t - 180, 40);
             g.Do("click 800", "click 200");
             Due(g);
@@ -290,7 +278,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 212", "type BaseNameText", "click 102");
+            g.NewPlayer().Do("click 1", "click 212", "type BaseNameText", "click 102");
             Assert.True(Game.Shown("BaseNameForm"));
             g.Do("click 103");
             Assert.True(Game.Shown("MenuBases"));
@@ -306,7 +294,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 203");
+            g.NewPlayer().Do("click 1", "click 203");
             g.state.funds = 9999;
             Put(g, 9, 60, 40);      // its answer brings the funds
             g.Do("click 801");
@@ -326,7 +314,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 203", "click 801", "click 104");
+            g.NewPlayer().Do("click 1", "click 203", "click 801", "click 104");
             RawImage put = Game.Object("MenuBuildButtonPut").GetComponent<RawImage>();
             Assert.Equal(Color.red, put.color);         // on the centre building
             g.Do("click 830");
@@ -349,7 +337,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 203");
+            g.NewPlayer().Do("click 1", "click 203");
             server::Base b = g.state.bases[0];
             for (int i = 0; i < 23; i++) b.buildings.Add(new server::Building { tip = 1, posX = (short)(i * 300 - 3000), posZ = -3000 });
             for (int i = 0; i < 98; i++) b.buildings2.Add(new server::Building { tip = 9, posX = (short)(i % 10 * 300 - 3000), posZ = (short)(i / 10 * 300) });
@@ -388,7 +376,7 @@ public class BaseTests
     {
         using (Game g = new Game())
         {
-            Start(g).Do("click 1", "click 203");
+            g.NewPlayer().Do("click 1", "click 203");
             foreach (int t in new[] { 1, 2, 4, 5 }) Put(g, t, 60 * t - 180, 40);
             g.Do("click 800", "click 204", "click 901");     // the laboratory is not finished
             Assert.Equal(Cs(g, 21), Game.Message());

@@ -21,7 +21,13 @@ public class StoreTests
     static void Build(Game g, params int[] types)
     {
         g.Do("click 203");
-        foreach (int t in types) g.Do("click " + (800 + t), "click 104", "click 830");
+        TalbeVan.Base b = Bases(g)[g.Get<byte>("nomBase")];
+        int k = b.countBuildings + b.countBuildings2;      // each put beside the others (drag the view)
+        foreach (int t in types)
+        {
+            g.Do("click " + (800 + t), "click 104", $"drag 640 360 {460 + 60 * (k % 7)} {400 + 60 * (k / 7)}", "click 830");
+            k++;
+        }
         g.Do("click 800", "click 200");
         Skip(g);
     }

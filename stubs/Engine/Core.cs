@@ -102,18 +102,9 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        // The unit prototypes lie under ProtoSoldat (the code hides them by hiding it) and carry the
-        // body collider the code destroys when a unit falls.
-        static readonly string[] unitPrototypes = { "soldat_all", "Tank1", "Tank2", "civil" };
-
         internal static GameObject Blank(string name, Transform parent)
         {
             GameObject g = new GameObject(name) { sceneObject = true };
-            if (parent == null && Array.IndexOf(unitPrototypes, name) >= 0)
-            {
-                parent = Find("ProtoSoldat").transform;
-                g.AddComponent<CapsuleCollider>();
-            }
             if (parent != null) g.transform.SetParent(parent, false);
             return g;
         }

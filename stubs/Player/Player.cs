@@ -24,6 +24,22 @@ public class Player
         Application.persistentDataPath = dataPath;
         game = GameObject.Find("TalbeVan").AddComponent<TalbeVan>();
         game.ip = ip;
+        Scene();
+    }
+
+    // The colliders the scene's art would carry and the code never makes: the unit prototypes' body
+    // colliders (under ProtoSoldat, which the code hides), and a trigger box on each prototype of the
+    // base view (Proto2), over its floor (Pole) laid a little below them.
+    void Scene()
+    {
+        foreach (string u in new[] { "soldat_all", "Tank1", "Tank2", "civil" })
+            GameObject.Find("ProtoSoldat/" + u).AddComponent<CapsuleCollider>();
+        Run(2);     // Start, then Start2, which takes the prototypes
+        foreach (Transform t in GameObject.all.Find(g => g.name == "Proto2").transform.children.ToArray())
+        {
+            if (t.gameObject.name.StartsWith("pole")) t.Find("Pole").localPosition = new Vector3(0, -1, 0);
+            else t.gameObject.AddComponent<Collider>().isTrigger = true;
+        }
     }
 
     public const string help = "click N [name] | down N [name] | up N [name] | cam N | type PATH TEXT | pick PATH N | " +
