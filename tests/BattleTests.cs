@@ -168,7 +168,7 @@ public class BattleTests
             Assert.True(Game.Shown("MenuInBattle"));
             server::Battle b = g.state.battle;
             Assert.Equal(1, b.step);
-            Assert.All(b.aliens, a => Assert.True(a.time < 100));      // they acted: reloaded, shot, moved
+            Assert.All(b.aliens, a => Assert.True(a.time < 100 || a.Down));   // they acted: reloaded, shot, moved
             Assert.All(b.aliens, a => Assert.NotEqual(256, a.arm[0]));  // the magazine is in
             Assert.All(Side(g, "soldierBattle"), s => Assert.True(s.idBase == 0 || s.time == 100));
         }

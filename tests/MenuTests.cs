@@ -94,6 +94,7 @@ public class MenuTests
             g.NewPlayer();
             g.state.technology[0] = 5;      // machine gun m1 and m3
             g.state.technology[30] = 1;     // kind 31, named by a fixed string
+            g.state.technology[1] = 0;      // its magazine unknown
             g.Relaunch();
             g.Do("click 13", "click 710 4");
             Assert.Equal("Machine gun", Row(1));

@@ -44,6 +44,7 @@ public partial class GameServer
                 p.idClient = player.idClient;
                 p.key = player.key;
                 p.nic = player.nic;
+                p.technology[0] = p.technology[1] = 1;  // m1 machine gun and its magazine: the training squad's arms
                 player = p;
                 NewBase(0, 1, inp.getString());
                 break;
