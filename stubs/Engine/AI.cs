@@ -18,11 +18,7 @@ namespace UnityEngine.AI
 
         public float speed { get; set; } = 3.5f;
         public Vector3 velocity { get; private set; }
-        public Vector3 destination
-        {
-            get { return hasPath ? dest : transform.position; }
-            set { dest = value; hasPath = true; }
-        }
+        public Vector3 destination { set { dest = value; hasPath = true; } }
         // Along the floor, so the height of the destination does not count.
         public float remainingDistance { get { return hasPath ? Flat(transform.position).magnitude : 0f; } }
 
@@ -41,8 +37,7 @@ namespace UnityEngine.AI
             Vector3 dir = d / left;
             t.position = p + step * dir;
             velocity = speed * dir;
-            t.rotation = Quaternion.identity;
-            t.Rotate(0, (float)(Math.Atan2(dir.x, dir.z) * 180 / Math.PI), 0);
+            t.rotation = Quaternion.Euler(0, (float)(Math.Atan2(dir.x, dir.z) * 180 / Math.PI), 0);
         }
 
         [ModuleInitializer]
@@ -50,7 +45,7 @@ namespace UnityEngine.AI
         {
             EngineLoop.onFixedStep += () =>
             {
-                made.RemoveAll(a => a.destroyed || a.gameObject.destroyed);
+                made.RemoveAll(a => a.destroyed);
                 foreach (NavMeshAgent a in made.ToArray()) if (a.gameObject.activeInHierarchy) a.Walk(Time.fixedDeltaTime);
             };
             EngineLoop.onReset += () => made.Clear();

@@ -22,7 +22,6 @@ namespace UnityEngine
         {
             if (o == null) return;
             if (o is GameObject g) g.Kill(true);
-            else if (o is Transform) return;
             else
             {
                 if (o is Component c) c.gameObject.components.Remove(c);
@@ -30,11 +29,10 @@ namespace UnityEngine
             }
         }
 
-        // A GameObject is copied with its children and their components (see GameObject.Copy).
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        // Copied with its children and their components (see GameObject.Copy).
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            if (!(original is GameObject g)) return (T)original.Clone();
-            return g.Copy(position, rotation) as T;
+            return original.Copy(position, rotation);
         }
 
         // The first live component of T on an active object.
@@ -54,7 +52,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return o is Object b ? this == b : o == null && this == null; }
         public override int GetHashCode() { return base.GetHashCode(); }
     }
@@ -81,7 +78,7 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartRoutine(this, routine); }
+        public void StartCoroutine(IEnumerator routine) { EngineLoop.StartRoutine(this, routine); }
     }
 
     public class GameObject : Object
@@ -263,45 +260,41 @@ namespace UnityEngine
     // Local position, rotation and scale under the parent; world values are computed from the hierarchy.
     public class Transform : Component
     {
-        Vector3 localPos, scale = Vector3.one;
         Quaternion localRot = Quaternion.identity;
-        Transform up1;
         internal List<Transform> children = new List<Transform>();
 
-        public Transform parent { get { return up1; } }
+        public Transform parent { get; private set; }
+        public Vector3 localPosition { get; set; }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 pos = position, ls = lossyScale;
             Quaternion rot = rotation;
-            if (up1 != null) up1.children.Remove(this);
-            up1 = p;
+            if (parent != null) parent.children.Remove(this);
+            parent = p;
             if (p != null) p.children.Add(this);
             if (!worldPositionStays) return;
             position = pos;
             rotation = rot;
             Vector3 s = p == null ? Vector3.one : p.lossyScale;
-            scale = new Vector3(Div(ls.x, s.x), Div(ls.y, s.y), Div(ls.z, s.z));
+            localScale = new Vector3(Div(ls.x, s.x), Div(ls.y, s.y), Div(ls.z, s.z));
         }
 
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Vector3 localScale { get { return scale; } set { scale = value; } }
-        internal Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-
         public Vector3 position
         {
-            get { return up1 == null ? localPos : up1.TransformPoint(localPos); }
-            set { localPos = up1 == null ? value : up1.InverseTransformPoint(value); }
+            get { return parent == null ? localPosition : parent.TransformPoint(localPosition); }
+            set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
         }
         public Quaternion rotation
         {
-            get { return up1 == null ? localRot : up1.rotation * localRot; }
-            set { localRot = up1 == null ? value : Quaternion.Inverse(up1.rotation) * value; }
+            get { return parent == null ? localRot : parent.rotation * localRot; }
+            set { localRot = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
-        internal Vector3 lossyScale { get { return up1 == null ? scale : Vector3.Scale(up1.lossyScale, scale); } }
+        internal Vector3 lossyScale { get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         internal Vector3 right { get { return rotation * Vector3.right; } }
@@ -309,13 +302,13 @@ namespace UnityEngine
 
         internal Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 q = localPos + localRot * Vector3.Scale(scale, p);
-            return up1 == null ? q : up1.TransformPoint(q);
+            Vector3 q = localPosition + localRot * Vector3.Scale(localScale, p);
+            return parent == null ? q : parent.TransformPoint(q);
         }
         internal Vector3 InverseTransformPoint(Vector3 w)
         {
-            Vector3 q = Quaternion.Inverse(localRot) * ((up1 == null ? w : up1.InverseTransformPoint(w)) - localPos);
-            return new Vector3(Div(q.x, scale.x), Div(q.y, scale.y), Div(q.z, scale.z));
+            Vector3 q = Quaternion.Inverse(localRot) * ((parent == null ? w : parent.InverseTransformPoint(w)) - localPosition);
+            return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
         }
 
         public Matrix4x4 localToWorldMatrix
@@ -364,16 +357,10 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
+        public enum Axis { Horizontal }
 
-        internal Vector2 size;
-
-        // The anchors are not kept, so the size is the size delta.
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) this.size.x = size;
-            else this.size.y = size;
-        }
+        // Nothing is laid out or drawn, so the size goes nowhere.
+        public void SetSizeWithCurrentAnchors(Axis axis, float size) { }
     }
 
     // Not in Unity: the player loop, for the player and the tests.
@@ -409,7 +396,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Application.Reset();
-            UnityEngine.EventSystems.EventSystem.current = null;
             if (onReset != null) onReset();
         }
 
@@ -461,16 +447,15 @@ namespace UnityEngine
 
         // The routine runs at once up to its first yield, then one step a frame after Update (every
         // yielded value, null, WaitForEndOfFrame or WWW, waits one frame).
-        internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e)
+        internal static void StartRoutine(MonoBehaviour b, IEnumerator e)
         {
             if (Step(e)) routines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>(b, e));
-            return new Coroutine();
         }
 
         static bool Step(IEnumerator e)
         {
             try { return e.MoveNext(); }
-            catch (Exception x) { Report(x); return false; }
+            catch (Exception x) { Errors.Add(x); return false; }
         }
 
         static void Send(string message)
@@ -493,13 +478,7 @@ namespace UnityEngine
             MethodInfo m = Method(b.GetType(), name);
             if (m == null) return;
             try { m.Invoke(b, null); }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
-        }
-
-        static void Report(Exception e)
-        {
-            Errors.Add(e);
-            Debug.Log(e);
+            catch (TargetInvocationException e) { Errors.Add(e.InnerException); }
         }
 
         // A parameterless message method declared by the type or a base under MonoBehaviour.

@@ -3,17 +3,17 @@
 // with it, as the code gives colliders no shape of their own. The battlefield floor, the object named
 // "Pole", is an endless flat plane at its height; its fence, "Zabor", is four walls fenceHeight high
 // around it at the field's half size (the shadow camera's size, which the code fits to the field), met
-// from inside. Casts report the nearest enabled collider along the
-// way; at each fixed step, pairs with a trigger that start or stop overlapping get OnTriggerEnter/Exit.
+// from inside. Casts report the nearest enabled collider along the way; at each fixed step, pairs with
+// a trigger that start or stop overlapping get OnTriggerEnter/Exit.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum CollisionDetectionMode { Discrete, ContinuousSpeculative }
-    public enum RigidbodyInterpolation { None, Interpolate }
+    public enum QueryTriggerInteraction { Collide }
+    public enum CollisionDetectionMode { ContinuousSpeculative }
+    public enum RigidbodyInterpolation { Interpolate }
 
     public class Collider : Component
     {
@@ -34,11 +34,11 @@ namespace UnityEngine
         public bool convex { get; set; }
     }
 
-    // With nothing simulated, a body is at rest at once.
+    // It keeps what the code sets; with nothing simulated, a body is at rest at once.
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get { return new Vector3(); } set { } }
-        public Vector3 angularVelocity { get { return new Vector3(); } set { } }
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
         public RigidbodyInterpolation interpolation { get; set; }
@@ -56,33 +56,34 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // Layer masks are not honoured: the code sets no layer on any object.
+        // Layer masks are not honoured: the code sets no layer on any object. Triggers are hit too,
+        // as the code asks where it says (QueryTriggerInteraction.Collide).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
-            return Cast(ray.origin, ray.direction, new Sweep(), out hitInfo, maxDistance, QueryTriggerInteraction.UseGlobal);
+            return Cast(ray.origin, ray.direction, new Sweep(), out hitInfo, maxDistance);
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q)
         {
-            return Cast(ray.origin, ray.direction, new Sweep(), out hitInfo, maxDistance, q);
+            return Cast(ray.origin, ray.direction, new Sweep(), out hitInfo, maxDistance);
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            return Cast(origin, direction, new Sweep(), out hitInfo, maxDistance, QueryTriggerInteraction.UseGlobal);
+            return Cast(origin, direction, new Sweep(), out hitInfo, maxDistance);
         }
         public static bool Linecast(Vector3 start, Vector3 end)
         {
             RaycastHit h;
-            return Cast(start, end - start, new Sweep(), out h, (end - start).magnitude, QueryTriggerInteraction.UseGlobal);
+            return Cast(start, end - start, new Sweep(), out h, (end - start).magnitude);
         }
         public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q)
         {
             Sweep s = new Sweep { r = radius, a = (point2 - point1) / 2 };
-            return Cast((point1 + point2) / 2, direction, s, out hitInfo, maxDistance, q);
+            return Cast((point1 + point2) / 2, direction, s, out hitInfo, maxDistance);
         }
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance)
         {
             Sweep s = new Sweep { a = orientation * new Vector3(halfExtents.x, 0, 0), b = orientation * new Vector3(0, halfExtents.y, 0), c = orientation * new Vector3(0, 0, halfExtents.z) };
-            return Cast(center, direction, s, out hitInfo, maxDistance, QueryTriggerInteraction.UseGlobal);
+            return Cast(center, direction, s, out hitInfo, maxDistance);
         }
 
         // The moving shape, by its reach from its centre along an axis: a ray has none, a sphere r,
@@ -94,8 +95,8 @@ namespace UnityEngine
             public float Reach(Vector3 n) { return r + Math.Abs(Vector3.Dot(a, n)) + Math.Abs(Vector3.Dot(b, n)) + Math.Abs(Vector3.Dot(c, n)); }
         }
 
-        // The shape of a collider: the floor plane, or a box with centre, unit axes and half sizes.
-        internal struct Box
+        // The shape of a collider: the floor plane, the fence, or a box with centre, unit axes and half sizes.
+        struct Box
         {
             public bool floor;
             public float fence;     // the fence's half size
@@ -104,14 +105,14 @@ namespace UnityEngine
             public float[] h;
         }
 
-        internal static Box ShapeOf(Collider col)
+        static Box ShapeOf(Collider col)
         {
             Transform t = col.transform;
             Box b = new Box { c = t.position };
             if (col.gameObject.name == "Pole") { b.floor = true; return b; }
             if (col.gameObject.name == "Zabor")
             {
-                if (shadow == null) shadow = GameObject.all.Find(g => g.name == "CamShadow");
+                GameObject shadow = GameObject.all.Find(g => g.name == "CamShadow");
                 b.fence = shadow == null ? 0 : shadow.GetComponent<Camera>().orthographicSize;
                 return b;
             }
@@ -121,7 +122,7 @@ namespace UnityEngine
             return b;
         }
 
-        static bool Cast(Vector3 o, Vector3 dir, Sweep s, out RaycastHit hit, float maxDistance, QueryTriggerInteraction q)
+        static bool Cast(Vector3 o, Vector3 dir, Sweep s, out RaycastHit hit, float maxDistance)
         {
             hit = new RaycastHit();
             if (dir.magnitude == 0) return false;
@@ -129,7 +130,6 @@ namespace UnityEngine
             float best = maxDistance;
             foreach (Collider col in Colliders())
             {
-                if (q == QueryTriggerInteraction.Ignore && col.isTrigger) continue;
                 Box b = ShapeOf(col);
                 float t = float.NaN;
                 Vector3 n = new Vector3();
@@ -181,12 +181,11 @@ namespace UnityEngine
         }
 
         const float fenceHeight = 2f;
-        static GameObject shadow;
 
         // Every live collider: enabled, on an active object.
-        internal static List<Collider> Colliders()
+        static List<Collider> Colliders()
         {
-            Collider.made.RemoveAll(c => c.destroyed || c.gameObject.destroyed);
+            Collider.made.RemoveAll(c => c.destroyed);
             return Collider.made.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
         }
 
@@ -228,7 +227,7 @@ namespace UnityEngine
         static void Send(Collider to, Collider other, string method)
         {
             if (to == null) return;
-            foreach (Component c in Registry.ComponentsOf(to.gameObject))
+            foreach (Component c in to.gameObject.components.ToArray())
             {
                 try { EngineLoop.Call(c, method, other); }
                 catch (Exception e) { EngineLoop.Errors.Add(e); }
@@ -251,7 +250,7 @@ namespace UnityEngine
             axes.AddRange(b.ax);
             foreach (Vector3 u in a.ax) foreach (Vector3 v in b.ax) axes.Add(Vector3.Cross(u, v));
             foreach (Vector3 l in axes)
-                if (l.sqrMagnitude > 1e-10f && Math.Abs(Vector3.Dot(d, l)) > Reach(a, l) + Reach(b, l)) return false;
+                if (Vector3.Dot(l, l) > 1e-10f && Math.Abs(Vector3.Dot(d, l)) > Reach(a, l) + Reach(b, l)) return false;
             return true;
         }
 
@@ -266,26 +265,7 @@ namespace UnityEngine
         internal static void Hook()
         {
             EngineLoop.onFixedStep += Step;
-            EngineLoop.onReset += () => { touching.Clear(); Collider.made.Clear(); shadow = null; };
-        }
-    }
-
-    // The scene as the stand-ins of physics, rendering and navigation see it (E1's GameObject.all).
-    internal static class Registry
-    {
-        public static List<GameObject> Objects()
-        {
-            List<GameObject> l = new List<GameObject>();
-            foreach (GameObject g in GameObject.all.ToArray()) if (g.activeInHierarchy) l.Add(g);
-            return l;
-        }
-        public static Component[] ComponentsOf(GameObject g) { return g.components.ToArray(); }
-        // The components of type T on active objects.
-        public static List<T> Live<T>() where T : Component
-        {
-            List<T> l = new List<T>();
-            foreach (GameObject g in Objects()) foreach (Component c in ComponentsOf(g)) if (c is T t && t != null) l.Add(t);
-            return l;
+            EngineLoop.onReset += () => { touching.Clear(); Collider.made.Clear(); };
         }
     }
 }

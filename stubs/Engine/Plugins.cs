@@ -98,11 +98,9 @@ namespace Assets.SimpleAndroidNotifications
         public static readonly List<NotificationParams> sent = new List<NotificationParams>();
         static int lastId;
 
-        public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
+        public static void SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
         {
-            NotificationParams p = new NotificationParams { Id = ++lastId, Delay = delay, Title = title, Message = message, Ticker = message, SmallIcon = smallIcon, SmallIconColor = smallIconColor };
-            sent.Add(p);
-            return p.Id;
+            sent.Add(new NotificationParams { Id = ++lastId, Delay = delay, Title = title, Message = message, Ticker = message, SmallIcon = smallIcon, SmallIconColor = smallIconColor });
         }
 
         public static void CancelAll() { sent.Clear(); }

@@ -51,7 +51,8 @@ namespace UnityEngine
             get
             {
                 if (!gameObject.activeInHierarchy) return false;
-                foreach (Camera c in Registry.Live<Camera>()) if (c.enabled && c.Sees(transform.position)) return true;
+                foreach (GameObject g in GameObject.all)
+                    if (g.activeInHierarchy) foreach (Component c in g.components) if (c is Camera cam && cam.enabled && cam.Sees(transform.position)) return true;
                 return false;
             }
         }
@@ -82,8 +83,6 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector2[] uv2 { get; set; } = new Vector2[0];
         public int[] triangles { get; set; } = new int[0];
-
-        public Mesh() { }
 
         // Each vertex normal is the sum of the faces around it, made unit length.
         public void RecalculateNormals()
@@ -125,14 +124,12 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-
-        internal Material() { }
 
         public Vector2 mainTextureOffset { get; set; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
-        public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
+        // Nothing is drawn, so the texture scale goes nowhere.
+        public void SetTextureScale(string name, Vector2 value) { }
     }
 
     public class Texture : Object { }
@@ -144,7 +141,6 @@ namespace UnityEngine
         public int width { get; private set; }
         public int height { get; private set; }
 
-        internal Texture2D() { }
         public Texture2D(int width, int height) { Resize(width, height); }
 
         internal void Resize(int w, int h) { width = w; height = h; px = new Color[w * h]; }

@@ -37,14 +37,7 @@ namespace UnityEngine.UI
         }
 
         public int value { get; set; }
-        public List<OptionData> options { get; set; } = new List<OptionData>();
-
-        internal override void Copied()
-        {
-            List<OptionData> l = new List<OptionData>();
-            foreach (OptionData o in options) l.Add(new OptionData { text = o.text });
-            options = l;
-        }
+        public List<OptionData> options { get; } = new List<OptionData>();
     }
 
     public class RawImage : MonoBehaviour
