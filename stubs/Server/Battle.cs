@@ -1,10 +1,8 @@
 // The game server stand-in: the battle (units 8, 9, 10, the battle load 4/1 and the result 0/10/2).
-// It keeps the one battle a request starts and answers in the layout the client parses
-// (src/TalbeVan.6.cs). The client places the units (10/0) and plays the opponents' side itself; the
-// server only applies what the requests report. Plain choices where the real server decides: the
-// battle is on the base the request names (a copy of it), the opponents are a mirror of the squad
-// (civilians too in state 16), each hit does hitDamage, an action costs the time units the client
-// checks for it, a shot uses one round per bullet, no rating in the result.
+// The client places the units (10/0) and plays the opponents' side itself; the server applies what
+// the requests report. Plain choices where the real server decides: the field is a copy of the
+// request's base, the opponents mirror the squad (civilians too in state 16), a hit does hitDamage,
+// an action costs the time the client checks for it, a bullet uses one round, no rating.
 using System;
 using System.Collections.Generic;
 
@@ -43,7 +41,6 @@ public class Battle
 
 public partial class GameServer
 {
-    private const byte plainStat = 100;     // timeMax, energyMax, healthMax of a new soldier
     private const byte hitDamage = 50;
     private const byte shotTime = 30;       // the client's timeArm (TalbeVan.Vars.cs); aimed ×1.5
     private const byte optMessage = 255;    // answer byte 22: the client asks 0/0 next
@@ -62,10 +59,7 @@ public partial class GameServer
                 battle = NewBattle(1, b);
                 for (int i = 0; i < 4; i++)
                 {
-                    Soldier s = new Soldier();
-                    s.idSoldier = (ushort)(i + 1);
-                    s.idBase = b.idBase;
-                    s.timeMax = s.energyMax = s.healthMax = plainStat;
+                    Soldier s = NewSoldier(b.idBase, (ushort)(i + 1));
                     s.arm[0] = 1 << 8;      // a machine gun, empty
                     s.arm[3] = 2 << 8 | 255;    // and its full magazine
                     battle.own.Add(NewUnit(s, b.idBase));
@@ -84,7 +78,7 @@ public partial class GameServer
                 battle = null;
                 break;
             default:                        // 4 against NPCs, 40, 41, 43 the search: the first crew
-                Soldier c = player.soldiers.Find(s => s.nomerHelicopter < 100 && FindBase(s.idBase) != null && FindBase(s.idBase).fHidden == 0);
+                Soldier c = player.soldiers.Find(s => s.nomerHelicopter < 100 && FindBase(s.idBase)?.fHidden == 0);
                 if (battle == null && c != null) Mission(2, FindSlot(c.idBase) * 3 + c.nomerHelicopter);
                 break;
         }
@@ -167,14 +161,9 @@ public partial class GameServer
         outp.saveByte(battle.field.tip);
         WriteBuildings(battle.field);
         WriteBuildings2(battle.field);
-        WriteGround(battle.ground);
+        WriteGround(battle.ground, true);
         outp.saveUShort((ushort)battle.smoke.Count);
-        foreach (Ground g in battle.smoke)
-        {
-            outp.saveShort(g.posX);
-            outp.saveShort(g.posZ);
-            outp.saveByte((byte)g.arm);
-        }
+        foreach (Ground g in battle.smoke) WriteSmoke(g);
         outp.saveByte((byte)battle.own.Count);
         foreach (Unit u in battle.own) WriteUnit(u);
         outp.saveByte((byte)(battle.aliens.Count + battle.civilians.Count));
@@ -199,10 +188,24 @@ public partial class GameServer
         outp.saveUShort(u.arm, 12);
     }
 
-    private void WriteGround(List<Ground> list)     // u16 n; n×GROUND
+    private void WriteGround(List<Ground> list, bool wide)     // u16 (wide) or u8 n; n×GROUND
     {
-        outp.saveUShort((ushort)list.Count);
-        foreach (Ground g in list) WriteGroundOne(g);
+        if (wide) outp.saveUShort((ushort)list.Count);
+        else outp.saveByte((byte)list.Count);
+        foreach (Ground g in list)
+        {
+            outp.saveShort(g.posX);
+            outp.saveShort(g.posZ);
+            outp.saveShort(g.rotY);
+            outp.saveUShort(g.arm);
+        }
+    }
+
+    private void WriteSmoke(Ground g)       // SMOKE
+    {
+        outp.saveShort(g.posX);
+        outp.saveShort(g.posZ);
+        outp.saveByte((byte)g.arm);
     }
 
     private Unit FindUnit(uint idBase, ushort idSoldier)
@@ -262,16 +265,7 @@ public partial class GameServer
             outp.saveUShort(u.idSoldier);
             outp.saveByte(u.health);
         }
-        outp.saveByte((byte)dropped.Count);
-        foreach (Ground g in dropped) WriteGroundOne(g);
-    }
-
-    private void WriteGroundOne(Ground g)
-    {
-        outp.saveShort(g.posX);
-        outp.saveShort(g.posZ);
-        outp.saveShort(g.rotY);
-        outp.saveUShort(g.arm);
+        WriteGround(dropped, false);
     }
 
     // A side with no unit standing ends the battle: victory when no alien stands, else defeat.
@@ -304,12 +298,11 @@ public partial class GameServer
                 case 1:
                     u.posRY = inp.getShort();
                     inp.nomOut += 6;        // muzzle
-                    int n = Bullets(u.arm[0] >> 8 & 63, command), last = 0;
+                    int n = Bullets(u.arm[0] >> 8 & 63, command);
                     for (i = 0; i < n; i++)
                     {
                         inp.getShort();
-                        last = inp.getByte();
-                        if (last > 0) Hit(FindUnit(inp.getUInt(), inp.getUShort()), hit, dropped);
+                        if (inp.getByte() > 0) Hit(FindUnit(inp.getUInt(), inp.getUShort()), hit, dropped);
                     }
                     n = inp.nomOut < inp.buf.Length ? inp.getByte() : 0;   // a chemical shell's targets
                     for (i = 0; i < n; i++)
@@ -421,9 +414,7 @@ public partial class GameServer
                 WriteHits(hit, dropped);
                 break;
             case 11:                        // a unit of the player's that went down: what it left
-                if (!battle.own.Contains(u) || !u.Down) break;
-                outp.saveByte((byte)dropped.Count);
-                foreach (Ground g in dropped) WriteGroundOne(g);
+                if (battle.own.Contains(u) && u.Down) WriteGround(dropped, false);
                 break;
             case 12:
                 outp.saveShort(nom);
@@ -441,10 +432,7 @@ public partial class GameServer
                 break;
             case 17:
                 outp.saveByte(smoke == null ? (byte)0 : (byte)1);
-                if (smoke == null) break;
-                outp.saveShort(smoke.posX);
-                outp.saveShort(smoke.posZ);
-                outp.saveByte((byte)smoke.arm);
+                if (smoke != null) WriteSmoke(smoke);
                 break;
         }
     }

@@ -1,6 +1,6 @@
 // The game server stand-in (shared/design.md): takes one request per connection, checks the key,
 // decodes it with the client's key, verifies the checksum and answers in the layout the client
-// parses (shared/protocol.md). The units are answered in Units.cs, one method per unit.
+// parses (shared/protocol.md). The units are answered in Units.cs and Battle.cs, one method a unit.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -11,7 +11,8 @@ public partial class GameServer
 {
     private const long keyGame = 7809631442206419059;
     private const uint readyDelay = 5;      // seconds until a thing that takes time is ready
-    private const byte optNone = 1;         // answer byte 22: nothing follows
+    private const byte plainStat = 100;     // timeMax, energyMax, healthMax of a new soldier
+    private const byte optNone = 1;         // answer byte 22: no follow-up request
     private const byte optCheck = 0;        // answer byte 22: the client runs its ready checks (11/x, 16/2)
     private const byte noAnswer = 99;       // an f20 the client has no case for: only the time is applied
 
@@ -98,7 +99,6 @@ public partial class GameServer
         inp = new SaveVars(len);
         Buffer.BlockCopy(data, 0, inp.buf, 0, len);
         outp = new SaveVars(65536);
-        outp.openSend();
         inp.nomOut = 14;
         uint id = inp.getUInt();
         if (id != 0)
@@ -252,10 +252,10 @@ public partial class GameServer
         }
     }
 
-    private void WriteSoldier(Soldier s)    // SOL
+    private void WriteSoldier(Soldier s, bool idBase)   // SOL (7/5: without the idBase)
     {
         outp.saveUShort(s.idSoldier);
-        outp.saveUInt(s.idBase);
+        if (idBase) outp.saveUInt(s.idBase);
         outp.saveUInt(s.ready);
         outp.saveByte(s.nomerHelicopter);
         outp.saveByte(s.timeMax);
@@ -270,8 +270,20 @@ public partial class GameServer
         outp.saveByte((byte)player.soldiers.Count);
         foreach (Soldier s in player.soldiers)
         {
-            WriteSoldier(s);
+            WriteSoldier(s, true);
         }
+    }
+
+    // The 6/x answer's base part: funds; 4×HELI; u32 idBase; u8 soldiers, scientists, technicians; store.
+    private void WriteStaff(Base b)
+    {
+        outp.saveInt(player.funds);
+        WriteHelicopters();
+        outp.saveUInt(b.idBase);
+        outp.saveByte(CountSoldiers(b));
+        outp.saveByte(b.countScientists);
+        outp.saveByte(b.countTechnicians);
+        WriteStore(b);
     }
 
     private void WriteBase(Base b)          // BASE
@@ -324,10 +336,10 @@ public partial class GameServer
         return (byte)player.soldiers.FindAll(s => s.idBase == b.idBase && (s.shield & 63) < 16).Count;
     }
 
-    private Soldier NewSoldier(uint idBase)
+    private Soldier NewSoldier(uint idBase, ushort idSoldier)
     {
         Soldier s = new Soldier();
-        s.idSoldier = ++nextSoldier;
+        s.idSoldier = idSoldier;
         s.idBase = idBase;
         s.timeMax = s.energyMax = s.healthMax = plainStat;
         return s;

@@ -154,7 +154,7 @@ public partial class GameServer
             ushort[] c = new ushort[12];
             for (i = 0; i < 12; i++) c[i] = inp.getUShort();
             int old = player.soldiers.Count;
-            for (i = 0; i < c[0] && player.soldiers.Count < 104; i++) player.soldiers.Add(NewSoldier(b.idBase));
+            for (i = 0; i < c[0] && player.soldiers.Count < 104; i++) player.soldiers.Add(NewSoldier(b.idBase, ++nextSoldier));
             b.countScientists = (byte)Math.Min(b.countScientists + c[1], 255);
             b.countTechnicians = (byte)Math.Min(b.countTechnicians + c[2], 255);
             for (i = 0; i < 3; i++)
@@ -171,14 +171,8 @@ public partial class GameServer
             }
             Answer(6, 0, optCheck);
             outp.saveByte(1);
-            outp.saveInt(player.funds);
-            WriteHelicopters();
-            outp.saveUInt(b.idBase);
-            outp.saveByte(CountSoldiers(b));
-            outp.saveByte(b.countScientists);
-            outp.saveByte(b.countTechnicians);
-            WriteStore(b);
-            for (i = old; i < player.soldiers.Count; i++) WriteSoldier(player.soldiers[i]);   // the new ones
+            WriteStaff(b);
+            for (i = old; i < player.soldiers.Count; i++) WriteSoldier(player.soldiers[i], true);   // the new ones
             return;
         }
         n = inp.getByte();                  // soldiers
@@ -230,13 +224,7 @@ public partial class GameServer
         }
         b.store.RemoveAll(e => e.count == 0);
         Answer(6, command, optCheck);
-        outp.saveInt(player.funds);
-        WriteHelicopters();
-        outp.saveUInt(b.idBase);
-        outp.saveByte(CountSoldiers(b));
-        outp.saveByte(b.countScientists);
-        outp.saveByte(b.countTechnicians);
-        WriteStore(b);
+        WriteStaff(b);
         WriteSoldiers();
     }
 
@@ -300,7 +288,7 @@ public partial class GameServer
                     NoAnswer();
                     return;
                 }
-                s = NewSoldier(b.idBase);
+                s = NewSoldier(b.idBase, ++nextSoldier);
                 s.nomerHelicopter = (byte)v;
                 s.shield = (byte)(a >> 8);
                 player.soldiers.Add(s);
@@ -344,14 +332,7 @@ public partial class GameServer
                 break;
             case 5:
                 WriteStore(b);
-                outp.saveUShort(s.idSoldier);
-                outp.saveUInt(s.ready);
-                outp.saveByte(s.nomerHelicopter);
-                outp.saveByte(s.timeMax);
-                outp.saveByte(s.energyMax);
-                outp.saveByte(s.healthMax);
-                outp.saveByte(s.shield);
-                outp.saveUShort(s.arm, 12);
+                WriteSoldier(s, false);
                 break;
             case 6:
                 outp.saveUShort(s.idSoldier);
@@ -439,9 +420,6 @@ public partial class GameServer
                 WriteJobs(b.product);
                 WriteStore(b);              // u8 0 = store not sent
                 break;
-            default:
-                NoAnswer();
-                break;
         }
     }
 
@@ -482,15 +460,21 @@ public partial class GameServer
             WriteJobs(b.research);
             return;
         }
-        if (b == null)
+        SetCounts(12, idBase, b?.research);
+    }
+
+    // 12/1, 14/1: the staff of each entry (u8 each, no count prefix); answered with the list.
+    private void SetCounts(byte unit, uint idBase, List<Job> list)
+    {
+        if (list == null)
         {
             NoAnswer();
             return;
         }
-        for (int i = 0; i < b.research.Count && inp.nomOut < inp.buf.Length; i++) b.research[i].count = inp.getByte();
-        Answer(12, 1, optCheck);
+        for (int i = 0; i < list.Count && inp.nomOut < inp.buf.Length; i++) list[i].count = inp.getByte();
+        Answer(unit, 1, optCheck);
         outp.saveUInt(idBase);
-        WriteJobs(b.research);
+        WriteJobs(list);
     }
 
     private Job NewJob(ushort code)
@@ -527,15 +511,7 @@ public partial class GameServer
             WriteJobs(b.product);
             return;
         }
-        if (b == null)
-        {
-            NoAnswer();
-            return;
-        }
-        for (int i = 0; i < b.product.Count && inp.nomOut < inp.buf.Length; i++) b.product[i].count = inp.getByte();
-        Answer(14, 1, optCheck);
-        outp.saveUInt(idBase);
-        WriteJobs(b.product);
+        SetCounts(14, idBase, b?.product);
     }
 
     // 15/0 skip time to the time sent; answered with the hidden state of all bases (15).
