@@ -6,15 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The jobs beside the screens: options, saved login, language, reminder, share, rate, quit,
-// reconnect, long press, FPS counter.
+// The jobs beside the screens: options (J10), saved login and options (J53), language (J54),
+// reminder (J52), share (J8), rate (J6), quit (J7), reconnect (J55), long press (J56), FPS counter (J57).
 public class AroundTests
 {
-    static T Field<T>(Player p, string field)
-    {
-        return (T)typeof(TalbeVan).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p.game);
-    }
-
     static int Picked(string dropdown)
     {
         return Game.Object(dropdown).GetComponent<Dropdown>().value;
@@ -29,9 +24,9 @@ public class AroundTests
             Assert.True(Game.Shown("MenuMain"));
             Assert.False(Game.Shown("MenuOptions"));
             Assert.Equal(60, Application.targetFrameRate);
-            Player p = g.Relaunch().player;
+            g.Relaunch();
             Assert.Equal(60, Application.targetFrameRate);
-            p.Do("click 12");
+            g.Do("click 12");
             Assert.Equal(new[] { 1, 7, 3 }, new[] { Picked("FPS"), Picked("SpeedTrace"), Picked("Volume") });
             Assert.False(Game.Object("FlagSpec").GetComponent<Toggle>().isOn);
         }
@@ -60,7 +55,7 @@ public class AroundTests
             s.saveInt(11);
             s.saveBool(true);
             s.close();
-            g.Relaunch().player.Do("click 12");
+            g.Relaunch().Do("click 12");
             Assert.Equal(new[] { 0, 4, 3 }, new[] { Picked("FPS"), Picked("SpeedTrace"), Picked("Volume") });
             Assert.False(Game.Object("FlagSpec").GetComponent<Toggle>().isOn);
         }
@@ -72,17 +67,17 @@ public class AroundTests
         using (Game g = new Game())
         {
             // A training battle left at once: its result comes as a message with its time
-            g.NewPlayer().Do("click 2", "click 301", "click 104", "click 105", "click 1704", "click 104");
+            g.NewPlayer().Training().Do("click 1704", "click 104");
             Assert.True(Game.Shown("MenuResult"));
             ulong time = g.Get<ulong>("messageTime");
             uint id = g.Get<uint>("idClient");
             Assert.NotEqual(0ul, time);
-            Player p = g.Relaunch().player;
+            g.Relaunch();
             Assert.False(Game.Shown("NicForm"));
             Assert.True(Game.Shown("MenuMain"));
             Assert.Equal("Bob", Game.Text("Nic"));
-            Assert.Equal(id, Field<uint>(p, "idClient"));
-            Assert.Equal(time, Field<ulong>(p, "messageTime"));
+            Assert.Equal(id, g.Get<uint>("idClient"));
+            Assert.Equal(time, g.Get<ulong>("messageTime"));
         }
     }
 
@@ -159,7 +154,7 @@ public class AroundTests
             g.Do("click 6");
             Assert.True(Application.quitCalled);
             Application.quitCalled = false;
-            g.Do("click 2", "click 301", "click 104", "click 105", "back");
+            g.Training().Do("back");
             Assert.Equal("The battle is still going on.\nQuit the game?", Game.Text("MessageText"));
             g.Do("click 104");
             Assert.True(Application.quitCalled);
@@ -215,7 +210,7 @@ public class AroundTests
         using (Game g = new Game())
         {
             // A store for the items to go to, made ready by skipping time
-            g.NewPlayer().Do("click 1", "click 203", "click 806", "click 104", "drag 640 360 460 400", "click 830", "click 800", "click 200", "click 14", "click 104");
+            g.NewPlayer().Do("click 1", "click 203").Put(6, -180, 40).Do("click 800", "click 200", "click 14", "click 104");
             g.Do("click 1", "click 207", "down 1314", "run 22");
             Assert.Equal("5", Game.Text("PurchaseGunCount"));
             g.Do("up 1314", "run 50");

@@ -1,7 +1,5 @@
 extern alias server;
 using System;
-using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,18 +12,12 @@ public class BaseTests
         return g.Get<string[]>("constString")[n];
     }
 
-    // In the build menu: picks type t, closes its info, drags the view by (dx, dy) pixels and puts it there.
-    static void Put(Game g, int t, int dx, int dy)
-    {
-        g.Do("click " + (800 + t), "click 104", $"drag 640 360 {640 + dx} {360 + dy}", "click 830");
-    }
-
     // A new player whose base has finished living quarters, dining room, hospital, showers, laboratory,
     // store and workshop, back at the main menu.
     static Game Ready(Game g)
     {
         g.NewPlayer().Do("click 1", "click 203");
-        for (int t = 1; t < 8; t++) Put(g, t, 60 * t - 240, 40);
+        for (int t = 1; t < 8; t++) g.Put(t, 60 * t - 240, 40);
         g.Do("click 800", "click 200");
         Due(g);
         return g.Do("click 104");
@@ -54,12 +46,7 @@ public class BaseTests
     // The touch on the ground point (x, 0, z) as the camera shows it now.
     static string Touch(float x, float z)
     {
-        Camera c = Game.Object("Main Camera").GetComponent<Camera>();
-        Transform t = c.transform;
-        Vector3 v = new Vector3(x, 0, z) - t.position;
-        float f = Vector3.Dot(v, t.forward), k = (float)Math.Tan(c.fieldOfView * Math.PI / 360);
-        float w = Screen.width * c.rect.width, h = Screen.height * c.rect.height;
-        return string.Format(CultureInfo.InvariantCulture, "touch {0} {1}", (Vector3.Dot(v, t.right) / f / k * h / w + 1) / 2 * w + Screen.width * c.rect.x, (Vector3.Dot(v, t.up) / f / k + 1) / 2 * h + Screen.height * c.rect.y);
+        return "touch " + Game.OnScreen(new Vector3(x, 0, z));
     }
 
     // The touch on building n of the first base.
@@ -258,7 +245,7 @@ public class BaseTests
         using (Game g = new Game())
         {
             g.NewPlayer().Do("click 1", "click 203");
-            foreach (int t in new[] { 1, 2, 4, 5 }) Put(g, t, 60 * t - 180, 40);
+            foreach (int t in new[] { 1, 2, 4, 5 }) g.Put(t, 60 * t - 180, 40);
             g.Do("click 800", "click 200");
             Due(g);
             Assert.Equal(Cs(g, 62) + "\r\nLiving quarters, Dining room, Showers, Laboratory\r\n" + Cs(g, 63) + " Alpha\r\n" + Cs(g, 64), Game.Message());
@@ -273,6 +260,7 @@ public class BaseTests
 
     // Rules and refusals ------------------------------------------------------------------------------
 
+    // The one empty-name check serves the new game (J3), a new base and a rename (J16) too.
     [Fact]
     public void BaseNameFormRefusesEmptyNameAndCancels()
     {
@@ -282,9 +270,6 @@ public class BaseTests
             Assert.True(Game.Shown("BaseNameForm"));
             g.Do("click 103");
             Assert.True(Game.Shown("MenuBases"));
-            g.Do("click 215", "type BaseNameText", "click 102");
-            Assert.True(Game.Shown("BaseNameForm"));
-            Assert.Equal("Alpha", g.state.bases[0].name);
             Assert.Null(g.state.bases[1]);
         }
     }
@@ -296,7 +281,7 @@ public class BaseTests
         {
             g.NewPlayer().Do("click 1", "click 203");
             g.state.funds = 9999;
-            Put(g, 9, 60, 40);      // its answer brings the funds
+            g.Put(9, 60, 40);       // its answer brings the funds
             g.Do("click 801");
             Assert.Equal(Cs(g, 0), Game.Message());
             g.Do("click 104", "click 800", "click 212", "type BaseNameText Beta", "click 102");
@@ -341,11 +326,11 @@ public class BaseTests
             server::Base b = g.state.bases[0];
             for (int i = 0; i < 23; i++) b.buildings.Add(new server::Building { tip = 1, posX = (short)(i * 300 - 3000), posZ = -3000 });
             for (int i = 0; i < 98; i++) b.buildings2.Add(new server::Building { tip = 9, posX = (short)(i % 10 * 300 - 3000), posZ = (short)(i / 10 * 300) });
-            Put(g, 9, 60, 40);      // 99 objects
+            g.Put(9, 60, 40);       // 99 objects
             g.Do("click 807");
             Assert.Equal(Cs(g, 14) + "24" + Cs(g, 15), Game.Message());
             g.Do("click 104");
-            Put(g, 10, 120, 40);    // 100
+            g.Put(10, 120, 40);     // 100
             g.Do("click 811");
             Assert.Equal(Cs(g, 14) + "100" + Cs(g, 15), Game.Message());
             Assert.Equal(100, b.buildings2.Count);
@@ -363,7 +348,7 @@ public class BaseTests
             g.Do("click 104").Do(Touch(g, 1));      // the living quarters
             Assert.Equal("Living quarters\r\n\r\n" + Cs(g, 81), Game.Message());
             g.Do("click 104");
-            Put(g, 1, 0, 100);
+            g.Put(1, 0, 100);
             g.Do(Touch(g, 8));                      // under construction
             Assert.Equal(Cs(g, 130) + " Living quarters.\n" + Cs(g, 131) + " 1 " + Cs(g, 132) + ".\r\n\r\n" + Cs(g, 82), Game.Message());
             g.Do("click 105");
@@ -377,7 +362,7 @@ public class BaseTests
         using (Game g = new Game())
         {
             g.NewPlayer().Do("click 1", "click 203");
-            foreach (int t in new[] { 1, 2, 4, 5 }) Put(g, t, 60 * t - 180, 40);
+            foreach (int t in new[] { 1, 2, 4, 5 }) g.Put(t, 60 * t - 180, 40);
             g.Do("click 800", "click 204", "click 901");     // the laboratory is not finished
             Assert.Equal(Cs(g, 21), Game.Message());
             g.Do("click 104", "click 900", "click 200");

@@ -1,8 +1,6 @@
 extern alias server;
 using System;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Issue 8: the player's actions in battle: select (J35), move (J36), fire (J37), shock (J38), hack (J39),
@@ -14,25 +12,14 @@ public class BattleActionTests
         medkit = 23 << 8, smokeBomb = 24 << 8, body = 31 << 8, stim = 32 << 8, combatStim = 63 << 8;
     const string noTime = "Not enough time units!";
 
-    static server::Battle OnServer(Game g)
-    {
-        return g.state.battle;
-    }
-
-    static Game Training()
-    {
-        return new Game().NewPlayer().Do("click 2", "click 301", "click 104", "click 105");
-    }
-
     // A training battle changed on the server (every technology known, so that the fire options
     // show), then the game started again, so that the battle load brings the change.
     static Game Battle(Action<server::Battle> change)
     {
-        Game g = Training();
+        Game g = new Game().NewPlayer().Training();
         Array.Fill(g.state.technology, (byte)255);
-        change(OnServer(g));
-        typeof(Game).GetField("player").SetValue(g, new Player(g.data, Game.ip));
-        return g.Do("run 50");
+        change(g.state.battle);
+        return g.Relaunch();
     }
 
     static void Arm(server::Unit u, params ushort[] arm)
@@ -58,14 +45,10 @@ public class BattleActionTests
         return g.Get<TalbeVan.Soldier[]>("soldierAlien")[i];
     }
 
-    // Frames until the action is over; a unit falling waits for its animation event.
+    // Frames until the action is over.
     static void Settle(Game g)
     {
-        for (int i = 0; i < 5000 && g.Get<ushort>("stateMenu0") != 0; i++)
-        {
-            g.player.Run(1);
-            if ((g.Get<ushort>("stateMenu0") & 1024) != 0) g.Do("event FallEnd");
-        }
+        g.RunUntil(() => g.Get<ushort>("stateMenu0") == 0, 5000);
         Assert.Equal(0, g.Get<ushort>("stateMenu0"));
     }
 
@@ -80,31 +63,14 @@ public class BattleActionTests
         return o + Array.Find(at, d => Array.TrueForAll(all, s => s.GO == null || (s.GO.transform.position - o - d).magnitude > 1.5f));
     }
 
-    // The screen point (pixels) where the battle camera shows a point of the field.
-    static string OnScreen(Vector3 p)
-    {
-        Camera c = Game.Object("Main Camera").GetComponent<Camera>();
-        Transform t = c.transform;
-        Vector3 v = p - t.position;
-        float z = Vector3.Dot(v, t.forward.normalized), k = (float)Math.Tan(c.fieldOfView * Math.PI / 360) * z;
-        float x = Vector3.Dot(v, t.right.normalized) / (k * Screen.width / Screen.height), y = Vector3.Dot(v, t.up.normalized) / k;
-        return Math.Round((x + 1) / 2 * Screen.width) + " " + Math.Round((y + 1) / 2 * Screen.height);
-    }
-
-    // The chooser's entry i, or null where it is not listed.
-    static string Choice(int i)
-    {
-        return Game.Shown("MenuChooseContent/" + i) ? Game.Text("MenuChooseContent/" + i + "/Text") : null;
-    }
-
     // J35
     [Fact]
     public void TapOrNextSelectsAnOwnUnit()
     {
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             Vector3 p = Own(g, 1).GO.transform.position;
-            g.Do("touch " + OnScreen(p));
+            g.Do("touch " + Game.OnScreen(p));
             Assert.Equal(1, g.Get<short>("nomSoldier"));
             Assert.Equal("Aaron Adler", Game.Text("MenuInBattleHeader"));
             Vector3 r = Game.Object("rings").transform.position;
@@ -119,17 +85,17 @@ public class BattleActionTests
     [Fact]
     public void DoubleTapWalksTheUnitThere()
     {
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             TalbeVan.Soldier s = Own(g, 0);
             Vector3 to = Free(g, 0);
-            g.Do("touch " + OnScreen(to) + "; touch " + OnScreen(to));
+            g.Do("touch " + Game.OnScreen(to) + "; touch " + Game.OnScreen(to));
             Settle(g);
             Assert.True((s.GO.transform.position - to).magnitude < 0.3f);
             Assert.InRange(s.time, 80, 99);
             Assert.InRange(s.energy, 90, 99);
             Assert.Equal("" + s.time, Game.Text("MenuInBattleTimeText/TextInfo"));
-            server::Unit u = OnServer(g).own[0];
+            server::Unit u = g.state.battle.own[0];
             Assert.Equal(new[] { s.posX, s.posZ, s.time, s.energy }, new[] { u.posX, u.posZ, u.time, u.energy });
         }
     }
@@ -148,7 +114,7 @@ public class BattleActionTests
         }))
         {
             g.Do("click 1701");
-            Assert.Equal(new[] { "Single shot [30]", "Double shot [45]" }, new[] { Choice(0), Choice(1) });
+            Assert.Equal(new[] { "Single shot [30]", "Double shot [45]" }, new[] { Game.Choice(0), Game.Choice(1) });
             g.Do("click 710 1", "drag 0 360 1280 360");
             Assert.Equal(4500, Own(g, 0).posRY);
             g.Do("click 1705");
@@ -157,7 +123,7 @@ public class BattleActionTests
             Assert.Equal("253", Game.Text("MenuInBattleArm/Amm"));
             Assert.Equal(100, Alien(g, 0).health);
             Assert.Equal(3, g.Get<ushort>("countGround"));                  // its gun, magazine and body
-            Assert.True(OnServer(g).aliens[0].Down);
+            Assert.True(g.state.battle.aliens[0].Down);
         }
     }
 
@@ -173,12 +139,12 @@ public class BattleActionTests
         }))
         {
             g.Do("click 1701");
-            Assert.Equal("Stun strike [30]", Choice(0));
+            Assert.Equal("Stun strike [30]", Game.Choice(0));
             g.Do("click 710 0", "click 1705", "event ShockerEnd");
             Settle(g);
             Assert.Equal("70", Game.Text("MenuInBattleTimeText/TextInfo"));
             Assert.Equal(50, Alien(g, 0).health);
-            Assert.Equal(50, OnServer(g).aliens[0].health);
+            Assert.Equal(50, g.state.battle.aliens[0].health);
         }
     }
 
@@ -197,13 +163,13 @@ public class BattleActionTests
         {
             Game.Object("" + (100 + n)).AddComponent<MeshCollider>();
             g.Do("click 1701");
-            Assert.Equal("Chop [48]", Choice(0));
+            Assert.Equal("Chop [48]", Game.Choice(0));
             g.Do("click 710 0");
             for (int i = 0; i < 19; i++) g.Do("event HackEnd");
             Settle(g);
             Assert.Equal("52", Game.Text("MenuInBattleTimeText/TextInfo"));
             Assert.Equal(23, g.Get<TalbeVan.Base[]>("bases")[g.Get<byte>("nomBase")].buildings2[n].tip);
-            Assert.Equal(23, OnServer(g).field.buildings2[n].tip);
+            Assert.Equal(23, g.state.battle.field.buildings2[n].tip);
         }
     }
 
@@ -214,15 +180,15 @@ public class BattleActionTests
         using (Game g = Battle(b => Arm(b.own[0], gun | 10)))
         {
             g.Do("click 1701");
-            Assert.Equal("Throw [18]", Choice(2));
+            Assert.Equal("Throw [18]", Game.Choice(2));
             g.Do("click 710 2");
             Assert.Equal("Throw the weapon you are holding?", Game.Text("MessageText"));
             g.Do("click 104", "event ThrowEnd", "run 5");
             Assert.Equal("Empty hands", Game.Text("MenuInBattleArm/Text"));
             Assert.Equal(1, g.Get<ushort>("countGround"));
             Assert.Equal(gun | 10, g.Get<TalbeVan.Ground[]>("ground")[0].arm);
-            Assert.Equal(gun | 10, OnServer(g).ground[0].arm);
-            Assert.Equal(0, OnServer(g).own[0].arm[0]);
+            Assert.Equal(gun | 10, g.state.battle.ground[0].arm);
+            Assert.Equal(0, g.state.battle.own[0].arm[0]);
         }
     }
 
@@ -233,7 +199,7 @@ public class BattleActionTests
         using (Game g = Battle(b => Arm(b.own[0], gun, 0, 0, ammo | 255, ammo | 100)))
         {
             g.Do("click 1701");
-            Assert.Equal("Reload [20]", Choice(3));
+            Assert.Equal("Reload [20]", Game.Choice(3));
             g.Do("click 710 3");
             Assert.Equal("255", Game.Text("MenuInBattleArm/Amm"));
             Assert.Equal("80", Game.Text("MenuInBattleTimeText/TextInfo"));
@@ -241,7 +207,7 @@ public class BattleActionTests
             Assert.Equal("The weapon is still loaded. Reload anyway?", Game.Text("MessageText"));
             g.Do("click 104");
             Assert.Equal("100", Game.Text("MenuInBattleArm/Amm"));
-            Assert.Equal(new ushort[] { gun | 100, 0, 0, 0, 0 }, OnServer(g).own[0].arm[..5]);
+            Assert.Equal(new ushort[] { gun | 100, 0, 0, 0, 0 }, g.state.battle.own[0].arm[..5]);
         }
     }
 
@@ -252,11 +218,11 @@ public class BattleActionTests
         using (Game g = Battle(b => Arm(b.own[0], gun | 10, pistol | 20)))
         {
             g.Do("click 1701", "click 710 4");
-            Assert.Equal(new[] { "Laser pistol m1  amm 20", "Empty hands" }, new[] { Choice(1), Choice(2) });
+            Assert.Equal(new[] { "Laser pistol m1  amm 20", "Empty hands" }, new[] { Game.Choice(1), Game.Choice(2) });
             g.Do("click 710 1");
             Assert.Equal("Laser pistol m1", Game.Text("MenuInBattleArm/Text"));
             Assert.Equal("76", Game.Text("MenuInBattleTimeText/TextInfo"));
-            Assert.Equal(new ushort[] { pistol | 20, gun | 10 }, OnServer(g).own[0].arm[..2]);
+            Assert.Equal(new ushort[] { pistol | 20, gun | 10 }, g.state.battle.own[0].arm[..2]);
         }
     }
 
@@ -277,8 +243,8 @@ public class BattleActionTests
             Assert.True(cloud.GO.activeInHierarchy);
             Assert.Equal(new[] { 500, 500, 128 + 2 }, new int[] { cloud.posX, cloud.posZ, cloud.time });
             Assert.Equal("76", Game.Text("MenuInBattleTimeText/TextInfo"));
-            Assert.Single(OnServer(g).smoke);
-            Assert.Equal(0, OnServer(g).own[0].arm[3]);
+            Assert.Single(g.state.battle.smoke);
+            Assert.Equal(0, g.state.battle.own[0].arm[3]);
         }
     }
 
@@ -294,7 +260,7 @@ public class BattleActionTests
             Assert.Equal("Inject the combat stimulant?", Game.Text("MessageText"));
             g.Do("click 104");
             Assert.Equal("52", Game.Text("MenuInBattleTimeText/TextInfo"));
-            Assert.Equal(new ushort[] { 0, 0 }, OnServer(g).own[0].arm[3..5]);
+            Assert.Equal(new ushort[] { 0, 0 }, g.state.battle.own[0].arm[3..5]);
         }
     }
 
@@ -313,18 +279,17 @@ public class BattleActionTests
         {
             Assert.True(Game.Shown("MenuInBattleMedi"));
             g.Do("click 1708");
-            Assert.Equal(new[] { "First aid [10]", "Treat wounds (3x+10) [20]" }, new[] { Choice(0), Choice(1) });
+            Assert.Equal(new[] { "First aid [10]", "Treat wounds (3x+10) [20]" }, new[] { Game.Choice(0), Game.Choice(1) });
             g.Do("click 710 1");
             Assert.Equal("Wounds treated. Healed: 0", Game.Text("MessageText"));
             g.Do("click 104", "click 1708", "click 710 0");
             Assert.Equal("First aid did not help.", Game.Text("MessageText"));
             Assert.Equal("70", Game.Text("MenuInBattleTimeText/TextInfo"));
-            Assert.Equal(new ushort[] { 0, 0 }, OnServer(g).own[0].arm[3..5]);
+            Assert.Equal(new ushort[] { 0, 0 }, g.state.battle.own[0].arm[3..5]);
         }
     }
 
-    // J46, and a thrown weapon joins what is left on the ground (taking an item used to leave two
-    // slots on one object, so the throw overwrote the body)
+    // J46; then a thrown weapon is added after what is left on the ground, beside the body (not over it)
     [Fact]
     public void PickUpTakesAnItemOrCarriesABody()
     {
@@ -339,14 +304,14 @@ public class BattleActionTests
         }))
         {
             g.Do("click 1707");
-            Assert.Equal(new[] { "Laser pistol m1  amm 20", "Ammo for Machine gun m1", "Aaron Adler" }, new[] { Choice(0), Choice(1), Choice(2) });
+            Assert.Equal(new[] { "Laser pistol m1  amm 20", "Ammo for Machine gun m1", "Aaron Adler" }, new[] { Game.Choice(0), Game.Choice(1), Game.Choice(2) });
             g.Do("click 710 0");
             Assert.Equal("64", Game.Text("MenuInBattleTimeText/TextInfo"));
             g.Do("click 1701", "click 710 2", "click 104", "event ThrowEnd", "run 5", "click 1707");
-            Assert.Equal(new[] { "Ammo for Machine gun m1", "Aaron Adler", "Machine gun m1  amm 10" }, new[] { Choice(0), Choice(1), Choice(2) });
+            Assert.Equal(new[] { "Ammo for Machine gun m1", "Aaron Adler", "Machine gun m1  amm 10" }, new[] { Game.Choice(0), Game.Choice(1), Game.Choice(2) });
             g.Do("click 710 1");
             Assert.False(Own(g, 1).GO.activeSelf);                            // carried
-            Assert.Equal(new ushort[] { 0, pistol | 20, (ushort)(body | 128 | 2) }, OnServer(g).own[0].arm[..3]);
+            Assert.Equal(new ushort[] { 0, pistol | 20, (ushort)(body | 128 | 2) }, g.state.battle.own[0].arm[..3]);
         }
     }
 
@@ -354,7 +319,7 @@ public class BattleActionTests
     [Fact]
     public void CameraPansZoomsAndCentres()
     {
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             Transform cam = Game.Object("Main Camera").transform;
             Camera c = cam.GetComponent<Camera>();
@@ -362,7 +327,7 @@ public class BattleActionTests
             Ray r = c.ScreenPointToRay(new Vector3(640, 600, 0));
             Vector3 under = r.origin - r.origin.y / r.direction.y * r.direction;
             g.Do("drag 640 600 640 500");
-            Assert.Equal("640 500", OnScreen(under));                       // the touched ground stays under the finger
+            Assert.Equal("640 500", Game.OnScreen(under));  // the touched ground stays under the finger
             float fov = c.fieldOfView;
             g.Do("cam 1802", "cam 0");
             Assert.True(c.fieldOfView > fov);
@@ -393,7 +358,7 @@ public class BattleActionTests
         }))
         {
             Vector3 to = Free(g, 0);
-            g.Do("touch " + OnScreen(to) + "; touch " + OnScreen(to), "run 25");
+            g.Do("touch " + Game.OnScreen(to) + "; touch " + Game.OnScreen(to), "run 25");
             Assert.Equal(new short[] { 500, 500 }, new[] { Own(g, 0).posX, Own(g, 0).posZ });
             Assert.Equal(new Vector3(5, 0, 5), Own(g, 0).GO.transform.position);
             foreach (string c in new[] { "click 1701; click 710 0; click 1705", "click 1701; click 710 3", "click 1701; click 710 4; click 710 1",
@@ -406,14 +371,14 @@ public class BattleActionTests
                 Assert.True(Game.Shown("MenuInBattle"));
             }
             Assert.Equal(2, g.Get<short>("nomSoldier"));
-            server::Battle s = OnServer(g);
+            server::Battle s = g.state.battle;
             Assert.All(s.own.GetRange(0, 3), u => Assert.Equal(1, u.time));
             Assert.Equal(new ushort[] { gun | 255, 0, 0, ammo | 255, medkit | 3 }, s.own[0].arm[..5]);
             Assert.Single(s.ground);
         }
     }
 
-    // Refusals of J43, J44: the eighth smoke cloud of the side, a medkit from the item list
+    // Refusals of J43, J44: a ninth smoke cloud of the side, a medkit from the item list
     [Fact]
     public void ItemsThatCannotBeUsedThereAreRefused()
     {
@@ -429,8 +394,8 @@ public class BattleActionTests
             Assert.Equal("Use the medkit button to treat the wounded.", Game.Text("MessageText"));
             g.Do("click 104");
             Assert.Equal("100", Game.Text("MenuInBattleTimeText/TextInfo"));
-            Assert.Equal(8, OnServer(g).smoke.Count);
-            Assert.Equal(new ushort[] { smokeBomb, medkit | 3 }, OnServer(g).own[0].arm[3..5]);
+            Assert.Equal(8, g.state.battle.smoke.Count);
+            Assert.Equal(new ushort[] { smokeBomb, medkit | 3 }, g.state.battle.own[0].arm[3..5]);
         }
     }
 
@@ -453,32 +418,36 @@ public class BattleActionTests
             Assert.Equal("This soldier is already carrying a body.", Game.Text("MessageText"));
             g.Do("click 104");
             Assert.Equal(2, g.Get<ushort>("countGround"));
-            Assert.Equal(2, OnServer(g).ground.Count);
+            Assert.Equal(2, g.state.battle.ground.Count);
             Assert.Equal("100", Game.Text("MenuInBattleTimeText/TextInfo"));
         }
     }
 
-    // Refusals of J35, J40, J48: the tutorial takes only its step's action (step 2 a move, step 4
-    // the weapon menu): no tap select, no centring, and the throw entry does nothing
+    // Refusals of J35, J40, J47, J48: the tutorial takes only its step's action (step 2 a move,
+    // step 4 the weapon menu): no tap select or next unit, no end of turn, no centring, and the
+    // throw entry does nothing
     [Fact]
     public void TheTutorialTakesOnlyItsStepsAction()
     {
         using (Game g = new Game())
         {
             g.NewPlayer().Do("click 2", "click 301", "click 104", "click 104", "click 104");
-            g.Do("touch " + OnScreen(Own(g, 1).GO.transform.position));
+            g.Do("touch " + Game.OnScreen(Own(g, 1).GO.transform.position), "click 1702", "click 1706");
             Assert.Equal(0, g.Get<short>("nomSoldier"));
+            Assert.Equal(2, g.Get<int>("helpI"));
+            Assert.Equal(1, g.Get<byte>("stepInBattle"));
+            Assert.Equal(1, g.state.battle.step);
             Transform cam = Game.Object("Main Camera").transform;
             g.Do("drag 640 600 640 500");
             Vector3 moved = cam.position;
             g.Do("click 1703");
             Assert.Equal(moved, cam.position);
             Vector3 to = Free(g, 0);
-            g.Do("touch " + OnScreen(to) + "; touch " + OnScreen(to));
+            g.Do("touch " + Game.OnScreen(to) + "; touch " + Game.OnScreen(to));
             Settle(g);
             g.Do("click 104", "click 1702", "click 104", "click 1701");
             Assert.Equal(5, g.Get<int>("helpI"));
-            Assert.Equal("Throw [18]", Choice(2));
+            Assert.Equal("Throw [18]", Game.Choice(2));
             g.Do("click 710 2");
             Assert.False(Game.Shown("Message"));
             Assert.True(Game.Shown("MenuChoose"));

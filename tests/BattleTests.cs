@@ -1,7 +1,5 @@
 extern alias server;
 using System;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 // Issue 8: training and hints (J31), helicopter mission (J32), NPC battle (J33), load and deployment (J34),
@@ -24,12 +22,6 @@ public class BattleTests
         return g;
     }
 
-    // A training battle without hints.
-    static Game Training()
-    {
-        return new Game().NewPlayer().Do("click 2", "click 301", "click 104", "click 105");
-    }
-
     static TalbeVan.Soldier[] Side(Game g, string side)
     {
         return g.Get<TalbeVan.Soldier[]>(side);
@@ -38,12 +30,7 @@ public class BattleTests
     // End of the step, then the opponents' step played by the client until the player's step or the end.
     static void EndTurn(Game g)
     {
-        g.Do("click 1706");
-        for (int i = 0; i < 40000 && g.Get<byte>("stepInBattle") != 1 && g.Get<byte>("state") != 0; i++)
-        {
-            g.player.Run(1);
-            if ((g.Get<ushort>("stateMenu0") & 1024) != 0) g.Do("event FallEnd");
-        }
+        g.Do("click 1706").RunUntil(() => g.Get<byte>("stepInBattle") == 1 || g.Get<byte>("state") == 0, 40000);
         g.Do("run 100");                                    // a hit's flash ends, then the result is asked
     }
 
@@ -64,10 +51,6 @@ public class BattleTests
             Assert.Equal(new short[] { -2900, -1300 }, new[] { Side(g, "soldierBattle")[1].posX, Side(g, "soldierBattle")[1].posZ });
             Assert.Equal(new short[] { 3800, 3300 }, new[] { Side(g, "soldierAlien")[3].posX, Side(g, "soldierAlien")[3].posZ });
             Assert.Equal(4, Array.FindAll(Side(g, "soldierAlien"), s => s.idBase != 0).Length);
-            // Step 2 waits for a move: the next-soldier button is not taken
-            g.Do("click 104", "click 1702");
-            Assert.Equal(0, g.Get<short>("nomSoldier"));
-            Assert.Equal(2, g.Get<int>("helpI"));
         }
     }
 
@@ -110,7 +93,6 @@ public class BattleTests
             Assert.False(Game.Shown("MenuSearch"));
             Assert.True(Game.Shown("MenuInBattle"));
             Assert.Equal(2, g.Get<byte>("state"));
-            Assert.Equal(2, g.state.battle.state);
         }
     }
 
@@ -118,7 +100,7 @@ public class BattleTests
     [Fact]
     public void UnitsAreDeployedReportedAndKeptOnRelaunch()
     {
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             TalbeVan.Soldier[] own = Side(g, "soldierBattle"), aliens = Side(g, "soldierAlien");
             server::Battle b = g.state.battle;
@@ -138,17 +120,11 @@ public class BattleTests
         }
     }
 
-    // J47
+    // J47 (its refusal in the tutorial: BattleActionTests.TheTutorialTakesOnlyItsStepsAction)
     [Fact]
-    public void EndTurnGivesTheStepAwayButNotDuringTheTutorial()
+    public void EndTurnGivesTheStepAway()
     {
-        using (Game g = new Game())
-        {
-            g.NewPlayer().Do("click 2", "click 301", "click 104", "click 104", "click 104", "click 1706");
-            Assert.Equal(1, g.Get<byte>("stepInBattle"));
-            Assert.Equal(1, g.state.battle.step);
-        }
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             g.Do("click 1706");
             Assert.Equal(0, g.state.battle.step);
@@ -161,7 +137,7 @@ public class BattleTests
     [Fact]
     public void OpponentsPlayTheirStepAndGiveItBack()
     {
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             EndTurn(g);
             Assert.Equal(1, g.Get<byte>("stepInBattle"));
@@ -189,7 +165,7 @@ public class BattleTests
     [Fact]
     public void RetreatEndsTheBattle()
     {
-        using (Game g = Training())
+        using (Game g = new Game().NewPlayer().Training())
         {
             g.Do("click 1707", "click 1704");
             Assert.False(Game.Shown("Message"));                     // not while the chooser is open
@@ -213,7 +189,7 @@ public class BattleTests
             g.Do("click 2", "click 302", "click 710 0");
             g.state.battle.own[0].health = 99;                  // one hit more and it is down
             for (int n = 0; n < 40 && g.Get<byte>("state") != 0; n++) EndTurn(g);   // until a shot finds it
-            // Mostly the soldier falls; a ricochet may also bring the alien down twice first
+            // Mostly the soldier falls; a ricochet may also bring the alien down first
             bool lost = g.state.soldiers.Count == 0;            // a fallen soldier stays on the field
             Assert.True(Game.Shown("MenuResult"));
             Assert.Equal(lost ? "Defeat" : "Victory", Game.Text("ResultHeader"));

@@ -71,6 +71,46 @@ public class Game : IDisposable
         return Do("type NicText Bob", "click 100", "type BaseNameText Alpha", "click 102", "click 830", "click 800", "click 200");
     }
 
+    // From the main menu, a training battle without hints.
+    public Game Training()
+    {
+        return Do("click 2", "click 301", "click 104", "click 105");
+    }
+
+    // In the build menu: picks building type t, closes its info, drags the view by (dx, dy) pixels and puts it there.
+    public Game Put(int t, int dx, int dy)
+    {
+        return Do("click " + (800 + t), "click 104", $"drag 640 360 {640 + dx} {360 + dy}", "click 830");
+    }
+
+    // Runs frames until done (at most n); a unit falling gets its animation's end event.
+    public void RunUntil(Func<bool> done, int n)
+    {
+        for (int i = 0; i < n && !done(); i++)
+        {
+            player.Run(1);
+            if ((Get<ushort>("stateMenu0") & 1024) != 0) Do("event FallEnd");
+        }
+    }
+
+    // The screen point (pixels, "x y") where the main camera shows a point of the world.
+    public static string OnScreen(Vector3 p)
+    {
+        Camera c = Object("Main Camera").GetComponent<Camera>();
+        Transform t = c.transform;
+        Vector3 v = p - t.position;
+        float w = Screen.width * c.rect.width, h = Screen.height * c.rect.height;
+        float z = Vector3.Dot(v, t.forward.normalized) * (float)Math.Tan(c.fieldOfView * Math.PI / 360);
+        return Math.Round((Vector3.Dot(v, t.right.normalized) / z * h / w + 1) / 2 * w + Screen.width * c.rect.x) + " " +
+            Math.Round((Vector3.Dot(v, t.up.normalized) / z + 1) / 2 * h + Screen.height * c.rect.y);
+    }
+
+    // The chooser's entry i, or null where it is not listed.
+    public static string Choice(int i)
+    {
+        return Shown("MenuChooseContent/" + i) ? Text("MenuChooseContent/" + i + "/Text") : null;
+    }
+
     public static GameObject Object(string name)
     {
         return GameObject.all.FindLast(g => g.path == name || g.path.EndsWith("/" + name));

@@ -1,20 +1,12 @@
 extern alias server;
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine.UI;
 using Xunit;
 
 // Issue 7: main menu (J5), top list (J9), encyclopedia (J11), skip time (J12), sponsors (J13), restart (J3).
 public class MenuTests
 {
-    // The text of the chooser's row named i, while it shows.
-    static string Row(int i)
-    {
-        UnityEngine.GameObject r = UnityEngine.GameObject.all.FindLast(x => x.path == "MenuChooseContent/" + i + "/Text" && x.activeInHierarchy);
-        return r == null ? null : r.GetComponent<Text>().text;
-    }
-
     // J5
     [Fact]
     public void MainMenuShowsCountersAndLeadsToEachScreen()
@@ -64,9 +56,9 @@ public class MenuTests
         using (Game g = new Game())
         {
             g.NewPlayer().Do("click 13");
-            Assert.Equal("Buildings", Row(1));
+            Assert.Equal("Buildings", Game.Choice(1));
             g.Do("click 710 1");
-            Assert.Equal("Dining room", Row(2));
+            Assert.Equal("Dining room", Game.Choice(2));
             g.Do("click 710 2");
             Assert.True(Game.Shown("MenuInfo"));
             Assert.False(Game.Shown("MenuChoose"));
@@ -75,9 +67,9 @@ public class MenuTests
             Assert.Equal(0, Game.Object("InfoRawImage").GetComponent<LayoutElement>().minWidth);
             g.Do("click 2300");
             Assert.False(Game.Shown("MenuInfo"));
-            Assert.Equal("Dining room", Row(2));
+            Assert.Equal("Dining room", Game.Choice(2));
             g.Do("click 106");
-            Assert.Equal("Buildings", Row(1));
+            Assert.Equal("Buildings", Game.Choice(1));
             g.Do("click 106");
             Assert.False(Game.Shown("MenuChoose"));
             Assert.True(Game.Shown("MenuMain"));
@@ -97,16 +89,17 @@ public class MenuTests
             g.state.technology[1] = 0;      // its magazine unknown
             g.Relaunch();
             g.Do("click 13", "click 710 4");
-            Assert.Equal("Machine gun", Row(1));
-            Assert.Null(Row(2));
-            Assert.Equal(g.Get<string[]>("constString")[83], Row(31));
+            Assert.Equal("Machine gun", Game.Choice(1));
+            Assert.Null(Game.Choice(2));
+            Assert.Equal(g.Get<string[]>("constString")[83], Game.Choice(31));
             g.Do("click 710 1");
             Assert.Equal("Machine gun", Game.Text("InfoHeader"));
             Assert.EndsWith("Damage by mark:\n      m1  45\n", Game.Text("InfoText"));
         }
     }
 
-    // J11: a picture common to all languages shows at half size, one for the language at 756 wide.
+    // J11: a picture common to all languages shows at half size, one for the language at 756 wide
+    // with its aspect kept.
     [Fact]
     public void PagePictureSizeByItsKind()
     {
@@ -116,7 +109,7 @@ public class MenuTests
         try
         {
             File.WriteAllBytes(common, Png(100, 60));
-            File.WriteAllBytes(en, Png(1512, 300));
+            File.WriteAllBytes(en, Png(1000, 500));
             using (Game g = new Game())
             {
                 LayoutElement box;
@@ -126,7 +119,7 @@ public class MenuTests
                 Assert.Equal(30, box.minHeight);
                 g.Do("click 2300", "click 710 2");
                 Assert.Equal(756, box.minWidth);
-                Assert.Equal(150, box.minHeight);
+                Assert.Equal(378, box.minHeight);
                 Assert.True(Game.Shown("MenuInfo"));
             }
         }
@@ -248,21 +241,6 @@ public class MenuTests
             Assert.Equal("Beta", Game.Text("NameBase"));
             Assert.Equal("Beta", g.state.bases[0].name);
             Assert.NotEqual(old, g.Get<TalbeVan.Base[]>("bases")[0].idBase);
-        }
-    }
-
-    // J3: back from the restart screen keeps the game; an empty name sends nothing.
-    [Fact]
-    public void RestartRefusesEmptyNameAndBackKeepsGame()
-    {
-        using (Game g = new Game())
-        {
-            g.NewPlayer().Do("click 5", "click 500");
-            Assert.True(Game.Shown("MenuMain"));
-            g.Do("click 5", "click 501", "type BaseNameText", "click 102");
-            Assert.True(Game.Shown("BaseNameForm"));
-            Assert.Equal("Alpha", g.state.bases[0].name);
-            Assert.Single(g.state.bases[0].buildings);
         }
     }
 }

@@ -23,23 +23,16 @@ public class SaveTests
     }
 
     [Fact]
-    public void SavedValuesLoadBack()
+    public void SaveLoadsBackAndADamagedOneFallsBackToBackup()
     {
-        SaveVars s = new SaveVars(NewDir(), 64);
+        string dir = NewDir();
+        SaveVars s = new SaveVars(dir, 64);
+        Save(s, key, 1, "old");
         Save(s, key, 1234567, "Bob");
         Assert.True(s.openLoad(key));
         Assert.Equal(1234567, s.loadInt());
         Assert.Equal("Bob", s.loadString());
         s.close();
-    }
-
-    [Fact]
-    public void DamagedSaveFallsBackToBackup()
-    {
-        string dir = NewDir();
-        SaveVars s = new SaveVars(dir, 64);
-        Save(s, key, 1, "old");
-        Save(s, key, 2, "new");
         byte[] b = File.ReadAllBytes(dir + "/1.dat");
         b[9] ^= 0x55;
         File.WriteAllBytes(dir + "/1.dat", b);

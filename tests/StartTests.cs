@@ -2,6 +2,7 @@ using Xunit;
 
 public class StartTests
 {
+    // J1, J2, J3: the first start, the nickname, the first base and its centre building
     [Fact]
     public void NewPlayerReachesMainMenu()
     {
@@ -20,6 +21,7 @@ public class StartTests
         }
     }
 
+    // J2: an empty nickname sends nothing
     [Fact]
     public void EmptyNicknameKeepsTheForm()
     {

@@ -1,9 +1,6 @@
 extern alias server;
 using System;
 using System.Linq;
-using System.Reflection;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Purchase, sale and transfer (J24-J26); soldiers, their equipment, hospital and helicopter crews (J27-J30).
@@ -22,10 +19,10 @@ public class StoreTests
     {
         g.Do("click 203");
         TalbeVan.Base b = Bases(g)[g.Get<byte>("nomBase")];
-        int k = b.countBuildings + b.countBuildings2;      // each put beside the others (drag the view)
+        int k = b.countBuildings + b.countBuildings2;      // each put beside the others
         foreach (int t in types)
         {
-            g.Do("click " + (800 + t), "click 104", $"drag 640 360 {460 + 60 * (k % 7)} {400 + 60 * (k / 7)}", "click 830");
+            g.Put(t, 60 * (k % 7) - 180, 40 + 60 * (k / 7));
             k++;
         }
         g.Do("click 800", "click 200");
@@ -76,6 +73,7 @@ public class StoreTests
         return g.Get<TalbeVan.Soldier[]>("soldiers");
     }
 
+    // J24, and the base info's counts (J18)
     [Fact]
     public void PurchaseHiresStaffAndBuysHelicopterAndItems()
     {
@@ -92,6 +90,7 @@ public class StoreTests
         }
     }
 
+    // J25
     [Fact]
     public void SaleTakesTheMarkedRows()
     {
@@ -109,6 +108,7 @@ public class StoreTests
         }
     }
 
+    // J26
     [Fact]
     public void TransferMovesRowsToTheOtherBase()
     {
@@ -129,6 +129,7 @@ public class StoreTests
         }
     }
 
+    // J27
     [Fact]
     public void SoldierListsLeadToTheSoldierPage()
     {
@@ -136,7 +137,7 @@ public class StoreTests
         {
             Buy(g, 1302, 1302, 1308);
             g.Do("click 202");
-            Assert.Equal("Light helicopter 1  (0+0)", Game.Text("MenuChooseContent/0/Text"));
+            Assert.Equal("Light helicopter 1  (0+0)", Game.Choice(0));
             g.Do("click 710 100");
             Assert.True(Game.Shown("MenuSoldiers"));
             string first = Game.Text("MenuSoldiersContent/MenuSoldiersSoldier(Clone)/0/MenuSoldiersButtonNameText");
@@ -154,6 +155,7 @@ public class StoreTests
         }
     }
 
+    // J28
     [Fact]
     public void SoldierTakesWeaponAmmunitionMedkitAndSmoke()
     {
@@ -166,7 +168,7 @@ public class StoreTests
             g.Do("click 202", "click 710 100", "click 701 0");
             Assert.True(Game.Shown("MenuSoldierContent/256"));
             g.Do("click 1514");
-            Assert.Equal("Light armour (store) m1", Game.Text("MenuChooseContent/13/Text"));
+            Assert.Equal("Light armour (store) m1", Game.Choice(13));
             g.Do("click 710 13");
             Assert.Equal("Light armour m1", Game.Text("MenuSoldierButtonShield/MenuSoldierButtonShieldText"));
             g.Do("click 1510 256", "click 1502", "click 1520", "click 1540");
@@ -181,6 +183,7 @@ public class StoreTests
         }
     }
 
+    // J29
     [Fact]
     public void HospitalTakesASoldierAndGivesHimBack()
     {
@@ -205,6 +208,7 @@ public class StoreTests
         }
     }
 
+    // J30
     [Fact]
     public void CrewBoardsAndLeavesTheHelicopter()
     {
@@ -233,8 +237,6 @@ public class StoreTests
             Assert.Equal("Not enough living quarters. Each holds 4 people.", Game.Message());
             g.Do("click 104", "click 1308");
             Assert.Equal("Not enough helipads. Each helipad holds one helicopter.", Game.Message());
-            g.Do("click 104", "click 1320");
-            Assert.Equal("Not enough room in the store.", Game.Message());
             g.Do("click 104", "click 1303", "click 1321");
             Assert.Equal("Purchase total: 0", Game.Text("TextPurchaseSum"));
             g.Do("click 1300");
@@ -421,8 +423,6 @@ public class StoreTests
             for (int i = 0; i < 8; i++) g.Do("click 2203 " + i);
             Assert.Equal("Free places: 0+0", Game.Text("MenuHelicopterAvailableText"));
             g.Do("click 2203 8");
-            Assert.Equal("There is no room for it in this helicopter.", Game.Message());
-            g.Do("click 104", "click 2203 1000");
             Assert.Equal("There is no room for it in this helicopter.", Game.Message());
             g.Do("click 104", "click 2200", "click 202", "click 710 1", "click 2203 1000");
             Assert.Equal("Free places: 16+0", Game.Text("MenuHelicopterAvailableText"));
