@@ -138,8 +138,14 @@ public class Player
             Print(player.Do(line));
     }
 
+    // Long paths (the parts of a unit) are printed as their first and last names.
     static void Print(List<string> lines)
     {
-        foreach (string l in lines) Console.WriteLine("  " + l);
+        foreach (string l in lines)
+        {
+            int e = l.StartsWith("text ") ? l.IndexOf(" = ") : l.StartsWith("show ") || l.StartsWith("hide ") ? l.Length : -1;
+            string[] path = e < 0 ? null : l.Substring(5, e - 5).Split('/');
+            Console.WriteLine("  " + (path == null || path.Length < 4 ? l : l.Substring(0, 5) + path[0] + "/.../" + path[path.Length - 1] + l.Substring(e)));
+        }
     }
 }
