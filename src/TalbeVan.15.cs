@@ -12,6 +12,9 @@ using System.Security.Authentication;
 #endif
 
 
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
 
 using System.Collections;
 

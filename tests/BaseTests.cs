@@ -203,8 +203,11 @@ public class BaseTests
             Assert.True(Game.Shown("MenuResearchConfirm") && !Game.Shown("MenuResearchNew"));
             g.Do("click 910");
             Assert.Equal(2, g.state.bases[0].research[0].count);
-            g.Do("click 900", "click 200");
+            // The hiding and the research both due: the base is shown again, then the research message
+            g.Do("click 900", "click 210", "click 104", "click 200");
             Due(g);
+            Assert.Equal("Hide", Game.Text("ButtonHiddenText"));
+            Assert.Equal(0u, g.state.bases[0].fHidden);
             Assert.StartsWith(Cs(g, 67), Game.Message());
             Assert.Empty(g.state.bases[0].research);
         }
@@ -249,12 +252,6 @@ public class BaseTests
             g.Do("click 800", "click 200");
             Due(g);
             Assert.Equal(Cs(g, 62) + "\r\nLiving quarters, Dining room, Showers, Laboratory\r\n" + Cs(g, 63) + " Alpha\r\n" + Cs(g, 64), Game.Message());
-            // The hiding and a research both due: the base is shown again, then the research message
-            g.Do("click 104", "click 1", "click 210", "click 104", "click 207", "click 1304", "click 1301", "click 204", "click 901", "click 710 31", "click 900", "click 200");
-            Due(g);
-            Assert.Equal("Hide", Game.Text("ButtonHiddenText"));
-            Assert.Equal(0u, g.state.bases[0].fHidden);
-            Assert.StartsWith(Cs(g, 67), Game.Message());
         }
     }
 

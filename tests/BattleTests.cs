@@ -27,10 +27,13 @@ public class BattleTests
         return g.Get<TalbeVan.Soldier[]>(side);
     }
 
-    // End of the step, then the opponents' step played by the client until the player's step or the end.
-    static void EndTurn(Game g)
+    // End of the step (given: checks right after it), then the opponents' step played by the client until
+    // the player's step or the end.
+    static void EndTurn(Game g, Action given = null)
     {
-        g.Do("click 1706").RunUntil(() => g.Get<byte>("stepInBattle") == 1 || g.Get<byte>("state") == 0, 40000);
+        g.Do("click 1706");
+        if (given != null) given();
+        g.RunUntil(() => g.Get<byte>("stepInBattle") == 1 || g.Get<byte>("state") == 0, 40000);
         g.Do("run 100");                                    // a hit's flash ends, then the result is asked
     }
 
@@ -120,26 +123,18 @@ public class BattleTests
         }
     }
 
-    // J47 (its refusal in the tutorial: BattleActionTests.TheTutorialTakesOnlyItsStepsAction)
-    [Fact]
-    public void EndTurnGivesTheStepAway()
-    {
-        using (Game g = new Game().NewPlayer().Training())
-        {
-            g.Do("click 1706");
-            Assert.Equal(0, g.state.battle.step);
-            Assert.False(Game.Shown("MenuInBattle"));
-            Assert.False(Game.Shown("rings"));
-        }
-    }
-
-    // J50
+    // J47 (its refusal in the tutorial: BattleActionTests.TheTutorialTakesOnlyItsStepsAction), J50
     [Fact]
     public void OpponentsPlayTheirStepAndGiveItBack()
     {
         using (Game g = new Game().NewPlayer().Training())
         {
-            EndTurn(g);
+            EndTurn(g, () =>
+            {
+                Assert.Equal(0, g.state.battle.step);
+                Assert.False(Game.Shown("MenuInBattle"));
+                Assert.False(Game.Shown("rings"));
+            });
             Assert.Equal(1, g.Get<byte>("stepInBattle"));
             Assert.True(Game.Shown("MenuInBattle"));
             server::Battle b = g.state.battle;
@@ -188,15 +183,16 @@ public class BattleTests
         {
             g.Do("click 2", "click 302", "click 710 0");
             g.state.battle.own[0].health = 99;                  // one hit more and it is down
+            // No bullet can find the alien (its body takes none, not even a ricochet of its own), so the soldier falls
+            foreach (UnityEngine.Collider c in Array.Find(Side(g, "soldierAlien"), a => a.idBase != 0).GO.GetComponentsInChildren<UnityEngine.Collider>()) c.enabled = false;
             for (int n = 0; n < 40 && g.Get<byte>("state") != 0; n++) EndTurn(g);   // until a shot finds it
-            // Mostly the soldier falls; a ricochet may also bring the alien down first
-            bool lost = g.state.soldiers.Count == 0;            // a fallen soldier stays on the field
+            Assert.Empty(g.state.soldiers);                     // a fallen soldier stays on the field
             Assert.True(Game.Shown("MenuResult"));
-            Assert.Equal(lost ? "Defeat" : "Victory", Game.Text("ResultHeader"));
+            Assert.Equal("Defeat", Game.Text("ResultHeader"));
             Assert.False(Game.Shown("Result11Text"));
             g.Do("click 1800");
             Assert.True(Game.Shown("MenuMain"));
-            Assert.Equal(lost ? 0 : 1, Array.FindAll(g.Get<TalbeVan.Soldier[]>("soldiers"), s => s.idBase != 0).Length);
+            Assert.Empty(Array.FindAll(g.Get<TalbeVan.Soldier[]>("soldiers"), s => s.idBase != 0));
         }
     }
 }

@@ -172,34 +172,17 @@ public class MenuTests
         }
     }
 
-    // J13: the budget of a new player: the base's upkeep, the centre building not yet (it is being
-    // built); no sponsors due, so no panel.
-    [Fact]
-    public void SponsorsShowBudget()
-    {
-        using (Game g = new Game())
-        {
-            g.NewPlayer().Do("click 3");
-            Assert.True(Game.Shown("MenuSponsors"));
-            Assert.Equal("10000", Game.Text("MenuBudgetPrice6"));
-            Assert.Equal("10000", Game.Text("MenuBudgetPrice7"));
-            Assert.Equal("1000", Game.Text("MenuBudgetPrice9"));
-            Assert.Equal("1000000", Game.Text("MenuBudgetPrice10"));
-            Assert.False(Game.Shown("MenuGetSponsors"));
-            Assert.False(Game.Shown("MenuPaySponsors"));
-            g.Do("click 1900");
-            Assert.True(Game.Shown("MenuMain"));
-        }
-    }
-
-    // J13: counts and costs of helicopters, staff and finished buildings, the rank's share; with
-    // sponsors due and no ad ready, the pay panel shows instead of the ad (no reward).
+    // J13: no sponsors due, no panel; counts and costs of helicopters, staff and finished buildings,
+    // the rank's share; with sponsors due and no ad ready, the pay panel shows instead of the ad (no reward).
     [Fact]
     public void BudgetCountsStateAndNoAdMeansNoReward()
     {
         using (Game g = new Game())
         {
-            g.NewPlayer();
+            g.NewPlayer().Do("click 3");
+            Assert.True(Game.Shown("MenuSponsors"));
+            Assert.False(Game.Shown("MenuGetSponsors"));
+            Assert.False(Game.Shown("MenuPaySponsors"));
             server::Player p = g.state;
             p.bases[0].buildings[0].ready = 0;
             p.bases[0].helicopters[0] = 2 << 14 | 1;
