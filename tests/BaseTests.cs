@@ -37,10 +37,10 @@ public class BaseTests
         g.Do("click 14");
     }
 
-    // Founds a base in the second slot (button 212) and puts its centre building; back at the bases view.
+    // Founds a base in the first free slot (buttons 211-214) and puts its centre building; back at the bases view.
     static void NewBase(Game g, string name, int size)
     {
-        g.Do("click 212", "type BaseNameText " + name, "pick BaseNameSize " + size, "click 102", "click 830", "click 800");
+        g.Do("click " + (211 + Array.IndexOf(g.state.bases, null)), "type BaseNameText " + name, "pick BaseNameSize " + size, "click 102", "click 830", "click 800");
     }
 
     // The touch on the ground point (x, 0, z) as the camera shows it now.
@@ -274,23 +274,29 @@ public class BaseTests
         }
     }
 
+    // The funds spent on bases and hiding them until founding, hiding and building are refused.
     [Fact]
     public void NotEnoughFundsToBuildFoundOrHide()
     {
         using (Game g = new Game())
         {
-            g.NewPlayer().Do("click 1", "click 203");
-            g.state.funds = 9999;
-            g.Put(9, 60, 40);       // its answer brings the funds
-            g.Do("click 801");
-            Assert.Equal(Cs(g, 0), Game.Message());
-            g.Do("click 104", "click 800", "click 212", "type BaseNameText Beta", "click 102");
+            g.NewPlayer().Do("click 1");            // 1000000 less the centre building (10000)
+            NewBase(g, "Beta", 2);                  // a large base (400000) and its centre
+            NewBase(g, "Gamma", 2);
+            Assert.Equal(170000, g.Get<int>("funds"));
+            g.Do("click 214", "type BaseNameText Delta", "pick BaseNameSize 1", "click 102");
             Assert.True(Game.Shown("MenuBases"));
+            Assert.Equal(Cs(g, 0), Game.Message()); // a medium one and its centre: 210000
+            Assert.Null(g.state.bases[3]);
+            g.Do("click 104", "click 211");
+            NewBase(g, "Delta", 0);
+            g.Do("click 210", "click 104", "click 211", "click 210", "click 104");     // 30000 each
+            Assert.Equal(0, g.Get<int>("funds"));
+            g.Do("click 212", "click 210", "click 104");
             Assert.Equal(Cs(g, 0), Game.Message());
-            Assert.Null(g.state.bases[1]);
-            g.Do("click 104", "click 210", "click 104");
+            Assert.Equal(0u, g.state.bases[1].fHidden);
+            g.Do("click 104", "click 203", "click 801");
             Assert.Equal(Cs(g, 0), Game.Message());
-            Assert.Equal(0u, g.state.bases[0].fHidden);
         }
     }
 

@@ -264,7 +264,8 @@ public class BattleActionTests
         }
     }
 
-    // J45: a fallen soldier of the squad lies at the medic's feet
+    // J45: a fallen soldier of the squad lies at the medic's feet; a treatment uses the kit's three charges
+    // (+10 each), first aid one of the other kit's
     [Fact]
     public void MedkitTreatsTheFallenSoldierInReach()
     {
@@ -281,11 +282,14 @@ public class BattleActionTests
             g.Do("click 1708");
             Assert.Equal(new[] { "First aid [10]", "Treat wounds (3x+10) [20]" }, new[] { Game.Choice(0), Game.Choice(1) });
             g.Do("click 710 1");
-            Assert.Equal("Wounds treated. Healed: 0", Game.Text("MessageText"));
+            Assert.Equal("Wounds treated. Healed: 30", Game.Text("MessageText"));
+            Assert.Equal(70, g.state.battle.own[1].health);
+            Assert.Equal(70, Own(g, 1).health);
             g.Do("click 104", "click 1708", "click 710 0");
-            Assert.Equal("First aid did not help.", Game.Text("MessageText"));
+            Assert.Equal("First aid helped.", Game.Text("MessageText"));
+            Assert.Equal(60, g.state.battle.own[1].health);
             Assert.Equal("70", Game.Text("MenuInBattleTimeText/TextInfo"));
-            Assert.Equal(new ushort[] { 0, 0 }, g.state.battle.own[0].arm[3..5]);
+            Assert.Equal(new ushort[] { 0, medkit | 2 }, g.state.battle.own[0].arm[3..5]);
         }
     }
 

@@ -184,7 +184,7 @@ public class MenuTests
             Assert.Equal("10000", Game.Text("MenuBudgetPrice6"));
             Assert.Equal("10000", Game.Text("MenuBudgetPrice7"));
             Assert.Equal("1000", Game.Text("MenuBudgetPrice9"));
-            Assert.Equal("1000000", Game.Text("MenuBudgetPrice10"));
+            Assert.Equal("990000", Game.Text("MenuBudgetPrice10"));
             Assert.False(Game.Shown("MenuGetSponsors"));
             Assert.False(Game.Shown("MenuPaySponsors"));
             g.Do("click 1900");
@@ -220,7 +220,7 @@ public class MenuTests
             Assert.False(Game.Shown("MenuGetSponsors"));
             Assert.True(Game.Shown("MenuPaySponsors"));
             Assert.Equal(0, g.Get<int>("tipAds"));
-            Assert.Equal(1000000, g.Get<int>("funds"));
+            Assert.Equal(990000, g.Get<int>("funds"));
         }
     }
 

@@ -54,7 +54,7 @@ public class StoreTests
         g.Do("click 1301");
     }
 
-    // Research of these codes (256 + item type for a stored item, 31 medicine), finished by skipping time.
+    // Research of these codes (256 + item type for a stored item, which it uses up; 31 medicine), finished by skipping time.
     static void Research(Game g, params int[] codes)
     {
         g.Do("click 204");
@@ -80,8 +80,10 @@ public class StoreTests
         using (Game g = Built(1, 2, 4, 6, 8))
         {
             g.Do("click 207", "click 1302", "click 1304", "click 1306", "click 1308", "click 1314", "click 1322");
+            Assert.Equal("Funds: 940000", Game.Text("TextPurchaseFunds"));
             Assert.Equal("Purchase total: 132000", Game.Text("TextPurchaseSum"));
             g.Do("click 1301");
+            Assert.Equal(940000 - 132000, g.Get<int>("funds"));
             Assert.True(Game.Shown("MenuBases"));
             g.Do("click 201");
             Assert.Equal("3:4", Game.Text("TextLiving/TextInfo"));
@@ -161,9 +163,10 @@ public class StoreTests
     {
         using (Game g = Built(1, 2, 4, 5, 6))
         {
-            // Armour is neither bought nor made from the start: the server's store gets one, the purchase answer brings it.
-            g.state.bases[0].store.Add(new server::Item { arm = 13 << 8, count = 1 });
-            Buy(g, 1302, 1304, 1304, 1304, 1314, 1316, 1316, 1322, 1324);
+            // Armour is neither bought nor made from the start: the server's store gets two, the purchase answer brings
+            // them. The research takes one of each kind.
+            g.state.bases[0].store.Add(new server::Item { arm = 13 << 8, count = 2 });
+            Buy(g, 1302, 1304, 1304, 1304, 1314, 1314, 1316, 1316, 1322, 1324);
             Research(g, 257, 258, 269);
             g.Do("click 202", "click 710 100", "click 701 0");
             Assert.True(Game.Shown("MenuSoldierContent/256"));
@@ -278,7 +281,7 @@ public class StoreTests
             Assert.Equal("A base can hold at most 20 soldiers.", Game.Message());
             g.Do("click 104");
             Assert.Equal("20", Game.Text("PurchaseSoldiersCount"));
-            g.state.funds = 15000;
+            g.state.funds = 215000;                 // 15000 after the soldiers
             g.Do("click 1301", "click 207");
             Assert.Equal("Funds: 15000", Game.Text("TextPurchaseFunds"));
             g.Do("click 1304", "click 1304");
@@ -333,7 +336,7 @@ public class StoreTests
             g.Do("click 211", "click 209", "click 710 1", "click 1602 3");
             Assert.Equal("This helicopter still has a crew. Take the crew off first.", Game.Message());
             g.Do("click 104", "click 1600");
-            g.state.funds = 1000;
+            g.state.funds = 2000;                   // 1000 after the magazine
             Buy(g, 1316);
             g.Do("click 209", "click 710 1", "click 1602 4", "click 1602 0");
             Assert.Equal("Not enough funds.", Game.Message());
@@ -353,7 +356,7 @@ public class StoreTests
         using (Game g = Built(1, 2, 4, 5, 6))
         {
             g.state.bases[0].store.Add(new server::Item { arm = 23 << 8 | 4, count = 1 });     // a used medkit
-            Buy(g, 1302, 1304, 1304, 1314, 1314, 1314, 1316, 1316, 1316, 1316, 1316, 1316, 1316, 1316);
+            Buy(g, 1302, 1304, 1304, 1314, 1314, 1314, 1314, 1316, 1316, 1316, 1316, 1316, 1316, 1316, 1316, 1316);
             Research(g, 257, 258);
             g.Do("click 202", "click 710 100", "click 701 0", "click 1520", "click 1530");
             Assert.Equal("This medkit has 4 of 10 charges left. Return it to the store?", Game.Message());

@@ -2,7 +2,8 @@
 // The client places the units (10/0) and plays the opponents' side itself; the server applies what
 // the requests report. Plain choices where the real server decides: the field is a copy of the
 // request's base, the opponents mirror the squad (civilians too in state 16), a hit does hitDamage,
-// an action costs the time the client checks for it, a bullet uses one round, no rating.
+// an action costs the time the client checks for it, a bullet uses one round, no rating; first aid
+// uses one charge of the kit, a treatment all it needs.
 using System;
 using System.Collections.Generic;
 
@@ -268,6 +269,19 @@ public partial class GameServer
         WriteGround(dropped, false);
     }
 
+    // Up to most charges of the medkit in slot on the patient, each healing (level + 2) × 5 as the
+    // client's chooser shows ("(3x+10)"), as many as its damage needs; an empty kit is gone.
+    private static int Heal(Unit u, int slot, Unit patient, int most)
+    {
+        if (patient == null || slot < 3 || slot >= 12 || (u.arm[slot] >> 8 & 63) != 23) return 0;
+        int each = ((u.arm[slot] >> 14) + 2) * 5;
+        int n = Math.Min(Math.Min(most, u.arm[slot] & 255), (patient.health + each - 1) / each);
+        int healed = Math.Min(n * each, (int)patient.health);
+        patient.health -= (byte)healed;
+        u.arm[slot] = (u.arm[slot] & 255) == n ? (ushort)0 : (ushort)(u.arm[slot] - n);
+        return healed;
+    }
+
     // A side with no unit standing ends the battle: victory when no alien stands, else defeat.
     private bool CheckOver()
     {
@@ -287,7 +301,7 @@ public partial class GameServer
         List<Unit> hit = new List<Unit>();
         List<Ground> dropped = new List<Ground>();
         short nom = -1;
-        int i, slot;
+        int i, slot, healed = 0;
         Ground smoke = null;
         Unit patient = null;
         if (u != null)
@@ -316,6 +330,7 @@ public partial class GameServer
                 case 2:                     // the weapon in hand thrown: to the ground (0) or burnt (1)
                     if (inp.getByte() == 0) battle.ground.Add(new Ground { posX = inp.getShort(), posZ = inp.getShort(), rotY = inp.getShort(), arm = u.arm[0] });
                     u.arm[0] = 0;
+                    Spend(u, 18);
                     break;
                 case 3:                     // reload: the first magazine of the weapon from the belt
                     for (i = 3; i < 12; i++)
@@ -374,7 +389,7 @@ public partial class GameServer
                 case 16:
                     slot = inp.getUShort();
                     patient = FindUnit(inp.getUInt(), inp.getUShort());
-                    if (slot >= 3 && slot < 12) u.arm[slot] = 0;
+                    healed = Heal(u, slot, patient, command == 15 ? 1 : 255);
                     Spend(u, command == 15 ? 10 : 20);
                     break;
                 case 17:                    // a smoke bomb from the belt, where the unit stands
@@ -419,16 +434,16 @@ public partial class GameServer
             case 12:
                 outp.saveShort(nom);
                 break;
-            case 15:                        // 0: it did not help
-                outp.saveByte(0);
+            case 15:                        // 1: it helped
+                outp.saveByte(healed > 0 ? (byte)1 : (byte)0);
                 break;
-            case 16:                        // the patient treated: its health, healed 0
+            case 16:                        // the patient treated: its health, what was healed
                 outp.saveByte(patient == null ? (byte)0 : (byte)1);
                 if (patient == null) break;
                 outp.saveUInt(patient.idBase);
                 outp.saveUShort(patient.idSoldier);
                 outp.saveByte(patient.health);
-                outp.saveByte(0);
+                outp.saveByte((byte)healed);
                 break;
             case 17:
                 outp.saveByte(smoke == null ? (byte)0 : (byte)1);

@@ -1,6 +1,6 @@
-// The game server stand-in (shared/design.md): takes one request per connection, checks the key,
+// The game server stand-in: takes one request per connection, checks the key,
 // decodes it with the client's key, verifies the checksum and answers in the layout the client
-// parses (shared/protocol.md). The units are answered in Units.cs and Battle.cs, one method a unit.
+// parses. The units are answered in Units.cs and Battle.cs, one method a unit.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -179,7 +179,7 @@ public partial class GameServer
         sock.Shutdown(SocketShutdown.Both);
     }
 
-    // Records (protocol.md 5.0) ------------------------------------------------------------------
+    // Records --------------------------------------------------------------------------------------
 
     private void WriteHelicopters()         // 4×HELI: the four base slots
     {

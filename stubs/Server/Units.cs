@@ -1,7 +1,10 @@
 // The game server stand-in: one method per request unit outside battle. Each applies the request as
-// it states it and writes the answer the client's reader (src/TalbeVan.6.cs) consumes. No game
-// rules: funds stay as they are, new soldiers have plain stats (plainStat), things that take time
-// are ready readyDelay seconds after their request.
+// it states it and writes the answer the client's reader (src/TalbeVan.6.cs) consumes. Funds are
+// charged as the client's screens total them, from its tables (src/TalbeVan.Vars.cs). Plain choices
+// where the client states nothing: the starting funds are 1000000 (Player.cs), the first base of a
+// new game and research cost nothing, a dismantled building pays nothing back, a bought magazine
+// holds 255 rounds, new soldiers have plain stats (plainStat), things that take time are ready
+// readyDelay seconds after their request.
 using System;
 using System.Collections.Generic;
 
@@ -11,8 +14,16 @@ public partial class GameServer
     // weapon's type + 1) that go back to the store with their weapon.
     private static readonly int[] handTypes = { 1, 3, 5, 7, 9, 11, 12, 15, 17, 19, 21, 33, 35, 37, 39, 41, 43, 51, 53, 57 };
     private static readonly int[] ammoTypes = { 2, 4, 6, 8, 10, 16, 18, 20, 22, 34, 36, 38, 40, 42, 44, 52, 54, 56 };
-    // Purchase counts 6-11 are these store items.
-    private static readonly ushort[] purchaseItems = { 256, 512, 3072, 7936, 5888, 6144 };
+    // Purchase counts 6-11 are these store items; a magazine and a medkit come full.
+    private static readonly ushort[] purchaseItems = { 256, 512 | 255, 3072, 7936, 5888 | 10, 6144 };
+    // The client's prices (src/TalbeVan.Vars.cs): the same for every building, item kind and person.
+    private const int priceBuild = 10000, priceArm = 1000, transferArm = 100, priceMan = 10000, transferMan = 1000, priceHide = 30000;
+    private static readonly int[] priceBase = { 0, 100000, 200000, 400000, 400000 };  // by base tip
+    private static readonly int[] priceHelicopter = { 100000, 200000, 300000 };
+    private static readonly int[] transferHelicopter = { 10000, 20000, 30000 };
+    private static readonly int[] countProduct = { 0,
+        2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 1, 1, 2, 2, 2, 2, 2, 2,
+        2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 1, 1, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 1, 1, 2, 2, 2, 2, 2 };  // items made per order
 
     // 0/0 ask message: a battle's result, else nothing new (easy 0).
     private void Unit0(byte command)
@@ -52,7 +63,11 @@ public partial class GameServer
                 int slot = inp.getByte();
                 byte tip = inp.getByte();
                 string name = inp.getString();
-                if (slot < 4 && player.bases[slot] == null) NewBase(slot, tip, name);
+                if (slot < 4 && player.bases[slot] == null)
+                {
+                    NewBase(slot, tip, name);
+                    player.funds -= priceBase[tip];
+                }
                 break;
             case 2:
                 Base b = FindBase(inp.getUInt());
@@ -90,6 +105,7 @@ public partial class GameServer
                 o.posZ = inp.getShort();
                 o.posRY = inp.getByte();
                 o.tip = command;
+                player.funds -= priceBuild;
                 if (command < 8)
                 {
                     o.ready = Now() + readyDelay;
@@ -153,6 +169,7 @@ public partial class GameServer
         {
             ushort[] c = new ushort[12];
             for (i = 0; i < 12; i++) c[i] = inp.getUShort();
+            for (i = 0; i < 12; i++) player.funds -= c[i] * (i < 3 ? priceMan : i < 6 ? priceHelicopter[i - 3] : priceArm);  // the page's total
             int old = player.soldiers.Count;
             for (i = 0; i < c[0] && player.soldiers.Count < 104; i++) player.soldiers.Add(NewSoldier(b.idBase, ++nextSoldier));
             b.countScientists = (byte)Math.Min(b.countScientists + c[1], 255);
@@ -175,11 +192,14 @@ public partial class GameServer
             for (i = old; i < player.soldiers.Count; i++) WriteSoldier(player.soldiers[i], true);   // the new ones
             return;
         }
+        // The client's sale total counts the store items at half price, its transfer cost all that moves.
+        int people = 0, items = 0, cost = 0;
         n = inp.getByte();                  // soldiers
         for (i = 0; i < n; i++)
         {
             Soldier s = FindSoldier(inp.getUShort());
             if (s == null || s.idBase != b.idBase) continue;
+            people++;
             if (to == null)
             {
                 player.soldiers.Remove(s);
@@ -191,9 +211,11 @@ public partial class GameServer
             }
         }
         n = Math.Min(inp.getByte(), (int)b.countScientists);
+        people += n;
         b.countScientists -= (byte)n;
         if (to != null) to.countScientists = (byte)Math.Min(to.countScientists + n, 255);
         n = Math.Min(inp.getByte(), (int)b.countTechnicians);
+        people += n;
         b.countTechnicians -= (byte)n;
         if (to != null) to.countTechnicians = (byte)Math.Min(to.countTechnicians + n, 255);
         n = inp.getByte();                  // helicopter slots
@@ -206,6 +228,7 @@ public partial class GameServer
                 j = Array.IndexOf(to.helicopters, (ushort)0);
                 if (j < 0) continue;
                 to.helicopters[j] = b.helicopters[k];
+                cost += transferHelicopter[(b.helicopters[k] >> 14) - 1];
             }
             b.helicopters[k] = 0;
             foreach (Soldier s in player.soldiers)
@@ -219,10 +242,12 @@ public partial class GameServer
             int k = inp.getByte(), c = inp.getUShort();
             if (k >= b.store.Count) continue;
             c = Math.Min(c, (int)b.store[k].count);
+            items += c;
             b.store[k].count -= (ushort)c;
             if (to != null) AddToStore(to, b.store[k].arm, c);
         }
         b.store.RemoveAll(e => e.count == 0);
+        player.funds += to == null ? items * priceArm / 2 : -(cost + people * transferMan + items * transferArm);
         Answer(6, command, optCheck);
         WriteStaff(b);
         WriteSoldiers();
@@ -412,7 +437,7 @@ public partial class GameServer
                 if (job != null)
                 {
                     b.product.Remove(job);
-                    AddToStore(b, (ushort)(job.tip << 8), 1);
+                    AddToStore(b, (ushort)(job.tip << 8), countProduct[job.tip & 63]);
                 }
                 Answer(11, 3, optNone);
                 outp.saveUInt(b.idBase);
@@ -450,6 +475,7 @@ public partial class GameServer
             ushort code = inp.getUShort();  // 256 + item for an artefact, else the tip
             bool added = b != null && b.research.Count < 4;
             if (added) b.research.Add(NewJob(code));
+            if (added && code > 256) TakeFromStore(b, (ushort)((code - 256) << 8), true);     // the artefact is used up
             Answer(12, 0, optCheck);
             outp.saveUInt(idBase);
             if (b == null) return;          // the client stops reading
@@ -503,7 +529,11 @@ public partial class GameServer
         if (command == 0)
         {
             ushort code = inp.getUShort();  // type + level << 6
-            if (b != null && b.product.Count < 4) b.product.Add(NewJob(code));
+            if (b != null && b.product.Count < 4)
+            {
+                b.product.Add(NewJob(code));
+                player.funds -= countProduct[code & 63] * priceArm / 2;     // the order's price
+            }
             Answer(14, 0, optCheck);
             outp.saveUInt(idBase);
             if (b == null) return;          // the client stops reading
@@ -542,7 +572,10 @@ public partial class GameServer
         switch (command)
         {
             case 0: b.fHidden = 0; break;
-            case 1: b.fHidden = Now() + readyDelay; break;
+            case 1:
+                b.fHidden = Now() + readyDelay;
+                player.funds -= priceHide;
+                break;
             case 2: if (b.fHidden <= Now()) b.fHidden = 0; break;
         }
         Answer(16, command, optCheck);
