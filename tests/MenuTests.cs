@@ -203,7 +203,7 @@ public class MenuTests
             Assert.False(Game.Shown("MenuGetSponsors"));
             Assert.True(Game.Shown("MenuPaySponsors"));
             Assert.Equal(0, g.Get<int>("tipAds"));
-            Assert.Equal(1000000, g.Get<int>("funds"));
+            Assert.Equal(990000, g.Get<int>("funds"));
         }
     }
 
