@@ -230,11 +230,10 @@ public class BaseTests
         }
     }
 
-    // The base of Ready with a scientist and two technicians, a machine gun researched from the one bought,
-    // in the manufacture menu.
+    // The base of Ready with a scientist, two technicians and a machine gun, in the manufacture menu.
     static Game Workshop(Game g)
     {
-        Ready(g).Do("click 1", "click 207", "click 1304", "click 1306", "click 1306", "click 1314", "click 1301", "click 204", "click 901", "click 710 257", "click 900", "click 200");
+        Ready(g).Do("click 1", "click 207", "click 1304", "click 1306", "click 1306", "click 1314", "click 1301", "click 200");
         Due(g);
         return g.Do("click 104", "click 1", "click 205");
     }

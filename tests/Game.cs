@@ -42,6 +42,7 @@ public class Game : IDisposable
         {
             seen = player.Do(c);
             Assert.DoesNotContain(seen, l => l.StartsWith("error: "));
+            Assert.DoesNotContain(seen, l => l.EndsWith(" is not on screen"));
         }
         return this;
     }
@@ -96,13 +97,7 @@ public class Game : IDisposable
     // The screen point (pixels, "x y") where the main camera shows a point of the world.
     public static string OnScreen(Vector3 p)
     {
-        Camera c = Object("Main Camera").GetComponent<Camera>();
-        Transform t = c.transform;
-        Vector3 v = p - t.position;
-        float w = Screen.width * c.rect.width, h = Screen.height * c.rect.height;
-        float z = Vector3.Dot(v, t.forward.normalized) * (float)Math.Tan(c.fieldOfView * Math.PI / 360);
-        return Math.Round((Vector3.Dot(v, t.right.normalized) / z * h / w + 1) / 2 * w + Screen.width * c.rect.x) + " " +
-            Math.Round((Vector3.Dot(v, t.up.normalized) / z + 1) / 2 * h + Screen.height * c.rect.y);
+        return Player.OnScreen(p);
     }
 
     // The chooser's entry i, or null where it is not listed.
@@ -113,7 +108,7 @@ public class Game : IDisposable
 
     public static GameObject Object(string name)
     {
-        return GameObject.all.FindLast(g => g.path == name || g.path.EndsWith("/" + name));
+        return Player.Object(name);
     }
 
     public static bool Shown(string name)

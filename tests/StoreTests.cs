@@ -164,7 +164,7 @@ public class StoreTests
             // Armour is neither bought nor made from the start: the server's store gets one, the purchase answer brings it.
             g.state.bases[0].store.Add(new server::Item { arm = 13 << 8, count = 1 });
             Buy(g, 1302, 1304, 1304, 1304, 1314, 1316, 1316, 1322, 1324);
-            Research(g, 257, 258, 269);
+            Research(g, 269);
             g.Do("click 202", "click 710 100", "click 701 0");
             Assert.True(Game.Shown("MenuSoldierContent/256"));
             g.Do("click 1514");
@@ -353,8 +353,8 @@ public class StoreTests
         using (Game g = Built(1, 2, 4, 5, 6))
         {
             g.state.bases[0].store.Add(new server::Item { arm = 23 << 8 | 4, count = 1 });     // a used medkit
-            Buy(g, 1302, 1304, 1304, 1314, 1314, 1314, 1316, 1316, 1316, 1316, 1316, 1316, 1316, 1316);
-            Research(g, 257, 258);
+            Buy(g, 1302, 1304, 1304, 1314, 1314, 1314, 1314, 1316, 1316, 1316, 1316, 1316, 1316, 1316, 1316);
+            Research(g);
             g.Do("click 202", "click 710 100", "click 701 0", "click 1520", "click 1530");
             Assert.Equal("This medkit has 4 of 10 charges left. Return it to the store?", Game.Message());
             g.Do("click 105");

@@ -118,6 +118,8 @@ namespace UnityEngine
             if (value == active) return;
             active = value;
             EngineLoop.Log.Add((value ? "show " : "hide ") + path);
+            // Shown, it shows the texts under it (set while it was hidden, so not logged)
+            if (value && activeInHierarchy) foreach (UI.Text t in GetComponentsInChildren<UI.Text>()) if (t.text != "") t.Log(t.text);
         }
 
         public T GetComponent<T>() where T : Component
@@ -366,7 +368,8 @@ namespace UnityEngine
     // Not in Unity: the player loop, for the player and the tests.
     public static class EngineLoop
     {
-        // What changed on screen: "show Path", "hide Path", "text Path = value" (new lines as \n).
+        // What changed on screen: "show Path", "hide Path", "text Path = value" (new lines as \n; a text's
+        // last value, one line per object).
         public static readonly List<string> Log = new List<string>();
         // Exceptions thrown by engine-called methods (Awake, Start, FixedUpdate, Update, coroutines):
         // Unity logs them and goes on, and so does this loop.

@@ -7,21 +7,43 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour
     {
         string s = "";
-        public string text { get { return s; } set { s = Shown(this, s, value); } }
+        string logged;      // its line in the log, which a newer one replaces: one line per object
 
         // Null is kept as "", as Unity does; a new value on a shown object is logged.
-        internal static string Shown(Component c, string old, string value)
+        public string text
         {
-            if (value == null) value = "";
-            if (value != old && c.gameObject.activeInHierarchy) EngineLoop.Log.Add("text " + c.gameObject.path + " = " + value.Replace("\r", "").Replace("\n", "\\n"));
-            return value;
+            get { return s; }
+            set
+            {
+                if (value == null) value = "";
+                if (value != s && gameObject.activeInHierarchy) Log(value);
+                s = value;
+            }
         }
+
+        internal void Log(string value)
+        {
+            EngineLoop.Log.RemoveAll(l => ReferenceEquals(l, logged));
+            EngineLoop.Log.Add(logged = "text " + gameObject.path + " = " + value.Replace("\r", "").Replace("\n", "\\n"));
+        }
+
+        internal override void Copied() { logged = null; }
     }
 
+    // It shows its text in its text object.
     public class InputField : MonoBehaviour
     {
         string s = "";
-        public string text { get { return s; } set { s = Text.Shown(this, s, value); } }
+        public Text textComponent { get; set; }
+        public string text
+        {
+            get { return s; }
+            set
+            {
+                s = value ?? "";
+                if (textComponent != null) textComponent.text = s;
+            }
+        }
     }
 
     public class Toggle : MonoBehaviour

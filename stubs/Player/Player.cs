@@ -4,7 +4,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
+using Assets.SimpleAndroidNotifications;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -14,6 +16,7 @@ public class Player
     public const float frameTime = 0.02f;
     public const int framesAfterCommand = 25;   // time for a request and its answer
     public readonly TalbeVan game;
+    int urls, calls, note;      // what the device showed so far: store pages, Java calls, the last notification
 
     public Player(string dataPath, string ip)
     {
@@ -29,9 +32,10 @@ public class Player
 
     // The colliders the scene's art would carry and the code never makes: the unit prototypes' body
     // colliders (under ProtoSoldat, which the code hides), and a trigger box on each prototype of the
-    // base view (Proto2), over its floor (Pole) laid a little below them.
+    // base view (Proto2), over its floor (Pole) laid a little below them; and the base name field's text object.
     void Scene()
     {
+        GameObject.Find("BaseNameInputField").AddComponent<InputField>().textComponent = GameObject.Find("BaseNameText").AddComponent<Text>();
         foreach (string u in new[] { "soldat_all", "Tank1", "Tank2", "civil" })
             GameObject.Find("ProtoSoldat/" + u).AddComponent<CapsuleCollider>();
         Run(2);     // Start, then Start2, which takes the prototypes
@@ -43,7 +47,7 @@ public class Player
     }
 
     public const string help = "click N [name] | down N [name] | up N [name] | cam N | type PATH TEXT | pick PATH N | " +
-        "toggle PATH on|off | touch X Y | drag X1 Y1 X2 Y2 | event NAME | back | text PATH | run N | quit";
+        "toggle PATH on|off | touch X Y | drag X1 Y1 X2 Y2 | pinch X Y D1 D2 | event NAME | back | text PATH | units | run N | quit";
 
     // Does one command, then runs the frames that follow it; returns what changed on screen.
     // Commands joined by ';' follow each other with no frames between (a double tap).
@@ -62,35 +66,58 @@ public class Player
         if (a.Length == 0) return seen;
         switch (a[0])
         {
-            case "click": Press("clickButton", a); break;
-            case "down": Press("DownButton", a); break;
-            case "up": Press("UpButton", a); break;
-            case "cam": game.setCam(int.Parse(a[1])); break;
-            case "type": GameObject.Find(a[1]).GetComponent<Text>().text = a.Length > 2 ? a[2] : ""; break;  // the text an input field shows
+            case "click":
+            case "down":
+            case "up":
+                if (a.Length > 2 && !GameObject.all.Exists(g => g.name == a[2] && g.activeInHierarchy))
+                {
+                    seen.Add("button " + a[2] + " is not on screen");
+                    return seen;
+                }
+                Press(a[0] == "click" ? "clickButton" : a[0] == "down" ? "DownButton" : "UpButton", a);
+                break;
+            case "cam": Send("setCam", int.Parse(a[1])); break;
+            case "type":    // as a user types into the input field whose text object is PATH (NicText has none)
+                Text t = GameObject.Find(a[1]).GetComponent<Text>();
+                InputField f = (InputField)GameObject.all.SelectMany(g => g.components).FirstOrDefault(c => c is InputField i && i.textComponent == t);
+                if (f != null) f.text = a.Length > 2 ? a[2] : "";
+                else t.text = a.Length > 2 ? a[2] : "";
+                break;
             case "pick": GameObject.Find(a[1]).GetComponent<Dropdown>().value = int.Parse(a[2]); break;
             case "toggle": GameObject.Find(a[1]).GetComponent<Toggle>().isOn = a[2] == "on"; break;
             case "touch":
             case "drag":
+            case "pinch":
                 float[] p = Array.ConvertAll(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)[1..], s => float.Parse(s, CultureInfo.InvariantCulture));
-                Touch(TouchPhase.Began, p[0], p[1]);
-                if (a[0] == "drag")
-                    for (int i = 1; i <= 10; i++) Touch(TouchPhase.Moved, p[0] + (p[2] - p[0]) * i / 10, p[1] + (p[3] - p[1]) * i / 10);
-                Touch(TouchPhase.Ended, p[p.Length - 2], p[p.Length - 1]);
+                // Each finger from x1 y1 to x2 y2: a touch stays, a pinch spreads two fingers about X Y from D1 to D2 apart
+                float[][] fingers = a[0] == "touch" ? new[] { new[] { p[0], p[1], p[0], p[1] } } : a[0] == "drag" ? new[] { p } :
+                    new[] { new[] { p[0] - p[2] / 2, p[1], p[0] - p[3] / 2, p[1] }, new[] { p[0] + p[2] / 2, p[1], p[0] + p[3] / 2, p[1] } };
+                Touch(TouchPhase.Began, 0, fingers);
+                if (a[0] != "touch")
+                    for (int i = 1; i <= 10; i++) Touch(TouchPhase.Moved, i, fingers);
+                Touch(TouchPhase.Ended, 10, fingers);
                 Input.touchList.Clear();
                 break;
-            case "event": EngineLoop.Call(game, a[1]); break;
+            case "event": Send(a[1]); break;
             case "back": Input.keysDown.Add(KeyCode.Escape); frames = 1; break;
             case "text":
-                seen.Add(a[1] + " = " + GameObject.Find(a[1]).GetComponent<Text>().text);
+                GameObject o = Object(a[1]);
+                seen.Add(a[1] + (o == null ? " is absent" : " = " + o.GetComponent<Text>()?.text + (o.activeInHierarchy ? "" : " (hidden)")));
                 return seen;
+            case "units": return Units();
             case "run": frames = int.Parse(a[1]); break;
             default: seen.Add("commands: " + help); return seen;
         }
         Run(frames);
-        // A text set several times shows its last value
-        List<string> log = EngineLoop.TakeLog();
-        for (int i = 0; i < log.Count; i++)
-            if (!log[i].StartsWith("text ") || log.FindIndex(i + 1, l => l.StartsWith(log[i].Substring(0, log[i].IndexOf(" = ") + 3))) < 0) seen.Add(log[i]);
+        seen.AddRange(EngineLoop.TakeLog());
+        // What the device shows outside the game's screens: the store page, the share sheet, the reminder
+        for (; urls < Application.openedUrls.Count; urls++) seen.Add("store page " + Application.openedUrls[urls]);
+        for (; calls < AndroidJavaObject.calls.Count; calls++)
+            if (AndroidJavaObject.calls[calls].EndsWith(".currentActivity.Call(startActivity, android.content.Intent)"))
+                seen.Add("share sheet: " + AndroidJavaObject.calls.FindLast(c => c.StartsWith(shareText)).Substring(shareText.Length).TrimEnd(')').Replace("\n", "\\n"));
+        foreach (NotificationParams n in NotificationManager.sent)
+            if (n.Id > note) seen.Add("notification in " + n.Delay + ": " + n.Title + ": " + n.Message);
+        if (NotificationManager.sent.Count > 0) note = NotificationManager.sent[^1].Id;
         foreach (Exception e in EngineLoop.Errors) seen.Add("error: " + e.GetType().Name + ": " + e.Message);
         EngineLoop.Errors.Clear();
         return seen;
@@ -101,24 +128,64 @@ public class Player
         for (int i = 0; i < frames; i++) EngineLoop.Frame(frameTime);
     }
 
+    const string shareText = "android.content.Intent.Call<AndroidJavaObject>(putExtra, android.content.Intent.EXTRA_TEXT, ";
+
     // A UI button: the pressed object (by its name, where a handler reads it) is the selected one.
     void Press(string method, string[] a)
     {
-        GameObject pressed = null;
-        if (a.Length > 2)
-        {
-            pressed = GameObject.all.Find(g => g.name == a[2] && g.activeInHierarchy);
-            EventSystem.current.currentSelectedGameObject = pressed ?? new GameObject(a[2]);
-        }
-        EngineLoop.Call(game, method, int.Parse(a[1]));
-        if (a.Length > 2 && pressed == null) UnityEngine.Object.Destroy(EventSystem.current.currentSelectedGameObject);
+        if (a.Length > 2) EventSystem.current.currentSelectedGameObject = GameObject.all.Find(g => g.name == a[2] && g.activeInHierarchy);
+        Send(method, int.Parse(a[1]));
     }
 
-    void Touch(TouchPhase phase, float x, float y)
+    // A handler's exception is logged (EngineLoop.Errors) and the player goes on, as Unity does.
+    void Send(string method, params object[] args)
+    {
+        try { EngineLoop.Call(game, method, args); }
+        catch (Exception e) { EngineLoop.Errors.Add(e); }
+    }
+
+    // One frame with the fingers at step i of 10 of their ways.
+    void Touch(TouchPhase phase, int i, float[][] fingers)
     {
         Input.touchList.Clear();
-        Input.touchList.Add(new Touch { fingerId = 0, phase = phase, position = new Vector2(x, y) });
+        for (int k = 0; k < fingers.Length; k++)
+        {
+            float[] f = fingers[k];
+            Input.touchList.Add(new Touch { fingerId = k, phase = phase, position = i == 10 ? new Vector2(f[2], f[3]) : new Vector2(f[0] + (f[2] - f[0]) * i / 10, f[1] + (f[3] - f[1]) * i / 10) });
+        }
         EngineLoop.Frame(frameTime);
+    }
+
+    // Each unit shown in battle: its name, where the camera shows it and its health and time; then the camera.
+    List<string> Units()
+    {
+        List<string> l = new List<string>();
+        foreach (string side in new[] { "soldierBattle", "soldierAlien", "soldierNeutral" })
+            foreach (TalbeVan.Soldier s in (TalbeVan.Soldier[])typeof(TalbeVan).GetField(side, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game))
+                if (s.GO != null && s.GO.activeInHierarchy)
+                    l.Add("unit " + s.GO.name + " at " + OnScreen(s.GO.transform.position) + ", health " + s.health + "/" + s.healthMax + ", time " + s.time + "/" + s.timeMax);
+        Camera c = Object("Main Camera").GetComponent<Camera>();
+        Vector3 p = c.transform.position;
+        l.Add(FormattableString.Invariant($"camera at {p.x:0.##} {p.y:0.##} {p.z:0.##}, field of view {c.fieldOfView:0.##}"));
+        return l;
+    }
+
+    // The screen point (pixels, "x y") where the main camera shows a point of the world.
+    public static string OnScreen(Vector3 p)
+    {
+        Camera c = Object("Main Camera").GetComponent<Camera>();
+        Transform t = c.transform;
+        Vector3 v = p - t.position;
+        float w = Screen.width * c.rect.width, h = Screen.height * c.rect.height;
+        float z = Vector3.Dot(v, t.forward.normalized) * (float)Math.Tan(c.fieldOfView * Math.PI / 360);
+        return Math.Round((Vector3.Dot(v, t.right.normalized) / z * h / w + 1) / 2 * w + Screen.width * c.rect.x) + " " +
+            Math.Round((Vector3.Dot(v, t.up.normalized) / z + 1) / 2 * h + Screen.height * c.rect.y);
+    }
+
+    // The object at the end of the path, hidden ones too, without making one.
+    public static GameObject Object(string name)
+    {
+        return GameObject.all.FindLast(g => g.path == name || g.path.EndsWith("/" + name));
     }
 
     static void Main(string[] args)
@@ -128,6 +195,7 @@ public class Player
         {
             if (args[i] == "--ip") ip = args[i + 1];
             else if (args[i] == "--data") data = args[i + 1];
+            else if (args[i] == "--lang") Application.systemLanguage = Enum.Parse<SystemLanguage>(args[i + 1], true);
         }
         Player player = new Player(data, ip);
         Console.WriteLine("TalbeVan on the stand-in player; server " + ip + ":8301, saves in " + data);
