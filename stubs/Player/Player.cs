@@ -32,10 +32,12 @@ public class Player
 
     // The colliders the scene's art would carry and the code never makes: the unit prototypes' body
     // colliders (under ProtoSoldat, which the code hides), and a trigger box on each prototype of the
-    // base view (Proto2), over its floor (Pole) laid a little below them; and the base name field's text object.
+    // base view (Proto2), over its floor (Pole) laid a little below them; the base name field's text object,
+    // and the message box's text inside the box.
     void Scene()
     {
         GameObject.Find("BaseNameInputField").AddComponent<InputField>().textComponent = GameObject.Find("BaseNameText").AddComponent<Text>();
+        GameObject.Find("MessageText").transform.SetParent(GameObject.Find("Message").transform, false);
         foreach (string u in new[] { "soldat_all", "Tank1", "Tank2", "civil" })
             GameObject.Find("ProtoSoldat/" + u).AddComponent<CapsuleCollider>();
         Run(2);     // Start, then Start2, which takes the prototypes
@@ -69,13 +71,9 @@ public class Player
             case "click":
             case "down":
             case "up":
-                if (a.Length > 2 && !GameObject.all.Exists(g => g.name == a[2] && g.activeInHierarchy))
-                {
-                    seen.Add("button " + a[2] + " is not on screen");
-                    return seen;
-                }
-                Press(a[0] == "click" ? "clickButton" : a[0] == "down" ? "DownButton" : "UpButton", a);
-                break;
+                if (Press(a[0] == "click" ? "clickButton" : a[0] == "down" ? "DownButton" : "UpButton", a)) break;
+                seen.Add("button " + a[2] + " is not on screen");
+                return seen;
             case "cam": Send("setCam", int.Parse(a[1])); break;
             case "type":    // as a user types into the input field whose text object is PATH (NicText has none)
                 Text t = GameObject.Find(a[1]).GetComponent<Text>();
@@ -130,11 +128,13 @@ public class Player
 
     const string shareText = "android.content.Intent.Call<AndroidJavaObject>(putExtra, android.content.Intent.EXTRA_TEXT, ";
 
-    // A UI button: the pressed object (by its name, where a handler reads it) is the selected one.
-    void Press(string method, string[] a)
+    // A UI button: the pressed object (by its name, where a handler reads it) is the selected one;
+    // false, and not pressed, where no shown object has the name.
+    bool Press(string method, string[] a)
     {
-        if (a.Length > 2) EventSystem.current.currentSelectedGameObject = GameObject.all.Find(g => g.name == a[2] && g.activeInHierarchy);
+        if (a.Length > 2 && (EventSystem.current.currentSelectedGameObject = GameObject.all.Find(g => g.name == a[2] && g.activeInHierarchy)) == null) return false;
         Send(method, int.Parse(a[1]));
+        return true;
     }
 
     // A handler's exception is logged (EngineLoop.Errors) and the player goes on, as Unity does.
@@ -156,14 +156,15 @@ public class Player
         EngineLoop.Frame(frameTime);
     }
 
-    // Each unit shown in battle: its name, where the camera shows it and its health and time; then the camera.
+    // Each unit shown in battle: its name, where the camera shows it, and its health (healthMax less the damage
+    // kept in health) and time as the battle menu shows them; then the camera.
     List<string> Units()
     {
         List<string> l = new List<string>();
         foreach (string side in new[] { "soldierBattle", "soldierAlien", "soldierNeutral" })
             foreach (TalbeVan.Soldier s in (TalbeVan.Soldier[])typeof(TalbeVan).GetField(side, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game))
                 if (s.GO != null && s.GO.activeInHierarchy)
-                    l.Add("unit " + s.GO.name + " at " + OnScreen(s.GO.transform.position) + ", health " + s.health + "/" + s.healthMax + ", time " + s.time + "/" + s.timeMax);
+                    l.Add("unit " + s.GO.name + " at " + OnScreen(s.GO.transform.position) + ", health " + Math.Max(s.healthMax - s.health, 0) + "/" + s.healthMax + ", time " + s.time + "/" + s.timeMax);
         Camera c = Object("Main Camera").GetComponent<Camera>();
         Vector3 p = c.transform.position;
         l.Add(FormattableString.Invariant($"camera at {p.x:0.##} {p.y:0.##} {p.z:0.##}, field of view {c.fieldOfView:0.##}"));
