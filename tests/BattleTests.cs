@@ -76,9 +76,9 @@ public class BattleTests
         }
     }
 
-    // J33
+    // J33: the search shows until its stop, or until a poll (every 5 s) finds the opponent
     [Fact]
-    public void NpcBattleNeedsACrew()
+    public void NpcBattleNeedsACrewAndASearch()
     {
         using (Game g = new Game())
         {
@@ -90,6 +90,11 @@ public class BattleTests
         {
             g.Do("click 2", "click 303");
             Assert.Equal("Searching for an opponent...", Game.Text("MenuSearchHeader"));
+            Assert.True(Game.Shown("MenuSearch"));
+            g.Do("click 2100", "run 300");
+            Assert.True(Game.Shown("MenuMain"));
+            Assert.Null(g.state.battle);
+            g.Do("click 2", "click 303", "run 300");
             Assert.False(Game.Shown("MenuSearch"));
             Assert.True(Game.Shown("MenuInBattle"));
             Assert.Equal(2, g.Get<byte>("state"));

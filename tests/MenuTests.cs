@@ -1,6 +1,7 @@
 extern alias server;
 using System;
 using System.IO;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -157,7 +158,8 @@ public class MenuTests
         }
     }
 
-    // J12, J5: with nothing pending the skip is one month (75*720 s); the main menu's time follows the answer.
+    // J12, J5, J4: with nothing pending the skip is one month (75*720 s); the main menu's time follows the
+    // answer, which has the client fetch the month's report: the contributions paid in it, one more on offer.
     [Fact]
     public void SkipTimeWithNothingPendingIsOneMonth()
     {
@@ -165,10 +167,12 @@ public class MenuTests
         {
             g.NewPlayer().Do("click 14", "click 104");
             uint now = g.Get<uint>("timeGame");
+            g.state.monthSum = 2250;
             g.Do("click 14");
             Assert.InRange(g.Get<uint>("timeGame"), now + 75 * 720, now + 75 * 720 + 1);
             Assert.Equal("1mo 0d 0h", Game.Text("Time"));
-            Assert.False(Game.Shown("Message"));
+            Assert.Equal("Monthly report\r\n\r\nMonth 1     Rating 0\r\nSponsor funding: +2250", Game.Message());
+            Assert.Equal(1, g.Get<int>("sponsorCount"));
         }
     }
 
@@ -221,6 +225,29 @@ public class MenuTests
             Assert.True(Game.Shown("MenuPaySponsors"));
             Assert.Equal(0, g.Get<int>("tipAds"));
             Assert.Equal(1000000, g.Get<int>("funds"));
+        }
+    }
+
+    // J13: an ad watched to its end takes one contribution off the offer and pays the rank's share.
+    [Fact]
+    public void AdWatchedPaysAContribution()
+    {
+        using (Game g = new Game())
+        {
+            g.NewPlayer();
+            g.state.sponsorCount = 2;
+            int funds = g.state.funds;
+            g.Relaunch();
+            Advertisement.Ready();
+            g.Do("click 3");
+            Assert.True(Game.Shown("MenuGetSponsors"));
+            g.Do("click 1901");
+            Assert.Equal("Watch a short video to meet the sponsors?", Game.Message());
+            g.Do("click 104");
+            Assert.Equal("The sponsors paid you:\r\n\r\n1000", Game.Message());
+            Assert.Equal(funds + 1000, g.Get<int>("funds"));
+            Assert.Equal(1, g.state.sponsorCount);
+            Assert.True(Game.Shown("MenuPaySponsors"));     // the one ad is spent
         }
     }
 

@@ -18,13 +18,23 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady() { return false; }
+        static bool ready;
 
-        // No ad is ready, so showing one fails at once.
+        // Not in Unity Ads, for tests: one ad is ready, and shown it finishes (the reward).
+        public static void Ready() { ready = true; }
+
+        public static bool IsReady() { return ready; }
+
+        // Without a ready ad, showing one fails at once.
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Failed);
+            ShowResult r = ready ? ShowResult.Finished : ShowResult.Failed;
+            ready = false;
+            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(r);
         }
+
+        [ModuleInitializer]
+        internal static void Hook() { EngineLoop.onReset += () => ready = false; }
     }
 }
 

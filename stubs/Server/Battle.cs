@@ -3,6 +3,10 @@
 // the requests report. Plain choices where the real server decides: the field is a copy of the
 // request's base, the opponents mirror the squad (civilians too in state 16), a hit does hitDamage,
 // an action costs the time the client checks for it, a bullet uses one round, no rating.
+// The opponents' arms go in turn through the client's hand weapons (empty, a full magazine on the
+// belt), belt items (charge 10, a full medkit's) and armour (worn, left on the field when down).
+// A search (8/4) finds its opponent at its first poll (8/40, 5 s later).
+// A victory puts the items left on the field (not the bodies) into the base's store.
 using System;
 using System.Collections.Generic;
 
@@ -46,6 +50,12 @@ public partial class GameServer
     private const byte optMessage = 255;    // answer byte 22: the client asks 0/0 next
     private const uint alienBase = 1, civilBase = 2;   // the opponents' idBase (own bases are 1001 up)
     private const int stepTime = 100;       // seconds of a step (the client's own value)
+    private const byte searching = 128;     // the state while a search runs: the client polls 8/40
+    // Item kinds an infantry opponent carries, in turn: hand weapons (the client's pick-up list,
+    // TalbeVan.4.cs:973-993) and belt items; armour is 13 and 14.
+    private static readonly int[] handKinds = { 1, 3, 5, 7, 9, 11, 12, 15, 17, 19, 21, 33, 35, 37, 39, 41, 43, 51, 53, 55 };
+    private static readonly int[] beltKinds = { 23, 24, 32, 63 };
+    private int nextKind;                   // the next opponent's turn
     private Battle battle { get { return player.battle; } set { player.battle = value; } }
     private ulong messageTime;
 
@@ -74,12 +84,17 @@ public partial class GameServer
                 if (inp.buf.Length - 24 == 5) Mission(2, inp.getByte());
                 else battle = null;
                 break;
+            case 4:                         // against NPCs: the search starts
+                player.search = battle == null;
+                break;
             case 49:                        // the search left
                 battle = null;
+                player.search = false;
                 break;
-            default:                        // 4 against NPCs, 40, 41, 43 the search: the first crew
+            default:                        // 40, 41, 43 the search's polls: the first crew's battle
                 Soldier c = player.soldiers.Find(s => s.nomerHelicopter < 100 && FindBase(s.idBase)?.fHidden == 0);
-                if (battle == null && c != null) Mission(2, FindSlot(c.idBase) * 3 + c.nomerHelicopter);
+                if (player.search && c != null) Mission(2, FindSlot(c.idBase) * 3 + c.nomerHelicopter);
+                player.search = false;
                 break;
         }
         Answer(8, command, optNone);
@@ -126,13 +141,15 @@ public partial class GameServer
         return u;
     }
 
-    // The opponents: the squad's mirror; in state 16 as many civilians (healthMax ≤ 10 is a civilian).
+    // The opponents: the squad's mirror, infantry armed in turn (Arm); in state 16 as many civilians
+    // (healthMax ≤ 10 is a civilian).
     private void Mirror()
     {
         foreach (Unit o in battle.own)
         {
             Unit a = NewUnit(o.soldier, alienBase);
             a.soldier = null;
+            if ((a.shield & 63) < 16) Arm(a, nextKind++);
             battle.aliens.Add(a);
             if (battle.state != 16) continue;
             Unit c = new Unit();
@@ -144,9 +161,22 @@ public partial class GameServer
         }
     }
 
+    // Turn n's arms: hand weapon n, empty, with its full magazine (melee weapons have none), belt
+    // item n, armour n.
+    private static void Arm(Unit a, int n)
+    {
+        int w = handKinds[n % handKinds.Length], i = 3;
+        Array.Clear(a.arm);
+        a.arm[0] = (ushort)(w << 8);
+        if (w != 11 && w != 12) a.arm[i++] = (ushort)((w + 1) << 8 | 255);
+        a.arm[i] = (ushort)(beltKinds[n % beltKinds.Length] << 8 | 10);
+        a.shield = (byte)(13 + n % 2);
+    }
+
     private byte BattleState()
     {
-        return battle == null || battle.result >= 0 ? (byte)0 : battle.state;
+        if (battle == null) return player.search ? searching : (byte)0;
+        return battle.result >= 0 ? (byte)0 : battle.state;
     }
 
     // 4/1 battle load: the state, the field, the ground, the smoke, the squad, the opponents.
@@ -244,6 +274,7 @@ public partial class GameServer
         if (!hit.Contains(u)) hit.Add(u);
         if (!u.Down || battle.civilians.Contains(u)) return;
         List<ushort> left = new List<ushort>(Array.FindAll(u.arm, a => a != 0));
+        if ((u.shield & 63) == 13 || (u.shield & 63) == 14) left.Add((ushort)(u.shield << 8));
         if ((u.shield & 63) < 16) left.Add((ushort)(31 << 8 | u.idSoldier & 127 | (battle.own.Contains(u) ? 128 : 0)));
         Array.Clear(u.arm);
         foreach (ushort a in left)
@@ -504,10 +535,12 @@ public partial class GameServer
     }
 
     // 0/0 after a battle's end: the result (0/10/2) once; soldiers of the player that went down stay
-    // on the field, the others keep what they carry.
+    // on the field, the others keep what they carry; a victory takes the field's items to the store.
     private bool BattleResult()
     {
         if (battle == null || battle.result < 0) return false;
+        Base b = FindBase(battle.field.idBase);
+        foreach (Ground g in battle.ground) if (battle.result == 0 && b != null && (g.arm >> 8 & 63) != 31) AddToStore(b, g.arm, 1);
         foreach (Unit u in battle.own)
         {
             if (u.soldier == null || !player.soldiers.Contains(u.soldier)) continue;

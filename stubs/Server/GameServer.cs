@@ -162,6 +162,8 @@ public partial class GameServer
         outp.saveShort(0);
         outp.saveByte(f20);
         outp.saveByte(f21);
+        // A month passed since the last report (Units.cs 0/0): the client asks for it.
+        if (player != null && f20 != 0 && f20 != 255 && Now() / monthTime > monthsTold) opt = optMessage;
         outp.saveByte(opt);
         outp.saveByte(0);
         outp.saveUInt(Now());

@@ -61,8 +61,10 @@ public class Player
     public int funds = 1000000;
     public int sponsorSum;
     public short sponsorCount;
+    public int monthSum;                                // contributions paid since the last month's report
     public byte[] technology = new byte[64];
     public Base[] bases = new Base[4];                 // the four base slots
     public List<Soldier> soldiers = new List<Soldier>();
     public Battle battle;                               // the battle going on (Battle.cs), or null
+    public bool search;                                 // a search for an opponent runs (8/4)
 }

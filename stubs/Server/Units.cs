@@ -2,8 +2,11 @@
 // it states it and writes the answer the client's reader (src/TalbeVan.6.cs) consumes. No game
 // rules: funds stay as they are, new soldiers have plain stats (plainStat), things that take time
 // are ready readyDelay seconds after their request.
+// A month is 75·720 s of the clock (hours of 75 s, as the client counts); its report: no rating, no debts.
+// A month puts one sponsor contribution on offer; one (13/0) pays the sponsors page's 1000·1.5^rank.
 using System;
 using System.Collections.Generic;
+using System.Numerics;
 
 public partial class GameServer
 {
@@ -13,13 +16,29 @@ public partial class GameServer
     private static readonly int[] ammoTypes = { 2, 4, 6, 8, 10, 16, 18, 20, 22, 34, 36, 38, 40, 42, 44, 52, 54, 56 };
     // Purchase counts 6-11 are these store items.
     private static readonly ushort[] purchaseItems = { 256, 512, 3072, 7936, 5888, 6144 };
+    private const uint monthTime = 75 * 720;
+    private uint monthsTold;                // months of the clock whose report was sent
 
-    // 0/0 ask message: a battle's result, else nothing new (easy 0).
+    // 0/0 ask message: a battle's result, else the report of a month passed, else nothing new (easy 0).
     private void Unit0(byte command)
     {
         if (BattleResult()) return;         // a battle's end (Battle.cs)
+        uint month = Now() / monthTime;
         Answer(0, 0, optNone);
+        outp.saveByte(month > monthsTold ? (byte)1 : (byte)0);
+        if (month <= monthsTold) return;
+        player.sponsorCount += (short)(month - monthsTold);
+        monthsTold = month;
+        outp.saveULong(++messageTime);
         outp.saveByte(0);
+        outp.saveInt(player.funds);
+        outp.saveInt(player.sponsorSum);
+        outp.saveShort((short)month);
+        outp.saveInt(0);                    // rating
+        outp.saveInt(player.monthSum);
+        outp.saveByte(0);                   // badFunds
+        outp.saveShort(player.sponsorCount);
+        player.monthSum = 0;
     }
 
     // 1/0 nickname: a new player with a new id and key.
@@ -486,12 +505,17 @@ public partial class GameServer
         return j;
     }
 
-    // 13/0 sponsors: no sponsor money (dSum 0).
+    // 13/0 an ad watched to its end: one contribution on offer is paid (dSum), none when none is.
     private void Unit13(byte command)
     {
+        int sum = player.sponsorCount > 0 ? (int)Math.Floor(1000 * Math.Pow(1.5, 32 - BitOperations.LeadingZeroCount(player.level))) : 0;
+        if (sum > 0) player.sponsorCount--;
+        player.funds += sum;
+        player.sponsorSum += sum;
+        player.monthSum += sum;
         Answer(13, command, optCheck);
         outp.saveInt(player.funds);
-        outp.saveInt(0);
+        outp.saveInt(sum);
         outp.saveShort(player.sponsorCount);
     }
 
