@@ -122,7 +122,7 @@ public class BattleActionTests
             Assert.Equal("55", Game.Text("MenuInBattleTimeText/TextInfo"));
             Assert.Equal("253", Game.Text("MenuInBattleArm/Amm"));
             Assert.Equal(100, Alien(g, 0).health);
-            Assert.Equal(5, g.Get<ushort>("countGround"));                  // its gun, magazine, medkit, armour and body
+            Assert.Equal(3, g.Get<ushort>("countGround"));                  // its gun, magazine and body
             Assert.True(g.state.battle.aliens[0].Down);
         }
     }
@@ -312,33 +312,6 @@ public class BattleActionTests
             g.Do("click 710 1");
             Assert.False(Own(g, 1).GO.activeSelf);                            // carried
             Assert.Equal(new ushort[] { 0, pistol | 20, (ushort)(body | 128 | 2) }, g.state.battle.own[0].arm[..3]);
-        }
-    }
-
-    // J46, J44: an opponent struck down leaves what it carried (a laser rifle, its cell, a stimulant,
-    // armour); the stimulant picked up and injected; the victory puts the rest into the base's store
-    [Fact]
-    public void OpponentsItemIsPickedUpAndUsedAndTheRestStored()
-    {
-        using (Game g = Battle(b =>
-        {
-            Place(b.own[0], 500, 500);
-            Place(b.aliens[2], 500, 600);
-            b.aliens[2].health = 50;
-            Arm(b.own[0], shocker);
-        }))
-        {
-            server::Unit u = g.state.battle.own[0];
-            g.Do("click 1701", "click 710 0", "click 1705", "event ShockerEnd");
-            Settle(g);
-            g.Do("click 1707");
-            Assert.Equal(new[] { "Laser rifle m1  amm 0", "Stimulant m1 (10x+10)" }, new[] { Game.Choice(0), Game.Choice(2) });
-            g.Do("click 710 2");
-            foreach (server::Unit a in g.state.battle.aliens) a.health = a.healthMax;   // the others down too
-            g.Do("click 1701", "click 710 4", "click 710 3", "click 104");
-            Assert.Equal(new[] { 10, 0 }, new int[] { u.time, u.arm[3] });
-            Assert.Equal("Victory", Game.Text("ResultHeader"));
-            Assert.Equal(new[] { 5 << 8, 6 << 8 | 255, 13 << 8 }, g.state.bases[0].store.ConvertAll(e => (int)e.arm));
         }
     }
 

@@ -156,6 +156,8 @@ public class BattleTests
         using (Game g = Crew(1, false))                                 // state 16: the civilians walk after the aliens
         {
             g.Do("click 2", "click 304", "click 710 0");
+            Array.Clear(g.state.battle.aliens[0].arm);                  // unarmed: the squad's one soldier stays up
+            g.Relaunch();
             server::Unit c = g.state.battle.civilians[0];
             short x = c.posX, z = c.posZ;
             Assert.Equal(new[] { x, z }, new[] { Side(g, "soldierNeutral")[0].posX, Side(g, "soldierNeutral")[0].posZ });
@@ -163,6 +165,36 @@ public class BattleTests
             Assert.Equal(1, g.Get<byte>("stepInBattle"));
             Assert.NotEqual(new[] { x, z }, new[] { c.posX, c.posZ });
             Assert.Equal(new[] { c.posX, c.posZ }, new[] { Side(g, "soldierNeutral")[0].posX, Side(g, "soldierNeutral")[0].posZ });
+        }
+    }
+
+    // J46, J43: a mission's opponent struck down leaves what it carried in turn (a laser pistol, its
+    // cell, a smoke bomb, armour); the smoke bomb picked up and thrown; the victory stores the rest
+    [Fact]
+    public void OpponentsItemIsPickedUpAndUsedAndTheRestStored()
+    {
+        using (Game g = Crew(1, false))
+        {
+            g.state.soldiers.Add(new server::Soldier { idSoldier = 2, idBase = g.state.bases[0].idBase, nomerHelicopter = 0, timeMax = 100, energyMax = 100, healthMax = 100 });
+            g.Do("click 2", "click 302", "click 710 0");
+            Array.Fill(g.state.technology, (byte)255);                  // the fire options show
+            server::Unit u = g.state.battle.own[0], a = g.state.battle.aliens[1];
+            u.posX = u.posZ = a.posX = 500;
+            a.posZ = 600;
+            u.posRY = 0;
+            u.arm[0] = 11 << 8;                                         // a stun baton
+            a.health = 50;
+            g.Relaunch();
+            g.Do("click 1701", "click 710 0", "click 1705", "event ShockerEnd");
+            g.RunUntil(() => g.Get<ushort>("stateMenu0") == 0, 5000);
+            g.Do("click 1707");
+            Assert.Equal(new[] { "Laser pistol m1  amm 0", "Smoke bomb m1" }, new[] { Game.Choice(0), Game.Choice(2) });
+            g.Do("click 710 2");
+            g.state.battle.aliens[0].health = 100;                      // the other one down too: the next action wins
+            g.Do("click 1701", "click 710 4", "click 710 3", "click 104");
+            Assert.Equal(new[] { 10, 0 }, new int[] { u.time, u.arm[3] });
+            Assert.Equal("Victory", Game.Text("ResultHeader"));
+            Assert.Equal(new[] { 31 << 8, 3 << 8, 4 << 8 | 255, 14 << 8 }, g.state.bases[0].store.ConvertAll(e => (int)e.arm));
         }
     }
 

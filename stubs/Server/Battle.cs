@@ -4,7 +4,8 @@
 // request's base, the opponents mirror the squad (civilians too in state 16), a hit does hitDamage,
 // an action costs the time the client checks for it, a bullet uses one round, no rating.
 // The opponents' arms go in turn through the client's hand weapons (empty, a full magazine on the
-// belt), belt items (charge 10, a full medkit's) and armour (worn, left on the field when down).
+// belt), belt items (charge 10, a full medkit's) and armour (worn, left on the field when down);
+// the training's stay the squad's copy (the client calls it a weak enemy).
 // A search (8/4) finds its opponent at its first poll (8/40, 5 s later).
 // A victory puts the items left on the field (not the bodies) into the base's store.
 using System;
@@ -141,15 +142,15 @@ public partial class GameServer
         return u;
     }
 
-    // The opponents: the squad's mirror, infantry armed in turn (Arm); in state 16 as many civilians
-    // (healthMax ≤ 10 is a civilian).
+    // The opponents: the squad's mirror, infantry armed in turn (Arm) but in training; in state 16 as
+    // many civilians (healthMax ≤ 10 is a civilian).
     private void Mirror()
     {
         foreach (Unit o in battle.own)
         {
             Unit a = NewUnit(o.soldier, alienBase);
             a.soldier = null;
-            if ((a.shield & 63) < 16) Arm(a, nextKind++);
+            if (battle.state != 1 && (a.shield & 63) < 16) Arm(a, nextKind++);
             battle.aliens.Add(a);
             if (battle.state != 16) continue;
             Unit c = new Unit();
