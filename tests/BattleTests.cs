@@ -219,10 +219,15 @@ public class BattleTests
         using (Game g = Crew(1, true))
         {
             g.Do("click 2", "click 302", "click 710 0");
-            g.state.battle.own[0].health = 99;                  // one hit more and it is down
-            // No bullet can find the alien (its body takes none, not even a ricochet of its own), so the soldier falls
-            foreach (UnityEngine.Collider c in Array.Find(Side(g, "soldierAlien"), a => a.idBase != 0).GO.GetComponentsInChildren<UnityEngine.Collider>()) c.enabled = false;
-            for (int n = 0; n < 40 && g.Get<byte>("state") != 0; n++) EndTurn(g);   // until a shot finds it
+            server::Battle b = g.state.battle;
+            b.own[0].health = 99;                               // one hit more and it is down
+            b.aliens[0].healthMax = 255;                        // the alien falls to six hits, and its machine gun fires at
+            g.Relaunch();                                       // most four bullets a step: its own ricochets can't down it
+            for (int n = 0; n < 40 && g.Get<byte>("state") != 0; n++)  // until a shot finds the soldier
+            {
+                b.aliens[0].health = 0;                         // healed before each step
+                EndTurn(g);
+            }
             Assert.Empty(g.state.soldiers);                     // a fallen soldier stays on the field
             Assert.True(Game.Shown("MenuResult"));
             Assert.Equal("Defeat", Game.Text("ResultHeader"));
