@@ -226,10 +226,13 @@ public class BaseTests
             Assert.True(Game.Shown("MenuManufacture"));
             Assert.Equal("2x Machine gun m1", Game.Text("MenuManufactureItem1"));
             Assert.Equal(1, g.state.bases[0].product[0].tip);
-            g.Do("click 1100", "click 200");
+            g.Do("click 1101", "click 710 2", "click 710 2", "click 104", "click 1100", "click 200");
             Due(g);
             Assert.EndsWith(Cs(g, 71), Game.Message());
+            g.Do("click 104");
+            Due(g);
             Assert.Contains(g.state.bases[0].store, e => e.arm == 256 && e.count == 3);    // the one bought and the batch of two
+            Assert.Contains(g.state.bases[0].store, e => e.arm == (512 | 255) && e.count == 2);     // made magazines come full
         }
     }
 

@@ -2,9 +2,9 @@
 // it states it and writes the answer the client's reader (src/TalbeVan.6.cs) consumes. Funds are
 // charged as the client's screens total them, from its tables (src/TalbeVan.Vars.cs). Plain choices
 // where the client states nothing: the starting funds are 1000000 (Player.cs), the first base of a
-// new game and research cost nothing, a dismantled building pays nothing back, a bought magazine
-// holds 255 rounds, new soldiers have plain stats (plainStat), things that take time are ready
-// readyDelay seconds after their request.
+// new game and research cost nothing, a dismantled building pays nothing back, a bought or made
+// magazine holds 255 rounds and a medkit 10 charges, new soldiers have plain stats (plainStat),
+// things that take time are ready readyDelay seconds after their request.
 // A month is 75·720 s of the clock (hours of 75 s, as the client counts); its report: no rating, no debts.
 // A month puts one sponsor contribution on offer; one (13/0) pays the sponsors page's 1000·1.5^rank.
 using System;
@@ -456,7 +456,8 @@ public partial class GameServer
                 if (job != null)
                 {
                     b.product.Remove(job);
-                    AddToStore(b, (ushort)(job.tip << 8), countProduct[job.tip & 63]);
+                    int kind = job.tip & 63;    // made magazines and medkits come full, as bought ones
+                    AddToStore(b, (ushort)(job.tip << 8 | (kind == 23 ? 10 : Array.IndexOf(ammoTypes, kind) >= 0 ? 255 : 0)), countProduct[kind]);
                 }
                 Answer(11, 3, optNone);
                 outp.saveUInt(b.idBase);
