@@ -500,7 +500,7 @@ public partial class TalbeVan : MonoBehaviour
             switch (sockState) {
                 case 0:
                     try {
-                        if (sock.Poll(-1, SelectMode.SelectWrite)) {//Sending data...
+                        if (sock.Poll(0, SelectMode.SelectWrite)) {//Sending data...
                             sockState = 1;
                             socketGet.kolGet = 0; timeConnect = 0f;
                             try {
@@ -517,7 +517,7 @@ public partial class TalbeVan : MonoBehaviour
 
                         } else
 
-                        if (sock.Poll(-1, SelectMode.SelectError)) {//Sending not allowed!
+                        if (sock.Poll(0, SelectMode.SelectError)) {//Sending not allowed!
                             badSocket = true; readySocket = false;
                             sock.Close();
                             if (fs != null) { fs.Close(); fs = null; }
@@ -535,7 +535,7 @@ public partial class TalbeVan : MonoBehaviour
                     break;
                 case 1:
                     try {
-                        if (sock.Poll(-1, SelectMode.SelectRead)) {//Recieved data...
+                        if (sock.Poll(0, SelectMode.SelectRead)) {//Recieved data...
                             try {
                                 recieved = sock.Available;
                             } catch (Exception ex1) {
@@ -2331,7 +2331,7 @@ public partial class TalbeVan : MonoBehaviour
                             }
                         } else
 
-                        if (sock.Poll(-1, SelectMode.SelectError)) {//Ional checking
+                        if (sock.Poll(0, SelectMode.SelectError)) {//Ional checking
                             badSocket = true; readySocket = false;
                             sock.Close();
                             if (fs != null) { fs.Close(); fs = null; }

@@ -1,3 +1,8 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 public class StartTests
@@ -18,6 +23,27 @@ public class StartTests
             Assert.True(Game.Shown("MenuMain"));
             Assert.Equal("Bob", Game.Text("Nic"));
             Assert.Equal("Recruit", Game.Text("Level"));
+        }
+    }
+
+    // J1: a server that takes the first request and never answers: the frames go on, and its 10 s
+    // timeout gives the request up
+    [Fact]
+    public void UnansweredRequestTimesOut()
+    {
+        TcpListener silent = new TcpListener(IPAddress.Parse(Game.ip), 8301);
+        silent.Start();
+        try
+        {
+            Task<Game> start = Task.Run(() => new Game(false));
+            Assert.True(start.Wait(TimeSpan.FromSeconds(20)));
+            Game g = start.Result;
+            Assert.True(Task.Run(() => g.Do("run 500")).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Contains("[timeout  get: 0", File.ReadAllText(g.data + "/saves/log.txt"));
+        }
+        finally
+        {
+            silent.Stop();
         }
     }
 

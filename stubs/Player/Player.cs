@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
@@ -123,7 +124,21 @@ public class Player
 
     public void Run(int frames)
     {
-        for (int i = 0; i < frames; i++) EngineLoop.Frame(frameTime);
+        for (int i = 0; i < frames; i++)
+        {
+            Wait();
+            EngineLoop.Frame(frameTime);
+        }
+    }
+
+    // While a request is out, a frame lasts its real time (as on the device) or until the socket is ready.
+    void Wait()
+    {
+        const BindingFlags own = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
+        if (!(bool)typeof(TalbeVan).GetField("readySocket", own).GetValue(null)) return;
+        bool sending = (int)typeof(TalbeVan).GetField("sockState", own).GetValue(null) == 0;
+        try { ((Socket)typeof(TalbeVan).GetField("sock", own).GetValue(game)).Poll((int)(frameTime * 1e6), sending ? SelectMode.SelectWrite : SelectMode.SelectRead); }
+        catch (Exception) { }       // closed in the game's last frame
     }
 
     const string shareText = "android.content.Intent.Call<AndroidJavaObject>(putExtra, android.content.Intent.EXTRA_TEXT, ";
