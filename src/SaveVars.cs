@@ -77,11 +77,11 @@ public class SaveVars
         return false;
     }
     /// <summary>
-    /// A level file has no backup rotation and is opened with OpenOrCreate on the named file.
+    /// A level file has no backup rotation: the named file is written anew.
     /// </summary>
     public void openSaveLevel(string file)                                         // Открыли на запись файл уровня
     {
-        fs = File.Open(dir + "/" + file + ".dat", FileMode.OpenOrCreate, FileAccess.Write);
+        fs = File.Open(dir + "/" + file + ".dat", FileMode.Create, FileAccess.Write);
         nomIn = 0;
         fileCRC = 0;
         fileNom = 0;

@@ -214,7 +214,7 @@ public partial class TalbeVan: MonoBehaviour
                                    // Ray width scales with field of view so it looks about the
                                    // same thickness on screen; at 10 degrees the factor is 1 and
                                    // the width is 0.025.
-                                   rayShot=showRay(soldierBattle[nomSoldier].GOArmX[nomArm].transform.position,rayShotPoint,0.025f*(float)(System.Math.Sin(camera1.fieldOfView/radDeg)/System.Math.Sin(10.0/180*System.Math.PI)),matRedRay);
+                                   rayShot=showRay(soldierBattle[nomSoldier].GOArmX[nomArm].transform.position,rayShotPoint,0.025f*(float)(System.Math.Tan(camera1.fieldOfView/radDeg)/System.Math.Tan(10.0/180*System.Math.PI)),matRedRay);
                                   }
 
                                 soldierBattle[nomSoldier].GO.GetComponent<Collider>().enabled=true;

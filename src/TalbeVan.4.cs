@@ -1612,6 +1612,7 @@ public partial class TalbeVan : MonoBehaviour
                             else
                             {
                                 // Without any image the picture box shrinks to 0.
+                                Destroy(tex);
                                 menuInfoLayoutElement.minWidth = 0;
                                 menuInfoLayoutElement.minHeight = 0;
                             }
@@ -3367,6 +3368,7 @@ public partial class TalbeVan : MonoBehaviour
                         if (soldiers[nomSoldier].health != 0)
                         {
                             showMessage(constString[120], 0, 9);
+                            break;
                         }
                     }
                 }

@@ -131,7 +131,7 @@ public partial class TalbeVan : MonoBehaviour
                 q = soldierAlien[nomSoldierAlien].GO.transform.eulerAngles;
                 soldierAlien[nomSoldierAlien].GO.GetComponent<Collider>().enabled = false;
 //Scanning of soldiers under smoke==================
-                for (i = 0; i < 20; i++) {
+                for (i = 0; i < 26; i++) {
                     if (soldierBattle[i].idBase != 0 && soldierBattle[i].health < soldierBattle[i].healthMax) {
                         for (j = 0; j < 16; j++) {
                             if (smoke[j].time != 0 && Math.Pow(smoke[j].posX - soldierBattle[i].posX, 2) + Math.Pow(smoke[j].posZ - soldierBattle[i].posZ, 2) < 400*400) {

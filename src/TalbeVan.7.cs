@@ -332,7 +332,7 @@ public partial class TalbeVan : MonoBehaviour {
 
                     soldierAlien[1].posX = 2500;
                     soldierAlien[1].posZ = 700;
-                    soldierAlien[0].posRY = (short)rnd.Next(-18000, 18000);
+                    soldierAlien[1].posRY = (short)rnd.Next(-18000, 18000);
 
                     soldierAlien[2].posX = 0;
                     soldierAlien[2].posZ = -4350;
@@ -882,14 +882,14 @@ public partial class TalbeVan : MonoBehaviour {
                     case 45:
                     case 57: {
                             MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 0];
+                            meshRenderer.material = matTank[1, 0];
                             break;
                         }
                     case 26:
                     case 46:
                     case 58: {
                             MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
+                            meshRenderer.material = matTank[1, 1];
                             break;
                         }
                     }

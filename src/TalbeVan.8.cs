@@ -549,7 +549,7 @@ public partial class TalbeVan : MonoBehaviour
             rings.transform.Find("Ring0").gameObject.SetActive(true);
             rings.transform.Find("Ring1").gameObject.SetActive(false);
 
-            for (int i = 0; i < 7; ++i)
+            for (int i = 0; i < 8; ++i)
             {
                 soldier.GOArm[i].SetActive(false);
             }

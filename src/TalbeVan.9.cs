@@ -21,10 +21,10 @@ public partial class TalbeVan : MonoBehaviour {
          }
          Physics.Raycast(bullet[nom].GO.transform.position, bullet[nom].nextNapr, out hit, 300f);
          try {
-            // hit is not checked; with no collider within 300 units, hit.collider is null and the
-            // exception raised is not a FormatException.
+            // With no collider within 300 units hit.collider is null; like a name that is not a
+            // number, it leaves t1 at -1.
             t1 = Int16.Parse(hit.collider.name);
-         } catch (FormatException) { }
+         } catch (Exception) { }
          // A soldier id is only kept as the end point after the first leg.
          if (t1 >= 1000) {
             if (bullet[nom].ricochet >= 0) {
@@ -78,13 +78,14 @@ public partial class TalbeVan : MonoBehaviour {
             case 61:
                // For these weapons the new direction is nudged toward the nearest soldier, trying
                // 0.1-degree turns (i/10 over radDeg) on each side up to 3.9 degrees, left first.
+               t1 = -1;
                for (int i = 0; i < 40; i++) {
                   Physics.Raycast(bullet[nom].posEnd, rotate(bullet[nom].nextNapr, i / 10f / radDeg), out hit, 300f);
                   try {
                      t1 = Int16.Parse(hit.collider.name);
-                  } catch (FormatException) { }
-                  // t1 keeps the value from the last ray whose name parsed, so a non-numeric hit
-                  // is judged by the previous id.
+                  } catch (Exception) { }
+                  // t1 keeps the value from the last ray of this search whose name parsed, which
+                  // was not a soldier's.
                   if (t1 >= 1000) {
                      bullet[nom].nextNapr = rotate(bullet[nom].nextNapr, i / 10f / radDeg);
                      break;
@@ -92,7 +93,7 @@ public partial class TalbeVan : MonoBehaviour {
                   Physics.Raycast(bullet[nom].posEnd, rotate(bullet[nom].nextNapr, -i / 10f / radDeg), out hit, 300f);
                   try {
                      t1 = Int16.Parse(hit.collider.name);
-                  } catch (FormatException) { }
+                  } catch (Exception) { }
                   if (t1 >= 1000) {
                      bullet[nom].nextNapr = rotate(bullet[nom].nextNapr, -i / 10f / radDeg);
                      break;

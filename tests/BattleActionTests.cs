@@ -9,7 +9,7 @@ using Xunit;
 public class BattleActionTests
 {
     const ushort gun = 1 << 8, ammo = 2 << 8, pistol = 3 << 8, shocker = 11 << 8, axe = 12 << 8,
-        medkit = 23 << 8, smokeBomb = 24 << 8, body = 31 << 8, stim = 32 << 8, combatStim = 63 << 8;
+        medkit = 23 << 8, smokeBomb = 24 << 8, beam = 15 << 8, body = 31 << 8, stim = 32 << 8, combatStim = 63 << 8;
     const string noTime = "Not enough time units!";
 
     // A training battle changed on the server (every technology known, so that the fire options
@@ -215,7 +215,11 @@ public class BattleActionTests
     [Fact]
     public void SwitchTakesAnotherHandWeapon()
     {
-        using (Game g = Battle(b => Arm(b.own[0], gun | 10, pistol | 20)))
+        using (Game g = Battle(b =>
+        {
+            Arm(b.own[0], gun | 10, pistol | 20);
+            Arm(b.own[1], beam | 10, gun | 10);
+        }))
         {
             g.Do("click 1701", "click 710 4");
             Assert.Equal(new[] { "Laser pistol m1  amm 20", "Empty hands" }, new[] { Game.Choice(1), Game.Choice(2) });
@@ -223,6 +227,9 @@ public class BattleActionTests
             Assert.Equal("Laser pistol m1", Game.Text("MenuInBattleArm/Text"));
             Assert.Equal("76", Game.Text("MenuInBattleTimeText/TextInfo"));
             Assert.Equal(new ushort[] { pistol | 20, gun | 10 }, g.state.battle.own[0].arm[..2]);
+            g.Do("click 1702", "click 1701", "click 710 4", "click 710 1");     // the beam cannon's model goes too
+            Assert.Equal("Machine gun m1", Game.Text("MenuInBattleArm/Text"));
+            Assert.Equal(new[] { true, false }, new[] { Own(g, 1).GOArm[0].activeSelf, Own(g, 1).GOArm[7].activeSelf });
         }
     }
 

@@ -125,6 +125,10 @@ public class BattleTests
             own = Side(g, "soldierBattle");
             Assert.True(Game.Shown("MenuInBattle"));
             Assert.Equal(new[] { x, z }, new[] { own[2].posX, own[2].posZ });
+            b.state = 8;                                        // on an attacked base an opponents' tank wears their colours
+            b.aliens[0].shield = 25;
+            g.Relaunch();
+            Assert.Same(g.Get<UnityEngine.Material[,]>("matTank")[1, 0], Side(g, "soldierAlien")[0].GO.GetComponent<UnityEngine.MeshRenderer>().material);
         }
     }
 

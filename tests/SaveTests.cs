@@ -52,16 +52,22 @@ public class SaveTests
         Assert.False(File.Exists(dir + "/1.dat"));
     }
 
+    // A level file saved again with less data loads; a damaged one is deleted
     [Fact]
-    public void DamagedLevelFileIsDeleted()
+    public void LevelFileIsWrittenAnewAndADamagedOneIsDeleted()
     {
         string dir = NewDir();
         SaveVars s = new SaveVars(dir, 64);
         s.openSaveLevel("level1");
         s.saveLong(key);
+        s.saveString("a longer text");
+        s.close();
+        s.openSaveLevel("level1");
+        s.saveLong(key);
         s.saveInt(7);
         s.close();
         Assert.True(s.openLoadLevel("level1", key));
+        Assert.Equal(7, s.loadInt());
         s.close();
         File.AppendAllText(dir + "/level1.dat", "x");
         Assert.False(s.openLoadLevel("level1", key));

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -29,16 +28,17 @@ public class StartTests
     // J1: a server that takes the first request and never answers: the frames go on, and its 10 s
     // timeout gives the request up
     [Fact]
-    public void UnansweredRequestTimesOut()
+    public async Task UnansweredRequestTimesOut()
     {
         TcpListener silent = new TcpListener(IPAddress.Parse(Game.ip), 8301);
         silent.Start();
         try
         {
             Task<Game> start = Task.Run(() => new Game(false));
-            Assert.True(start.Wait(TimeSpan.FromSeconds(20)));
-            Game g = start.Result;
-            Assert.True(Task.Run(() => g.Do("run 500")).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Same(start, await Task.WhenAny(start, Task.Delay(20000)));
+            Game g = await start;
+            Task run = Task.Run(() => g.Do("run 500"));
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(30000)));
             Assert.Contains("[timeout  get: 0", File.ReadAllText(g.data + "/saves/log.txt"));
         }
         finally

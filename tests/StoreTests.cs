@@ -438,6 +438,16 @@ public class StoreTests
             Assert.Equal("Free places: 16+1", Game.Text("MenuHelicopterAvailableText"));
             Assert.Equal(2, Bases(g)[0].store[0].count);
             Assert.Equal(9, g.state.soldiers.Count);
+            // a damaged vehicle leaves only once that is confirmed
+            g.Do("click 2203 1000");
+            v = Array.FindIndex(Soldiers(g), s => s.shield == 25);
+            Soldiers(g)[v].health = 10;
+            g.Do("click 2203 " + v);
+            Assert.Equal("This vehicle is damaged. Take it off the helicopter anyway?", Game.Message());
+            Assert.Equal(10, g.state.soldiers.Count);
+            g.Do("click 104");
+            Assert.Equal(9, g.state.soldiers.Count);
+            Assert.Equal(2, Bases(g)[0].store[0].count);
         }
     }
 }

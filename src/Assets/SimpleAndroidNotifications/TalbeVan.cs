@@ -449,7 +449,7 @@ public partial class TalbeVan : MonoBehaviour
             else i33 = ii1;
             if (CharData[i1].Equals("-----Text") == true)
             {
-                o.GetComponent<Text>().text = CharData[i1 + 3 + 2 * i33];
+                if (o != null) o.GetComponent<Text>().text = CharData[i1 + 3 + 2 * i33];
             }
             else if (CharData[i1].Equals("-----Vars") == true)
             {
