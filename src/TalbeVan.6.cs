@@ -2060,11 +2060,11 @@ public partial class TalbeVan : MonoBehaviour
                                                                     break;
                                                                 case 46: if (technology[57] != 0) str = str2 + nameArm[58] + " m1"; break;
                                                                 case 47:
-                                                                    if (technology[45] != 0 && technology[28] == 15) str = str2 + nameArm[29] + " m1";
+                                                                    if (technology[45] != 0 && technology[28] == 15) str = str2 + nameArm[49] + " m1";
                                                                     if (technology[56] != 0) str += ", " + nameArm[59] + " m1";
                                                                     break;
                                                                 case 48:
-                                                                    if (technology[45] != 0 && technology[29] == 15) str = str2 + nameArm[30] + " m1";
+                                                                    if (technology[45] != 0 && technology[29] == 15) str = str2 + nameArm[50] + " m1";
                                                                     if (technology[56] != 0) str += ", " + nameArm[60] + " m1";
                                                                     break;
                                                                 case 49: if (technology[57] != 0) str = str2 + nameArm[61] + " m1"; break;
