@@ -54,7 +54,7 @@ public partial class GameServer
     private const int stepTime = 100;       // seconds of a step (the client's own value)
     private const byte searching = 128;     // the state while a search runs: the client polls 8/40
     // Item kinds an infantry opponent carries, in turn: hand weapons (the client's pick-up list,
-    // TalbeVan.4.cs:973-993) and belt items; armour is 13 and 14.
+    // TalbeVan.Buttons.cs, action 4) and belt items; armour is 13 and 14.
     private static readonly int[] handKinds = { 1, 3, 5, 7, 9, 11, 12, 15, 17, 19, 21, 33, 35, 37, 39, 41, 43, 51, 53, 55 };
     private static readonly int[] beltKinds = { 23, 24, 32, 63 };
     private int nextKind;                   // the next opponent's turn
@@ -247,7 +247,8 @@ public partial class GameServer
         return battle.own.Find(p) ?? battle.aliens.Find(p) ?? battle.civilians.Find(p);
     }
 
-    // Bullets of a shot by weapon type, quick and aimed (the client's table, TalbeVan.4.cs:3066-3140).
+    // Bullets of a shot by weapon type, quick and aimed (the client's table of
+    // follow-up shots, TalbeVan.Buttons.cs).
     private static int Bullets(int type, byte aimed)
     {
         switch (type)

@@ -1,5 +1,5 @@
 // The game server stand-in: one method per request unit outside battle. Each applies the request as
-// it states it and writes the answer the client's reader (src/TalbeVan.6.cs) consumes. Funds are
+// it states it and writes the answer the client's reader (src/TalbeVan.FixedUpdate.cs) consumes. Funds are
 // charged as the client's screens total them, from its tables (src/TalbeVan.Vars.cs). Plain choices
 // where the client states nothing: the starting funds are 1000000 (Player.cs), the first base of a
 // new game and research cost nothing, a dismantled building pays nothing back, a bought or made
