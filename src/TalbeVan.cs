@@ -8,23 +8,13 @@ using System.Net.Sockets;
 
 public partial class TalbeVan : MonoBehaviour {
 
-	/// <summary>
-	/// A short constant, compiled into every use in this class. Changing it changes what is written
-	/// with new saves.
-	/// </summary>
 	private const short verSave = 0;           // Идентификатор версии сохранения на клиенте
-	/// <summary>
-	/// Also a short constant. Its value goes out wherever versionCode is sent or saved.
-	/// </summary>
 	private const short versionCode = 8;      // Версия программы
 	private const long keyGame = 7809631442206419059L;     // Код верификации игры
 	/// <summary>
 	/// This is four times maxSoldierBase (4 * 26 = 104). Keep the two in step if either changes.
 	/// </summary>
 	private const short maxSoldiers = 104;        // Максимальное кол-во солдат
-	/// <summary>
-	/// A short, so any count derived from it must stay below 32768.
-	/// </summary>
 	private const short maxSoldierBase = 26;    // Стандартное кол-во солдат
 	private int menuinfo1;
 	private float menuinfo1ScrollPos;
@@ -41,36 +31,21 @@ public partial class TalbeVan : MonoBehaviour {
 
 	/// <summary>
 	/// Multiply an angle in radians by this to get degrees. For example, Math.PI / 2 * radDeg = 90.
-	/// The result is a double, so it must be cast before it goes into float Unity fields.
 	/// </summary>
 	private const double radDeg = 180 / Math.PI;  // Преобразование из радиан в градусы
 
 	private int port;                   // Порт посылки запроса
 	private uint idClient;           // Уникальный код игры на клиенте
 	private int fps;                    // Fps на клиенте
-	/// <summary>
-	/// A uint counts seconds up to 4294967295 and wraps to 0 past that.
-	/// </summary>
 	private uint timeGame;           // Время игры в секундах
 	private uint newTime;            // Новое время времени
-	/// <summary>
-	/// A ushort caps the played-game count at 65535, after which it wraps to 0. The same holds for
-	/// level1 and level2.
-	/// </summary>
 	private ushort level;           // Уровень игры (кол-во сыгранных игр)
 	private ushort zvanie;           // Звание игры
 	private ushort level1;			  // Сколько игр выиграно
 	private ushort level2;             // Сколько игр проиграно
-	/// <summary>
-	/// Signed, so funds can be held below zero. sponsorSum and sponsorCount are also signed.
-	/// </summary>
 	private int funds;                 // Деньги игры
 	private int sponsorSum;        // Сумма взносов
 	private int sponsorCount;              // Кол-во взносов
-	/// <summary>
-	/// As a byte this cannot go negative. The code allows 0 to 255, while the comment limits real
-	/// bases to 0 to 5.
-	/// </summary>
 	private Byte nomBase;               // Главное меню. Номер базы из 0 - 5
 	private Byte kolBase;              // Кол-во баз
 	private ushort nomHelicopter;   // Текущий идентификатор вертолета
@@ -78,14 +53,8 @@ public partial class TalbeVan : MonoBehaviour {
 	private short nomSoldierAlien;		// Кол-во солдат
 	private short nomSoldierNeutral;
 	private short nomArm;				// Оружие
-	/// <summary>
-	/// A ushort, so the hand index is 0 or 1 and never negative.
-	/// </summary>
 	private ushort soldierSetArm;        // В какую руку установить оружие 0 или 1
 	private ushort nomMediKit;         // Аптечка
-	/// <summary>
-	/// Only codes 0 to 3 have a meaning. Any other value matches none of them.
-	/// </summary>
 	private ushort actMediKit;         // 0 - солдат еще был ранен 1 - солдат излечен 2 - солдат мертв 3 - лидер - убийца
 	private ushort nomSoldierMedi;        // Кого лечить
 	private ushort soldierSetArm2;               // Какая рука была не занята при шоке avar
@@ -122,28 +91,13 @@ public partial class TalbeVan : MonoBehaviour {
 	private float timeMove;		// Счетчик, движения объекта
 	private int kolMove;
 
-	/// <summary>
-	/// Codes 0 to 3 pick where the object goes, and 10 marks it ready. Values 4 to 9 are not given
-	/// a meaning.
-	/// </summary>
 	private UInt32 buildReadyBase;          // 0 - куда ставить объект не выбрано, 1 - на порталах gBuildUp, gBuildBot, gBuildRigh и т.д., 2 - на базах, 3 - замена на watchObjBuild, = 10 готово
 
 	private bool isSetBattle;				// Кнопка установить, можно нажимать или нет 
 
-	/// <summary>
-	/// Codes 0 to 4 follow the order of a flight, from base choice to result.
-	/// </summary>
 	private byte state;					// 0 - выбор базы, 1 - взлетай, 2 - в полете, 3 - посадка, 4 - результат
 	private int oldStateMenu;				// При шоке мы можем сохранить состояние у меню и отложить перевод
-	/// <summary>
-	/// This is the only public field here. Unity serializes it, so a value set in the Inspector
-	/// replaces the default when the component loads.
-	/// </summary>
 	public UInt16 stateMenu0;				// В каком из меню
-	/// <summary>
-	/// As a byte this holds only 0 to 255. A code of -1 written through an unchecked cast is read
-	/// back as 255.
-	/// </summary>
 	private byte fMessage;					// Код сообщенния Message 0 - результат игры, -1 - ошибка?
 
 	private GameObject camMain;			// Камера 1
@@ -239,10 +193,6 @@ public partial class TalbeVan : MonoBehaviour {
 	private GameObject groundPole;				// Счетчик Земли
 
 	private ushort countSmoke;					// Кол-во дыма, ранее команд на посылку дымов
-	/// <summary>
-	/// Holds the Rigidbody of the object being dragged, so it is meaningful only while throwObject
-	/// is set.
-	/// </summary>
 	private Rigidbody throwRB;						// Физика там, на границах, потом смотреть!
 	private ushort throwArm;					// Какое оружие мы тянем
 	private Boolean poleReady;					// Время поля - true - после удара, false - до удара
@@ -250,9 +200,6 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private GameObject proSoldat, proBullet, proBaseU, proCivil, rings, proSmoke, proGroundFlash;  // Ссылки на prefabs
 
-	/// <summary>
-	/// Whole pixels. Use float division when taking ratios, or 1080 / 1920 gives 0.
-	/// </summary>
 	private int screenHeight;			// Размеры экрана
 	private int screenWidth;
 
@@ -274,20 +221,10 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private Text menuInBattleHeaderText;		//Кнопки в битве 1 - Дозаправка 2 армия 3 - Чинить защиту 4 Аптечки 5 Земля 6 Вылеты 7 поддержка 8 Вернуться
 	
-	/// <summary>
-	/// The listed indexes skip 4 to 9, so the array needs at least 15 elements for index 14 to
-	/// exist.
-	/// </summary>
 	private Text[] menuBaseInfoText;			// 0 - name 1 - health 2 - medkits 3 - numbers 10 - fuel 11 - attack 12 - speed 13 - sensor 14 - shield
 
-	/// <summary>
-	/// Index 3 is used, so the array needs at least 4 elements.
-	/// </summary>
 	private Text[] menuSoldierText;				// 0 - name 1 - medkits 2 - armor 3 - lives
 
-	/// <summary>
-	/// Index 3 is used, so the array needs at least 4 elements.
-	/// </summary>
 	private Text[] menuInBattleText;			// 0 - время в игре 1 - деньги 2 - земля 3 - рейтинг
 
 	private Text menuTimeText;					// Текст времени на базе
@@ -329,10 +266,6 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private GameObject messageButttonCancel;
 
-	/// <summary>
-	/// The value selects which banner text is shown. Codes 0 to 3 are described, and others match
-	/// none of them.
-	/// </summary>
 	private int messageAct;			// Дополнительный код для операций showAds 0 - состояние messageText, 1 - победные баннеры, после уничтожения базы противника, 
 												// 2 - баннер показывает, сколько еще осталось времени machControl и предупреждает, 3 - показывает баннер недовнесенных сумм sponsor.clientPayTime > 0
 	private int nomMessageString;
@@ -439,17 +372,10 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private float lastScreenY1;
 
-	/// <summary>
-	/// Static fields are shared by every TalbeVan instance. Creating a new instance does not
-	/// reset them.
-	/// </summary>
 	private static GameObject waitConnect;
 
 	private static GameObject loading;
 
-	/// <summary>
-	/// Static, so the flag outlives a single TalbeVan instance.
-	/// </summary>
 	private static Boolean showAds;
 
 	// ---------------- ButtonCamField -------------------------
@@ -528,20 +454,10 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private Boolean flagWaitConnect;  // Признак того, что мы посылаем повторно
 
-	/// <summary>
-	/// Counts lost connections, so it only grows until something resets it.
-	/// </summary>
 	private int repeatSocket;		  // Сколько раз пропало соединение
 
-	/// <summary>
-	/// Only codes 0 to 3 are described.
-	/// </summary>
 	private int tipConnect;			  // Тип связи 0 - httpPost, 1 - httpGet, 2 - морзе, 3 - сокет
 
-	/// <summary>
-	/// Static, like sockState and readySocket below. Socket status set by one instance is seen by
-	/// all the others.
-	/// </summary>
 	static private Boolean badSocket;
 
 	private int recieved;
@@ -556,14 +472,7 @@ public partial class TalbeVan : MonoBehaviour {
 
 	static private Boolean readySocket;
 
-	/// <summary>
-	/// Static and shared across instances. Its value lives on after the component that set it is
-	/// destroyed.
-	/// </summary>
 	static private int sockState;		// Состояния сокета
-	/// <summary>
-	/// A FileStream holds an open file handle until it is closed or disposed.
-	/// </summary>
 	private FileStream fs;
 	private float fpsS;
 	private int fpsI;
