@@ -1,29 +1,29 @@
 using UnityEngine;
 public class SmokeEvent : MonoBehaviour
 {
-    int flag;
+    int stepsLeft;
     public SmokeEvent()
     {
     }
     public void end()
     {
         // Emission stops 120 fixed steps after this; the object is destroyed 300 steps later.
-        flag = 420;
+        stepsLeft = 420;
     }
 
     void FixedUpdate()
     {
         // Zero means end() has not been called.
-        if (flag != 0)
+        if (stepsLeft != 0)
         {
-            flag--;
-            if (flag == 300)
+            stepsLeft--;
+            if (stepsLeft == 300)
             {
                 ParticleSystem p = GetComponent<ParticleSystem>();
                 var e = p.emission;
                 e.enabled = false;
             }
-            else if (flag == 0)
+            else if (stepsLeft == 0)
             {
                 Destroy(gameObject);
             }

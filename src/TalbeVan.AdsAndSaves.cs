@@ -136,7 +136,7 @@ public partial class TalbeVan : MonoBehaviour
     void saveOptions()
     {
         saveVars.openSaveLevel("options");
-        saveVars.saveLong(keyGame); saveVars.saveShort(0);
+        saveVars.saveLong(keyGame); saveVars.saveShort(verSave);
         saveVars.saveInt(fps);
         saveVars.saveInt(speedTrace);
         saveVars.saveInt(volume);
@@ -146,7 +146,7 @@ public partial class TalbeVan : MonoBehaviour
     void loadOptions()
     {
         if (saveVars.openLoadLevel("options", keyGame) == false) return;
-        short temp16 = saveVars.loadShort();
+        saveVars.loadShort();
         fps = saveVars.loadInt();
         if (fps < 0 || fps > 3) fps = 0;
         speedTrace = saveVars.loadInt();
@@ -179,7 +179,7 @@ public partial class TalbeVan : MonoBehaviour
         {
 
             saveVars.openSave();
-            saveVars.saveLong(keyGame); saveVars.saveShort(0);
+            saveVars.saveLong(keyGame); saveVars.saveShort(verSave);
             saveVars.saveString(nic);
             saveVars.saveUInt(idClient);
             saveVars.saveByte(passClient, passClient.Length);
@@ -199,7 +199,7 @@ public partial class TalbeVan : MonoBehaviour
             Debug.Log("not load");
             return;
         }
-        int ver = saveVars.loadShort();
+        saveVars.loadShort();
         nic = saveVars.loadString();
         idClient = saveVars.loadUInt();
         passClient = saveVars.loadByte(passClient.Length);
@@ -224,7 +224,7 @@ public partial class TalbeVan : MonoBehaviour
                     {
                         try
                         {
-                            int t2 = int.Parse(texts[i2].text);
+                            int.Parse(texts[i2].text);
                         }
                         catch (FormatException)
                         {
@@ -232,10 +232,10 @@ public partial class TalbeVan : MonoBehaviour
                             g = texts[i2].gameObject;
                             while (true)
                             {
-                                Transform ttt = g.transform.parent;
-                                if (ttt != null)
+                                Transform parent = g.transform.parent;
+                                if (parent != null)
                                 {
-                                    g = ttt.gameObject;
+                                    g = parent.gameObject;
                                     str = g.name + "/" + str;
                                 }
                                 else break;
@@ -410,20 +410,20 @@ public partial class TalbeVan : MonoBehaviour
     void loadStrings()
     {
         Debug.Log("Application.systemLanguage " + Application.systemLanguage);
-        int ii1;
+        int nomLang;
         if (Application.systemLanguage == SystemLanguage.Russian ||
             Application.systemLanguage == SystemLanguage.Ukrainian ||
             Application.systemLanguage == SystemLanguage.Belarusian ||
             Application.systemLanguage == SystemLanguage.Latvian ||
             Application.systemLanguage == SystemLanguage.Lithuanian ||
             Application.systemLanguage == SystemLanguage.Estonian)
-        { ii1 = 0; lang = "ru"; }
+        { nomLang = 0; lang = "ru"; }
         else if (Application.systemLanguage == SystemLanguage.Spanish)
-        { ii1 = 2; lang = "es"; }
+        { nomLang = 2; lang = "es"; }
         else if (Application.systemLanguage == SystemLanguage.Portuguese)
-        { ii1 = 3; lang = "pt"; }
+        { nomLang = 3; lang = "pt"; }
         else
-        { ii1 = 1; lang = "en"; }
+        { nomLang = 1; lang = "en"; }
         String[] CharData;
         TextAsset idData = Resources.Load("langs/strings") as TextAsset;
         if (idData != null)
@@ -444,12 +444,12 @@ public partial class TalbeVan : MonoBehaviour
                 break;
             }
             o = GameObject.Find(CharData[i1 + 1]);
-            int i33;
-            if (CharData[i1 + 3 + 2 * ii1].Equals(String.Empty) == true) i33 = 1;
-            else i33 = ii1;
+            int nomLangText;
+            if (CharData[i1 + 3 + 2 * nomLang].Equals(String.Empty) == true) nomLangText = 1;
+            else nomLangText = nomLang;
             if (CharData[i1].Equals("-----Text") == true)
             {
-                if (o != null) o.GetComponent<Text>().text = CharData[i1 + 3 + 2 * i33];
+                if (o != null) o.GetComponent<Text>().text = CharData[i1 + 3 + 2 * nomLangText];
             }
             else if (CharData[i1].Equals("-----Vars") == true)
             {
@@ -460,71 +460,71 @@ public partial class TalbeVan : MonoBehaviour
 
                     if (e[0].Equals("nameArm") == true)
                     {
-                        nameArm[val] = CharData[i1 + 3 + 2 * i33];
+                        nameArm[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("nameShield") == true)
                     {
-                        nameShield[val] = CharData[i1 + 3 + 2 * i33];
+                        nameShield[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("nameHelicopter") == true)
                     {
-                        nameHelicopter[val] = CharData[i1 + 3 + 2 * i33];
+                        nameHelicopter[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("nameTipBase") == true)
                     {
-                        nameTipBase[val] = CharData[i1 + 3 + 2 * i33];
+                        nameTipBase[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfo1Names") == true)
                     {
-                        menuInfo1Names[val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfo1Names[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfo2Battles") == true)
                     {
-                        menuInfo2Battles[val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfo2Battles[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("names") == true)
                     {
-                        names[val] = CharData[i1 + 3 + 2 * i33];
+                        names[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("familes") == true)
                     {
-                        familes[val] = CharData[i1 + 3 + 2 * i33];
+                        familes[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("nameOblect") == true)
                     {
-                        nameOblect[val] = CharData[i1 + 3 + 2 * i33];
+                        nameOblect[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("resultText") == true)
                     {
-                        resultText[val] = CharData[i1 + 3 + 2 * i33];
+                        resultText[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("rankText") == true)
                     {
-                        rankText[val] = CharData[i1 + 3 + 2 * i33];
+                        rankText[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("constString") == true)
                     {
-                        constString[val] = CharData[i1 + 3 + 2 * i33];
+                        constString[val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfoData[0]") == true)
                     {
-                        menuInfoData[0][val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfoData[0][val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfoData[1]") == true)
                     {
-                        menuInfoData[1][val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfoData[1][val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfoData[2]") == true)
                     {
-                        menuInfoData[2][val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfoData[2][val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfoData[3]") == true)
                     {
-                        menuInfoData[3][val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfoData[3][val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else if (e[0].Equals("menuInfoData[4]") == true)
                     {
-                        menuInfoData[4][val] = CharData[i1 + 3 + 2 * i33];
+                        menuInfoData[4][val] = CharData[i1 + 3 + 2 * nomLangText];
                     }
                     else Debug.Log("bad3 Vars[" + e[0] + "] str " + i1);
                 }
@@ -543,7 +543,7 @@ public partial class TalbeVan : MonoBehaviour
                 try
                 {
                     val = int.Parse(e[1]);
-                    o.GetComponent<Dropdown>().options[val].text = CharData[i1 + 3 + 2 * i33];
+                    o.GetComponent<Dropdown>().options[val].text = CharData[i1 + 3 + 2 * nomLangText];
                 }
                 catch (FormatException)
                 {
