@@ -309,7 +309,7 @@ public partial class GameServer
         if (patient == null || slot < 3 || slot >= 12 || (u.arm[slot] >> 8 & 63) != 23) return 0;
         int each = ((u.arm[slot] >> 14) + 2) * 5;
         int n = Math.Min(Math.Min(most, u.arm[slot] & 255), (patient.health + each - 1) / each);
-        int healed = Math.Min(n * each, (int)patient.health);
+        int healed = Math.Min(n * each, patient.health);
         patient.health -= (byte)healed;
         u.arm[slot] = (u.arm[slot] & 255) == n ? (ushort)0 : (ushort)(u.arm[slot] - n);
         return healed;

@@ -260,7 +260,7 @@ public partial class GameServer
         {
             int k = inp.getByte(), c = inp.getUShort();
             if (k >= b.store.Count) continue;
-            c = Math.Min(c, (int)b.store[k].count);
+            c = Math.Min(c, b.store[k].count);
             items += c;
             b.store[k].count -= (ushort)c;
             if (to != null) AddToStore(to, b.store[k].arm, c);
