@@ -174,7 +174,7 @@ namespace UnityEngine
             if (data == null || data.Length < 24) return false;
             if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
-                tex.Resize(Be(data, 16, 4), Be(data, 20, 4));
+                tex.Resize(BigEndian(data, 16, 4), BigEndian(data, 20, 4));
                 return true;
             }
             if (data[0] == 0xFF && data[1] == 0xD8)
@@ -185,16 +185,16 @@ namespace UnityEngine
                     int m = data[i + 1];
                     if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
                     {
-                        tex.Resize(Be(data, i + 7, 2), Be(data, i + 5, 2));
+                        tex.Resize(BigEndian(data, i + 7, 2), BigEndian(data, i + 5, 2));
                         return true;
                     }
-                    i += 2 + Be(data, i + 2, 2);
+                    i += 2 + BigEndian(data, i + 2, 2);
                 }
             }
             return false;
         }
 
-        static int Be(byte[] d, int at, int n)
+        static int BigEndian(byte[] d, int at, int n)
         {
             int v = 0;
             for (int i = 0; i < n; i++) v = v << 8 | d[at + i];

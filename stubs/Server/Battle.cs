@@ -514,16 +514,16 @@ public partial class GameServer
                 return;
             case 1:                         // the other side's step, its units' time and energy full
                 battle.step = (byte)(1 - battle.step);
-                List<Unit> side2 = new List<Unit>(battle.step == 1 ? battle.own : battle.aliens);
-                if (battle.step == 0) side2.AddRange(battle.civilians);
-                side2.RemoveAll(u => u.Down);
+                List<Unit> starting = new List<Unit>(battle.step == 1 ? battle.own : battle.aliens);
+                if (battle.step == 0) starting.AddRange(battle.civilians);
+                starting.RemoveAll(u => u.Down);
                 foreach (Ground g in battle.smoke) g.arm--;     // smoke ages as the client ages it
                 battle.smoke.RemoveAll(g => (g.arm & 31) == 0);
                 Answer(10, 1, optNone);
                 outp.saveByte(battle.step);
                 outp.saveInt(stepTime);
-                outp.saveByte((byte)side2.Count);
-                foreach (Unit u in side2)
+                outp.saveByte((byte)starting.Count);
+                foreach (Unit u in starting)
                 {
                     u.time = u.timeMax;
                     u.energy = u.energyMax;
