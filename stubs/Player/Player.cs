@@ -1,6 +1,6 @@
 // Stand-in for the Unity player, and the game's start: it makes the scene object with the TalbeVan
-// component, points the server address at this machine, runs frames (FixedUpdate every 0.02 s of
-// game time, Update each frame) and takes typed commands for the player's hands.
+// component, points the server address at the given one (this machine by default), runs frames
+// (FixedUpdate every 0.02 s of game time, Update each frame) and takes typed commands for the player's hands.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -19,7 +19,7 @@ public partial class GameServer
     private static readonly int[] ammoTypes = { 2, 4, 6, 8, 10, 16, 18, 20, 22, 34, 36, 38, 40, 42, 44, 52, 54, 56 };
     // Purchase counts 6-11 are these store items; a magazine and a medkit come full.
     private static readonly ushort[] purchaseItems = { 256, 512 | 255, 3072, 7936, 5888 | 10, 6144 };
-    // The client's prices (src/TalbeVan.Vars.cs): the same for every building, item kind and person.
+    // The client's prices (src/TalbeVan.Vars.cs; hiding a base, src/TalbeVan.Buttons.cs): the same for every building, item kind and person.
     private const int priceBuild = 10000, priceArm = 1000, transferArm = 100, priceMan = 10000, transferMan = 1000, priceHide = 30000;
     private static readonly int[] priceBase = { 0, 100000, 200000, 400000, 400000 };  // by base tip
     private static readonly int[] priceHelicopter = { 100000, 200000, 300000 };
