@@ -287,16 +287,16 @@ public partial class TalbeVan : MonoBehaviour
                     case 15:
                         setAnim(soldierBattle[nomSoldier], 99);
                         hiddenMenuInBattle();
-                        // Bit 16 of stateMenu0 marks a pending action that blocks the other battle
-                        // buttons, which all require stateMenu0 == 0.
-                        stateMenu0 |= 16;
+                        // P_THROW marks the throw under way; it blocks the other battle buttons,
+                        // which all require stateMenu0 == 0.
+                        stateMenu0 |= P_THROW;
                         kolFire = 1;
                         break;
 
                     case 16:
                         sendBattleRecharge();
-                        // Bit 32 of stateMenu0 marks an action waiting on its animation or reply.
-                        stateMenu0 |= 32;
+                        // P_BUSY marks an action waiting on its animation or reply.
+                        stateMenu0 |= P_BUSY;
                         break;
 
                     case 17:
@@ -823,7 +823,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 nomDismantleObject = -1;
                                             }
                                             hiddenMenuInBattle();
-                                            stateMenu0 |= 32;
+                                            stateMenu0 |= P_BUSY;
                                         }
                                         else
                                         {
@@ -862,7 +862,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 if ((soldierBattle[nomSoldier].arm[0] & 0xff) == 0)
                                                 {
                                                     sendBattleRecharge();
-                                                    stateMenu0 |= 32;
+                                                    stateMenu0 |= P_BUSY;
                                                 }
                                                 else
                                                 {
@@ -3062,7 +3062,7 @@ public partial class TalbeVan : MonoBehaviour
 
                             audio1.PlayOneShot(clip[2], xVolume[2] * volume / 10);
 
-                            stateMenu0 |= 2;
+                            stateMenu0 |= P_FIRE;
                             hiddenMenuInBattle();
 
                             // Follow-up shots per weapon type: kolFire is the number of shots and
@@ -3190,7 +3190,7 @@ public partial class TalbeVan : MonoBehaviour
                     {
                         nomDismantleObject = -1;
                     }
-                    stateMenu0 |= 32;
+                    stateMenu0 |= P_BUSY;
                 }
                 break;
                 
