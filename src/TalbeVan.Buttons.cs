@@ -565,8 +565,8 @@ public partial class TalbeVan : MonoBehaviour
                     break;
                 }
                 // Needs a soldier assigned to a helicopter (nomerHelicopter < 100) at a visible
-                // base. The loop leaves i < 104 on the first match.
-                for (i = 0; i < 104; i++)
+                // base. The loop leaves i < maxSoldiers on the first match.
+                for (i = 0; i < maxSoldiers; i++)
                 {
                     if (soldiers[i].idBase != 0 && soldiers[i].nomerHelicopter < 100)
                     {
@@ -574,7 +574,7 @@ public partial class TalbeVan : MonoBehaviour
                         if (tt < 4) break;
                     }
                 }
-                if (i >= 104)
+                if (i >= maxSoldiers)
                 {
                     showMessage(constString[5], 0, 0);
                     hiddenMenuBattle();
@@ -1107,7 +1107,7 @@ public partial class TalbeVan : MonoBehaviour
                                             // idSoldier.
                                             if ((ground[soldierSetArm].arm & 0xff) >= 128)
                                             {
-                                                for (j = 0; j < 26; j++)
+                                                for (j = 0; j < maxSoldierBase; j++)
                                                 {
                                                     if (soldierBattle[j].idBase == 0) continue;
                                                     if ((soldierBattle[j].idSoldier & 127) == (ground[soldierSetArm].arm & 127))
@@ -1123,14 +1123,14 @@ public partial class TalbeVan : MonoBehaviour
                                                         break;
                                                     }
                                                 }
-                                                if (j >= 26)
+                                                if (j >= maxSoldierBase)
                                                 {
                                                     Debug.Log("Not take soldier");
                                                 }
                                             }
                                             else
                                             {
-                                                for (j = 0; j < 26; j++)
+                                                for (j = 0; j < maxSoldierBase; j++)
                                                 {
                                                     if (soldierAlien[j].idBase == 0) continue;
                                                     if ((soldierAlien[j].idSoldier & 127) == (ground[soldierSetArm].arm & 127))
@@ -1144,7 +1144,7 @@ public partial class TalbeVan : MonoBehaviour
                                                         break;
                                                     }
                                                 }
-                                                if (j >= 26)
+                                                if (j >= maxSoldierBase)
                                                 {
                                                     Debug.Log("Not take alien");
                                                 }
@@ -1176,7 +1176,7 @@ public partial class TalbeVan : MonoBehaviour
                         // shield types. For example, level 2 gives 2, and one crew member with
                         // shield 26 raises it to 4.
                         tt = (uint)Math.Pow(2, (helicopters[hel].tip[soldierSetArm % 3] >> 14) - 1);
-                        for (i = 0; i < 104; i++)
+                        for (i = 0; i < maxSoldiers; i++)
                             if (soldiers[i].idBase == bases[hel].idBase && 
                                 soldiers[i].nomerHelicopter == soldierSetArm % 3)
                             {
@@ -1314,7 +1314,7 @@ public partial class TalbeVan : MonoBehaviour
                         {
                             // Converts the ground index into the soldierBattle index by matching
                             // the id.
-                            for (j = 0; j < 26; j++) if ((soldierBattle[j].idSoldier & 255) == (ground[nomSoldierMedi].arm & 127))
+                            for (j = 0; j < maxSoldierBase; j++) if ((soldierBattle[j].idSoldier & 255) == (ground[nomSoldierMedi].arm & 127))
                                 {
                                     nomSoldierMedi = (ushort)j;
                                     break;
@@ -2340,7 +2340,7 @@ public partial class TalbeVan : MonoBehaviour
                     tt = (uint)int.Parse(menuSellItems[i].name);
                     if (tt >> 16 == 3)
                     {
-                        for (j = 0; j < 104; j++)
+                        for (j = 0; j < maxSoldiers; j++)
                         {
                             if (soldiers[j].idBase == bases[nomBase].idBase && soldiers[j].nomerHelicopter == (tt & 0xffff))
                             {
@@ -2348,7 +2348,7 @@ public partial class TalbeVan : MonoBehaviour
                                 break;
                             }
                         }
-                        if (j < 104) break;
+                        if (j < maxSoldiers) break;
                     }
                     sellCount[i]--;
                     menuSellItems[i].transform.Find("SellCount").gameObject.GetComponent<Text>().text = string.Empty + sellCount[i];
@@ -2522,13 +2522,13 @@ public partial class TalbeVan : MonoBehaviour
                 break;
 
             case 1511: // следующий солдат
-                for (i = 0; i < 104; i++)
+                for (i = 0; i < maxSoldiers; i++)
                 {
                     // Wraps through indices 0-103 and stops at the next soldier of this base with
                     // shield type under 16 and ready 0. After 104 steps with no match it is back
                     // where it started.
                     nomSoldier++;
-                    if (nomSoldier >= 104) nomSoldier = 0;
+                    if (nomSoldier >= maxSoldiers) nomSoldier = 0;
                     // Opened from a helicopter crew (state 22), only that crew is stepped through.
                     if(oldStateMenu == 22 && soldiers[nomSoldier].nomerHelicopter != nomHelicopter) continue;
                     if ((soldiers[nomSoldier].shield & 0x3f) < 16 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
@@ -2540,10 +2540,10 @@ public partial class TalbeVan : MonoBehaviour
                 break;
 
             case 1512: // предыдущий солдат
-                for (i = 0; i < 104; i++)
+                for (i = 0; i < maxSoldiers; i++)
                 {
                     nomSoldier--;
-                    if (nomSoldier < 0) nomSoldier = 103;
+                    if (nomSoldier < 0) nomSoldier = maxSoldiers - 1;
                     if(oldStateMenu == 22 && soldiers[nomSoldier].nomerHelicopter != nomHelicopter) continue;
                     if ((soldiers[nomSoldier].shield & 0x3f) < 16 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
                         soldiers[nomSoldier].ready == 0)
@@ -2825,9 +2825,9 @@ public partial class TalbeVan : MonoBehaviour
                             case 3:
                                 // A helicopter with assigned soldiers cannot be moved, and the
                                 // target base needs a free helipad.
-                                for (j = 0; j < 104; j++)
+                                for (j = 0; j < maxSoldiers; j++)
                                     if (soldiers[j].idBase == bases[nomBase].idBase && soldiers[j].nomerHelicopter == (tt & 0xffff)) break;
-                                if (j < 104)
+                                if (j < maxSoldiers)
                                 {
                                     showMessage(constString[32], 0, 0);
                                     break;
@@ -3005,7 +3005,7 @@ public partial class TalbeVan : MonoBehaviour
                     if (bases[nomBase].tip != 4)
                     {
                         kol = 0;
-                        for (i = 0; i < 26; i++)
+                        for (i = 0; i < maxSoldierBase; i++)
                         {
                             if (soldierBattle[i].idBase == 0) continue;
                             // Positions are in hundredths. Soldiers more than 15 units from
@@ -3018,7 +3018,7 @@ public partial class TalbeVan : MonoBehaviour
                     else
                     {
                         kol = 0;
-                        for (i = 0; i < 26; i++)
+                        for (i = 0; i < maxSoldierBase; i++)
                         {
                             if (soldierBattle[i].idBase == 0) continue;
                             if (soldierBattle[i].posX >= 10000) kol++;
@@ -3385,7 +3385,7 @@ public partial class TalbeVan : MonoBehaviour
                         kol = 0;
                         kol1 = 1;
                     }
-                    for (i = 0; i < 104; i++) if (soldiers[i].idBase == bases[nomBase].idBase &&
+                    for (i = 0; i < maxSoldiers; i++) if (soldiers[i].idBase == bases[nomBase].idBase &&
                             soldiers[i].ready == 0 && soldiers[i].nomerHelicopter < 100 && soldiers[i].nomerHelicopter == nomHelicopter)
                         {
                             if ((soldiers[i].shield & 0x3f) < 16)
