@@ -188,7 +188,7 @@ public partial class TalbeVan : MonoBehaviour
                     case 2:
                         // Leaving a battle resets state and returns the selection to base 0.
                         sendBattleBreak();
-                        state = 0;
+                        state = PREPARE_DEPLOYMENT;
                         nomBase = 0;
                         break;
 
@@ -376,22 +376,22 @@ public partial class TalbeVan : MonoBehaviour
                         showMenuInBattle();
                         break;
                 }
-                // Every answer closes the message. Menus other than state 0 then recheck their
-                // ready state.
+                // Every answer closes the message. Menus other than the battle view then recheck
+                // their ready state.
                 hiddenMessage();
-                if (stateMenu != 0) checkReady();
+                if (stateMenu != MENU_CLOSE) checkReady();
                 break;
 
             case 105: 
                 // Handles the second (cancel) button of the message; only the listed actions have
                 // an alternative.
                 hiddenMessage();
-                if (stateMenu != 0) checkReady();
+                if (stateMenu != MENU_CLOSE) checkReady();
                 switch (messageAct)
                 {
                     case 10:
                         sendBattleBreak();
-                        state = 0;
+                        state = PREPARE_DEPLOYMENT;
                         nomBase = 0;
                         break;
                     case 17:
@@ -921,12 +921,12 @@ public partial class TalbeVan : MonoBehaviour
                                                 // Bit 128 of a smoke's time tells which side placed
                                                 // it. Only smokes of the current side count toward
                                                 // the limit of 8.
-                                                if (state != 8 && (smoke[i].time & 128) != 0)
+                                                if (state != TURN_HUMAN_BATTLE && (smoke[i].time & 128) != 0)
                                                 {
                                                     t1++;
                                                 }
                                                 else
-                                                if (state == 8 && (smoke[i].time & 128) == 0)
+                                                if (state == TURN_HUMAN_BATTLE && (smoke[i].time & 128) == 0)
                                                 {
                                                     t1++;
                                                 }
@@ -1295,12 +1295,12 @@ public partial class TalbeVan : MonoBehaviour
                                 tt = (uint)(ground[i].arm >> 8 & 0x3f);
                                 if (tt == 31)
                                 {
-                                    // state bits 8 and 64 (mask 72) decide whether bodies with a
-                                    // low byte under 128 or those of 128 or more count as
-                                    // patients.
+                                    // The state bits TURN_HUMAN_BATTLE and TURN_ALIEN_BATTLE decide
+                                    // whether bodies with a low byte under 128 or those of 128 or
+                                    // more count as patients.
                                     if (
-                                        (ground[i].arm & 0xff) < 128 && (state & 72) != 0 ||
-                                        (ground[i].arm & 0xff) >= 128 && (state & 72) == 0
+                                        (ground[i].arm & 0xff) < 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0 ||
+                                        (ground[i].arm & 0xff) >= 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0
                                     ) {
                                         nomSoldierMedi = (ushort)i;
                                         kol++;
