@@ -1182,14 +1182,14 @@ public partial class TalbeVan : MonoBehaviour
                             {
                                 switch (soldiers[i].shield & 0x3f)
                                 {
-                                    case 25:
-                                    case 45:
-                                    case 57:
+                                    case BASE_TANK_0_TRACK:
+                                    case BASE_TANK_2_TRACK:
+                                    case BASE_TANK_4_TRACK:
                                         tt += 1;
                                         break;
-                                    case 26:
-                                    case 46:
-                                    case 58:
+                                    case BASE_TANK_0_SIDE:
+                                    case BASE_TANK_2_SIDE:
+                                    case BASE_TANK_4_SIDE:
                                         tt += 2;
                                         break;
                                 }
@@ -2524,14 +2524,14 @@ public partial class TalbeVan : MonoBehaviour
             case 1511: // следующий солдат
                 for (i = 0; i < maxSoldiers; i++)
                 {
-                    // Wraps through indices 0-103 and stops at the next soldier of this base with
-                    // shield type under 16 and ready 0. After 104 steps with no match it is back
-                    // where it started.
+                    // Wraps through indices 0-103 and stops at the next infantry soldier (shield
+                    // type under BASE_ROBOT_1) of this base with ready 0. After 104 steps with no
+                    // match it is back where it started.
                     nomSoldier++;
                     if (nomSoldier >= maxSoldiers) nomSoldier = 0;
                     // Opened from a helicopter crew (state 22), only that crew is stepped through.
                     if(oldStateMenu == 22 && soldiers[nomSoldier].nomerHelicopter != nomHelicopter) continue;
-                    if ((soldiers[nomSoldier].shield & 0x3f) < 16 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
+                    if ((soldiers[nomSoldier].shield & 0x3f) < BASE_ROBOT_1 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
                         soldiers[nomSoldier].ready == 0)
                         break;
                 }
@@ -2545,7 +2545,7 @@ public partial class TalbeVan : MonoBehaviour
                     nomSoldier--;
                     if (nomSoldier < 0) nomSoldier = maxSoldiers - 1;
                     if(oldStateMenu == 22 && soldiers[nomSoldier].nomerHelicopter != nomHelicopter) continue;
-                    if ((soldiers[nomSoldier].shield & 0x3f) < 16 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
+                    if ((soldiers[nomSoldier].shield & 0x3f) < BASE_ROBOT_1 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
                         soldiers[nomSoldier].ready == 0)
                         break;
                 }
@@ -2949,7 +2949,7 @@ public partial class TalbeVan : MonoBehaviour
                 if (helpI == 0 || helpI == 4 || helpI == 7 || helpI == 10 || helpI == 12 || helpI == 16 || helpI == 18)
                     if (!menuChoose.activeSelf && !menuInBattleFire.activeSelf && stateMenu0 == 0 && nomSoldier >= 0)
                     {
-                        if ((soldierBattle[nomSoldier].shield & 0x3f) < 16)
+                        if ((soldierBattle[nomSoldier].shield & 0x3f) < BASE_ROBOT_1)
                         {
                             menuChooseAct = 2;
                             showMenuChoose();
@@ -3388,7 +3388,7 @@ public partial class TalbeVan : MonoBehaviour
                     for (i = 0; i < maxSoldiers; i++) if (soldiers[i].idBase == bases[nomBase].idBase &&
                             soldiers[i].ready == 0 && soldiers[i].nomerHelicopter < 100 && soldiers[i].nomerHelicopter == nomHelicopter)
                         {
-                            if ((soldiers[i].shield & 0x3f) < 16)
+                            if ((soldiers[i].shield & 0x3f) < BASE_ROBOT_1)
                             {
                                 kol++;
                             }
