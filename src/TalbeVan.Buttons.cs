@@ -2767,8 +2767,8 @@ public partial class TalbeVan : MonoBehaviour
                                 // soldierSetArm holds the target base index here. Staff room uses
                                 // the same 4, 16 and 30 rule and the 20/250 caps as purchase,
                                 // counting rows already marked.
-                                kol = bases[(int)soldierSetArm].countSoldiers + 
-                                    bases[(int)soldierSetArm].countScientists + bases[(int)soldierSetArm].countTechnicians + 1;
+                                kol = bases[soldierSetArm].countSoldiers + 
+                                    bases[soldierSetArm].countScientists + bases[soldierSetArm].countTechnicians + 1;
                                 kol1 = 0;
                                 kol2 = 0;
                                 kol3 = 0;
@@ -2789,32 +2789,32 @@ public partial class TalbeVan : MonoBehaviour
                                         }
                                     }
                                 kol += kol1 + kol2 + kol3;
-                                if (kol > bases[(int)soldierSetArm].countLivings * 4)
+                                if (kol > bases[soldierSetArm].countLivings * 4)
                                 {
                                     showMessage(constString[25], 0, 0);
                                     break;
                                 }
-                                if (kol > bases[(int)soldierSetArm].countDinings * 16)
+                                if (kol > bases[soldierSetArm].countDinings * 16)
                                 {
                                     showMessage(constString[26], 0, 0);
                                     break;
                                 }
-                                if (kol > bases[(int)soldierSetArm].countShowers * 30)
+                                if (kol > bases[soldierSetArm].countShowers * 30)
                                 {
                                     showMessage(constString[27], 0, 0);
                                     break;
                                 }
-                                if (tt >> 16 == 0 && bases[(int)soldierSetArm].countSoldiers + kol1 >= 20)
+                                if (tt >> 16 == 0 && bases[soldierSetArm].countSoldiers + kol1 >= 20)
                                 {
                                     showMessage(constString[28], 0, 0);
                                     break;
                                 }
-                                if (tt >> 16 == 1 && bases[(int)soldierSetArm].countScientists + kol2 >= 250)
+                                if (tt >> 16 == 1 && bases[soldierSetArm].countScientists + kol2 >= 250)
                                 {
                                     showMessage(constString[29], 0, 0);
                                     break;
                                 }
-                                if (tt >> 16 == 2 && bases[(int)soldierSetArm].countTechnicians + kol3 >= 250)
+                                if (tt >> 16 == 2 && bases[soldierSetArm].countTechnicians + kol3 >= 250)
                                 {
                                     showMessage(constString[30], 0, 0);
                                     break;
@@ -2841,7 +2841,7 @@ public partial class TalbeVan : MonoBehaviour
                                             kol += transferCountTransfer[j];
                                         }
                                     }
-                                if (kol > bases[(int)soldierSetArm].countHelipads)
+                                if (kol > bases[soldierSetArm].countHelipads)
                                 {
                                     showMessage(constString[31], 0, 0);
                                     break;
@@ -3400,7 +3400,7 @@ public partial class TalbeVan : MonoBehaviour
                     // Limits per helicopter: sizeHelicopter for its level caps the soldiers, and
                     // level - 1 caps the other entries. The item being added is already counted in
                     // kol or kol1.
-                    if (kol > sizeHelicopter[(int)(helicopters[nomBase].tip[nomHelicopter] >> 14) - 1] ||
+                    if (kol > sizeHelicopter[(helicopters[nomBase].tip[nomHelicopter] >> 14) - 1] ||
                         kol1 > (helicopters[nomBase].tip[nomHelicopter] >> 14) - 1)
                     {
                         showMessage(constString[42], 0, 0);
