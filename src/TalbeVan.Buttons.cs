@@ -20,8 +20,8 @@ public partial class TalbeVan : MonoBehaviour
         uint tt;
         short t, t1;
         float ff;
-        int hel;
-        bool flag;
+        int helBase;
+        bool fits;
         ushort[] arm, armt;
 
         switch (nomButton)
@@ -1169,15 +1169,15 @@ public partial class TalbeVan : MonoBehaviour
 
                     case 5:
                         // soldierSetArm encodes base × 3 + helicopter number.
-                        hel = soldierSetArm / 3; // индекс базы
+                        helBase = soldierSetArm / 3; // индекс базы
 
                         // The item-31 count required starts at 2^(level - 1) for the helicopter's
                         // level and rises by 1 or 2 for each crew member with one of the listed
                         // shield types. For example, level 2 gives 2, and one crew member with
                         // shield 26 raises it to 4.
-                        tt = (uint)Math.Pow(2, (helicopters[hel].tip[soldierSetArm % 3] >> 14) - 1);
+                        tt = (uint)Math.Pow(2, (helicopters[helBase].tip[soldierSetArm % 3] >> 14) - 1);
                         for (i = 0; i < maxSoldiers; i++)
-                            if (soldiers[i].idBase == bases[hel].idBase && 
+                            if (soldiers[i].idBase == bases[helBase].idBase && 
                                 soldiers[i].nomerHelicopter == soldierSetArm % 3)
                             {
                                 switch (soldiers[i].shield & 0x3f)
@@ -1195,16 +1195,16 @@ public partial class TalbeVan : MonoBehaviour
                                 }
                             }
 
-                        for (i = 0; i < bases[hel].countStore; i++)
+                        for (i = 0; i < bases[helBase].countStore; i++)
                         {
                             // Only store entries with high byte exactly 31, which means level bits
                             // 0, are accepted.
-                            if (bases[hel].store[i].arm >> 8 == 31 && bases[hel].store[i].count >= tt)
+                            if (bases[helBase].store[i].arm >> 8 == 31 && bases[helBase].store[i].count >= tt)
                             {
                                 break;
                             }
                         }
-                        if (i < bases[hel].countStore)
+                        if (i < bases[helBase].countStore)
                         {
                             switch (stateMenu)
                             {
@@ -2755,7 +2755,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                 if (transferCount[i] > 0)
                 {
-                    flag = false;
+                    fits = false;
                     try
                     {
                         tt = (uint)int.Parse(menuTransferItems[i].name);
@@ -2819,7 +2819,7 @@ public partial class TalbeVan : MonoBehaviour
                                     showMessage(constString[30], 0, 0);
                                     break;
                                 }
-                                flag = true;
+                                fits = true;
                                 break;
 
                             case 3:
@@ -2846,7 +2846,7 @@ public partial class TalbeVan : MonoBehaviour
                                     showMessage(constString[31], 0, 0);
                                     break;
                                 }
-                                flag = true;
+                                fits = true;
                                 break;
 
                             case 4:
@@ -2887,7 +2887,7 @@ public partial class TalbeVan : MonoBehaviour
                                     showMessage(constString[13], 0, 0);
                                     break;
                                 }
-                                flag = true;
+                                fits = true;
                                 break;
                         }
                     }
@@ -2896,13 +2896,13 @@ public partial class TalbeVan : MonoBehaviour
                         break;
                     }
                     // The running cost must stay within funds. A row is moved only when its
-                    // category check set flag.
+                    // category check set fits (the target base has room).
                     if (transferSum + transferPrice[i] > funds)
                     {
                         showMessage(constString[0], 0, 0); // Insufficient funds
                         break;
                     }
-                    if (flag)
+                    if (fits)
                     {
                         transferCount[i]--;
                         menuTransferItems[i].transform.Find("TransferCount").gameObject.GetComponent<Text>().text = string.Empty + transferCount[i];
