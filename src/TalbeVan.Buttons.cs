@@ -834,10 +834,10 @@ public partial class TalbeVan : MonoBehaviour
                                 }
                                 break;
 
-                            case 2: // информация
+                            case 2: // бросок
                                 if (helpI != 0) // во время обучения
                                 {
-                                    // The info entry does nothing during the tutorial.
+                                    // The throw entry does nothing during the tutorial.
                                     return;
                                 }
                                 showMessage(constString[133], 0, 15);
@@ -3351,9 +3351,9 @@ public partial class TalbeVan : MonoBehaviour
                     nomSoldier = 0;
                 }
                 // Indices of 1000 or more are store entries (index + 1000). A soldier already on
-                // this helicopter is removed from it (soldierSetArm 100). Soldiers with shield
-                // types above 16 return their gear to the store first and confirm if not at full
-                // health.
+                // this helicopter is removed from it (soldierSetArm 100). A vehicle (shield type
+                // above 16) goes back to the store, which needs room for it, and a damaged one is
+                // confirmed first.
                 if (nomSoldier < 1000 && nomHelicopter == soldiers[nomSoldier].nomerHelicopter)
                 {
                     soldierSetArm = 100;
