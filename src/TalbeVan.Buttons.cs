@@ -20,8 +20,8 @@ public partial class TalbeVan : MonoBehaviour
         uint tt;
         short t, t1;
         float ff;
-        int hel;
-        bool flag;
+        int helBase;
+        bool fits;
         ushort[] arm, armt;
 
         switch (nomButton)
@@ -188,7 +188,7 @@ public partial class TalbeVan : MonoBehaviour
                     case 2:
                         // Leaving a battle resets state and returns the selection to base 0.
                         sendBattleBreak();
-                        state = 0;
+                        state = PREPARE_DEPLOYMENT;
                         nomBase = 0;
                         break;
 
@@ -287,16 +287,16 @@ public partial class TalbeVan : MonoBehaviour
                     case 15:
                         setAnim(soldierBattle[nomSoldier], 99);
                         hiddenMenuInBattle();
-                        // Bit 16 of stateMenu0 marks a pending action that blocks the other battle
-                        // buttons, which all require stateMenu0 == 0.
-                        stateMenu0 |= 16;
+                        // P_THROW marks the throw under way; it blocks the other battle buttons,
+                        // which all require stateMenu0 == 0.
+                        stateMenu0 |= P_THROW;
                         kolFire = 1;
                         break;
 
                     case 16:
                         sendBattleRecharge();
-                        // Bit 32 of stateMenu0 marks an action waiting on its animation or reply.
-                        stateMenu0 |= 32;
+                        // P_BUSY marks an action waiting on its animation or reply.
+                        stateMenu0 |= P_BUSY;
                         break;
 
                     case 17:
@@ -376,22 +376,22 @@ public partial class TalbeVan : MonoBehaviour
                         showMenuInBattle();
                         break;
                 }
-                // Every answer closes the message. Menus other than state 0 then recheck their
-                // ready state.
+                // Every answer closes the message. Menus other than the battle view then recheck
+                // their ready state.
                 hiddenMessage();
-                if (stateMenu != 0) checkReady();
+                if (stateMenu != MENU_CLOSE) checkReady();
                 break;
 
             case 105: 
                 // Handles the second (cancel) button of the message; only the listed actions have
                 // an alternative.
                 hiddenMessage();
-                if (stateMenu != 0) checkReady();
+                if (stateMenu != MENU_CLOSE) checkReady();
                 switch (messageAct)
                 {
                     case 10:
                         sendBattleBreak();
-                        state = 0;
+                        state = PREPARE_DEPLOYMENT;
                         nomBase = 0;
                         break;
                     case 17:
@@ -565,8 +565,8 @@ public partial class TalbeVan : MonoBehaviour
                     break;
                 }
                 // Needs a soldier assigned to a helicopter (nomerHelicopter < 100) at a visible
-                // base. The loop leaves i < 104 on the first match.
-                for (i = 0; i < 104; i++)
+                // base. The loop leaves i < maxSoldiers on the first match.
+                for (i = 0; i < maxSoldiers; i++)
                 {
                     if (soldiers[i].idBase != 0 && soldiers[i].nomerHelicopter < 100)
                     {
@@ -574,7 +574,7 @@ public partial class TalbeVan : MonoBehaviour
                         if (tt < 4) break;
                     }
                 }
-                if (i >= 104)
+                if (i >= maxSoldiers)
                 {
                     showMessage(constString[5], 0, 0);
                     hiddenMenuBattle();
@@ -823,7 +823,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 nomDismantleObject = -1;
                                             }
                                             hiddenMenuInBattle();
-                                            stateMenu0 |= 32;
+                                            stateMenu0 |= P_BUSY;
                                         }
                                         else
                                         {
@@ -834,10 +834,10 @@ public partial class TalbeVan : MonoBehaviour
                                 }
                                 break;
 
-                            case 2: // информация
+                            case 2: // бросок
                                 if (helpI != 0) // во время обучения
                                 {
-                                    // The info entry does nothing during the tutorial.
+                                    // The throw entry does nothing during the tutorial.
                                     return;
                                 }
                                 showMessage(constString[133], 0, 15);
@@ -862,7 +862,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 if ((soldierBattle[nomSoldier].arm[0] & 0xff) == 0)
                                                 {
                                                     sendBattleRecharge();
-                                                    stateMenu0 |= 32;
+                                                    stateMenu0 |= P_BUSY;
                                                 }
                                                 else
                                                 {
@@ -921,12 +921,12 @@ public partial class TalbeVan : MonoBehaviour
                                                 // Bit 128 of a smoke's time tells which side placed
                                                 // it. Only smokes of the current side count toward
                                                 // the limit of 8.
-                                                if (state != 8 && (smoke[i].time & 128) != 0)
+                                                if (state != TURN_HUMAN_BATTLE && (smoke[i].time & 128) != 0)
                                                 {
                                                     t1++;
                                                 }
                                                 else
-                                                if (state == 8 && (smoke[i].time & 128) == 0)
+                                                if (state == TURN_HUMAN_BATTLE && (smoke[i].time & 128) == 0)
                                                 {
                                                     t1++;
                                                 }
@@ -1107,7 +1107,7 @@ public partial class TalbeVan : MonoBehaviour
                                             // idSoldier.
                                             if ((ground[soldierSetArm].arm & 0xff) >= 128)
                                             {
-                                                for (j = 0; j < 26; j++)
+                                                for (j = 0; j < maxSoldierBase; j++)
                                                 {
                                                     if (soldierBattle[j].idBase == 0) continue;
                                                     if ((soldierBattle[j].idSoldier & 127) == (ground[soldierSetArm].arm & 127))
@@ -1123,14 +1123,14 @@ public partial class TalbeVan : MonoBehaviour
                                                         break;
                                                     }
                                                 }
-                                                if (j >= 26)
+                                                if (j >= maxSoldierBase)
                                                 {
                                                     Debug.Log("Not take soldier");
                                                 }
                                             }
                                             else
                                             {
-                                                for (j = 0; j < 26; j++)
+                                                for (j = 0; j < maxSoldierBase; j++)
                                                 {
                                                     if (soldierAlien[j].idBase == 0) continue;
                                                     if ((soldierAlien[j].idSoldier & 127) == (ground[soldierSetArm].arm & 127))
@@ -1144,7 +1144,7 @@ public partial class TalbeVan : MonoBehaviour
                                                         break;
                                                     }
                                                 }
-                                                if (j >= 26)
+                                                if (j >= maxSoldierBase)
                                                 {
                                                     Debug.Log("Not take alien");
                                                 }
@@ -1169,42 +1169,42 @@ public partial class TalbeVan : MonoBehaviour
 
                     case 5:
                         // soldierSetArm encodes base × 3 + helicopter number.
-                        hel = soldierSetArm / 3; // индекс базы
+                        helBase = soldierSetArm / 3; // индекс базы
 
                         // The item-31 count required starts at 2^(level - 1) for the helicopter's
                         // level and rises by 1 or 2 for each crew member with one of the listed
                         // shield types. For example, level 2 gives 2, and one crew member with
                         // shield 26 raises it to 4.
-                        tt = (uint)Math.Pow(2, (helicopters[hel].tip[soldierSetArm % 3] >> 14) - 1);
-                        for (i = 0; i < 104; i++)
-                            if (soldiers[i].idBase == bases[hel].idBase && 
+                        tt = (uint)Math.Pow(2, (helicopters[helBase].tip[soldierSetArm % 3] >> 14) - 1);
+                        for (i = 0; i < maxSoldiers; i++)
+                            if (soldiers[i].idBase == bases[helBase].idBase && 
                                 soldiers[i].nomerHelicopter == soldierSetArm % 3)
                             {
                                 switch (soldiers[i].shield & 0x3f)
                                 {
-                                    case 25:
-                                    case 45:
-                                    case 57:
+                                    case BASE_TANK_0_TRACK:
+                                    case BASE_TANK_2_TRACK:
+                                    case BASE_TANK_4_TRACK:
                                         tt += 1;
                                         break;
-                                    case 26:
-                                    case 46:
-                                    case 58:
+                                    case BASE_TANK_0_SIDE:
+                                    case BASE_TANK_2_SIDE:
+                                    case BASE_TANK_4_SIDE:
                                         tt += 2;
                                         break;
                                 }
                             }
 
-                        for (i = 0; i < bases[hel].countStore; i++)
+                        for (i = 0; i < bases[helBase].countStore; i++)
                         {
                             // Only store entries with high byte exactly 31, which means level bits
                             // 0, are accepted.
-                            if (bases[hel].store[i].arm >> 8 == 31 && bases[hel].store[i].count >= tt)
+                            if (bases[helBase].store[i].arm >> 8 == 31 && bases[helBase].store[i].count >= tt)
                             {
                                 break;
                             }
                         }
-                        if (i < bases[hel].countStore)
+                        if (i < bases[helBase].countStore)
                         {
                             switch (stateMenu)
                             {
@@ -1295,12 +1295,12 @@ public partial class TalbeVan : MonoBehaviour
                                 tt = (uint)(ground[i].arm >> 8 & 0x3f);
                                 if (tt == 31)
                                 {
-                                    // state bits 8 and 64 (mask 72) decide whether bodies with a
-                                    // low byte under 128 or those of 128 or more count as
-                                    // patients.
+                                    // The state bits TURN_HUMAN_BATTLE and TURN_ALIEN_BATTLE decide
+                                    // whether bodies with a low byte under 128 or those of 128 or
+                                    // more count as patients.
                                     if (
-                                        (ground[i].arm & 0xff) < 128 && (state & 72) != 0 ||
-                                        (ground[i].arm & 0xff) >= 128 && (state & 72) == 0
+                                        (ground[i].arm & 0xff) < 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0 ||
+                                        (ground[i].arm & 0xff) >= 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0
                                     ) {
                                         nomSoldierMedi = (ushort)i;
                                         kol++;
@@ -1314,7 +1314,7 @@ public partial class TalbeVan : MonoBehaviour
                         {
                             // Converts the ground index into the soldierBattle index by matching
                             // the id.
-                            for (j = 0; j < 26; j++) if ((soldierBattle[j].idSoldier & 255) == (ground[nomSoldierMedi].arm & 127))
+                            for (j = 0; j < maxSoldierBase; j++) if ((soldierBattle[j].idSoldier & 255) == (ground[nomSoldierMedi].arm & 127))
                                 {
                                     nomSoldierMedi = (ushort)j;
                                     break;
@@ -2340,7 +2340,7 @@ public partial class TalbeVan : MonoBehaviour
                     tt = (uint)int.Parse(menuSellItems[i].name);
                     if (tt >> 16 == 3)
                     {
-                        for (j = 0; j < 104; j++)
+                        for (j = 0; j < maxSoldiers; j++)
                         {
                             if (soldiers[j].idBase == bases[nomBase].idBase && soldiers[j].nomerHelicopter == (tt & 0xffff))
                             {
@@ -2348,7 +2348,7 @@ public partial class TalbeVan : MonoBehaviour
                                 break;
                             }
                         }
-                        if (j < 104) break;
+                        if (j < maxSoldiers) break;
                     }
                     sellCount[i]--;
                     menuSellItems[i].transform.Find("SellCount").gameObject.GetComponent<Text>().text = string.Empty + sellCount[i];
@@ -2522,16 +2522,16 @@ public partial class TalbeVan : MonoBehaviour
                 break;
 
             case 1511: // следующий солдат
-                for (i = 0; i < 104; i++)
+                for (i = 0; i < maxSoldiers; i++)
                 {
-                    // Wraps through indices 0-103 and stops at the next soldier of this base with
-                    // shield type under 16 and ready 0. After 104 steps with no match it is back
-                    // where it started.
+                    // Wraps through indices 0-103 and stops at the next infantry soldier (shield
+                    // type under BASE_ROBOT_1) of this base with ready 0. After 104 steps with no
+                    // match it is back where it started.
                     nomSoldier++;
-                    if (nomSoldier >= 104) nomSoldier = 0;
+                    if (nomSoldier >= maxSoldiers) nomSoldier = 0;
                     // Opened from a helicopter crew (state 22), only that crew is stepped through.
                     if(oldStateMenu == 22 && soldiers[nomSoldier].nomerHelicopter != nomHelicopter) continue;
-                    if ((soldiers[nomSoldier].shield & 0x3f) < 16 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
+                    if ((soldiers[nomSoldier].shield & 0x3f) < BASE_ROBOT_1 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
                         soldiers[nomSoldier].ready == 0)
                         break;
                 }
@@ -2540,12 +2540,12 @@ public partial class TalbeVan : MonoBehaviour
                 break;
 
             case 1512: // предыдущий солдат
-                for (i = 0; i < 104; i++)
+                for (i = 0; i < maxSoldiers; i++)
                 {
                     nomSoldier--;
-                    if (nomSoldier < 0) nomSoldier = 103;
+                    if (nomSoldier < 0) nomSoldier = maxSoldiers - 1;
                     if(oldStateMenu == 22 && soldiers[nomSoldier].nomerHelicopter != nomHelicopter) continue;
-                    if ((soldiers[nomSoldier].shield & 0x3f) < 16 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
+                    if ((soldiers[nomSoldier].shield & 0x3f) < BASE_ROBOT_1 && soldiers[nomSoldier].idBase == bases[nomBase].idBase &&
                         soldiers[nomSoldier].ready == 0)
                         break;
                 }
@@ -2755,7 +2755,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                 if (transferCount[i] > 0)
                 {
-                    flag = false;
+                    fits = false;
                     try
                     {
                         tt = (uint)int.Parse(menuTransferItems[i].name);
@@ -2767,8 +2767,8 @@ public partial class TalbeVan : MonoBehaviour
                                 // soldierSetArm holds the target base index here. Staff room uses
                                 // the same 4, 16 and 30 rule and the 20/250 caps as purchase,
                                 // counting rows already marked.
-                                kol = bases[(int)soldierSetArm].countSoldiers + 
-                                    bases[(int)soldierSetArm].countScientists + bases[(int)soldierSetArm].countTechnicians + 1;
+                                kol = bases[soldierSetArm].countSoldiers + 
+                                    bases[soldierSetArm].countScientists + bases[soldierSetArm].countTechnicians + 1;
                                 kol1 = 0;
                                 kol2 = 0;
                                 kol3 = 0;
@@ -2789,45 +2789,45 @@ public partial class TalbeVan : MonoBehaviour
                                         }
                                     }
                                 kol += kol1 + kol2 + kol3;
-                                if (kol > bases[(int)soldierSetArm].countLivings * 4)
+                                if (kol > bases[soldierSetArm].countLivings * 4)
                                 {
                                     showMessage(constString[25], 0, 0);
                                     break;
                                 }
-                                if (kol > bases[(int)soldierSetArm].countDinings * 16)
+                                if (kol > bases[soldierSetArm].countDinings * 16)
                                 {
                                     showMessage(constString[26], 0, 0);
                                     break;
                                 }
-                                if (kol > bases[(int)soldierSetArm].countShowers * 30)
+                                if (kol > bases[soldierSetArm].countShowers * 30)
                                 {
                                     showMessage(constString[27], 0, 0);
                                     break;
                                 }
-                                if (tt >> 16 == 0 && bases[(int)soldierSetArm].countSoldiers + kol1 >= 20)
+                                if (tt >> 16 == 0 && bases[soldierSetArm].countSoldiers + kol1 >= 20)
                                 {
                                     showMessage(constString[28], 0, 0);
                                     break;
                                 }
-                                if (tt >> 16 == 1 && bases[(int)soldierSetArm].countScientists + kol2 >= 250)
+                                if (tt >> 16 == 1 && bases[soldierSetArm].countScientists + kol2 >= 250)
                                 {
                                     showMessage(constString[29], 0, 0);
                                     break;
                                 }
-                                if (tt >> 16 == 2 && bases[(int)soldierSetArm].countTechnicians + kol3 >= 250)
+                                if (tt >> 16 == 2 && bases[soldierSetArm].countTechnicians + kol3 >= 250)
                                 {
                                     showMessage(constString[30], 0, 0);
                                     break;
                                 }
-                                flag = true;
+                                fits = true;
                                 break;
 
                             case 3:
                                 // A helicopter with assigned soldiers cannot be moved, and the
                                 // target base needs a free helipad.
-                                for (j = 0; j < 104; j++)
+                                for (j = 0; j < maxSoldiers; j++)
                                     if (soldiers[j].idBase == bases[nomBase].idBase && soldiers[j].nomerHelicopter == (tt & 0xffff)) break;
-                                if (j < 104)
+                                if (j < maxSoldiers)
                                 {
                                     showMessage(constString[32], 0, 0);
                                     break;
@@ -2841,12 +2841,12 @@ public partial class TalbeVan : MonoBehaviour
                                             kol += transferCountTransfer[j];
                                         }
                                     }
-                                if (kol > bases[(int)soldierSetArm].countHelipads)
+                                if (kol > bases[soldierSetArm].countHelipads)
                                 {
                                     showMessage(constString[31], 0, 0);
                                     break;
                                 }
-                                flag = true;
+                                fits = true;
                                 break;
 
                             case 4:
@@ -2887,7 +2887,7 @@ public partial class TalbeVan : MonoBehaviour
                                     showMessage(constString[13], 0, 0);
                                     break;
                                 }
-                                flag = true;
+                                fits = true;
                                 break;
                         }
                     }
@@ -2896,13 +2896,13 @@ public partial class TalbeVan : MonoBehaviour
                         break;
                     }
                     // The running cost must stay within funds. A row is moved only when its
-                    // category check set flag.
+                    // category check set fits (the target base has room).
                     if (transferSum + transferPrice[i] > funds)
                     {
                         showMessage(constString[0], 0, 0); // Insufficient funds
                         break;
                     }
-                    if (flag)
+                    if (fits)
                     {
                         transferCount[i]--;
                         menuTransferItems[i].transform.Find("TransferCount").gameObject.GetComponent<Text>().text = string.Empty + transferCount[i];
@@ -2949,7 +2949,7 @@ public partial class TalbeVan : MonoBehaviour
                 if (helpI == 0 || helpI == 4 || helpI == 7 || helpI == 10 || helpI == 12 || helpI == 16 || helpI == 18)
                     if (!menuChoose.activeSelf && !menuInBattleFire.activeSelf && stateMenu0 == 0 && nomSoldier >= 0)
                     {
-                        if ((soldierBattle[nomSoldier].shield & 0x3f) < 16)
+                        if ((soldierBattle[nomSoldier].shield & 0x3f) < BASE_ROBOT_1)
                         {
                             menuChooseAct = 2;
                             showMenuChoose();
@@ -3005,7 +3005,7 @@ public partial class TalbeVan : MonoBehaviour
                     if (bases[nomBase].tip != 4)
                     {
                         kol = 0;
-                        for (i = 0; i < 26; i++)
+                        for (i = 0; i < maxSoldierBase; i++)
                         {
                             if (soldierBattle[i].idBase == 0) continue;
                             // Positions are in hundredths. Soldiers more than 15 units from
@@ -3018,7 +3018,7 @@ public partial class TalbeVan : MonoBehaviour
                     else
                     {
                         kol = 0;
-                        for (i = 0; i < 26; i++)
+                        for (i = 0; i < maxSoldierBase; i++)
                         {
                             if (soldierBattle[i].idBase == 0) continue;
                             if (soldierBattle[i].posX >= 10000) kol++;
@@ -3062,7 +3062,7 @@ public partial class TalbeVan : MonoBehaviour
 
                             audio1.PlayOneShot(clip[2], xVolume[2] * volume / 10);
 
-                            stateMenu0 |= 2;
+                            stateMenu0 |= P_FIRE;
                             hiddenMenuInBattle();
 
                             // Follow-up shots per weapon type: kolFire is the number of shots and
@@ -3190,7 +3190,7 @@ public partial class TalbeVan : MonoBehaviour
                     {
                         nomDismantleObject = -1;
                     }
-                    stateMenu0 |= 32;
+                    stateMenu0 |= P_BUSY;
                 }
                 break;
                 
@@ -3351,9 +3351,9 @@ public partial class TalbeVan : MonoBehaviour
                     nomSoldier = 0;
                 }
                 // Indices of 1000 or more are store entries (index + 1000). A soldier already on
-                // this helicopter is removed from it (soldierSetArm 100). Soldiers with shield
-                // types above 16 return their gear to the store first and confirm if not at full
-                // health.
+                // this helicopter is removed from it (soldierSetArm 100). A vehicle (shield type
+                // above 16) goes back to the store, which needs room for it, and a damaged one is
+                // confirmed first.
                 if (nomSoldier < 1000 && nomHelicopter == soldiers[nomSoldier].nomerHelicopter)
                 {
                     soldierSetArm = 100;
@@ -3385,10 +3385,10 @@ public partial class TalbeVan : MonoBehaviour
                         kol = 0;
                         kol1 = 1;
                     }
-                    for (i = 0; i < 104; i++) if (soldiers[i].idBase == bases[nomBase].idBase &&
+                    for (i = 0; i < maxSoldiers; i++) if (soldiers[i].idBase == bases[nomBase].idBase &&
                             soldiers[i].ready == 0 && soldiers[i].nomerHelicopter < 100 && soldiers[i].nomerHelicopter == nomHelicopter)
                         {
-                            if ((soldiers[i].shield & 0x3f) < 16)
+                            if ((soldiers[i].shield & 0x3f) < BASE_ROBOT_1)
                             {
                                 kol++;
                             }
@@ -3400,7 +3400,7 @@ public partial class TalbeVan : MonoBehaviour
                     // Limits per helicopter: sizeHelicopter for its level caps the soldiers, and
                     // level - 1 caps the other entries. The item being added is already counted in
                     // kol or kol1.
-                    if (kol > sizeHelicopter[(int)(helicopters[nomBase].tip[nomHelicopter] >> 14) - 1] ||
+                    if (kol > sizeHelicopter[(helicopters[nomBase].tip[nomHelicopter] >> 14) - 1] ||
                         kol1 > (helicopters[nomBase].tip[nomHelicopter] >> 14) - 1)
                     {
                         showMessage(constString[42], 0, 0);
