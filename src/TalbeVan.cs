@@ -84,7 +84,7 @@ public partial class TalbeVan : MonoBehaviour {
 	private short nomDoor;				// 0 - на двери 9999, меньше 0 - на стенах = - id-1, больше 0 на двери = id-1
 	private short tipFire;		// Тип взрыва 0 - убей солдата, 1 - убей пулю, 2 - устан.пулю вверх, 3 - солдат
 	private short timeFire;		// Время взрыва, если 0, то мгновенно 1 - liveObject[nom] = 10 иначе = 100 2 - 100
-	private short kolFire;		// Количество солдат остающихся в живых
+	private short kolFire;		// Сколько выстрелов или ударов еще осталось
 	private short nomBullet;	// Номер пули
 
 	private float timeStep;		// Счетчик, шага дыма
