@@ -27,11 +27,11 @@ public partial class TalbeVan : MonoBehaviour
         {
             if (stepInBattle > 0)
             {
-                setAnim(soldierBattle[nomSoldier], 0);
+                setAnim(soldierBattle[nomSoldier], STOP);
             }
             else
             {
-                setAnim(soldierAlien[nomSoldierAlien], 0);
+                setAnim(soldierAlien[nomSoldierAlien], STOP);
             }
             sendBattleHack();  // Отправить информацию на сервер
         }
@@ -125,7 +125,7 @@ public partial class TalbeVan : MonoBehaviour
         throwArm = soldat.arm[0];
         soldat.arm[0] = 0;
         setArm(soldat);
-        setAnim(soldat, 0);
+        setAnim(soldat, STOP);
         throwObject.AddComponent<Collisions>();
     }
 
@@ -144,7 +144,7 @@ public partial class TalbeVan : MonoBehaviour
         // path, including when neither side qualifies.
         stateMenu0 &= 0xFBFF;
         // Slots whose idBase is 0 are empty and are skipped.
-        for (i = 0; i < 26; i++)
+        for (i = 0; i < maxSoldierBase; i++)
         {
             if (soldierBattle[i].idBase == 0) continue;
             if (soldierBattle[i].health < soldierBattle[i].healthMax)
@@ -166,7 +166,7 @@ public partial class TalbeVan : MonoBehaviour
         }
 
         bRes = true;
-        for (i = 0; i < 26; i++)
+        for (i = 0; i < maxSoldierBase; i++)
         {
             if (soldierAlien[i].idBase == 0) continue;
             if (soldierAlien[i].health < soldierAlien[i].healthMax)
@@ -189,9 +189,9 @@ public partial class TalbeVan : MonoBehaviour
     public void ShockerEnd()
     {
         if (stepInBattle > 0)
-            setAnim(soldierBattle[nomSoldier], 0);
+            setAnim(soldierBattle[nomSoldier], STOP);
         else
-            setAnim(soldierAlien[nomSoldierAlien], 0);
+            setAnim(soldierAlien[nomSoldierAlien], STOP);
 
         sendBattleShocker(); // Отправить информацию на сервер
     }

@@ -91,7 +91,7 @@ public partial class TalbeVan : MonoBehaviour
                         }
                     }
                 } else
-                if ((state & (4 + 8)) != 0 && stepInBattle == 0) {//Second steps in battle
+                if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//Second steps in battle
                     if (timeAsk > 0f) {
                         timeAsk -= Time.fixedDeltaTime;
                         if (timeAsk <= 0f) {//Getting connect
@@ -103,7 +103,7 @@ public partial class TalbeVan : MonoBehaviour
         }
 
 //for single process battle process renewal --
-        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 0 && (state & (4 + 8)) == 0 && state != 0) {//in battle... and step of alian
+        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 0 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0 && state != 0) {//in battle... and step of alian
             f2 = 1f;
             if (soldierAlienPause > 0) {
                 soldierAlienPause--;//Freeze between go on to next alien
@@ -120,7 +120,7 @@ public partial class TalbeVan : MonoBehaviour
                     for (i = 3; i < 12; i++) {
                         if ((soldierAlien[nomSoldierAlien].arm[0] >> 8) + 1 == soldierAlien[nomSoldierAlien].arm[i] >> 8) {//Next arm
                             sendBattleRecharge();
-                            stateMenu0 |= 32;
+                            stateMenu0 |= P_BUSY;
                             fMove = false;
                             break;
                         }
@@ -131,7 +131,7 @@ public partial class TalbeVan : MonoBehaviour
                 q = soldierAlien[nomSoldierAlien].GO.transform.eulerAngles;
                 soldierAlien[nomSoldierAlien].GO.GetComponent<Collider>().enabled = false;
 //Scanning of soldiers under smoke==================
-                for (i = 0; i < 26; i++) {
+                for (i = 0; i < maxSoldierBase; i++) {
                     if (soldierBattle[i].idBase != 0 && soldierBattle[i].health < soldierBattle[i].healthMax) {
                         for (j = 0; j < 16; j++) {
                             if (smoke[j].time != 0 && Math.Pow(smoke[j].posX - soldierBattle[i].posX, 2) + Math.Pow(smoke[j].posZ - soldierBattle[i].posZ, 2) < 400*400) {
@@ -176,7 +176,7 @@ public partial class TalbeVan : MonoBehaviour
                     soldierAlien[nomSoldierAlien].GO.transform.Rotate(q.x, q.y, q.z);
                 }
 //for soldierBattle under smoke
-                for (j = 0; j < 26; j++) {
+                for (j = 0; j < maxSoldierBase; j++) {
                     if (soldierBattle[j].idBase != 0 && soldierBattle[j].health < soldierBattle[j].healthMax) soldierBattle[j].GO.GetComponent<Collider>().enabled = true;
                 }
                 for (j = 0; j < 16; j++) {
@@ -202,7 +202,7 @@ public partial class TalbeVan : MonoBehaviour
                     nomBullet++;
                     audio1.PlayOneShot(clip[2], xVolume[2]*volume/10);
 //This fire should be sent to the client as a first fire of series imposing after the other one (in the for operator)
-                    stateMenu0 |= 2;
+                    stateMenu0 |= P_FIRE;
                     switch (soldierAlien[nomSoldierAlien].arm[0] >> 8 & 0x3f) {
                         case 1: case 3: case 9: timeFire = 0;  kolFire = 1; tipFire = 0; soldierAlien[nomSoldierAlien].time -= (byte)timeArm[nomArm]; break;
                         case 5: if (rnd.Next(0, 2) == 0 && soldierAlien[nomSoldierAlien].time >= 1.5 * timeArm[nomArm] && (soldierAlien[nomSoldierAlien].arm[0] & 255) >= 5) { timeFire =  6; kolFire = 5; tipFire = 1; soldierAlien[nomSoldierAlien].time -= (byte)(1.5f * timeArm[nomArm]); } else { timeFire =  0;  kolFire = 1; tipFire = 0; soldierAlien[nomSoldierAlien].time -= (byte)timeArm[nomArm]; } break;
@@ -220,7 +220,7 @@ public partial class TalbeVan : MonoBehaviour
             if (fMove && soldierAlien[nomSoldierAlien].time >= 10 && kolMove < 4) {//Soldier can move and not do FIRE and max kolMove is 3!!!
                 f2 = 200000;
                 j = -1;
-                for (i = 0; i < 26; i++) {//Fiding to closed under hit enemy
+                for (i = 0; i < maxSoldierBase; i++) {//Fiding to closed under hit enemy
                     if (soldierBattle[i].idBase == 0 || soldierBattle[i].health >= soldierBattle[i].healthMax) continue;//Destroid || < healthMax
                     f = (soldierBattle[i].GO.transform.position.x - soldierAlien[nomSoldierAlien].GO.transform.position.x) * (soldierBattle[i].GO.transform.position.x - soldierAlien[nomSoldierAlien].GO.transform.position.x) + (soldierBattle[i].GO.transform.position.z - soldierAlien[nomSoldierAlien].GO.transform.position.z) * (soldierBattle[i].GO.transform.position.z - soldierAlien[nomSoldierAlien].GO.transform.position.z);
                     if (f > 225f && f2 > f) {//!!!
@@ -234,7 +234,7 @@ public partial class TalbeVan : MonoBehaviour
                     soldierAlien[nomSoldierAlien].nMAgent.enabled = true;
                     soldierAlien[nomSoldierAlien].nMAgent.destination = new Vector3(f * soldierBattle[j].GO.transform.position.x + f2 * soldierAlien[nomSoldierAlien].GO.transform.position.x, 0, f * soldierBattle[j].GO.transform.position.z + f2 * soldierAlien[nomSoldierAlien].GO.transform.position.z);
                     soldierAlien[nomSoldierAlien].nMAgent.speed = 3.5f;
-                    stateMenu0 |= 1;//for moving
+                    stateMenu0 |= P_MOVE;//for moving
                     timeMove = 0f;
                     kolMove++;
                     fMove = false;
@@ -247,7 +247,7 @@ public partial class TalbeVan : MonoBehaviour
                     nomSoldierAlien++;
                     if (nomSoldierAlien >= 20 || soldierAlien[nomSoldierAlien].idBase == 0) {
 //for NEXT start hit of BattleStand
-                        if (state != 16) {
+                        if (state != TURN_NEUTRAL) {
                             sendBattleStep();
                             stepInBattle = 1;
                         } else {
@@ -257,7 +257,7 @@ public partial class TalbeVan : MonoBehaviour
                             if (nomSoldierNeutral < 20) {//next neautral fighter finding...
                                 camMain.transform.position = new Vector3(camMainBattleX + soldierNeutral[nomSoldierNeutral].GO.transform.position.x, camMainBattleY, camMainBattleZ + soldierNeutral[nomSoldierNeutral].GO.transform.position.z);
                                 soldierNeutral[nomSoldierNeutral].nMObstacle.enabled = false;
-                                setObstacle((soldierNeutral[nomSoldierNeutral].shield & 0x3f) < 16);
+                                setObstacle((soldierNeutral[nomSoldierNeutral].shield & 0x3f) < BASE_ROBOT_1);
                                 kolMove = 0;
                                 soldierAlienPause = 15;
                                 stepInBattle = 2;//step of neutral
@@ -284,7 +284,7 @@ public partial class TalbeVan : MonoBehaviour
 //-----------------------------------------------
 //for single process battle process renewal 2 -
 //neutral -------------------------------------
-        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 2 && (state & (4 + 8)) == 0 && state == 16) {//in battle... and step neautral
+        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 2 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0 && state == TURN_NEUTRAL) {//in battle... and step neautral
             if (soldierNeutral[nomSoldierNeutral].time >= 10 && kolMove < 3) {//Soldier can move and not do FIRE and max kolMove is 2!!!
 //find point to move
                 f2 = rnd.Next(-180, 180);
@@ -294,7 +294,7 @@ public partial class TalbeVan : MonoBehaviour
                 soldierNeutral[nomSoldierNeutral].nMAgent.enabled = true;
                 soldierNeutral[nomSoldierNeutral].nMAgent.destination = new Vector3(soldierNeutral[nomSoldierNeutral].GO.transform.position.x + f, 0, soldierNeutral[nomSoldierNeutral].GO.transform.position.z + f1);
                 soldierNeutral[nomSoldierNeutral].nMAgent.speed = 3.5f;
-                stateMenu0 |= 1;//for moving
+                stateMenu0 |= P_MOVE;//for moving
                 timeMove = 0f;
                 kolMove++;
                 fMove = false;
@@ -323,7 +323,7 @@ public partial class TalbeVan : MonoBehaviour
 //-------------------------------------
 //for soldierBattle process needed response
         } else
-        if (stateMenu == 0 && stateMenu0 == 0 && (state & (4 + 8)) != 0 && stepInBattle == 0) {//in battle
+        if (stateMenu == 0 && stateMenu0 == 0 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//in battle
 //for process needed response
             if (soldierAlienPause > 0) {
                 soldierAlienPause--;
@@ -341,29 +341,29 @@ public partial class TalbeVan : MonoBehaviour
                         nomBullet++;
                         audio1.PlayOneShot(clip[2], xVolume[2]*volume/10);
 
-                        stateMenu0 |= 2;
+                        stateMenu0 |= P_FIRE;
                         break;
                     case 2://2 - Soldier go to repair his arm
                         soldierAlien[nomSoldierAlien].GO.transform.position = new Vector3(soldierAlien[nomSoldierAlien].posX / 100f, 0, soldierAlien[nomSoldierAlien].posZ / 100f);
                         soldierAlien[nomSoldierAlien].GO.transform.rotation = Quaternion.identity;
                         soldierAlien[nomSoldierAlien].GO.transform.Rotate(0, soldierAlien[nomSoldierAlien].posRY / 100f, 0);
                         setAnim(soldierAlien[nomSoldierAlien], 99);
-                        stateMenu0 |= 16;
+                        stateMenu0 |= P_THROW;
                         break;
                     case 4://Start animation military attack (spear, etc.)
                         soldierAlien[nomSoldierAlien].GO.transform.position = new Vector3(soldierAlien[nomSoldierAlien].posX / 100f, 0, soldierAlien[nomSoldierAlien].posZ / 100f);
                         soldierAlien[nomSoldierAlien].GO.transform.rotation = Quaternion.identity;
                         soldierAlien[nomSoldierAlien].GO.transform.Rotate(0, soldierAlien[nomSoldierAlien].posRY / 100f, 0);
                         setArm(soldierAlien[nomSoldierAlien]);
-                        setAnim(soldierAlien[nomSoldierAlien], 0);
+                        setAnim(soldierAlien[nomSoldierAlien], STOP);
                         break;
                     case 11://11 - Soldier needed repair
                         soldierAlien[nomSoldierAlien].nMObstacle.enabled = false;
-                        setObstacle((soldierAlien[nomSoldierAlien].shield & 0x3f) < 16);
+                        setObstacle((soldierAlien[nomSoldierAlien].shield & 0x3f) < BASE_ROBOT_1);
                         soldierAlien[nomSoldierAlien].nMAgent.enabled = true;
                         soldierAlien[nomSoldierAlien].nMAgent.destination = new Vector3(soldierAlien[nomSoldierAlien].posX / 100f, 0, soldierAlien[nomSoldierAlien].posZ / 100f);
                         soldierAlien[nomSoldierAlien].nMAgent.speed = 3.5f;
-                        stateMenu0 |= 1;//for moving
+                        stateMenu0 |= P_MOVE;//for moving
                         timeMove = 0f;
                         soldierAlien[nomSoldierAlien].time   = soldierAlien[nomSoldierAlien].timeMax;
                         soldierAlien[nomSoldierAlien].energy = soldierAlien[nomSoldierAlien].energyMax;
@@ -383,7 +383,7 @@ public partial class TalbeVan : MonoBehaviour
                         soldierAlien[nomSoldierAlien].GO.transform.rotation = Quaternion.identity;
                         soldierAlien[nomSoldierAlien].GO.transform.Rotate(0, soldierAlien[nomSoldierAlien].posRY / 100f, 0);
                         setArm(soldierAlien[nomSoldierAlien]);
-                        setAnim(soldierAlien[nomSoldierAlien], 0);
+                        setAnim(soldierAlien[nomSoldierAlien], STOP);
 //Set in object: arm (and ammo), ally poeple, another ally stuff animate, another ally stuff poepmetal!
                         switch (ground[soldierSetArm].arm >> 8 & 0x3f) {
                             case  1: case  3: case  5: case  7: case  9: case 11: case 12: case 15: case 17: case 19:
@@ -411,7 +411,7 @@ public partial class TalbeVan : MonoBehaviour
                             case 31://stuff poepmetal
 //Conditions of friend/foe stuff is opposite with Poepmetal stuff!
                                 if ((ground[soldierSetArm].arm & 255) < 128) {//Ally -> foe
-                                    for (i = 0; i < 26; i++) {
+                                    for (i = 0; i < maxSoldierBase; i++) {
                                         if (soldierBattle[i].idBase == 0) continue;
                                         if ((soldierBattle[i].idSoldier & 127) == (ground[soldierSetArm].arm & 127)) {
                                             soldierBattle[i].GO.transform.SetParent(soldierBattle[nomSoldier].GO.transform, false);
@@ -421,7 +421,7 @@ public partial class TalbeVan : MonoBehaviour
                                         }
                                     }
                                 } else {//Foe -> ally
-                                    for (i = 0; i < 26; i++) {
+                                    for (i = 0; i < maxSoldierBase; i++) {
                                         if (soldierAlien[i].idBase == 0) continue;
                                         if ((soldierAlien[i].idSoldier & 127) == (ground[soldierSetArm].arm & 127)) {
                                             soldierAlien[i].GO.transform.SetParent(soldierBattle[nomSoldier].GO.transform, false);
@@ -462,7 +462,7 @@ public partial class TalbeVan : MonoBehaviour
                         }
 //END: For Face Object dismantle
 
-                        stateMenu0 |= 32;
+                        stateMenu0 |= P_BUSY;
                         break;
                 }
                 soldierAlienPause = 15;
@@ -687,7 +687,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     break;
 
                                                 case 9://Second steps in battle or for waite of mysteriant
-                                                    if ((state & (4 + 8)) == 0) break;
+                                                    if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0) break;
 //Calculating trace------------------------
                                                     messageOpt = socketGet.getByte();
                                                     Debug.Log("0/9/" + messageOpt);
@@ -702,7 +702,7 @@ public partial class TalbeVan : MonoBehaviour
 //To syncronized client --------------------
                                                     x = socketGet.getUInt();
                                                     y = socketGet.getUShort();
-                                                    for (j = 0; j < 26; j++) {
+                                                    for (j = 0; j < maxSoldierBase; j++) {
                                                         if (x == soldierAlien[j].idBase && y == soldierAlien[j].idSoldier) {//
                                                             soldierAlien[j].posX       = socketGet.getShort();
                                                             soldierAlien[j].posZ       = socketGet.getShort();
@@ -770,17 +770,17 @@ public partial class TalbeVan : MonoBehaviour
                                                     switch (socketGet.getByte()) {
                                                         case 1://Запуск боя
                                                             Debug.Log("0/10/1");
-                                                            if ((state & (4 + 8)) == 0) break;
+                                                            if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0) break;
                                                             timeStep = 100f;
                                                             stepInBattle = socketGet.getByte();
-                                                            if ((state & (8+64)) != 0) stepInBattle = (byte)(1 - stepInBattle);
+                                                            if ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);
                                                             Debug.Log("stepInBattle " + stepInBattle);
                                                             n = socketGet.getByte();
                                                             Debug.Log("k1 " + n);
                                                             for (i = 0; i < n; i++) {
                                                                 y = socketGet.getUShort();
                                                                 x = socketGet.getUInt();
-                                                                for (j = 0; j < 26; j++) {
+                                                                for (j = 0; j < maxSoldierBase; j++) {
                                                                     if (x == soldierBattle[j].idBase && y == soldierBattle[j].idSoldier) {
                                                                         soldierBattle[j].time   = socketGet.getByte();
                                                                         soldierBattle[j].energy = socketGet.getByte();
@@ -789,7 +789,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                 }
                                                             }
                                                             if (nomSoldier < 0) {//Переход к следующему бойцу если он ещё не выбран или индикация first fighter
-                                                                for (nomSoldier = 0; nomSoldier < 26; nomSoldier++) {//Ищем боеца
+                                                                for (nomSoldier = 0; nomSoldier < maxSoldierBase; nomSoldier++) {//Ищем боеца
                                                                     if (soldierBattle[nomSoldier].health < soldierBattle[nomSoldier].healthMax) break;
                                                                 }
                                                             }
@@ -815,7 +815,7 @@ public partial class TalbeVan : MonoBehaviour
 
 //for setProg() function
                                                             soldierBattle[nomSoldier].nMObstacle.enabled = false;
-                                                            setObstacle((soldierBattle[nomSoldier].shield & 0x3f) < 16);
+                                                            setObstacle((soldierBattle[nomSoldier].shield & 0x3f) < BASE_ROBOT_1);
                                                             rings.transform.position = new Vector3(soldierBattle[nomSoldier].GO.transform.position.x, 0.03f, soldierBattle[nomSoldier].GO.transform.position.z);
                                                             rings.SetActive(true);
                                                             setGround(soldierBattle[nomSoldier]);
@@ -900,7 +900,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     break;
                                             }
                                             saveMessage();//For message.txt
-                                        } else if ((state & (4 + 8)) != 0 && stepInBattle == 0) {//in battle... and step connect
+                                        } else if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//in battle... and step connect
                                             timeAsk = 5f;//Для waite of mysteriant
                                         }
                                         break;
@@ -1082,7 +1082,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     soldiers[j].arm[k]     = socketGet.getUShort();
                                                 }
                                             }
-                                            for (; j < 104; j++) {//Destroind personae
+                                            for (; j < maxSoldiers; j++) {//Destroind personae
                                                 soldiers[j].idSoldier      = 0;
                                                 soldiers[j].idBase         = 0;
                                             }
@@ -1145,11 +1145,11 @@ public partial class TalbeVan : MonoBehaviour
                                                 hiddenLoading();//Загрузку спрячем потом, т.к. состояние потери интернета
                                                 stateMenu = 0;
                                                 switch (state) {
-                                                    case 1: case 2: case 4: case 8: case 16: case 64://Приём нового или текущего боя
+                                                    case TURN_ALIEN: case WIN_STEP: case TURN_HUMAN: case TURN_HUMAN_BATTLE: case TURN_NEUTRAL: case TURN_ALIEN_BATTLE://Приём нового или текущего боя
                                                         nomBase = 4;
                                                         bases[nomBase].idBase = socketGet.getUInt();
                                                         stepInBattle = socketGet.getByte();
-                                                        if ((state & (8+64)) != 0) stepInBattle = (byte)(1 - stepInBattle);//Пасхалочка для ожидателей и наблюдателей
+                                                        if ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);//Пасхалочка для ожидателей и наблюдателей
                                                         timeStep = socketGet.getInt();
                                                         Debug.Log("timeStep " + timeStep);
                                                         menuTimeText.text = string.Empty + (int)Math.Round(timeStep);
@@ -1213,7 +1213,7 @@ public partial class TalbeVan : MonoBehaviour
 //Временно для передвижения
                                                     soldierBattle[i].fMove     = false;
                                                 }
-                                                for (; i < 26; i++) {//Удаление лишних
+                                                for (; i < maxSoldierBase; i++) {//Удаление лишних
                                                     soldierBattle[i].idSoldier = 0;
                                                     soldierBattle[i].idBase    = 0;
                                                 }
@@ -1263,7 +1263,7 @@ public partial class TalbeVan : MonoBehaviour
                                                         k++;
                                                     }
                                                 }
-                                                for (; i < 26; i++) {//Удаление лишних
+                                                for (; i < maxSoldierBase; i++) {//Удаление лишних
                                                     soldierAlien[i].idSoldier = 0;
                                                     soldierAlien[i].idBase    = 0;
                                                 }
@@ -1310,7 +1310,7 @@ public partial class TalbeVan : MonoBehaviour
 //Подгрузка солдат не до конца
                                                 j = 0;
                                                 for (i = 0; i < n; i++) {
-                                                    for (; j < 104; j++) {
+                                                    for (; j < maxSoldiers; j++) {
                                                         if (soldiers[j].idSoldier == 0 && soldiers[j].idBase == 0) {
                                                             soldiers[j].idSoldier      = socketGet.getUShort();
                                                             soldiers[j].idBase         = socketGet.getUInt();
@@ -1364,7 +1364,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     soldiers[j].arm[k]     = socketGet.getUShort();
                                                 }
                                             }
-                                            for (; j < 104; j++) {//Destroind personae
+                                            for (; j < maxSoldiers; j++) {//Destroind personae
                                                 soldiers[j].idSoldier      = 0;
                                                 soldiers[j].idBase         = 0;
                                             }
@@ -1387,10 +1387,10 @@ public partial class TalbeVan : MonoBehaviour
                                                 }
 //Подгрузка солдат не до конца
                                                 y = socketGet.getUShort();
-                                                for (j = 0; j < 104; j++) {//Find
+                                                for (j = 0; j < maxSoldiers; j++) {//Find
                                                     if (y == soldiers[j].idSoldier) break;
                                                 }
-                                                if (j >= 104) break;
+                                                if (j >= maxSoldiers) break;
                                                 for (k = 0; k < 12; k++) {
                                                     soldiers[j].arm[k]     = socketGet.getUShort();
                                                 }
@@ -1407,10 +1407,10 @@ public partial class TalbeVan : MonoBehaviour
                                                 }
 //Подгрузка солдат не до конца
                                                 y = socketGet.getUShort();
-                                                for (j = 0; j < 104; j++) {//Find
+                                                for (j = 0; j < maxSoldiers; j++) {//Find
                                                     if (y == soldiers[j].idSoldier) break;
                                                 }
-                                                if (j >= 104) break;
+                                                if (j >= maxSoldiers) break;
                                                 soldiers[j].shield         = socketGet.getByte();
                                                 if (stateMenu == 15) {
                                                     hiddenMenuSoldier();
@@ -1419,10 +1419,10 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             case 3://Helicopter
                                                 y = socketGet.getUShort();
-                                                for (j = 0; j < 104; j++) {//Find
+                                                for (j = 0; j < maxSoldiers; j++) {//Find
                                                     if (y == soldiers[j].idSoldier) break;
                                                 }
-                                                if (j >= 104) break;
+                                                if (j >= maxSoldiers) break;
                                                 soldiers[j].nomerHelicopter= socketGet.getByte();
                                                 if (soldiers[j].nomerHelicopter == 100 && (soldiers[j].shield & 63) > 16) {
                                                     if (socketGet.getByte() == 1) {//Add to base
@@ -1442,10 +1442,10 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             case 4://Ready time
                                                 y = socketGet.getUShort();
-                                                for (j = 0; j < 104; j++) {//Find
+                                                for (j = 0; j < maxSoldiers; j++) {//Find
                                                     if (y == soldiers[j].idSoldier) break;
                                                 }
-                                                if (j >= 104) break;
+                                                if (j >= maxSoldiers) break;
                                                 soldiers[j].ready          = socketGet.getUInt();
                                                 soldiers[j].nomerHelicopter= 100;
                                                 hiddenMenuSoldier();
@@ -1463,7 +1463,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     bases[i].store[j].count    = socketGet.getUShort();
                                                 }
 
-                                                for (j = 0; j < 104; j++) {//Find
+                                                for (j = 0; j < maxSoldiers; j++) {//Find
                                                     if (soldiers[j].idSoldier == 0 && soldiers[j].idBase == 0) break;
                                                 }
                                                 soldiers[j].idSoldier      = socketGet.getUShort();
@@ -1487,10 +1487,10 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             case 6://Recreate soldier!
                                                 y = socketGet.getUShort();
-                                                for (j = 0; j < 104; j++) {//Find
+                                                for (j = 0; j < maxSoldiers; j++) {//Find
                                                     if (y == soldiers[j].idSoldier) break;
                                                 }
-                                                if (j >= 104) break;
+                                                if (j >= maxSoldiers) break;
                                                 for (k = 0; k < 12; k++) {
                                                     soldiers[j].arm[k]     = socketGet.getUShort();
                                                 }
@@ -1535,7 +1535,7 @@ public partial class TalbeVan : MonoBehaviour
                                         menuTimeText.text = string.Empty + (int)Math.Round(timeStep);
                                         x = socketGet.getUInt();
                                         y = socketGet.getUShort();
-                                        for (n2 = 0; n2 < 26; n2++) {
+                                        for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                             if (x == soldierBattle[n2].idBase && y == soldierBattle[n2].idSoldier) {
                                                 soldierBattle[n2].posX   = socketGet.getShort();
                                                 soldierBattle[n2].posZ   = socketGet.getShort();
@@ -1552,8 +1552,8 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             }
                                         }
-                                        if (n2 >= 26) {//Not own soldier
-                                            for (n2 = 0; n2 < 26; n2++) {
+                                        if (n2 >= maxSoldierBase) {//Not own soldier
+                                            for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                 if (x == soldierAlien[n2].idBase && y == soldierAlien[n2].idSoldier) {
                                                     soldierAlien[n2].posX   = socketGet.getShort();
                                                     soldierAlien[n2].posZ   = socketGet.getShort();
@@ -1579,7 +1579,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     for (i = 0; i < n; i++) {
                                                         x = socketGet.getUInt();
                                                         y = socketGet.getUShort();
-                                                        for (n2 = 0; n2 < 26; n2++) {
+                                                        for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                             if (x == soldierBattle[n2].idBase && y == soldierBattle[n2].idSoldier) {
                                                                 soldierBattle[n2].health = socketGet.getByte();
                                                                 Debug.Log("n2 " + n2 + "  soldierBattle[n2].health " + soldierBattle[n2].health + "  soldierBattle[n2].healthMax " + soldierBattle[n2].healthMax);
@@ -1587,7 +1587,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                     for (j = 0; j < 12; j++) {
                                                                         soldierBattle[n2].arm[j] = 0;
                                                                     }
-                                                                    if ((soldierBattle[n2].shield & 63) < 16) {
+                                                                    if ((soldierBattle[n2].shield & 63) < BASE_ROBOT_1) {
                                                                         Destroy(soldierBattle[n2].GO.GetComponent<CapsuleCollider>());
                                                                         setArm(soldierBattle[n2]);
                                                                         soldierBattle[n2].animator.speed = 1f;
@@ -1605,8 +1605,8 @@ public partial class TalbeVan : MonoBehaviour
                                                                 break;
                                                             }
                                                         }
-                                                        if (n2 >= 26) {
-                                                            for (n2 = 0; n2 < 26; n2++) {
+                                                        if (n2 >= maxSoldierBase) {
+                                                            for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                                 if (x == soldierAlien[n2].idBase && y == soldierAlien[n2].idSoldier) {
                                                                     soldierAlien[n2].health = socketGet.getByte();
                                                                     Debug.Log("n2 " + n2 + "  soldierAlien[n2].health " + soldierAlien[n2].health + "  soldierAlien[n2].healthMax " + soldierAlien[n2].healthMax);
@@ -1614,7 +1614,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                         for (j = 0; j < 12; j++) {
                                                                             soldierAlien[n2].arm[j] = 0;
                                                                         }
-                                                                        if ((soldierAlien[n2].shield & 63) < 16) {
+                                                                        if ((soldierAlien[n2].shield & 63) < BASE_ROBOT_1) {
                                                                             Destroy(soldierAlien[n2].GO.GetComponent<CapsuleCollider>());
                                                                             setArm(soldierAlien[n2]);
                                                                             soldierAlien[n2].animator.speed = 1f;
@@ -1630,7 +1630,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                 }
                                                             }
                                                         }
-                                                        if (n2 >= 26) {
+                                                        if (n2 >= maxSoldierBase) {
                                                             for (n2 = 0; n2 < 20; n2++) {
                                                                 if (x == soldierNeutral[n2].idBase && y == soldierNeutral[n2].idSoldier) {
                                                                     soldierNeutral[n2].health = socketGet.getByte();
@@ -1658,10 +1658,10 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             case 4:
                                                 setArm(soldierBattle[nomSoldier]);
-                                                setAnim(soldierBattle[nomSoldier], 0);
+                                                setAnim(soldierBattle[nomSoldier], STOP);
                                                 break;
                                             case 11://Soldier fell
-                                                for (n2 = 0; n2 < 26; n2++) {
+                                                for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                     if (x == soldierBattle[n2].idBase && y == soldierBattle[n2].idSoldier && soldierBattle[n2].health >= soldierBattle[n2].healthMax) {
                                                         Destroy(soldierBattle[n2].GO.GetComponent<CapsuleCollider>());
                                                         soldierBattle[n2].nMAgent.enabled = false;
@@ -1698,7 +1698,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             case 13:
                                                 setArm(soldierBattle[nomSoldier]);
-                                                setAnim(soldierBattle[nomSoldier], 0);
+                                                setAnim(soldierBattle[nomSoldier], STOP);
                                                 setGround(soldierBattle[nomSoldier]);
                                                 break;
                                             case 15:
@@ -1712,7 +1712,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 if (socketGet.getByte() == 1) {
                                                     x = socketGet.getUInt();
                                                     y = socketGet.getUShort();
-                                                    for (n2 = 0; n2 < 26; n2++) {
+                                                    for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                         if (x == soldierBattle[n2].idBase && y == soldierBattle[n2].idSoldier) {
                                                             soldierBattle[n2].health = socketGet.getByte();
                                                             showMessage(constString[61] + socketGet.getByte(), 0, 0);
@@ -1739,11 +1739,11 @@ public partial class TalbeVan : MonoBehaviour
                                     case 10://Next step in battle
                                         switch (f21) {
                                             case 0:
-                                                if ((state & 8) != 0) timeAsk = 5f;
+                                                if ((state & TURN_HUMAN_BATTLE) != 0) timeAsk = 5f;
                                                 break;
                                             case 1:
                                                 stepInBattle = socketGet.getByte();
-                                                if ((state & (8+64)) != 0) stepInBattle = (byte)(1 - stepInBattle);
+                                                if ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);
                                                 timeStep = socketGet.getInt();
                                                 menuTimeText.text = string.Empty + (int)Math.Round(timeStep);
                                                 n = socketGet.getByte();
@@ -1751,7 +1751,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     for (i = 0; i < n; i++) {
                                                         y = socketGet.getUShort();
                                                         x = socketGet.getUInt();
-                                                        for (n2 = 0; n2 < 26; n2++) {
+                                                        for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                             if (x == soldierBattle[n2].idBase && y == soldierBattle[n2].idSoldier) {
                                                                 soldierBattle[n2].time   = socketGet.getByte();
                                                                 soldierBattle[n2].energy = socketGet.getByte();
@@ -1760,13 +1760,13 @@ public partial class TalbeVan : MonoBehaviour
                                                         }
                                                     }
                                                     if (nomSoldier < 0) {
-                                                        for (nomSoldier = 0; nomSoldier < 26; nomSoldier++) {
+                                                        for (nomSoldier = 0; nomSoldier < maxSoldierBase; nomSoldier++) {
                                                             if (soldierBattle[nomSoldier].health < soldierBattle[nomSoldier].healthMax) break;
                                                         }
                                                     }
                                                     showMenuInBattle();
                                                     soldierBattle[nomSoldier].nMObstacle.enabled = false;
-                                                    setObstacle((soldierBattle[nomSoldier].shield & 0x3f) < 16);
+                                                    setObstacle((soldierBattle[nomSoldier].shield & 0x3f) < BASE_ROBOT_1);
                                                     rings.transform.position = new Vector3(soldierBattle[nomSoldier].GO.transform.position.x, 0.03f, soldierBattle[nomSoldier].GO.transform.position.z);
                                                     rings.SetActive(true);
                                                     setGround(soldierBattle[nomSoldier]);
@@ -1776,14 +1776,14 @@ public partial class TalbeVan : MonoBehaviour
                                                     for (i = 0; i < n; i++) {
                                                         y = socketGet.getUShort();
                                                         x = socketGet.getUInt();
-                                                        for (n2 = 0; n2 < 26; n2++) {
+                                                        for (n2 = 0; n2 < maxSoldierBase; n2++) {
                                                             if (x == soldierAlien[n2].idBase && y == soldierAlien[n2].idSoldier) {
                                                                 soldierAlien[n2].time   = socketGet.getByte();
                                                                 soldierAlien[n2].energy = socketGet.getByte();
                                                                 break;
                                                             }
                                                         }
-                                                        if (n2 >= 26) {
+                                                        if (n2 >= maxSoldierBase) {
                                                             for (n2 = 0; n2 < 20; n2++) {
                                                                 if (x == soldierNeutral[n2].idBase && y == soldierNeutral[n2].idSoldier) {
                                                                     soldierNeutral[n2].time   = socketGet.getByte();
@@ -1798,13 +1798,13 @@ public partial class TalbeVan : MonoBehaviour
                                                         soldierBattle[nomSoldier].nMObstacle.enabled = true;
                                                         rings.SetActive(false);
                                                     }
-                                                    for (nomSoldierAlien = 0; nomSoldierAlien < 26; nomSoldierAlien++) {
+                                                    for (nomSoldierAlien = 0; nomSoldierAlien < maxSoldierBase; nomSoldierAlien++) {
                                                         if (soldierAlien[nomSoldierAlien].health < soldierAlien[nomSoldierAlien].healthMax) break;
                                                     }
                                                     setArm(soldierAlien[nomSoldierAlien]);
                                                     camMain.transform.position = new Vector3(camMainBattleX + soldierAlien[nomSoldierAlien].GO.transform.position.x, camMainBattleY, camMainBattleZ + soldierAlien[nomSoldierAlien].GO.transform.position.z);
                                                     soldierAlien[nomSoldierAlien].nMObstacle.enabled = false;
-                                                    setObstacle((soldierAlien[nomSoldierAlien].shield & 0x3f) < 16);
+                                                    setObstacle((soldierAlien[nomSoldierAlien].shield & 0x3f) < BASE_ROBOT_1);
                                                     kolMove = 0;
                                                     soldierAlienPause = 15;
                                                 }
@@ -1826,8 +1826,8 @@ public partial class TalbeVan : MonoBehaviour
                                                         }
                                                     }
                                                 }
-                                                if ((state & (4 + 8)) != 0) timeAsk = 5f;
-                                                if ((state & 64) != 0 && stepInBattle == 0) {//Opponents without ammo break the battle
+                                                if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0) timeAsk = 5f;
+                                                if ((state & TURN_ALIEN_BATTLE) != 0 && stepInBattle == 0) {//Opponents without ammo break the battle
                                                     for (i = 0; i < 20; i++) {
                                                         if (soldierAlien[i].idBase != 0 && soldierAlien[i].health < soldierAlien[i].healthMax) {
                                                             if ((soldierAlien[i].arm[0] & 255) != 0) break;
@@ -1901,7 +1901,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     for (i = 0; i < n; i++) {
                                                         y = socketGet.getUShort();
                                                         x = socketGet.getUInt();
-                                                        for (j = 0; j < 104; j++) {
+                                                        for (j = 0; j < maxSoldiers; j++) {
                                                             if (x == soldiers[j].idBase && y == soldiers[j].idSoldier) {
                                                                 soldiers[j].ready     = 0;
                                                                 soldiers[j].healthMax = socketGet.getByte();

@@ -86,7 +86,7 @@ public partial class TalbeVan: MonoBehaviour
                                       if(nomSoldier>=0) soldierBattle[nomSoldier].nMObstacle.enabled=true;
                                       nomSoldier=(short)(touchSelected1-1000);
                                       soldierBattle[nomSoldier].nMObstacle.enabled=false;
-                                      setObstacle((soldierBattle[nomSoldier].shield&0x3F)<16);
+                                      setObstacle((soldierBattle[nomSoldier].shield&0x3F)<BASE_ROBOT_1);
 
                                       rings.transform.position=new Vector3(soldierBattle[nomSoldier].GO.transform.position.x,0.03f,soldierBattle[nomSoldier].GO.transform.position.z);
                                       rings.SetActive(true);
@@ -119,7 +119,7 @@ public partial class TalbeVan: MonoBehaviour
                                                 soldierBattle[nomSoldier].nMAgent.destination=new Vector3(hit.point.x,0,hit.point.z);
                                                 // The low 6 bits of shield below 16 select the
                                                 // slower speed.
-                                                if((soldierBattle[nomSoldier].shield&0x3F)<16)
+                                                if((soldierBattle[nomSoldier].shield&0x3F)<BASE_ROBOT_1)
                                                    {
                                                     soldierBattle[nomSoldier].nMAgent.speed=3.5f;
                                                    }
@@ -127,7 +127,7 @@ public partial class TalbeVan: MonoBehaviour
                                                    {
                                                     soldierBattle[nomSoldier].nMAgent.speed=6.5f;
                                                    }
-                                                stateMenu0|=1;
+                                                stateMenu0|=P_MOVE;
                                                 timeMove=0;
                                                }
                                             }

@@ -450,7 +450,7 @@ public partial class TalbeVan : MonoBehaviour {
 
                     // Counts units still burning. The flash bit is cleared only when none remain.
                     int kolFire = 0;
-                  { for(int i=0;i<26;i++) {
+                  { for(int i=0;i<maxSoldierBase;i++) {
                         if(soldierBattle[i].idBase != 0) {
                             if(soldierBattle[i].timeFlash > 0) {
                                 soldierBattle[i].timeFlash -= Time.deltaTime;
@@ -492,7 +492,7 @@ public partial class TalbeVan : MonoBehaviour {
                             }
                         }
                     }
-                      for(int i=0;i<26;i++) {
+                      for(int i=0;i<maxSoldierBase;i++) {
                         if(soldierAlien[i].idBase != 0) {
                             if(soldierAlien[i].timeFlash > 0) {
                                 soldierAlien[i].timeFlash -= Time.deltaTime;
