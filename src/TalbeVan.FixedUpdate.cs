@@ -615,7 +615,7 @@ public partial class TalbeVan : MonoBehaviour
                                         j = socketGet.getUShort();
                                         while (j != 0) {
                                             i++;
-                                            j = (int)(j >> 1);
+                                            j = j >> 1;
                                         }
                                         showMenuSearch();
 
@@ -628,7 +628,7 @@ public partial class TalbeVan : MonoBehaviour
                                         j = socketGet.getUShort();
                                         while (j != 0) {
                                             i++;
-                                            j = (int)(j >> 1);
+                                            j = j >> 1;
                                         }
                                         showMessage(rankText[i] + " " + socketGet.getString() + " " + constString[44], 0, -1);
 
@@ -2305,7 +2305,7 @@ public partial class TalbeVan : MonoBehaviour
                                             i = 0;
                                             while (j != 0) {
                                                 i++;
-                                                j = (int)(j >> 1);
+                                                j = j >> 1;
                                             }
                                             topNic[k].text = rankText[i] + " " + socketGet.getString();
                                             topN[k].SetActive(true);

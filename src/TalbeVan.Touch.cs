@@ -316,7 +316,7 @@ public partial class TalbeVan: MonoBehaviour
         yyTemp0=(float)System.Math.Sqrt((lastScreenX0-lastScreenX1)*(lastScreenX0-lastScreenX1)+(lastScreenY0-lastScreenY1)*(lastScreenY0-lastScreenY1));
         // Pinch change in inches times 30 sets the zoom steps; each step scales field of view by
         // 1.01. Spreading the fingers by one inch narrows it by 1.01^30, about 1.35 times.
-        zzTemp=30*((float)zzTemp0-(float)yyTemp0)/Screen.dpi;
+        zzTemp=30*(zzTemp0-yyTemp0)/Screen.dpi;
         if(zzTemp>0)
           {
            // Field of view is checked only before the step, so one step may carry it a little past
