@@ -27,29 +27,29 @@ public partial class TalbeVan : MonoBehaviour {
 
         switch(Input.touchCount) {
           case 1:  // if single touch
-            Touch tH = Input.GetTouch(0);
-            int fingerID = tH.fingerId;
+            Touch touch = Input.GetTouch(0);
+            int fingerID = touch.fingerId;
                     // Touches over UI elements are left to the UI and do not reach the map.
                     if (!EventSystem.current.IsPointerOverGameObject(fingerID)) {
-                        switch (tH.phase) {
-                            case TouchPhase.Began: touchDown(tH.position.x, tH.position.y); break;
-                            case TouchPhase.Ended: touchUp(tH.position.x, tH.position.y); break;
-                            case TouchPhase.Moved: touchDragged(tH.position.x, tH.position.y); break;
+                        switch (touch.phase) {
+                            case TouchPhase.Began: touchDown(touch.position.x, touch.position.y); break;
+                            case TouchPhase.Ended: touchUp(touch.position.x, touch.position.y); break;
+                            case TouchPhase.Moved: touchDragged(touch.position.x, touch.position.y); break;
                         }
                     }
             break;
           case 2:  // if double touch
-            Touch tH1 = Input.GetTouch(0);
-            Touch tH2 = Input.GetTouch(1);
+            Touch touch0 = Input.GetTouch(0);
+            Touch touch1 = Input.GetTouch(1);
 
             // A second finger landing cancels the single-touch gesture before the two-finger
             // gesture starts.
-            if(tH2.phase == TouchPhase.Began) {
+            if(touch1.phase == TouchPhase.Began) {
                 touchBreak();
-                touchDown2(tH1.position.x, tH1.position.y, tH2.position.x, tH2.position.y);
+                touchDown2(touch0.position.x, touch0.position.y, touch1.position.x, touch1.position.y);
             }
-            else if(tH1.phase == TouchPhase.Moved || tH2.phase == TouchPhase.Moved) {
-                touchDragged2(tH1.position.x, tH1.position.y, tH2.position.x, tH2.position.y);
+            else if(touch0.phase == TouchPhase.Moved || touch1.phase == TouchPhase.Moved) {
+                touchDragged2(touch0.position.x, touch0.position.y, touch1.position.x, touch1.position.y);
             }
             break;
         }
@@ -166,16 +166,16 @@ public partial class TalbeVan : MonoBehaviour {
                                 audio1.PlayOneShot(clip[6],xVolume[6]*volume/10);
                                 if((sld.shield & 0b111111) < BASE_ROBOT_1) sld.animator.speed = 1f;
 
-                                byte byteVal;
+                                byte kolGround;
                                 int i;
                                 // The server sends a count byte, then that many ground items are
                                 // added at indices countGround to countGround+n-1. countGround is
                                 // advanced only after the loop so that those indices are correct.
-                                byteVal = socketGet.getByte();
-                                for(i=0; i < byteVal; i++) {
+                                kolGround = socketGet.getByte();
+                                for(i=0; i < kolGround; i++) {
                                     addGround(countGround + i,true);
                                 }
-                                countGround += byteVal;
+                                countGround += kolGround;
                             }
                         }
                         else {
