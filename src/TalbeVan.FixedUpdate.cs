@@ -14,7 +14,7 @@ public partial class TalbeVan : MonoBehaviour
 //  ------------------------------------------------------
     void FixedUpdate()
     {
-        int i, j, k, n, n1, n2, n3, n4, n5;
+        int i, j, k, n, n1, n2, n5;
         uint   x;
         ushort y;
         float  f, f1, f2;

@@ -28,9 +28,8 @@ public partial class TalbeVan : MonoBehaviour {
         switch(Input.touchCount) {
           case 1:  // if single touch
             Touch touch = Input.GetTouch(0);
-            int fingerID = touch.fingerId;
                     // Touches over UI elements are left to the UI and do not reach the map.
-                    if (!EventSystem.current.IsPointerOverGameObject(fingerID)) {
+                    if (!EventSystem.current.IsPointerOverGameObject(touch.fingerId)) {
                         switch (touch.phase) {
                             case TouchPhase.Began: touchDown(touch.position.x, touch.position.y); break;
                             case TouchPhase.Ended: touchUp(touch.position.x, touch.position.y); break;
