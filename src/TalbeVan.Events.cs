@@ -155,8 +155,8 @@ public partial class TalbeVan : MonoBehaviour
         }
         if (bRes)
         {
-            // Bits 4 and 8 of state mean the battle has already ended; only then is the state left
-            // untouched.
+            // Bits 4 and 8 of state mark a battle with a player, whose end comes from the server;
+            // only then is the state left untouched.
             if ((state & 12) == 0)    // Если бой не закончен
             {
                 state = 0;

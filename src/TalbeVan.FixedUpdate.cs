@@ -343,21 +343,21 @@ public partial class TalbeVan : MonoBehaviour
 
                         stateMenu0 |= P_FIRE;
                         break;
-                    case 2://2 - Soldier go to repair his arm
+                    case 2://2 - Soldier throws his arm
                         soldierAlien[nomSoldierAlien].GO.transform.position = new Vector3(soldierAlien[nomSoldierAlien].posX / 100f, 0, soldierAlien[nomSoldierAlien].posZ / 100f);
                         soldierAlien[nomSoldierAlien].GO.transform.rotation = Quaternion.identity;
                         soldierAlien[nomSoldierAlien].GO.transform.Rotate(0, soldierAlien[nomSoldierAlien].posRY / 100f, 0);
                         setAnim(soldierAlien[nomSoldierAlien], 99);
                         stateMenu0 |= P_THROW;
                         break;
-                    case 4://Start animation military attack (spear, etc.)
+                    case 4://4 - Soldier changes his arm
                         soldierAlien[nomSoldierAlien].GO.transform.position = new Vector3(soldierAlien[nomSoldierAlien].posX / 100f, 0, soldierAlien[nomSoldierAlien].posZ / 100f);
                         soldierAlien[nomSoldierAlien].GO.transform.rotation = Quaternion.identity;
                         soldierAlien[nomSoldierAlien].GO.transform.Rotate(0, soldierAlien[nomSoldierAlien].posRY / 100f, 0);
                         setArm(soldierAlien[nomSoldierAlien]);
                         setAnim(soldierAlien[nomSoldierAlien], STOP);
                         break;
-                    case 11://11 - Soldier needed repair
+                    case 11://11 - Soldier moves
                         soldierAlien[nomSoldierAlien].nMObstacle.enabled = false;
                         setObstacle((soldierAlien[nomSoldierAlien].shield & 0x3f) < BASE_ROBOT_1);
                         soldierAlien[nomSoldierAlien].nMAgent.enabled = true;
@@ -691,7 +691,7 @@ public partial class TalbeVan : MonoBehaviour
 //Calculating trace------------------------
                                                     messageOpt = socketGet.getByte();
                                                     Debug.Log("0/9/" + messageOpt);
-                                                    switch (messageOpt) {//0-fire1, 1-fire2, 2-recharge
+                                                    switch (messageOpt) {//0-fire1, 1-fire2, 2-throw
                                                         case 0: case 1:
                                                             kolFire = socketGet.getByte();
                                                             for (i = 0; i < kolFire; i++) {
@@ -711,7 +711,7 @@ public partial class TalbeVan : MonoBehaviour
                                                             soldierAlien[j].health     = socketGet.getByte();
                                                             for (k = 0; k < 12; k++) {
                                                                 if (messageOpt == 2) {
-                                                                    socketGet.getUShort();//0 - fire1, 1 - fire2, 2 - recharge
+                                                                    socketGet.getUShort();//0 - fire1, 1 - fire2, 2 - throw
                                                                 } else {
                                                                     soldierAlien[j].arm[k] = socketGet.getUShort();
                                                                 }
@@ -727,7 +727,7 @@ public partial class TalbeVan : MonoBehaviour
                                                             break;
                                                         }
                                                     }
-                                                    switch (messageOpt) {//0-fire1, 1-fire2, 2-recharge
+                                                    switch (messageOpt) {//0-fire1, 1-fire2, 2-throw
                                                         case 0: case 1:// 0 - fire 1, 1 - fire 2
                                                             bullet[0].lastRicochet.x = socketGet.getShort() / 100f;
                                                             bullet[0].lastRicochet.y = socketGet.getShort() / 100f;
@@ -747,7 +747,7 @@ public partial class TalbeVan : MonoBehaviour
                                                                 timeFire = 0;
                                                             }
                                                             break;
-                                                        case 2://recharge
+                                                        case 2://throw
                                                             kolFire = socketGet.getByte();
                                                             break;
                                                         case 13:

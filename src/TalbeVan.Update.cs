@@ -153,7 +153,7 @@ public partial class TalbeVan : MonoBehaviour {
 
                             stateMenu0 &= INV_P_MOVE;
 
-                            // This runs only when the unit is at full health.
+                            // This runs only when the unit is dead (health has reached healthMax).
                             if(sld.health >= sld.healthMax) {
                                 Destroy(sld.GO.GetComponent<CapsuleCollider>());
                                 sld.nMAgent.enabled = false;
@@ -406,8 +406,8 @@ public partial class TalbeVan : MonoBehaviour {
                             Destroy(throwObject);
                         }
                         else if(stepInBattle == 1) {
-                            // A unit at full health is deselected after the strike, and the battle
-                            // menu is shown again.
+                            // A unit killed by the strike is deselected, and the battle menu is
+                            // shown again.
                             if(sld.health >= sld.healthMax) {
                                 nomSoldier = -1;
                                 rings.SetActive(false);
