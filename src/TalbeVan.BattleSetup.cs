@@ -28,7 +28,7 @@ public partial class TalbeVan : MonoBehaviour {
                     // When helpI is nonzero and the state is 1, the fixed layout below is used
                     // instead of random placement.
                     if (helpI == 0 || state != 1) {
-                        for (int i = 0; i < 26; i++) {
+                        for (int i = 0; i < maxSoldierBase; i++) {
                             if (soldierBattle[i].idBase == 0) continue;
                             // This loop has no retry cap. It runs until a spot passes both the
                             // spacing check and the ground cast. If the area is too crowded for
@@ -91,7 +91,7 @@ public partial class TalbeVan : MonoBehaviour {
                 // bases therefore always send the battle-init report from this case.
                 rb = true;
             } else {
-                for (int i = 0; i < 26; i++) {
+                for (int i = 0; i < maxSoldierBase; i++) {
                     if (soldierBattle[i].idBase == 0) continue;
                     // On type 4 each unit is checked on its own. Only units without a position are
                     // placed, and rb is raised only if at least one was placed.
@@ -126,7 +126,7 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 }
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
                 if ((soldierBattle[i].shield & 63) < 16) {
                     // Instances are created at the origin and only moved after they are parented
@@ -197,7 +197,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierBattle[i]);
                         setAnim(soldierBattle[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             // The body is hidden when arm slot 1 or 2 of any player or alien unit
                             // equals 7936 plus the low byte of this unit's idSoldier. Player units
                             // add a further 128 to that value. The civilian check uses the same
@@ -270,7 +270,7 @@ public partial class TalbeVan : MonoBehaviour {
             // Aliens are placed over the whole base area, not around the first building.
             if (soldierAlien[0].posX == 0 && soldierAlien[0].posZ == 0) {
                 if (helpI == 0) {
-                    for (int i = 0; i < 26; i++) {
+                    for (int i = 0; i < maxSoldierBase; i++) {
                         if (soldierAlien[i].idBase == 0) continue;
                         while (true) {
                             soldierAlien[i].posX = (short)rnd.Next(-baseSize[bases[nomBase].tip - 1] * 100, baseSize[bases[nomBase].tip - 1] * 100 + 1);
@@ -287,12 +287,12 @@ public partial class TalbeVan : MonoBehaviour {
                                 // player slot.
                                 soldierAlien[i].posX = (short)(soldierAlien[i].posX + 20000);
                                 int j;
-                                for (j = 0; j < 26; j++) {
+                                for (j = 0; j < maxSoldierBase; j++) {
                                     if (soldierBattle[j].idBase == 0) continue;
                                     if (Math.Pow(soldierAlien[i].posX - soldierBattle[j].posX, 2) + Math.Pow(soldierAlien[i].posZ - soldierBattle[j].posZ, 2) < 40000)
                                         break;
                                 }
-                                if (j < 26) continue;
+                                if (j < maxSoldierBase) continue;
                             }
                             int k;
                             for (k = 0; k < i; k++) {
@@ -345,7 +345,7 @@ public partial class TalbeVan : MonoBehaviour {
                 // New alien positions always mark the setup as new, so it is reported.
                 rb = true;
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
                 if ((soldierAlien[i].shield & 63) < 16) {
                     soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
@@ -391,7 +391,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierAlien[i]);
                         setAnim(soldierAlien[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             // Alien bodies are matched without the 128 that player bodies use.
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF) || soldierAlien[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF)) {
                                     soldierAlien[i].GO.SetActive(false);
@@ -463,18 +463,18 @@ public partial class TalbeVan : MonoBehaviour {
                             // every earlier civilian.
                             if (bases[nomBase].tip == 4) soldierNeutral[i].posX = (short)(soldierNeutral[i].posX + 20000);
                             int j;
-                            for (j = 0; j < 26; j++) {
+                            for (j = 0; j < maxSoldierBase; j++) {
                                 if (soldierBattle[j].idBase == 0) continue;
                                 if (Math.Pow(soldierNeutral[i].posX - soldierBattle[j].posX, 2) + Math.Pow(soldierNeutral[i].posZ - soldierBattle[j].posZ, 2) < 40000)
                                     break;
                             }
-                            if (j < 26) continue;
-                            for (j = 0; j < 26; j++) {
+                            if (j < maxSoldierBase) continue;
+                            for (j = 0; j < maxSoldierBase; j++) {
                                 if (soldierAlien[j].idBase == 0) continue;
                                 if (Math.Pow(soldierNeutral[i].posX - soldierAlien[j].posX, 2) + Math.Pow(soldierNeutral[i].posZ - soldierAlien[j].posZ, 2) < 40000)
                                     break;
                             }
-                            if (j < 26) continue;
+                            if (j < maxSoldierBase) continue;
                             for (j = 0; j < i; j++) {
                                 if (Math.Pow(soldierNeutral[i].posX - soldierNeutral[j].posX, 2) + Math.Pow(soldierNeutral[i].posZ - soldierNeutral[j].posZ, 2) < 40000)
                                     break;
@@ -512,7 +512,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierNeutral[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierNeutral[i]);
                         setAnim(soldierNeutral[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             // Civilian bodies are matched only against player units' arm slots.
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierNeutral[i].idSoldier & 0xFF) || soldierBattle[j].arm[k] == 7936 + (soldierNeutral[i].idSoldier & 0xFF)) {
                                     soldierNeutral[i].GO.SetActive(false);
@@ -539,11 +539,11 @@ public partial class TalbeVan : MonoBehaviour {
                     // the shifted area. If none does, the battle is broken off and state and
                     // nomBase are reset to 0.
                     int i;
-                    for (i = 0; i < 26; i++) {
+                    for (i = 0; i < maxSoldierBase; i++) {
                         if (soldierBattle[i].idBase == 0) continue;
                         if (soldierBattle[i].posX > 10000) break;
                     }
-                    if (i < 26) {
+                    if (i < maxSoldierBase) {
                         // Shows text entry 123 with the last argument set to 10.
                         showMessage(constString[123], 0, 10);
                     } else {
@@ -557,7 +557,7 @@ public partial class TalbeVan : MonoBehaviour {
             case 4:
             // State 4 rebuilds objects from stored positions only. It does no placement and sends
             // no init report.
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
                 if ((soldierBattle[i].shield & 63) < 16) {
                     soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
@@ -601,7 +601,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierBattle[i]);
                         setAnim(soldierBattle[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128 || soldierAlien[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128) {
                                     soldierBattle[i].GO.SetActive(false);
                                 }
@@ -659,7 +659,7 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 }
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
                 if ((soldierAlien[i].shield & 63) < 16) {
                     soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
@@ -703,7 +703,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierAlien[i]);
                         setAnim(soldierAlien[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF) || soldierAlien[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF)) {
                                     soldierAlien[i].GO.SetActive(false);
                                 }
@@ -773,7 +773,7 @@ public partial class TalbeVan : MonoBehaviour {
             rb = false;
             //seting soldierAlien position
             if (soldierAlien[0].posX == 0) {
-                for (int i = 0; i < 26; i++) {
+                for (int i = 0; i < maxSoldierBase; i++) {
                     if (soldierAlien[i].idBase == 0) continue;
                     while (true) {
                         // The offset is -1400 to 1400 hundredths, up to 14 world units, around the
@@ -797,7 +797,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
                 rb = true;
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
                 if ((soldierAlien[i].shield & 63) < 16) {
                     soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
@@ -841,7 +841,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierAlien[i]);
                         setAnim(soldierAlien[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF) || soldierAlien[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF)) {
                                     soldierAlien[i].GO.SetActive(false);
                                 }
@@ -900,7 +900,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
             }
             if (soldierBattle[0].posX == 0 && soldierBattle[0].posZ == 0) {
-                for (int i = 0; i < 26; i++) {
+                for (int i = 0; i < maxSoldierBase; i++) {
                     if (soldierBattle[i].idBase == 0) continue;
                     while (true) {
                         soldierBattle[i].posX = (short)rnd.Next(-baseSize[bases[nomBase].tip - 1] * 100, baseSize[bases[nomBase].tip - 1] * 100 + 1);
@@ -936,7 +936,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
                 rb = true;
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
                 if ((soldierBattle[i].shield & 63) < 16) {
                     soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
@@ -980,7 +980,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierBattle[i]);
                         setAnim(soldierBattle[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128 || soldierAlien[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128) {
                                     soldierBattle[i].GO.SetActive(false);
                                 }
@@ -1055,17 +1055,17 @@ public partial class TalbeVan : MonoBehaviour {
             // Finds the first living slot on each side, where health is below healthMax. -1 means
             // that side has none.
             nomSoldier = 0;
-            while (nomSoldier < 26) {
+            while (nomSoldier < maxSoldierBase) {
                 if (soldierBattle[nomSoldier].health < soldierBattle[nomSoldier].healthMax) break;
                 nomSoldier++;
             }
-            if (nomSoldier >= 26) nomSoldier = -1;
+            if (nomSoldier >= maxSoldierBase) nomSoldier = -1;
             nomSoldierAlien = 0;
-            while (nomSoldierAlien < 26) {
+            while (nomSoldierAlien < maxSoldierBase) {
                 if (soldierAlien[nomSoldierAlien].health < soldierAlien[nomSoldierAlien].healthMax) break;
                 nomSoldierAlien++;
             }
-            if (nomSoldierAlien >= 26) nomSoldierAlien = -1;
+            if (nomSoldierAlien >= maxSoldierBase) nomSoldierAlien = -1;
 
             // Menus are reset before the camera is moved, so only the battle menus chosen below
             // remain.

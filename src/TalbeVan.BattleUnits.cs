@@ -150,7 +150,7 @@ public partial class TalbeVan : MonoBehaviour
 
         // soldierBattle and soldierAlien both hold 26 slots and soldierNeutral 20; idBase 0 marks
         // an empty slot that is skipped.
-        for (i = 0; i < 26; ++i)
+        for (i = 0; i < maxSoldierBase; ++i)
         {
             if (soldierBattle[i].idBase != 0)
             {
@@ -323,7 +323,7 @@ public partial class TalbeVan : MonoBehaviour
                     // setGround uses to decide whether the body belongs to the viewing player.
                     if (((ground[i1].arm & 255) >= 128 && (state & 72) == 0) || ((ground[i1].arm & 255) < 128 && (state & 72) != 0))
                     {
-                        for (int q = 0; q < 26; ++q)
+                        for (int q = 0; q < maxSoldierBase; ++q)
                         {
                             if (soldierBattle[q].idBase != 0)
                             {
@@ -343,7 +343,7 @@ public partial class TalbeVan : MonoBehaviour
                         // loop finishes.
                         int q;
 
-                        for (q = 0; q < 26; ++q)
+                        for (q = 0; q < maxSoldierBase; ++q)
                         {
                             if (soldierAlien[q].idBase != 0)
                             {
@@ -359,7 +359,7 @@ public partial class TalbeVan : MonoBehaviour
 
                         // The alien loop never breaks, so q always ends at 26 and the neutral
                         // soldiers are always searched as well.
-                        if (q >= 26)
+                        if (q >= maxSoldierBase)
                         {
                             for (q = 0; q < 20; ++q)
                             {
@@ -489,11 +489,11 @@ public partial class TalbeVan : MonoBehaviour
             this.soldierBattle[this.nomSoldier].nMObstacle.enabled = true;
         }
 
-        for (int j = 0; j < 26; ++j)
+        for (int j = 0; j < maxSoldierBase; ++j)
         {
             this.nomSoldier++;
 
-            if (this.nomSoldier >= 26)
+            if (this.nomSoldier >= maxSoldierBase)
             {
                 this.nomSoldier = 0;
             }

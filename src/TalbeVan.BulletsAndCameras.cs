@@ -386,7 +386,7 @@ public partial class TalbeVan : MonoBehaviour {
          }
       }
       if (!message.activeSelf) {
-         for (i = 0; i < 104; i++) {
+         for (i = 0; i < maxSoldiers; i++) {
             if (soldiers[i].idBase != 0) {
                if (soldiers[i].ready != 0) {
                   if (soldiers[i].ready <= timeGame) {
@@ -447,7 +447,7 @@ public partial class TalbeVan : MonoBehaviour {
          }
       }
       if (!message.activeSelf) {
-         for (i = 0; i < 104; i++) {
+         for (i = 0; i < maxSoldiers; i++) {
             if (soldiers[i].idBase != 0 && soldiers[i].ready != 0 && soldiers[i].ready < newTime) {
                newTime = soldiers[i].ready;
             }

@@ -587,13 +587,13 @@ public partial class TalbeVan : MonoBehaviour
 			switch(command)
 			{
 			case 0: // battle
-				for(i1=0,i=0;i<26;i++)
+				for(i1=0,i=0;i<maxSoldierBase;i++)
 				{ // подсчёт боевых юнитов
 					if(soldierBattle[i].idBase==0) continue; // юнита нет
 					i1++; // кол-во боевых юнитов
 				}
 				socketPut.saveByte((byte)(i1));
-				for(i=0;i<26;i++)
+				for(i=0;i<maxSoldierBase;i++)
 				{
 					if(soldierBattle[i].idBase==0) continue; // юнита нет
 					socketPut.saveUInt(soldierBattle[i].idBase);
@@ -602,7 +602,7 @@ public partial class TalbeVan : MonoBehaviour
 					socketPut.saveShort(soldierBattle[i].posZ);
 					socketPut.saveShort(soldierBattle[i].posRY);
 				}
-				for(i1=0,i=0;i<26;i++)
+				for(i1=0,i=0;i<maxSoldierBase;i++)
 				{ // подсчёт пришельцев
 					if(soldierAlien[i].idBase==0) continue; // юнита нет
 					i1++; // кол-во
@@ -613,7 +613,7 @@ public partial class TalbeVan : MonoBehaviour
 					i1++; // кол-во
 				}
 				socketPut.saveByte((byte)(i1));
-				for(i=0;i<26;i++)
+				for(i=0;i<maxSoldierBase;i++)
 				{
 					if(soldierAlien[i].idBase==0) continue; // юнита нет
 					socketPut.saveUInt(soldierAlien[i].idBase);
@@ -643,7 +643,7 @@ public partial class TalbeVan : MonoBehaviour
 				case 16: // DarkLight
 					if(bases[nomBase].tip!=4)
 					{
-						for(i1=0,i=0;i<26;i++)
+						for(i1=0,i=0;i<maxSoldierBase;i++)
 						{ // подсчёт боевых юнитов
 							if(soldierBattle[i].idBase==0) continue; // юнита нет
 							if(Math.Abs(soldierBattle[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -655,7 +655,7 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveByte((byte)(i1));
 						if(i1 > 0)
 						{
-							for(i=0;i<26;i++)
+							for(i=0;i<maxSoldierBase;i++)
 							{ // подсчёт боевых юнитов
 								if(soldierBattle[i].idBase==0) continue; // юнита нет
 								if(Math.Abs(soldierBattle[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -671,7 +671,7 @@ public partial class TalbeVan : MonoBehaviour
 					}
 					break;
 				case 64: // battle alien
-					for(i1=0,i=0;i<26;i++)
+					for(i1=0,i=0;i<maxSoldierBase;i++)
 					{ // подсчёт пришельцев
 						if(soldierAlien[i].idBase==0) continue; // юнита нет
 						if(Math.Abs(soldierAlien[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -683,7 +683,7 @@ public partial class TalbeVan : MonoBehaviour
 					socketPut.saveByte((byte)(i1));
 					if(i1 > 0)
 					{
-						for(i=0;i<26;i++)
+						for(i=0;i<maxSoldierBase;i++)
 						{ // подсчёт пришельцев
 							if(soldierAlien[i].idBase==0) continue; // юнита нет
 							if(Math.Abs(soldierAlien[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
