@@ -168,7 +168,7 @@ public partial class TalbeVan : MonoBehaviour {
                   soldierNeutral[bullet[nom].tipRicochet - 1050].groundFlash.SetActive(true);
                }
             }
-            stateMenu0 |= 128;
+            stateMenu0 |= P_FLASH;
             int f1 = bullet[nom].ricochet;
             // Volume grows with bounces but is capped at three times the base level.
             if (f1 > 3) {
@@ -213,7 +213,7 @@ public partial class TalbeVan : MonoBehaviour {
                                                              vVF.y,
                                                              vVF.z + treeX[i].GO.transform.position.z);
                   }
-                  stateMenu0 |= 256;
+                  stateMenu0 |= P_TREE;
                   // Half volume when the struck tree is off screen.
                   if (treeX[i].GO.GetComponent<MeshRenderer>().isVisible) {
                      audio1.PlayOneShot(clip[0], xVolume[0] * volume / 10f);
@@ -294,7 +294,7 @@ public partial class TalbeVan : MonoBehaviour {
          soldierNeutral[nom - 1050].GO.GetComponent<Collider>().enabled = true;
       }
       arrows.SetActive(true);
-      stateMenu0 |= 512;
+      stateMenu0 |= P_ARROW;
    }
    /// <summary>
    /// Works out whether the soldier's shot reaches a target from alienRand upward after at least
@@ -543,9 +543,9 @@ public partial class TalbeVan : MonoBehaviour {
                   // state, which marks the moving unit's own base.
                   if (((stepInBattle % 2 == 0) && ((state & 72) == 0)) || ((stepInBattle % 2 != 0) && ((state & 72) != 0))) {//мобиль в зоне своей базы
                      // cs counts units inside a door trigger; the exit handler decrements it and
-                     // raises bit 8 at zero.
+                     // raises P_DOOR_CLOSE at zero.
                      bases[nomBase].buildings[nomDoor].cs++;
-                     stateMenu0 |= 4;
+                     stateMenu0 |= P_DOOR_OPEN;
                   }
                }
             }
@@ -554,7 +554,7 @@ public partial class TalbeVan : MonoBehaviour {
                // Tip 21 grids stop a moving unit where it stands, or destroy a thrown grenade, and
                // start a 0.75 second flash.
                if (bases[nomBase].buildings2[nomFlash].tip == 21) {
-                  if ((stateMenu0 & 1) != 0) {//мобиль
+                  if ((stateMenu0 & P_MOVE) != 0) {//мобиль
                      timeFlash = 3f / 4;
                      if (stepInBattle == 1) {
                         soldierBattle[nomSoldier].nMAgent.destination = soldierBattle[nomSoldier].GO.transform.position;
@@ -566,14 +566,14 @@ public partial class TalbeVan : MonoBehaviour {
                         soldierAlien[nomSoldierAlien].timeFlash = 1f;
                         nomFlashSoldier = nomSoldierAlien;
                      }
-                     stateMenu0 |= 0xC0;//64+128
+                     stateMenu0 |= P_EXPLOSION | P_FLASH;
                      audio1.PlayOneShot(clip[0], 3 * xVolume[0] * volume / 10f);
                   }
-                  else if ((stateMenu0 & 16) != 0) {//граната
+                  else if ((stateMenu0 & P_THROW) != 0) {//граната
                      timeFlash = 3f / 4;
                      Destroy(throwRB);
                      throwRB = null;
-                     stateMenu0 |= 0x40;
+                     stateMenu0 |= P_EXPLOSION;
                      audio1.PlayOneShot(clip[0], 3 * xVolume[0] * volume / 10f);
                   }
                }
@@ -596,7 +596,7 @@ public partial class TalbeVan : MonoBehaviour {
                   if (((stepInBattle % 2 == 0) && ((state & 72) == 0)) || ((stepInBattle % 2 != 0) && ((state & 72) != 0))) {//мобиль в зоне своей базы
                      bases[nomBase].buildings[nomDoor].cs--;
                      if (bases[nomBase].buildings[nomDoor].cs == 0) {
-                        stateMenu0 |= 8;
+                        stateMenu0 |= P_DOOR_CLOSE;
                      }
                   }
                }

@@ -456,7 +456,7 @@ public partial class TalbeVan : MonoBehaviour
 			case 2: // ground/flash
 				socketPut.saveUInt(s.idBase);
 				socketPut.saveUShort(s.idSoldier);
-				if((stateMenu0&64)==0)
+				if((stateMenu0&P_EXPLOSION)==0)
 				{ // ground
 					socketPut.saveByte((byte)(0)); // ground
 					socketPut.saveShort(ground[countGround].posX);
@@ -491,7 +491,7 @@ public partial class TalbeVan : MonoBehaviour
 				socketPut.saveShort(s.posRY);
 				socketPut.saveByte(s.time);
 				socketPut.saveByte(s.energy);
-				if((stateMenu0&64)==0)
+				if((stateMenu0&P_EXPLOSION)==0)
 				{ // ground
 					socketPut.saveByte((byte)(0)); // ground
 				}else
@@ -557,7 +557,7 @@ public partial class TalbeVan : MonoBehaviour
 						soldierNeutral[nomDismantleObject-1050].groundFlash = Instantiate(proGroundFlash, new Vector3(soldierNeutral[nomDismantleObject-1050].GO.transform.position.x,0.05f,soldierNeutral[nomDismantleObject-1050].GO.transform.position.z), Quaternion.identity);
 						soldierNeutral[nomDismantleObject-1050].groundFlash.SetActive(true);
 					}
-					stateMenu0 |= 128;
+					stateMenu0 |= P_FLASH;
 					audio1.PlayOneShot(clip[0], 3f*xVolume[0]*volume/10);
 				}else
 				{
