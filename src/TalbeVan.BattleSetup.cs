@@ -15,9 +15,9 @@ public partial class TalbeVan : MonoBehaviour {
     private bool setBattle() {
         try {
             switch (state) {
-            case 1:
-            case 2:
-            case 16:
+            case TURN_ALIEN:
+            case WIN_STEP:
+            case TURN_NEUTRAL:
             bool rb = false;
             // Base type 4 uses its own area, shifted along X. Every other type places player units
             // around the first entry of buildings2.
@@ -27,7 +27,7 @@ public partial class TalbeVan : MonoBehaviour {
                 if (soldierBattle[0].posX == 0 && soldierBattle[0].posZ == 0) {
                     // When helpI is nonzero and the state is 1, the fixed layout below is used
                     // instead of random placement.
-                    if (helpI == 0 || state != 1) {
+                    if (helpI == 0 || state != TURN_ALIEN) {
                         for (int i = 0; i < maxSoldierBase; i++) {
                             if (soldierBattle[i].idBase == 0) continue;
                             // This loop has no retry cap. It runs until a spot passes both the
@@ -451,7 +451,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
             }
             // Civilians exist only in state 16, with up to 20 slots instead of 26.
-            if (state == 16) {
+            if (state == TURN_NEUTRAL) {
                 if (soldierNeutral[0].posX == 0 && soldierNeutral[0].posZ == 0) {
                     for (int i = 0; i < 20; i++) {
                         if (soldierNeutral[i].idBase == 0) continue;
@@ -554,7 +554,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
             }
             break;
-            case 4:
+            case TURN_HUMAN:
             // State 4 rebuilds objects from stored positions only. It does no placement and sends
             // no init report.
             for (int i = 0; i < maxSoldierBase; i++) {
@@ -766,8 +766,8 @@ public partial class TalbeVan : MonoBehaviour {
                 timeAsk = 5;
 
             break;
-            case 8:
-            case 64:
+            case TURN_HUMAN_BATTLE:
+            case TURN_ALIEN_BATTLE:
             // States 8 and 64 swap the roles: aliens go around the first building and player units
             // spread over the base.
             rb = false;
@@ -1041,7 +1041,7 @@ public partial class TalbeVan : MonoBehaviour {
             // In state 8, newly generated positions also reset stepInBattle to 0 before the
             // report. In state 64 the step is kept.
             if (rb) {
-                if (state == 8) stepInBattle = 0;
+                if (state == TURN_HUMAN_BATTLE) stepInBattle = 0;
                 sendBattleInit();
             } else if (stepInBattle == 0) {
                 timeAsk = 5;

@@ -95,7 +95,7 @@ public partial class TalbeVan : MonoBehaviour
 
         // && binds tighter than ||, so this reads as (step is not 1 and state bit 8 is clear) or
         // (step is 1 and bit 8 is set) or bit 64 is set; when bit 64 is set the blockers stay on.
-        if (stepInBattle != 1 && (state & 8) == 0 || (stepInBattle == 1 && (state & 8) != 0 || (state & 64) != 0))
+        if (stepInBattle != 1 && (state & TURN_HUMAN_BATTLE) == 0 || (stepInBattle == 1 && (state & TURN_HUMAN_BATTLE) != 0 || (state & TURN_ALIEN_BATTLE) != 0))
         {
             f1 = true;
         }
@@ -321,7 +321,7 @@ public partial class TalbeVan : MonoBehaviour
                 {
                     // Bit 7 of the low byte is read against state bits 8|64, the same test
                     // setGround uses to decide whether the body belongs to the viewing player.
-                    if (((ground[i1].arm & 255) >= 128 && (state & 72) == 0) || ((ground[i1].arm & 255) < 128 && (state & 72) != 0))
+                    if (((ground[i1].arm & 255) >= 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0) || ((ground[i1].arm & 255) < 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0))
                     {
                         for (int q = 0; q < maxSoldierBase; ++q)
                         {
@@ -413,8 +413,8 @@ public partial class TalbeVan : MonoBehaviour
                     {
                         if ((ground[i].arm >> 8 & 63) == 31)
                         {
-                            if (((ground[i].arm & 255) < 128 && (this.state & 72) != 0) ||
-                                ((ground[i].arm & 255) >= 128 && (this.state & 72) == 0))
+                            if (((ground[i].arm & 255) < 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) ||
+                                ((ground[i].arm & 255) >= 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0))
                             {
                                 menuInBattleMedi.SetActive(true);
                                 return;
@@ -429,8 +429,8 @@ public partial class TalbeVan : MonoBehaviour
                                 Math.Pow(soldier.GO.transform.position.z - (ground[i].posZ / 100f), 2) < 2 &&
                                 (ground[i].arm >> 8 & 63) == 31)
                             {
-                                if (((ground[i].arm & 255) < 128 && (this.state & 72) != 0) ||
-                                    ((ground[i].arm & 255) >= 128 && (this.state & 72) == 0))
+                                if (((ground[i].arm & 255) < 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) ||
+                                    ((ground[i].arm & 255) >= 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0))
                                 {
                                     menuInBattleMedi.SetActive(true);
                                     return;

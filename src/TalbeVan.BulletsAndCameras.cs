@@ -541,7 +541,7 @@ public partial class TalbeVan : MonoBehaviour {
                if (bases[nomBase].buildings[nomDoor].tip < 128) {//не предохранитель
                   // The building counter changes only when the turn parity matches bit 8 or 64 of
                   // state, which marks the moving unit's own base.
-                  if (((stepInBattle % 2 == 0) && ((state & 72) == 0)) || ((stepInBattle % 2 != 0) && ((state & 72) != 0))) {//мобиль в зоне своей базы
+                  if (((stepInBattle % 2 == 0) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0)) || ((stepInBattle % 2 != 0) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0))) {//мобиль в зоне своей базы
                      // cs counts units inside a door trigger; the exit handler decrements it and
                      // raises P_DOOR_CLOSE at zero.
                      bases[nomBase].buildings[nomDoor].cs++;
@@ -593,7 +593,7 @@ public partial class TalbeVan : MonoBehaviour {
             nomDoor = Int16.Parse(col.name);
             if (nomDoor < 100) {//здания
                if (bases[nomBase].buildings[nomDoor].tip < 128) {//не предохранитель
-                  if (((stepInBattle % 2 == 0) && ((state & 72) == 0)) || ((stepInBattle % 2 != 0) && ((state & 72) != 0))) {//мобиль в зоне своей базы
+                  if (((stepInBattle % 2 == 0) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0)) || ((stepInBattle % 2 != 0) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0))) {//мобиль в зоне своей базы
                      bases[nomBase].buildings[nomDoor].cs--;
                      if (bases[nomBase].buildings[nomDoor].cs == 0) {
                         stateMenu0 |= P_DOOR_CLOSE;
