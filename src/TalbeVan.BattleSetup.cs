@@ -131,7 +131,7 @@ public partial class TalbeVan : MonoBehaviour {
                 if ((soldierBattle[i].shield & 63) < 16) {
                     // Instances are created at the origin and only moved after they are parented
                     // under pole.
-                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     // The NavMeshAgent and NavMeshObstacle are both turned off while the object is
                     // reparented and moved. Only the obstacle is turned back on afterwards, so
@@ -218,12 +218,12 @@ public partial class TalbeVan : MonoBehaviour {
                     case 25:
                     case 45:
                     case 57:
-                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
                     case 26:
                     case 46:
                     case 58:
-                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
@@ -348,7 +348,7 @@ public partial class TalbeVan : MonoBehaviour {
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
                 if ((soldierAlien[i].shield & 63) < 16) {
-                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
@@ -406,12 +406,12 @@ public partial class TalbeVan : MonoBehaviour {
                     case 25:
                     case 45:
                     case 57:
-                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
                     case 26:
                     case 46:
                     case 58:
-                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
@@ -492,7 +492,7 @@ public partial class TalbeVan : MonoBehaviour {
                     if (soldierNeutral[i].idBase == 0) continue;
                     // Civilians use their own prefab with no weapon bones, so setArm is called
                     // only for dead ones.
-                    soldierNeutral[i].GO = Instantiate(proCivil, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierNeutral[i].GO = Instantiate(proCivil, Vector3.zero, Quaternion.identity);
                     soldierNeutral[i].nMAgent = soldierNeutral[i].GO.GetComponent<NavMeshAgent>();
                     soldierNeutral[i].nMAgent.enabled = false;
                     soldierNeutral[i].nMObstacle = soldierNeutral[i].GO.GetComponent<NavMeshObstacle>();
@@ -560,7 +560,7 @@ public partial class TalbeVan : MonoBehaviour {
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
                 if ((soldierBattle[i].shield & 63) < 16) {
-                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
@@ -615,12 +615,12 @@ public partial class TalbeVan : MonoBehaviour {
                     case 25:
                     case 45:
                     case 57:
-                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
                     case 26:
                     case 46:
                     case 58:
-                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
@@ -662,7 +662,7 @@ public partial class TalbeVan : MonoBehaviour {
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
                 if ((soldierAlien[i].shield & 63) < 16) {
-                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
@@ -717,12 +717,12 @@ public partial class TalbeVan : MonoBehaviour {
                     case 25:
                     case 45:
                     case 57:
-                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
                     case 26:
                     case 46:
                     case 58:
-                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
@@ -800,7 +800,7 @@ public partial class TalbeVan : MonoBehaviour {
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
                 if ((soldierAlien[i].shield & 63) < 16) {
-                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
@@ -855,12 +855,12 @@ public partial class TalbeVan : MonoBehaviour {
                     case 25:
                     case 45:
                     case 57:
-                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
                     case 26:
                     case 46:
                     case 58:
-                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
@@ -939,7 +939,7 @@ public partial class TalbeVan : MonoBehaviour {
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
                 if ((soldierBattle[i].shield & 63) < 16) {
-                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
@@ -994,12 +994,12 @@ public partial class TalbeVan : MonoBehaviour {
                     case 25:
                     case 45:
                     case 57:
-                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
                     case 26:
                     case 46:
                     case 58:
-                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();

@@ -199,7 +199,7 @@ public partial class TalbeVan : MonoBehaviour
 
         ground[i1].posX = socketGet.getShort();
         ground[i1].posZ = socketGet.getShort();
-        float rotY = (float)socketGet.getShort() / 100f;
+        float rotY = socketGet.getShort() / 100f;
         ground[i1].arm = socketGet.getUShort();
 
         v3.x = ground[i1].posX / 100f;

@@ -317,8 +317,8 @@ public partial class TalbeVan : MonoBehaviour {
       c1--;
       // Heading and muzzle are rounded to hundredths so the check follows the same ray as the
       // shot.
-      vector31 = new Vector3((float)(Math.Sin(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / (double)100 / radDeg)), 0,
-                            (float)(Math.Cos(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / (double)100 / radDeg)));
+      vector31 = new Vector3((float)(Math.Sin(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / 100 / radDeg)), 0,
+                            (float)(Math.Cos(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / 100 / radDeg)));
       vector32 = new Vector3((float)Math.Round((soldier.GOArmX[nomArm].transform.position.x * 100)) / 100,
                               (float)Math.Round((soldier.GOArmX[nomArm].transform.position.y * 100)) / 100,
                               (float)Math.Round((soldier.GOArmX[nomArm].transform.position.z * 100)) / 100);

@@ -33,7 +33,7 @@ public partial class TalbeVan : MonoBehaviour
 		/// заголовок
 		socketPut.saveLong(keyGame);
 		socketPut.saveShort((short)8); // длина пакета
-		socketPut.saveInt((int)0); // checksum
+		socketPut.saveInt(0); // checksum
 		socketPut.saveUInt(idClient);
 		socketPut.saveShort((short)0);// номер попытки запроса
 		socketPut.saveByte((byte)unit); // юнит выбора
@@ -80,8 +80,8 @@ public partial class TalbeVan : MonoBehaviour
 				socketPut.saveShort(nomDismantleObject);
 				break;
 			default: // building
-				socketPut.saveShort((short)((float)(buildObject.transform.position.x)*100));
-				socketPut.saveShort((short)((float)(buildObject.transform.position.z)*100));
+				socketPut.saveShort((short)(buildObject.transform.position.x*100));
+				socketPut.saveShort((short)(buildObject.transform.position.z*100));
 				socketPut.saveByte((byte)(System.Math.Round(buildObject.transform.eulerAngles.y/5)));
 				break;
 			}
@@ -375,15 +375,15 @@ public partial class TalbeVan : MonoBehaviour
 				socketPut.saveUInt(s.idBase);
 				socketPut.saveUShort(s.idSoldier);
 				socketPut.saveShort(s.posRY);
-				socketPut.saveShort((short)(Math.Round((double)(s.GOArmX[nomArm].transform.position.x*100))));
-				socketPut.saveShort((short)(Math.Round((double)(s.GOArmX[nomArm].transform.position.y*100))));
-				socketPut.saveShort((short)(Math.Round((double)(s.GOArmX[nomArm].transform.position.z*100))));
+				socketPut.saveShort((short)(Math.Round(s.GOArmX[nomArm].transform.position.x*100)));
+				socketPut.saveShort((short)(Math.Round(s.GOArmX[nomArm].transform.position.y*100)));
+				socketPut.saveShort((short)(Math.Round(s.GOArmX[nomArm].transform.position.z*100)));
 				i2 = 0;
 				for(i=0;i<kolFire;i++)
 				{
 					if(bullet[i].tipRicochet!=0)
 					{ // есть рикошет
-						socketPut.saveShort((short)(Math.Round((double)(bullet[i].firstNapr*100)))); // первоначальное направление
+						socketPut.saveShort((short)(Math.Round(bullet[i].firstNapr*100))); // первоначальное направление
 						if(bullet[i].tipRicochet>=1000)
 						{
 							socketPut.saveByte((byte)(bullet[i].ricochet)); // индекс рикошета
@@ -407,7 +407,7 @@ public partial class TalbeVan : MonoBehaviour
 						}
 					}else
 					{ // нет рикошета
-						socketPut.saveShort((short)(Math.Round((double)(bullet[i].firstNapr*100)))); // первоначальное направление
+						socketPut.saveShort((short)(Math.Round(bullet[i].firstNapr*100))); // первоначальное направление
 						socketPut.saveByte((byte)(0)); // индекс рикошета
 					}
 				}
@@ -758,7 +758,7 @@ public partial class TalbeVan : MonoBehaviour
 			}
 			break;
 		}
-		crcIn = socketPut.countCRC(20,(int)(socketPut.nomIn-20));
+		crcIn = socketPut.countCRC(20,socketPut.nomIn-20);
 		socketPut.updateShort(crcIn,18);
 		if(idClient != 0)
 		{ // есть ID клиента
