@@ -175,19 +175,15 @@ public partial class TalbeVan : MonoBehaviour {
                     // Only shield kinds 0, 13 and 14 get a body material here. Any other soldier
                     // kind keeps the prefab's material.
                     switch (soldierBattle[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            // Kinds 13 and 14 map to material columns 1 and 2. Row 0 holds the
-                            // player side's materials and row 1 the alien side's.
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        // Kinds 13 and 14 map to material columns 1 and 2. Row 0 holds the
+                        // player side's materials and row 1 the alien side's.
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
+                        break;
                     }
                     // In this code, health reaching healthMax marks a dead unit. The turn search
                     // further down treats health below healthMax as alive.
@@ -245,19 +241,15 @@ public partial class TalbeVan : MonoBehaviour {
                     switch (soldierBattle[i].shield & 63) {
                     case 25:
                     case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            // Tank materials are indexed by side first, then by tank model.
-                            meshRenderer.material = matTank[0, 0];
-                            break;
-                        }
+                    case 57:
+                        // Tank materials are indexed by side first, then by tank model.
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
+                        break;
                     case 26:
                     case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
-                            break;
-                        }
+                    case 58:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
+                        break;
                     }
                     // The "FireMobile" child is stored in weapon slot 0. It is hidden for living
                     // tanks and left visible on dead ones.
@@ -375,17 +367,13 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMObstacle.enabled = true;
                     soldierAlien[i].animator = soldierAlien[i].GO.GetComponent<Animator>();
                     switch (soldierAlien[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierAlien[i].health >= soldierAlien[i].healthMax) {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
@@ -431,18 +419,14 @@ public partial class TalbeVan : MonoBehaviour {
                     switch (soldierAlien[i].shield & 63) {
                     case 25:
                     case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 0];
-                            break;
-                        }
+                    case 57:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
+                        break;
                     case 26:
                     case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 1];
-                            break;
-                        }
+                    case 58:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
+                        break;
                     }
                     soldierAlien[i].GOArmX[0] = soldierAlien[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierAlien[i].health < soldierAlien[i].healthMax) {
@@ -504,9 +488,8 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierNeutral[i].GO.transform.Rotate(0, soldierNeutral[i].posRY / 100f, 0);
                     soldierNeutral[i].nMObstacle.enabled = true;
                     soldierNeutral[i].animator = soldierNeutral[i].GO.GetComponent<Animator>();
-                    SkinnedMeshRenderer skinnedMeshRenderer = soldierNeutral[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
                     // Every civilian shares the single matCivil material.
-                    skinnedMeshRenderer.material = matCivil;
+                    soldierNeutral[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matCivil;
 
                     if (soldierNeutral[i].health >= soldierNeutral[i].healthMax) {
                         Destroy(soldierNeutral[i].GO.GetComponent<CapsuleCollider>());
@@ -585,17 +568,13 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMObstacle.enabled = true;
                     soldierBattle[i].animator = soldierBattle[i].GO.GetComponent<Animator>();
                     switch (soldierBattle[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierBattle[i].health >= soldierBattle[i].healthMax) {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
@@ -640,18 +619,14 @@ public partial class TalbeVan : MonoBehaviour {
                     switch (soldierBattle[i].shield & 63) {
                     case 25:
                     case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 0];
-                            break;
-                        }
+                    case 57:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
+                        break;
                     case 26:
                     case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
-                            break;
-                        }
+                    case 58:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
+                        break;
                     }
                     soldierBattle[i].GOArmX[0] = soldierBattle[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierBattle[i].health < soldierBattle[i].healthMax) {
@@ -687,17 +662,13 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMObstacle.enabled = true;
                     soldierAlien[i].animator = soldierAlien[i].GO.GetComponent<Animator>();
                     switch (soldierAlien[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierAlien[i].health >= soldierAlien[i].healthMax) {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
@@ -742,18 +713,14 @@ public partial class TalbeVan : MonoBehaviour {
                     switch (soldierAlien[i].shield & 63) {
                     case 25:
                     case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 0];
-                            break;
-                        }
+                    case 57:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
+                        break;
                     case 26:
                     case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 1];
-                            break;
-                        }
+                    case 58:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
+                        break;
                     }
                     soldierAlien[i].GOArmX[0] = soldierAlien[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierAlien[i].health < soldierAlien[i].healthMax) {
@@ -825,17 +792,13 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMObstacle.enabled = true;
                     soldierAlien[i].animator = soldierAlien[i].GO.GetComponent<Animator>();
                     switch (soldierAlien[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierAlien[i].health >= soldierAlien[i].healthMax) {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
@@ -880,18 +843,14 @@ public partial class TalbeVan : MonoBehaviour {
                     switch (soldierAlien[i].shield & 63) {
                     case 25:
                     case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 0];
-                            break;
-                        }
+                    case 57:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
+                        break;
                     case 26:
                     case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 1];
-                            break;
-                        }
+                    case 58:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
+                        break;
                     }
                     soldierAlien[i].GOArmX[0] = soldierAlien[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierAlien[i].health < soldierAlien[i].healthMax) {
@@ -964,17 +923,13 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMObstacle.enabled = true;
                     soldierBattle[i].animator = soldierBattle[i].GO.GetComponent<Animator>();
                     switch (soldierBattle[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierBattle[i].health >= soldierBattle[i].healthMax) {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
@@ -1019,18 +974,14 @@ public partial class TalbeVan : MonoBehaviour {
                     switch (soldierBattle[i].shield & 63) {
                     case 25:
                     case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 0];
-                            break;
-                        }
+                    case 57:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
+                        break;
                     case 26:
                     case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
-                            break;
-                        }
+                    case 58:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
+                        break;
                     }
                     soldierBattle[i].GOArmX[0] = soldierBattle[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierBattle[i].health < soldierBattle[i].healthMax) {

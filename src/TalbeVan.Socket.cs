@@ -523,9 +523,7 @@ public partial class TalbeVan : MonoBehaviour
 						soldierBattle[nomDismantleObject-1000].timeFlash = 1f;
                         if((soldierBattle[nomDismantleObject-1000].shield&63)<16)
 						{
-						Transform childTransform = soldierBattle[nomDismantleObject-1000].GO.transform.Find("Body");
-						GameObject child = childTransform.gameObject;
-						child.GetComponent<SkinnedMeshRenderer>().material =  matFlash2;
+						soldierBattle[nomDismantleObject-1000].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						}
 						else
 							soldierBattle[nomDismantleObject-1000].GO.GetComponent<MeshRenderer>().material = matFlash2;
@@ -538,9 +536,7 @@ public partial class TalbeVan : MonoBehaviour
 						soldierAlien[nomDismantleObject-1100].timeFlash = 1f;
 	                    if((soldierAlien[nomDismantleObject-1100].shield&63)<16)
 						{
-						Transform childTransform = soldierAlien[nomDismantleObject-1100].GO.transform.Find("Body");
-						GameObject child = childTransform.gameObject;
-						child.GetComponent<SkinnedMeshRenderer>().material =  matFlash2;
+						soldierAlien[nomDismantleObject-1100].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						}
 						else
 							soldierAlien[nomDismantleObject-1100].GO.GetComponent<MeshRenderer>().material = matFlash2;
@@ -551,9 +547,7 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveUInt(soldierNeutral[nomDismantleObject-1050].idBase);
 						socketPut.saveUShort(soldierNeutral[nomDismantleObject-1050].idSoldier);
 						soldierNeutral[nomDismantleObject-1050].timeFlash = 1f;
-						Transform childTransform = soldierNeutral[nomDismantleObject-1050].GO.transform.Find("Body");
-						GameObject child = childTransform.gameObject;
-						child.GetComponent<SkinnedMeshRenderer>().material =  matFlash2;
+						soldierNeutral[nomDismantleObject-1050].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						soldierNeutral[nomDismantleObject-1050].groundFlash = Instantiate(proGroundFlash, new Vector3(soldierNeutral[nomDismantleObject-1050].GO.transform.position.x,0.05f,soldierNeutral[nomDismantleObject-1050].GO.transform.position.z), Quaternion.identity);
 						soldierNeutral[nomDismantleObject-1050].groundFlash.SetActive(true);
 					}
