@@ -91,40 +91,40 @@ public partial class TalbeVan : MonoBehaviour
     /// </summary>
     void setStep(int stepInBattle)
     {
-        bool f1;
+        bool obstacleOn;
 
         // && binds tighter than ||, so this reads as (step is not 1 and state bit 8 is clear) or
         // (step is 1 and bit 8 is set) or bit 64 is set; when bit 64 is set the blockers stay on.
         if (stepInBattle != 1 && (state & TURN_HUMAN_BATTLE) == 0 || (stepInBattle == 1 && (state & TURN_HUMAN_BATTLE) != 0 || (state & TURN_ALIEN_BATTLE) != 0))
         {
-            f1 = true;
+            obstacleOn = true;
         }
         else
         {
-            f1 = false;
+            obstacleOn = false;
         }
 
         for (int i = 0; i < bases[nomBase].countBuildings2; ++i)
         {
             if (bases[nomBase].buildings2[i].tip == 21)
             {
-                bases[nomBase].buildings2[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = f1;
+                bases[nomBase].buildings2[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = obstacleOn;
             }
         }
     }
 
     /// <summary>
-    /// f1 chooses which blocker set is active: obstacleAll when true, obstacleTank when false;
+    /// infantry chooses which blocker set is active: obstacleAll when true, obstacleTank when false;
     /// exactly one of the two is active per building.
     /// </summary>
-    void setObstacle(bool f1)
+    void setObstacle(bool infantry)
     {
         int i = 0;
 
         for (; i < bases[nomBase].countBuildings; ++i)
         {
-            bases[nomBase].buildings[i].obstacleAll.SetActive(f1);
-            bases[nomBase].buildings[i].obstacleTank.SetActive(!f1);
+            bases[nomBase].buildings[i].obstacleAll.SetActive(infantry);
+            bases[nomBase].buildings[i].obstacleTank.SetActive(!infantry);
         }
 
         for (i = 0; i < bases[nomBase].countBuildings2; ++i)
@@ -132,20 +132,20 @@ public partial class TalbeVan : MonoBehaviour
             // Type 8 secondary buildings keep whichever obstacles they already have.
             if (bases[nomBase].buildings2[i].tip != 8)
             {
-                bases[nomBase].buildings2[i].obstacleAll.SetActive(f1);
-                bases[nomBase].buildings2[i].obstacleTank.SetActive(!f1);
+                bases[nomBase].buildings2[i].obstacleAll.SetActive(infantry);
+                bases[nomBase].buildings2[i].obstacleTank.SetActive(!infantry);
             }
         }
 
-        float f2;
+        float radius;
 
-        if (f1)
+        if (infantry)
         {
-            f2 = 0.4f;
+            radius = 0.4f;
         }
         else
         {
-            f2 = 1.2f;
+            radius = 1.2f;
         }
 
         // soldierBattle and soldierAlien both hold 26 slots and soldierNeutral 20; idBase 0 marks
@@ -158,11 +158,11 @@ public partial class TalbeVan : MonoBehaviour
                 // e.g. 0.4 becomes 1.2 and 1.2 becomes 2.0.
                 if ((soldierBattle[i].shield & 63) < 16)
                 {
-                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2;
+                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
                 }
                 else
                 {
-                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2 + 0.8f;
+                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius + 0.8f;
                 }
             }
 
@@ -170,11 +170,11 @@ public partial class TalbeVan : MonoBehaviour
             {
                 if ((soldierAlien[i].shield & 63) < 16)
                 {
-                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2;
+                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
                 }
                 else
                 {
-                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2 + 0.8f;
+                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius + 0.8f;
                 }
             }
         }
@@ -183,7 +183,7 @@ public partial class TalbeVan : MonoBehaviour
         {
             if (soldierNeutral[i].idBase != 0)
             {
-                soldierNeutral[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2;
+                soldierNeutral[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
             }
         }
     }
@@ -193,7 +193,7 @@ public partial class TalbeVan : MonoBehaviour
     /// and rotation are sent in hundredths, e.g. 1250 becomes 12.5. Bits 8 to 13 of arm hold the
     /// item code.
     /// </summary>
-    void addGround(int i1, bool f1)
+    void addGround(int i1, bool isNew)
     {
         Vector3 v3;
 
@@ -317,7 +317,7 @@ public partial class TalbeVan : MonoBehaviour
             // Code 31 is a body on the ground rather than a weapon; its low 7 bits hold the
             // soldier id and bit 7 tells the side.
             case 31:
-                if (f1)
+                if (isNew)
                 {
                     // Bit 7 of the low byte is read against state bits 8|64, the same test
                     // setGround uses to decide whether the body belongs to the viewing player.

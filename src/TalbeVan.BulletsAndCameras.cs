@@ -12,7 +12,7 @@ public partial class TalbeVan : MonoBehaviour {
    /// </summary>
    private void traceBullet(int nom) {
       // Starts at -1 so a hit whose collider name does not parse leaves it below every id range.
-      short t1 = -1;
+      short nomCol = -1;
       if (bullet[nom].tipRicochet == 0) {
          // ricochet starts negative for the first leg, so the bounce sound is skipped until there
          // is a real bounce.
@@ -22,17 +22,17 @@ public partial class TalbeVan : MonoBehaviour {
          Physics.Raycast(bullet[nom].GO.transform.position, bullet[nom].nextNapr, out hit, 300f);
          try {
             // With no collider within 300 units hit.collider is null; like a name that is not a
-            // number, it leaves t1 at -1.
-            t1 = Int16.Parse(hit.collider.name);
+            // number, it leaves nomCol at -1.
+            nomCol = Int16.Parse(hit.collider.name);
          } catch (Exception) { }
          // A soldier id is only kept as the end point after the first leg.
-         if (t1 >= 1000) {
+         if (nomCol >= 1000) {
             if (bullet[nom].ricochet >= 0) {
-               bullet[nom].tipRicochet = t1;
+               bullet[nom].tipRicochet = nomCol;
             }
          }
-         else if (t1 >= 100 && bases[nomBase].buildings2[t1 - 100].tip >= 9 && bases[nomBase].buildings2[t1 - 100].tip <= 14) {
-            bullet[nom].tipRicochet = t1;
+         else if (nomCol >= 100 && bases[nomBase].buildings2[nomCol - 100].tip >= 9 && bases[nomBase].buildings2[nomCol - 100].tip <= 14) {
+            bullet[nom].tipRicochet = nomCol;
          }
          // At five or more bounces with no target found, tipRicochet 1 ends the flight on the next
          // call without a hit flash.
@@ -48,9 +48,9 @@ public partial class TalbeVan : MonoBehaviour {
          }
          // dx and dz move the bullet along nextNapr before it is reflected, so the current leg
          // keeps its own direction.
-         float temp1 = hit.distance / bullet[nom].step;
-         bullet[nom].dx = temp1 * bullet[nom].nextNapr.x;
-         bullet[nom].dz = temp1 * bullet[nom].nextNapr.z;
+         float stepLength = hit.distance / bullet[nom].step;
+         bullet[nom].dx = stepLength * bullet[nom].nextNapr.x;
+         bullet[nom].dz = stepLength * bullet[nom].nextNapr.z;
          bullet[nom].posEnd = hit.point;
          bullet[nom].nextNapr = Vector3.Reflect(bullet[nom].nextNapr, hit.normal);
          // Flight stays flat on the XZ plane, so the reflected vector loses its Y part and is
@@ -78,23 +78,23 @@ public partial class TalbeVan : MonoBehaviour {
             case 61:
                // For these weapons the new direction is nudged toward the nearest soldier, trying
                // 0.1-degree turns (i/10 over radDeg) on each side up to 3.9 degrees, left first.
-               t1 = -1;
+               nomCol = -1;
                for (int i = 0; i < 40; i++) {
                   Physics.Raycast(bullet[nom].posEnd, rotate(bullet[nom].nextNapr, i / 10f / radDeg), out hit, 300f);
                   try {
-                     t1 = Int16.Parse(hit.collider.name);
+                     nomCol = Int16.Parse(hit.collider.name);
                   } catch (Exception) { }
-                  // t1 keeps the value from the last ray of this search whose name parsed, which
+                  // nomCol keeps the value from the last ray of this search whose name parsed, which
                   // was not a soldier's.
-                  if (t1 >= 1000) {
+                  if (nomCol >= 1000) {
                      bullet[nom].nextNapr = rotate(bullet[nom].nextNapr, i / 10f / radDeg);
                      break;
                   }
                   Physics.Raycast(bullet[nom].posEnd, rotate(bullet[nom].nextNapr, -i / 10f / radDeg), out hit, 300f);
                   try {
-                     t1 = Int16.Parse(hit.collider.name);
+                     nomCol = Int16.Parse(hit.collider.name);
                   } catch (Exception) { }
-                  if (t1 >= 1000) {
+                  if (nomCol >= 1000) {
                      bullet[nom].nextNapr = rotate(bullet[nom].nextNapr, -i / 10f / radDeg);
                      break;
                   }
@@ -169,12 +169,12 @@ public partial class TalbeVan : MonoBehaviour {
                }
             }
             stateMenu0 |= P_FLASH;
-            int f1 = bullet[nom].ricochet;
+            int kolRicochet = bullet[nom].ricochet;
             // Volume grows with bounces but is capped at three times the base level.
-            if (f1 > 3) {
-               f1 = 3;
+            if (kolRicochet > 3) {
+               kolRicochet = 3;
             }
-            audio1.PlayOneShot(clip[0], f1 * xVolume[0] * volume / 10f);
+            audio1.PlayOneShot(clip[0], kolRicochet * xVolume[0] * volume / 10f);
             // Weapon 4 also fires the arrow burst from the struck soldier.
             if (nomArm == 4) {
                setArrows(bullet[nom].tipRicochet);
@@ -259,7 +259,7 @@ public partial class TalbeVan : MonoBehaviour {
          arrows.transform.position = soldierNeutral[nom - 1050].GO.transform.position;
          soldierNeutral[nom - 1050].GO.GetComponent<Collider>().enabled = false;
       }
-      int t1;
+      int nomCol;
       for (int i = 0; i < 75 * 4; i++) {
          arrow[i].GO.transform.localPosition = new Vector3(0, 1.5f, 0);
          arrow[i].GO.SetActive(true);
@@ -267,13 +267,13 @@ public partial class TalbeVan : MonoBehaviour {
          if (Physics.BoxCast(arrow[i].GO.transform.position, boxHalf, arrow[i].GO.transform.forward, out hit, arrow[i].GO.transform.rotation, 8f)) {
             arrow[i].step = (int)Math.Round(hit.distance / .4f);
             try {
-               t1 = Int16.Parse(hit.collider.name);
+               nomCol = Int16.Parse(hit.collider.name);
             }
             catch (FormatException) {
-               t1 = 0;
+               nomCol = 0;
             }
-            if (t1 >= 1000) {
-               arrow[i].target = t1;
+            if (nomCol >= 1000) {
+               arrow[i].target = nomCol;
             }
             else {
                arrow[i].target = 0;
@@ -298,12 +298,12 @@ public partial class TalbeVan : MonoBehaviour {
    }
    /// <summary>
    /// Works out whether the soldier's shot reaches a target from alienRand upward after at least
-   /// one bounce, within c1 bounces. A direct hit on any soldier, or a tip 9-14 building, gives
+   /// one bounce, within maxRicochet bounces. A direct hit on any soldier, or a tip 9-14 building, gives
    /// false.
    /// </summary>
-   private bool targetAlien(Soldier soldier, int c1) {
-      int t1;
-      Vector3 vector31, vector32;
+   private bool targetAlien(Soldier soldier, int maxRicochet) {
+      int nomCol;
+      Vector3 napr, pos;
       int ricochet = -1;
       int alienRand;
       // Four times out of five only ids 1050 and up count, otherwise only 1100 and up.
@@ -313,27 +313,27 @@ public partial class TalbeVan : MonoBehaviour {
       else {
          alienRand = 1100;
       }
-      // ricochet counts from -1, so after this decrement c1 bounces are allowed.
-      c1--;
+      // ricochet counts from -1, so after this decrement maxRicochet bounces are allowed.
+      maxRicochet--;
       // Heading and muzzle are rounded to hundredths so the check follows the same ray as the
       // shot.
-      vector31 = new Vector3((float)(Math.Sin(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / 100 / radDeg)), 0,
+      napr = new Vector3((float)(Math.Sin(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / 100 / radDeg)), 0,
                             (float)(Math.Cos(Math.Round((soldier.GO.transform.eulerAngles.y * 100)) / 100 / radDeg)));
-      vector32 = new Vector3((float)Math.Round((soldier.GOArmX[nomArm].transform.position.x * 100)) / 100,
+      pos = new Vector3((float)Math.Round((soldier.GOArmX[nomArm].transform.position.x * 100)) / 100,
                               (float)Math.Round((soldier.GOArmX[nomArm].transform.position.y * 100)) / 100,
                               (float)Math.Round((soldier.GOArmX[nomArm].transform.position.z * 100)) / 100);
-      // It ends because each pass returns or adds a bounce until ricochet reaches c1.
+      // It ends because each pass returns or adds a bounce until ricochet reaches maxRicochet.
       for (; ; ) {
-         Physics.Raycast(vector32, vector31, out hit, 300);
+         Physics.Raycast(pos, napr, out hit, 300);
          try {
-            t1 = Int16.Parse(hit.collider.name);
+            nomCol = Int16.Parse(hit.collider.name);
          }
          catch (Exception) {
-            t1 = 0;
+            nomCol = 0;
          }
-         if (t1 >= 1000) {//Враг - цель
+         if (nomCol >= 1000) {//Враг - цель
             if (ricochet >= 0) {//Это 2ой и  более раз
-               if (t1 >= alienRand) {//Это враг, а ищем институцию
+               if (nomCol >= alienRand) {//Это враг, а ищем институцию
                   return false;
                }
                else {//Это институция
@@ -344,16 +344,16 @@ public partial class TalbeVan : MonoBehaviour {
                return false;
             }
          }
-         else if (t1 >= 100 && bases[nomBase].buildings2[t1 - 100].tip >= 9 && bases[nomBase].buildings2[t1 - 100].tip <= 14) {
+         else if (nomCol >= 100 && bases[nomBase].buildings2[nomCol - 100].tip >= 9 && bases[nomBase].buildings2[nomCol - 100].tip <= 14) {
             return false;
          }
          else {//Препятствие - объект, или враг
-            if (ricochet >= c1) {
+            if (ricochet >= maxRicochet) {
                return false;
             }
-            vector32 = hit.point;
-            vector31 = Vector3.Reflect(vector31, hit.normal);
-            vector31.Normalize();
+            pos = hit.point;
+            napr = Vector3.Reflect(napr, hit.normal);
+            napr.Normalize();
             ricochet++;
          }
       }
