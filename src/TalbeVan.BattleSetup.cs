@@ -112,7 +112,7 @@ public partial class TalbeVan : MonoBehaviour {
                             // The low six bits of shield select the unit kind. Values below 16 use
                             // the infantry radius of 0.55. Others use the wider tank radius of
                             // 1.25, so tanks need more free ground.
-                            if ((soldierBattle[i].shield & 63) < 16) {
+                            if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                                 Physics.CapsuleCast(v, v, 0.55f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
                             } else {
                                 Physics.CapsuleCast(v, v, 1.25f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
@@ -128,7 +128,7 @@ public partial class TalbeVan : MonoBehaviour {
             }
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
-                if ((soldierBattle[i].shield & 63) < 16) {
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                     // Instances are created at the origin and only moved after they are parented
                     // under pole.
                     soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
@@ -204,7 +204,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierBattle[i]);
-                        setAnim(soldierBattle[i], 0);
+                        setAnim(soldierBattle[i], STOP);
                     }
                 } else {
                     // Kinds 16 and up are tanks. Only kinds 25, 45 and 57 (prefab 0) and 26, 46
@@ -296,7 +296,7 @@ public partial class TalbeVan : MonoBehaviour {
                                 // Tanks (kind above 16) on ordinary bases must keep 5 world units
                                 // on both axes from every building. That leaves room for their
                                 // wider hull.
-                                if ((soldierAlien[i].shield & 63) > 16) {
+                                if ((soldierAlien[i].shield & 63) > BASE_ROBOT_1) {
                                     for (k = 0; k < bases[nomBase].countBuildings; k++) {
                                         if (Math.Abs(soldierAlien[i].posX - bases[nomBase].buildings[k].posX) < 500 &&
                                             Math.Abs(soldierAlien[i].posZ - bases[nomBase].buildings[k].posZ) < 500)
@@ -306,7 +306,7 @@ public partial class TalbeVan : MonoBehaviour {
                                 }
                             }
                             Vector3 v = new Vector3(soldierAlien[i].posX / 100f, 10, soldierAlien[i].posZ / 100f);
-                            if ((soldierAlien[i].shield & 63) < 16) {
+                            if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
                                 Physics.CapsuleCast(v, v, 0.55f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
                             } else {
                                 Physics.CapsuleCast(v, v, 1.25f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
@@ -339,7 +339,7 @@ public partial class TalbeVan : MonoBehaviour {
             }
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
-                if ((soldierAlien[i].shield & 63) < 16) {
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
                     soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
@@ -387,7 +387,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierAlien[i]);
-                        setAnim(soldierAlien[i], 0);
+                        setAnim(soldierAlien[i], STOP);
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
@@ -502,7 +502,7 @@ public partial class TalbeVan : MonoBehaviour {
                                 }
                         }
                     } else {
-                        setAnim(soldierNeutral[i], 0);
+                        setAnim(soldierNeutral[i], STOP);
                     }
                 }
             }
@@ -542,7 +542,7 @@ public partial class TalbeVan : MonoBehaviour {
             // no init report.
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
-                if ((soldierBattle[i].shield & 63) < 16) {
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                     soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
@@ -587,7 +587,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierBattle[i]);
-                        setAnim(soldierBattle[i], 0);
+                        setAnim(soldierBattle[i], STOP);
                     }
                 } else {
                     switch (soldierBattle[i].shield & 63) {
@@ -636,7 +636,7 @@ public partial class TalbeVan : MonoBehaviour {
             }
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
-                if ((soldierAlien[i].shield & 63) < 16) {
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
                     soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
@@ -681,7 +681,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierAlien[i]);
-                        setAnim(soldierAlien[i], 0);
+                        setAnim(soldierAlien[i], STOP);
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
@@ -766,7 +766,7 @@ public partial class TalbeVan : MonoBehaviour {
             }
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
-                if ((soldierAlien[i].shield & 63) < 16) {
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
                     soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
@@ -811,7 +811,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierAlien[i]);
-                        setAnim(soldierAlien[i], 0);
+                        setAnim(soldierAlien[i], STOP);
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
@@ -875,7 +875,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                         if (j < i) continue;
                         // Player tanks must keep 5 world units from every building.
-                        if ((soldierBattle[i].shield & 63) > 16) {
+                        if ((soldierBattle[i].shield & 63) > BASE_ROBOT_1) {
                             for (j = 0; j < bases[nomBase].countBuildings; j++) {
                                 if (Math.Abs(soldierBattle[i].posX - bases[nomBase].buildings[j].posX) < 500 &&
                                     Math.Abs(soldierBattle[i].posZ - bases[nomBase].buildings[j].posZ) < 500)
@@ -884,7 +884,7 @@ public partial class TalbeVan : MonoBehaviour {
                             if (j < bases[nomBase].countBuildings) continue;
                         }
                         Vector3 v = new Vector3(soldierBattle[i].posX / 100f, 10, soldierBattle[i].posZ / 100f);
-                        if ((soldierBattle[i].shield & 63) < 16) {
+                        if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                             Physics.CapsuleCast(v, v, 0.55f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
                         } else {
                             Physics.CapsuleCast(v, v, 1.25f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
@@ -897,7 +897,7 @@ public partial class TalbeVan : MonoBehaviour {
             }
             for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
-                if ((soldierBattle[i].shield & 63) < 16) {
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                     soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
@@ -942,7 +942,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierBattle[i]);
-                        setAnim(soldierBattle[i], 0);
+                        setAnim(soldierBattle[i], STOP);
                     }
                 } else {
                     switch (soldierBattle[i].shield & 63) {
@@ -1039,7 +1039,7 @@ public partial class TalbeVan : MonoBehaviour {
                     // The acting unit's own obstacle is switched off so it does not block its own
                     // path. setObstacle is told whether the unit is infantry.
                     soldierBattle[nomSoldier].nMObstacle.enabled = false;
-                    setObstacle(((soldierBattle[nomSoldier].shield & 63) < 16));
+                    setObstacle(((soldierBattle[nomSoldier].shield & 63) < BASE_ROBOT_1));
 
                     // Rings sit at 0.03, just above ground height 0, under the acting unit.
                     rings.transform.position = new Vector3(soldierBattle[nomSoldier].GO.transform.position.x, 0.03f, soldierBattle[nomSoldier].GO.transform.position.z);
@@ -1053,7 +1053,7 @@ public partial class TalbeVan : MonoBehaviour {
                     rings.SetActive(false);
                     setArm(soldierAlien[nomSoldierAlien]);
                     soldierAlien[nomSoldierAlien].nMObstacle.enabled = false;
-                    setObstacle(((soldierAlien[nomSoldierAlien].shield & 63) < 16));
+                    setObstacle(((soldierAlien[nomSoldierAlien].shield & 63) < BASE_ROBOT_1));
                     // On the alien turn, the move count is cleared and a pause of 15 is set before
                     // the alien acts.
                     kolMove = 0;

@@ -156,7 +156,7 @@ public partial class TalbeVan : MonoBehaviour
             {
                 // Shield values from 16 up are treated as vehicles, which get a radius 0.8 larger,
                 // e.g. 0.4 becomes 1.2 and 1.2 becomes 2.0.
-                if ((soldierBattle[i].shield & 63) < 16)
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1)
                 {
                     soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
                 }
@@ -168,7 +168,7 @@ public partial class TalbeVan : MonoBehaviour
 
             if (soldierAlien[i].idBase != 0)
             {
-                if ((soldierAlien[i].shield & 63) < 16)
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1)
                 {
                     soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
                 }
@@ -388,7 +388,7 @@ public partial class TalbeVan : MonoBehaviour
     /// </summary>
     void setGround(Soldier soldier)
     {
-        if ((soldier.shield & 63) < 16)
+        if ((soldier.shield & 63) < BASE_ROBOT_1)
         {
             // Vehicles, with shield 16 or more, never get these menus and fall through to hide
             // both.
@@ -503,7 +503,7 @@ public partial class TalbeVan : MonoBehaviour
                 this.soldierBattle[this.nomSoldier].nMObstacle.enabled = false;
                 // Pathing blockers are set according to whether the selected soldier is infantry
                 // (shield below 16) or a vehicle.
-                setObstacle((this.soldierBattle[this.nomSoldier].shield & 63) < 16);
+                setObstacle((this.soldierBattle[this.nomSoldier].shield & 63) < BASE_ROBOT_1);
                 rings.transform.position = new Vector3(this.soldierBattle[this.nomSoldier].GO.transform.position.x, 0.03f,
                     this.soldierBattle[this.nomSoldier].GO.transform.position.z);
                 rings.SetActive(true);
@@ -530,7 +530,7 @@ public partial class TalbeVan : MonoBehaviour
     {
         // Uses > 16 while the other methods use < 16, so shield exactly 16 takes the infantry
         // branch here but counts as a vehicle for obstacles and menus.
-        if ((soldier.shield & 63) > 16)
+        if ((soldier.shield & 63) > BASE_ROBOT_1)
         {
             rings.transform.Find("Ring0").gameObject.SetActive(false);
             rings.transform.Find("Ring1").gameObject.SetActive(true);
@@ -627,7 +627,7 @@ public partial class TalbeVan : MonoBehaviour
     /// </summary>
     void setAnim(Soldier soldier, int state)
     {
-        if ((soldier.shield & 63) > 16)
+        if ((soldier.shield & 63) > BASE_ROBOT_1)
         {
             return;
         }

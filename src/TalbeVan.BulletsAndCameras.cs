@@ -112,7 +112,7 @@ public partial class TalbeVan : MonoBehaviour {
                soldierBattle[bullet[nom].tipRicochet - 1000].timeFlash = 1f;
                // The low six bits of shield below 16 mean a skinned body under "Body"; otherwise
                // the root holds a MeshRenderer.
-               if ((soldierBattle[bullet[nom].tipRicochet - 1000].shield & 0x3F) < 16) {
+               if ((soldierBattle[bullet[nom].tipRicochet - 1000].shield & 0x3F) < BASE_ROBOT_1) {
                   soldierBattle[bullet[nom].tipRicochet - 1000].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
                }
                else {
@@ -135,7 +135,7 @@ public partial class TalbeVan : MonoBehaviour {
             }
             else if (bullet[nom].tipRicochet >= 1100) {
                soldierAlien[bullet[nom].tipRicochet - 1100].timeFlash = 1f;
-               if ((soldierAlien[bullet[nom].tipRicochet - 1100].shield & 0x3F) < 16) {
+               if ((soldierAlien[bullet[nom].tipRicochet - 1100].shield & 0x3F) < BASE_ROBOT_1) {
                   soldierAlien[bullet[nom].tipRicochet - 1100].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
                }
                else {

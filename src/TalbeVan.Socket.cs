@@ -521,7 +521,7 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveUInt(soldierBattle[nomDismantleObject-1000].idBase);
 						socketPut.saveUShort(soldierBattle[nomDismantleObject-1000].idSoldier);
 						soldierBattle[nomDismantleObject-1000].timeFlash = 1f;
-                        if((soldierBattle[nomDismantleObject-1000].shield&63)<16)
+                        if((soldierBattle[nomDismantleObject-1000].shield&63)<BASE_ROBOT_1)
 						{
 						soldierBattle[nomDismantleObject-1000].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						}
@@ -534,7 +534,7 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveUInt(soldierAlien[nomDismantleObject-1100].idBase);
 						socketPut.saveUShort(soldierAlien[nomDismantleObject-1100].idSoldier);
 						soldierAlien[nomDismantleObject-1100].timeFlash = 1f;
-	                    if((soldierAlien[nomDismantleObject-1100].shield&63)<16)
+	                    if((soldierAlien[nomDismantleObject-1100].shield&63)<BASE_ROBOT_1)
 						{
 						soldierAlien[nomDismantleObject-1100].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						}
