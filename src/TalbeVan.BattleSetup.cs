@@ -211,14 +211,14 @@ public partial class TalbeVan : MonoBehaviour {
                     // and 58 (prefab 1) create an object. Any other kind leaves GO unset, and the
                     // next line then throws.
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
@@ -228,7 +228,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMObstacle.enabled = false;
                     // A kind 25 tank keeps its "GameObject" child in weapon slot 3. The other tank
                     // kinds keep it in slot 7.
-                    if ((soldierBattle[i].shield & 63) == 25) {
+                    if ((soldierBattle[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierBattle[i].GOArmX[3] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierBattle[i].GOArmX[7] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
@@ -239,15 +239,15 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].GO.transform.Rotate(0, soldierBattle[i].posRY / 100f, 0);
                     soldierBattle[i].nMObstacle.enabled = true;
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         // Tank materials are indexed by side first, then by tank model.
                         soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
                         break;
                     }
@@ -391,14 +391,14 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
@@ -406,7 +406,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
                     soldierAlien[i].nMObstacle.enabled = false;
-                    if ((soldierAlien[i].shield & 63) == 25) {
+                    if ((soldierAlien[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierAlien[i].GOArmX[3] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierAlien[i].GOArmX[7] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
@@ -417,14 +417,14 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].GO.transform.Rotate(0, soldierAlien[i].posRY / 100f, 0);
                     soldierAlien[i].nMObstacle.enabled = true;
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
                         break;
                     }
@@ -591,14 +591,14 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 } else {
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
@@ -606,7 +606,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
                     soldierBattle[i].nMObstacle.enabled = false;
-                    if ((soldierBattle[i].shield & 63) == 25) {
+                    if ((soldierBattle[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierBattle[i].GOArmX[3] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierBattle[i].GOArmX[7] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
@@ -617,14 +617,14 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].GO.transform.Rotate(0, soldierBattle[i].posRY / 100f, 0);
                     soldierBattle[i].nMObstacle.enabled = true;
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
                         break;
                     }
@@ -685,14 +685,14 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
@@ -700,7 +700,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
                     soldierAlien[i].nMObstacle.enabled = false;
-                    if ((soldierAlien[i].shield & 63) == 25) {
+                    if ((soldierAlien[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierAlien[i].GOArmX[3] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierAlien[i].GOArmX[7] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
@@ -711,14 +711,14 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].GO.transform.Rotate(0, soldierAlien[i].posRY / 100f, 0);
                     soldierAlien[i].nMObstacle.enabled = true;
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
                         break;
                     }
@@ -815,14 +815,14 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
@@ -830,7 +830,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
                     soldierAlien[i].nMObstacle.enabled = false;
-                    if ((soldierAlien[i].shield & 63) == 25) {
+                    if ((soldierAlien[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierAlien[i].GOArmX[3] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierAlien[i].GOArmX[7] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
@@ -841,14 +841,14 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].GO.transform.Rotate(0, soldierAlien[i].posRY / 100f, 0);
                     soldierAlien[i].nMObstacle.enabled = true;
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
                         break;
                     }
@@ -946,14 +946,14 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 } else {
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
@@ -961,7 +961,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
                     soldierBattle[i].nMObstacle.enabled = false;
-                    if ((soldierBattle[i].shield & 63) == 25) {
+                    if ((soldierBattle[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierBattle[i].GOArmX[3] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierBattle[i].GOArmX[7] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
@@ -972,14 +972,14 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].GO.transform.Rotate(0, soldierBattle[i].posRY / 100f, 0);
                     soldierBattle[i].nMObstacle.enabled = true;
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
                         soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
                         soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
                         break;
                     }

@@ -535,7 +535,7 @@ public partial class TalbeVan : MonoBehaviour
             rings.transform.Find("Ring0").gameObject.SetActive(false);
             rings.transform.Find("Ring1").gameObject.SetActive(true);
 
-            if ((soldier.shield & 63) == 25)
+            if ((soldier.shield & 63) == BASE_TANK_0_TRACK)
             {
                 this.nomArm = 3;
             }
