@@ -210,7 +210,7 @@ public partial class TalbeVan : MonoBehaviour
             case 1:
             case 17:
             case 33:
-            // Weapon codes 1, 17, 33 and 51 share the low four bits, so they all map to the same
+            // Weapon codes 1, 17, 33 and 51 all map to the same
             // model, Arm1; the other groups below follow the same pattern.
             case 51:
                 v3.y = 0.5238315f;
@@ -523,7 +523,7 @@ public partial class TalbeVan : MonoBehaviour
 
     /// <summary>
     /// Picks the selection ring and the active weapon index nomArm. Vehicles, with shield over 16,
-    /// use Ring1; infantry get Ring0, all seven weapon models hidden and then only the one matching
+    /// use Ring1; infantry get Ring0, all eight weapon models hidden and then only the one matching
     /// arm[0] shown.
     /// </summary>
     void setArm(Soldier soldier)

@@ -297,7 +297,7 @@ public partial class TalbeVan : MonoBehaviour {
       stateMenu0 |= P_ARROW;
    }
    /// <summary>
-   /// Works out whether the soldier's shot reaches a target from alienRand upward after at least
+   /// Works out whether the soldier's shot reaches a target below alienRand after at least
    /// one bounce, within maxRicochet bounces. A direct hit on any soldier, or a tip 9-14 building, gives
    /// false.
    /// </summary>
@@ -306,7 +306,7 @@ public partial class TalbeVan : MonoBehaviour {
       Vector3 napr, pos;
       int ricochet = -1;
       int alienRand;
-      // Four times out of five only ids 1050 and up count, otherwise only 1100 and up.
+      // Four times out of five only ids below 1050 count, otherwise all below 1100.
       if (rnd.Next(0, 5) < 4) {
          alienRand = 1050;
       }
@@ -551,8 +551,8 @@ public partial class TalbeVan : MonoBehaviour {
             }
             else {//решетки
                nomFlash = (short)(nomCol - 100);
-               // Tip 21 grids stop a moving unit where it stands, or destroy a thrown grenade, and
-               // start a 0.75 second flash.
+               // Tip 21 grids stop a moving unit where it stands, or stop a thrown grenade by
+               // removing its Rigidbody, and start a 0.75 second flash.
                if (bases[nomBase].buildings2[nomFlash].tip == 21) {
                   if ((stateMenu0 & P_MOVE) != 0) {//мобиль
                      timeFlash = 3f / 4;

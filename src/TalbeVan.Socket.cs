@@ -32,10 +32,10 @@ public partial class TalbeVan : MonoBehaviour
 		socketPut.openSend(); // formPut open buffer
 		/// заголовок
 		socketPut.saveLong(keyGame);
-		socketPut.saveShort((short)8); // длина пакета
-		socketPut.saveInt(0); // checksum
+		socketPut.saveShort((short)8);
+		socketPut.saveInt(0); // длина пакета
 		socketPut.saveUInt(idClient);
-		socketPut.saveShort((short)0);// номер попытки запроса
+		socketPut.saveShort((short)0);// checksum
 		socketPut.saveByte((byte)unit); // юнит выбора
 		socketPut.saveByte((byte)command); // команда выбора
 		socketPut.saveByte((byte)(0)); // state storage (0-local,1-VK,2-OK,3-FB)
@@ -396,7 +396,7 @@ public partial class TalbeVan : MonoBehaviour
 								socketPut.saveUInt(soldierAlien[bullet[i].tipRicochet-1100].idBase);
 								socketPut.saveUShort(soldierAlien[bullet[i].tipRicochet-1100].idSoldier);
 							}else
-							{ // боевой юнит
+							{ // нейтрал
 								socketPut.saveUInt(soldierNeutral[bullet[i].tipRicochet-1050].idBase);
 								socketPut.saveUShort(soldierNeutral[bullet[i].tipRicochet-1050].idSoldier);
 							}
@@ -442,7 +442,7 @@ public partial class TalbeVan : MonoBehaviour
 								socketPut.saveUInt(soldierAlien[arrow[i].target-1100].idBase);
 								socketPut.saveUShort(soldierAlien[arrow[i].target-1100].idSoldier);
 							}else
-							{ // боевой юнит
+							{ // нейтрал
 								socketPut.saveUInt(soldierNeutral[arrow[i].target-1050].idBase);
 								socketPut.saveUShort(soldierNeutral[arrow[i].target-1050].idSoldier);
 							}
