@@ -15,9 +15,9 @@ public partial class TalbeVan : MonoBehaviour {
     private bool setBattle() {
         try {
             switch (state) {
-            case 1:
-            case 2:
-            case 16:
+            case TURN_ALIEN:
+            case WIN_STEP:
+            case TURN_NEUTRAL:
             bool rb = false;
             // Base type 4 uses its own area, shifted along X. Every other type places player units
             // around the first entry of buildings2.
@@ -27,8 +27,8 @@ public partial class TalbeVan : MonoBehaviour {
                 if (soldierBattle[0].posX == 0 && soldierBattle[0].posZ == 0) {
                     // When helpI is nonzero and the state is 1, the fixed layout below is used
                     // instead of random placement.
-                    if (helpI == 0 || state != 1) {
-                        for (int i = 0; i < 26; i++) {
+                    if (helpI == 0 || state != TURN_ALIEN) {
+                        for (int i = 0; i < maxSoldierBase; i++) {
                             if (soldierBattle[i].idBase == 0) continue;
                             // This loop has no retry cap. It runs until a spot passes both the
                             // spacing check and the ground cast. If the area is too crowded for
@@ -91,7 +91,7 @@ public partial class TalbeVan : MonoBehaviour {
                 // bases therefore always send the battle-init report from this case.
                 rb = true;
             } else {
-                for (int i = 0; i < 26; i++) {
+                for (int i = 0; i < maxSoldierBase; i++) {
                     if (soldierBattle[i].idBase == 0) continue;
                     // On type 4 each unit is checked on its own. Only units without a position are
                     // placed, and rb is raised only if at least one was placed.
@@ -112,7 +112,7 @@ public partial class TalbeVan : MonoBehaviour {
                             // The low six bits of shield select the unit kind. Values below 16 use
                             // the infantry radius of 0.55. Others use the wider tank radius of
                             // 1.25, so tanks need more free ground.
-                            if ((soldierBattle[i].shield & 63) < 16) {
+                            if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                                 Physics.CapsuleCast(v, v, 0.55f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
                             } else {
                                 Physics.CapsuleCast(v, v, 1.25f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
@@ -126,12 +126,12 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 }
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
-                if ((soldierBattle[i].shield & 63) < 16) {
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                     // Instances are created at the origin and only moved after they are parented
                     // under pole.
-                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     // The NavMeshAgent and NavMeshObstacle are both turned off while the object is
                     // reparented and moved. Only the obstacle is turned back on afterwards, so
@@ -175,19 +175,15 @@ public partial class TalbeVan : MonoBehaviour {
                     // Only shield kinds 0, 13 and 14 get a body material here. Any other soldier
                     // kind keeps the prefab's material.
                     switch (soldierBattle[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            // Kinds 13 and 14 map to material columns 1 and 2. Row 0 holds the
-                            // player side's materials and row 1 the alien side's.
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        // Kinds 13 and 14 map to material columns 1 and 2. Row 0 holds the
+                        // player side's materials and row 1 the alien side's.
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
+                        break;
                     }
                     // In this code, health reaching healthMax marks a dead unit. The turn search
                     // further down treats health below healthMax as alive.
@@ -197,7 +193,7 @@ public partial class TalbeVan : MonoBehaviour {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierBattle[i]);
                         setAnim(soldierBattle[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             // The body is hidden when arm slot 1 or 2 of any player or alien unit
                             // equals 7936 plus the low byte of this unit's idSoldier. Player units
                             // add a further 128 to that value. The civilian check uses the same
@@ -208,22 +204,22 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierBattle[i]);
-                        setAnim(soldierBattle[i], 0);
+                        setAnim(soldierBattle[i], STOP);
                     }
                 } else {
                     // Kinds 16 and up are tanks. Only kinds 25, 45 and 57 (prefab 0) and 26, 46
                     // and 58 (prefab 1) create an object. Any other kind leaves GO unset, and the
                     // next line then throws.
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
-                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
-                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
@@ -232,7 +228,7 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMObstacle.enabled = false;
                     // A kind 25 tank keeps its "GameObject" child in weapon slot 3. The other tank
                     // kinds keep it in slot 7.
-                    if ((soldierBattle[i].shield & 63) == 25) {
+                    if ((soldierBattle[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierBattle[i].GOArmX[3] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierBattle[i].GOArmX[7] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
@@ -243,21 +239,17 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].GO.transform.Rotate(0, soldierBattle[i].posRY / 100f, 0);
                     soldierBattle[i].nMObstacle.enabled = true;
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            // Tank materials are indexed by side first, then by tank model.
-                            meshRenderer.material = matTank[0, 0];
-                            break;
-                        }
-                    case 26:
-                    case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
-                            break;
-                        }
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        // Tank materials are indexed by side first, then by tank model.
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
+                        break;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
+                        break;
                     }
                     // The "FireMobile" child is stored in weapon slot 0. It is hidden for living
                     // tanks and left visible on dead ones.
@@ -270,7 +262,7 @@ public partial class TalbeVan : MonoBehaviour {
             // Aliens are placed over the whole base area, not around the first building.
             if (soldierAlien[0].posX == 0 && soldierAlien[0].posZ == 0) {
                 if (helpI == 0) {
-                    for (int i = 0; i < 26; i++) {
+                    for (int i = 0; i < maxSoldierBase; i++) {
                         if (soldierAlien[i].idBase == 0) continue;
                         while (true) {
                             soldierAlien[i].posX = (short)rnd.Next(-baseSize[bases[nomBase].tip - 1] * 100, baseSize[bases[nomBase].tip - 1] * 100 + 1);
@@ -287,12 +279,12 @@ public partial class TalbeVan : MonoBehaviour {
                                 // player slot.
                                 soldierAlien[i].posX = (short)(soldierAlien[i].posX + 20000);
                                 int j;
-                                for (j = 0; j < 26; j++) {
+                                for (j = 0; j < maxSoldierBase; j++) {
                                     if (soldierBattle[j].idBase == 0) continue;
                                     if (Math.Pow(soldierAlien[i].posX - soldierBattle[j].posX, 2) + Math.Pow(soldierAlien[i].posZ - soldierBattle[j].posZ, 2) < 40000)
                                         break;
                                 }
-                                if (j < 26) continue;
+                                if (j < maxSoldierBase) continue;
                             }
                             int k;
                             for (k = 0; k < i; k++) {
@@ -304,7 +296,7 @@ public partial class TalbeVan : MonoBehaviour {
                                 // Tanks (kind above 16) on ordinary bases must keep 5 world units
                                 // on both axes from every building. That leaves room for their
                                 // wider hull.
-                                if ((soldierAlien[i].shield & 63) > 16) {
+                                if ((soldierAlien[i].shield & 63) > BASE_ROBOT_1) {
                                     for (k = 0; k < bases[nomBase].countBuildings; k++) {
                                         if (Math.Abs(soldierAlien[i].posX - bases[nomBase].buildings[k].posX) < 500 &&
                                             Math.Abs(soldierAlien[i].posZ - bases[nomBase].buildings[k].posZ) < 500)
@@ -314,7 +306,7 @@ public partial class TalbeVan : MonoBehaviour {
                                 }
                             }
                             Vector3 v = new Vector3(soldierAlien[i].posX / 100f, 10, soldierAlien[i].posZ / 100f);
-                            if ((soldierAlien[i].shield & 63) < 16) {
+                            if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
                                 Physics.CapsuleCast(v, v, 0.55f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
                             } else {
                                 Physics.CapsuleCast(v, v, 1.25f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
@@ -345,10 +337,10 @@ public partial class TalbeVan : MonoBehaviour {
                 // New alien positions always mark the setup as new, so it is reported.
                 rb = true;
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
-                if ((soldierAlien[i].shield & 63) < 16) {
-                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
+                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
@@ -375,23 +367,19 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMObstacle.enabled = true;
                     soldierAlien[i].animator = soldierAlien[i].GO.GetComponent<Animator>();
                     switch (soldierAlien[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierAlien[i].health >= soldierAlien[i].healthMax) {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierAlien[i]);
                         setAnim(soldierAlien[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             // Alien bodies are matched without the 128 that player bodies use.
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF) || soldierAlien[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF)) {
                                     soldierAlien[i].GO.SetActive(false);
@@ -399,26 +387,26 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                     } else {
                         setArm(soldierAlien[i]);
-                        setAnim(soldierAlien[i], 0);
+                        setAnim(soldierAlien[i], STOP);
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
-                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
-                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
                     soldierAlien[i].nMObstacle.enabled = false;
-                    if ((soldierAlien[i].shield & 63) == 25) {
+                    if ((soldierAlien[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierAlien[i].GOArmX[3] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierAlien[i].GOArmX[7] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
@@ -429,20 +417,16 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].GO.transform.Rotate(0, soldierAlien[i].posRY / 100f, 0);
                     soldierAlien[i].nMObstacle.enabled = true;
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 0];
-                            break;
-                        }
-                    case 26:
-                    case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 1];
-                            break;
-                        }
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
+                        break;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
+                        break;
                     }
                     soldierAlien[i].GOArmX[0] = soldierAlien[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierAlien[i].health < soldierAlien[i].healthMax) {
@@ -451,7 +435,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
             }
             // Civilians exist only in state 16, with up to 20 slots instead of 26.
-            if (state == 16) {
+            if (state == TURN_NEUTRAL) {
                 if (soldierNeutral[0].posX == 0 && soldierNeutral[0].posZ == 0) {
                     for (int i = 0; i < 20; i++) {
                         if (soldierNeutral[i].idBase == 0) continue;
@@ -463,18 +447,18 @@ public partial class TalbeVan : MonoBehaviour {
                             // every earlier civilian.
                             if (bases[nomBase].tip == 4) soldierNeutral[i].posX = (short)(soldierNeutral[i].posX + 20000);
                             int j;
-                            for (j = 0; j < 26; j++) {
+                            for (j = 0; j < maxSoldierBase; j++) {
                                 if (soldierBattle[j].idBase == 0) continue;
                                 if (Math.Pow(soldierNeutral[i].posX - soldierBattle[j].posX, 2) + Math.Pow(soldierNeutral[i].posZ - soldierBattle[j].posZ, 2) < 40000)
                                     break;
                             }
-                            if (j < 26) continue;
-                            for (j = 0; j < 26; j++) {
+                            if (j < maxSoldierBase) continue;
+                            for (j = 0; j < maxSoldierBase; j++) {
                                 if (soldierAlien[j].idBase == 0) continue;
                                 if (Math.Pow(soldierNeutral[i].posX - soldierAlien[j].posX, 2) + Math.Pow(soldierNeutral[i].posZ - soldierAlien[j].posZ, 2) < 40000)
                                     break;
                             }
-                            if (j < 26) continue;
+                            if (j < maxSoldierBase) continue;
                             for (j = 0; j < i; j++) {
                                 if (Math.Pow(soldierNeutral[i].posX - soldierNeutral[j].posX, 2) + Math.Pow(soldierNeutral[i].posZ - soldierNeutral[j].posZ, 2) < 40000)
                                     break;
@@ -492,7 +476,7 @@ public partial class TalbeVan : MonoBehaviour {
                     if (soldierNeutral[i].idBase == 0) continue;
                     // Civilians use their own prefab with no weapon bones, so setArm is called
                     // only for dead ones.
-                    soldierNeutral[i].GO = Instantiate(proCivil, Vector3.zero, Quaternion.identity) as GameObject;
+                    soldierNeutral[i].GO = Instantiate(proCivil, Vector3.zero, Quaternion.identity);
                     soldierNeutral[i].nMAgent = soldierNeutral[i].GO.GetComponent<NavMeshAgent>();
                     soldierNeutral[i].nMAgent.enabled = false;
                     soldierNeutral[i].nMObstacle = soldierNeutral[i].GO.GetComponent<NavMeshObstacle>();
@@ -504,22 +488,21 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierNeutral[i].GO.transform.Rotate(0, soldierNeutral[i].posRY / 100f, 0);
                     soldierNeutral[i].nMObstacle.enabled = true;
                     soldierNeutral[i].animator = soldierNeutral[i].GO.GetComponent<Animator>();
-                    SkinnedMeshRenderer skinnedMeshRenderer = soldierNeutral[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
                     // Every civilian shares the single matCivil material.
-                    skinnedMeshRenderer.material = matCivil;
+                    soldierNeutral[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matCivil;
 
                     if (soldierNeutral[i].health >= soldierNeutral[i].healthMax) {
                         Destroy(soldierNeutral[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierNeutral[i]);
                         setAnim(soldierNeutral[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             // Civilian bodies are matched only against player units' arm slots.
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierNeutral[i].idSoldier & 0xFF) || soldierBattle[j].arm[k] == 7936 + (soldierNeutral[i].idSoldier & 0xFF)) {
                                     soldierNeutral[i].GO.SetActive(false);
                                 }
                         }
                     } else {
-                        setAnim(soldierNeutral[i], 0);
+                        setAnim(soldierNeutral[i], STOP);
                     }
                 }
             }
@@ -539,11 +522,11 @@ public partial class TalbeVan : MonoBehaviour {
                     // the shifted area. If none does, the battle is broken off and state and
                     // nomBase are reset to 0.
                     int i;
-                    for (i = 0; i < 26; i++) {
+                    for (i = 0; i < maxSoldierBase; i++) {
                         if (soldierBattle[i].idBase == 0) continue;
                         if (soldierBattle[i].posX > 10000) break;
                     }
-                    if (i < 26) {
+                    if (i < maxSoldierBase) {
                         // Shows text entry 123 with the last argument set to 10.
                         showMessage(constString[123], 0, 10);
                     } else {
@@ -554,13 +537,13 @@ public partial class TalbeVan : MonoBehaviour {
                 }
             }
             break;
-            case 4:
+            case TURN_HUMAN:
             // State 4 rebuilds objects from stored positions only. It does no placement and sends
             // no init report.
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
-                if ((soldierBattle[i].shield & 63) < 16) {
-                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
+                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
@@ -585,49 +568,45 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMObstacle.enabled = true;
                     soldierBattle[i].animator = soldierBattle[i].GO.GetComponent<Animator>();
                     switch (soldierBattle[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierBattle[i].health >= soldierBattle[i].healthMax) {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierBattle[i]);
                         setAnim(soldierBattle[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128 || soldierAlien[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128) {
                                     soldierBattle[i].GO.SetActive(false);
                                 }
                         }
                     } else {
                         setArm(soldierBattle[i]);
-                        setAnim(soldierBattle[i], 0);
+                        setAnim(soldierBattle[i], STOP);
                     }
                 } else {
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
-                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
-                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
                     soldierBattle[i].nMObstacle.enabled = false;
-                    if ((soldierBattle[i].shield & 63) == 25) {
+                    if ((soldierBattle[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierBattle[i].GOArmX[3] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierBattle[i].GOArmX[7] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
@@ -638,20 +617,16 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].GO.transform.Rotate(0, soldierBattle[i].posRY / 100f, 0);
                     soldierBattle[i].nMObstacle.enabled = true;
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 0];
-                            break;
-                        }
-                    case 26:
-                    case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
-                            break;
-                        }
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
+                        break;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
+                        break;
                     }
                     soldierBattle[i].GOArmX[0] = soldierBattle[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierBattle[i].health < soldierBattle[i].healthMax) {
@@ -659,10 +634,10 @@ public partial class TalbeVan : MonoBehaviour {
                     }
                 }
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
-                if ((soldierAlien[i].shield & 63) < 16) {
-                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
+                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
@@ -687,49 +662,45 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMObstacle.enabled = true;
                     soldierAlien[i].animator = soldierAlien[i].GO.GetComponent<Animator>();
                     switch (soldierAlien[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierAlien[i].health >= soldierAlien[i].healthMax) {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierAlien[i]);
                         setAnim(soldierAlien[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF) || soldierAlien[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF)) {
                                     soldierAlien[i].GO.SetActive(false);
                                 }
                         }
                     } else {
                         setArm(soldierAlien[i]);
-                        setAnim(soldierAlien[i], 0);
+                        setAnim(soldierAlien[i], STOP);
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
-                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
-                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
                     soldierAlien[i].nMObstacle.enabled = false;
-                    if ((soldierAlien[i].shield & 63) == 25) {
+                    if ((soldierAlien[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierAlien[i].GOArmX[3] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierAlien[i].GOArmX[7] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
@@ -740,20 +711,16 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].GO.transform.Rotate(0, soldierAlien[i].posRY / 100f, 0);
                     soldierAlien[i].nMObstacle.enabled = true;
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 0];
-                            break;
-                        }
-                    case 26:
-                    case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 1];
-                            break;
-                        }
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
+                        break;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
+                        break;
                     }
                     soldierAlien[i].GOArmX[0] = soldierAlien[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierAlien[i].health < soldierAlien[i].healthMax) {
@@ -766,14 +733,14 @@ public partial class TalbeVan : MonoBehaviour {
                 timeAsk = 5;
 
             break;
-            case 8:
-            case 64:
+            case TURN_HUMAN_BATTLE:
+            case TURN_ALIEN_BATTLE:
             // States 8 and 64 swap the roles: aliens go around the first building and player units
             // spread over the base.
             rb = false;
             //seting soldierAlien position
             if (soldierAlien[0].posX == 0) {
-                for (int i = 0; i < 26; i++) {
+                for (int i = 0; i < maxSoldierBase; i++) {
                     if (soldierAlien[i].idBase == 0) continue;
                     while (true) {
                         // The offset is -1400 to 1400 hundredths, up to 14 world units, around the
@@ -797,10 +764,10 @@ public partial class TalbeVan : MonoBehaviour {
                 }
                 rb = true;
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierAlien[i].idBase == 0) continue;
-                if ((soldierAlien[i].shield & 63) < 16) {
-                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1) {
+                    soldierAlien[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
@@ -825,49 +792,45 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].nMObstacle.enabled = true;
                     soldierAlien[i].animator = soldierAlien[i].GO.GetComponent<Animator>();
                     switch (soldierAlien[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierAlien[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[1, (soldierAlien[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierAlien[i].health >= soldierAlien[i].healthMax) {
                         Destroy(soldierAlien[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierAlien[i]);
                         setAnim(soldierAlien[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF) || soldierAlien[j].arm[k] == 7936 + (soldierAlien[i].idSoldier & 0xFF)) {
                                     soldierAlien[i].GO.SetActive(false);
                                 }
                         }
                     } else {
                         setArm(soldierAlien[i]);
-                        setAnim(soldierAlien[i], 0);
+                        setAnim(soldierAlien[i], STOP);
                     }
                 } else {
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
-                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierAlien[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
-                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierAlien[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierAlien[i].nMAgent = soldierAlien[i].GO.GetComponent<NavMeshAgent>();
                     soldierAlien[i].nMAgent.enabled = false;
                     soldierAlien[i].nMObstacle = soldierAlien[i].GO.GetComponent<NavMeshObstacle>();
                     soldierAlien[i].nMObstacle.enabled = false;
-                    if ((soldierAlien[i].shield & 63) == 25) {
+                    if ((soldierAlien[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierAlien[i].GOArmX[3] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierAlien[i].GOArmX[7] = soldierAlien[i].GO.transform.Find("GameObject").gameObject;
@@ -878,20 +841,16 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierAlien[i].GO.transform.Rotate(0, soldierAlien[i].posRY / 100f, 0);
                     soldierAlien[i].nMObstacle.enabled = true;
                     switch (soldierAlien[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 0];
-                            break;
-                        }
-                    case 26:
-                    case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierAlien[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[1, 1];
-                            break;
-                        }
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 0];
+                        break;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierAlien[i].GO.GetComponent<MeshRenderer>().material = matTank[1, 1];
+                        break;
                     }
                     soldierAlien[i].GOArmX[0] = soldierAlien[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierAlien[i].health < soldierAlien[i].healthMax) {
@@ -900,7 +859,7 @@ public partial class TalbeVan : MonoBehaviour {
                 }
             }
             if (soldierBattle[0].posX == 0 && soldierBattle[0].posZ == 0) {
-                for (int i = 0; i < 26; i++) {
+                for (int i = 0; i < maxSoldierBase; i++) {
                     if (soldierBattle[i].idBase == 0) continue;
                     while (true) {
                         soldierBattle[i].posX = (short)rnd.Next(-baseSize[bases[nomBase].tip - 1] * 100, baseSize[bases[nomBase].tip - 1] * 100 + 1);
@@ -916,7 +875,7 @@ public partial class TalbeVan : MonoBehaviour {
                         }
                         if (j < i) continue;
                         // Player tanks must keep 5 world units from every building.
-                        if ((soldierBattle[i].shield & 63) > 16) {
+                        if ((soldierBattle[i].shield & 63) > BASE_ROBOT_1) {
                             for (j = 0; j < bases[nomBase].countBuildings; j++) {
                                 if (Math.Abs(soldierBattle[i].posX - bases[nomBase].buildings[j].posX) < 500 &&
                                     Math.Abs(soldierBattle[i].posZ - bases[nomBase].buildings[j].posZ) < 500)
@@ -925,7 +884,7 @@ public partial class TalbeVan : MonoBehaviour {
                             if (j < bases[nomBase].countBuildings) continue;
                         }
                         Vector3 v = new Vector3(soldierBattle[i].posX / 100f, 10, soldierBattle[i].posZ / 100f);
-                        if ((soldierBattle[i].shield & 63) < 16) {
+                        if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
                             Physics.CapsuleCast(v, v, 0.55f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
                         } else {
                             Physics.CapsuleCast(v, v, 1.25f, Vector3.down, out hit, 100f, -1, QueryTriggerInteraction.Collide);
@@ -936,10 +895,10 @@ public partial class TalbeVan : MonoBehaviour {
                 }
                 rb = true;
             }
-            for (int i = 0; i < 26; i++) {
+            for (int i = 0; i < maxSoldierBase; i++) {
                 if (soldierBattle[i].idBase == 0) continue;
-                if ((soldierBattle[i].shield & 63) < 16) {
-                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity) as GameObject;
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1) {
+                    soldierBattle[i].GO = Instantiate(proSoldat, Vector3.zero, Quaternion.identity);
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
@@ -964,49 +923,45 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].nMObstacle.enabled = true;
                     soldierBattle[i].animator = soldierBattle[i].GO.GetComponent<Animator>();
                     switch (soldierBattle[i].shield & 63) {
-                    case 0: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63)];
-                            break;
-                        }
+                    case 0:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63)];
+                        break;
                     case 13:
-                    case 14: {
-                            SkinnedMeshRenderer skinnedMeshRenderer = soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>();
-                            skinnedMeshRenderer.material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
-                            break;
-                        }
+                    case 14:
+                        soldierBattle[i].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matSoldier[0, (soldierBattle[i].shield & 63) - 12];
+                        break;
                     }
                     if (soldierBattle[i].health >= soldierBattle[i].healthMax) {
                         Destroy(soldierBattle[i].GO.GetComponent<CapsuleCollider>());
                         setArm(soldierBattle[i]);
                         setAnim(soldierBattle[i], 3);
-                        for (int j = 0; j < 26; j++) {
+                        for (int j = 0; j < maxSoldierBase; j++) {
                             for (int k = 1; k < 3; k++) if (soldierBattle[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128 || soldierAlien[j].arm[k] == 7936 + (soldierBattle[i].idSoldier & 0xFF) + 128) {
                                     soldierBattle[i].GO.SetActive(false);
                                 }
                         }
                     } else {
                         setArm(soldierBattle[i]);
-                        setAnim(soldierBattle[i], 0);
+                        setAnim(soldierBattle[i], STOP);
                     }
                 } else {
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57:
-                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierBattle[i].GO = Instantiate(proTank[0], Vector3.zero, Quaternion.identity);
                         break;
-                    case 26:
-                    case 46:
-                    case 58:
-                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity) as GameObject;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierBattle[i].GO = Instantiate(proTank[1], Vector3.zero, Quaternion.identity);
                         break;
                     }
                     soldierBattle[i].nMAgent = soldierBattle[i].GO.GetComponent<NavMeshAgent>();
                     soldierBattle[i].nMAgent.enabled = false;
                     soldierBattle[i].nMObstacle = soldierBattle[i].GO.GetComponent<NavMeshObstacle>();
                     soldierBattle[i].nMObstacle.enabled = false;
-                    if ((soldierBattle[i].shield & 63) == 25) {
+                    if ((soldierBattle[i].shield & 63) == BASE_TANK_0_TRACK) {
                         soldierBattle[i].GOArmX[3] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
                     } else {
                         soldierBattle[i].GOArmX[7] = soldierBattle[i].GO.transform.Find("GameObject").gameObject;
@@ -1017,20 +972,16 @@ public partial class TalbeVan : MonoBehaviour {
                     soldierBattle[i].GO.transform.Rotate(0, soldierBattle[i].posRY / 100f, 0);
                     soldierBattle[i].nMObstacle.enabled = true;
                     switch (soldierBattle[i].shield & 63) {
-                    case 25:
-                    case 45:
-                    case 57: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 0];
-                            break;
-                        }
-                    case 26:
-                    case 46:
-                    case 58: {
-                            MeshRenderer meshRenderer = soldierBattle[i].GO.GetComponent<MeshRenderer>();
-                            meshRenderer.material = matTank[0, 1];
-                            break;
-                        }
+                    case BASE_TANK_0_TRACK:
+                    case BASE_TANK_2_TRACK:
+                    case BASE_TANK_4_TRACK:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 0];
+                        break;
+                    case BASE_TANK_0_SIDE:
+                    case BASE_TANK_2_SIDE:
+                    case BASE_TANK_4_SIDE:
+                        soldierBattle[i].GO.GetComponent<MeshRenderer>().material = matTank[0, 1];
+                        break;
                     }
                     soldierBattle[i].GOArmX[0] = soldierBattle[i].GO.transform.Find("FireMobile").gameObject;
                     if (soldierBattle[i].health < soldierBattle[i].healthMax) {
@@ -1041,7 +992,7 @@ public partial class TalbeVan : MonoBehaviour {
             // In state 8, newly generated positions also reset stepInBattle to 0 before the
             // report. In state 64 the step is kept.
             if (rb) {
-                if (state == 8) stepInBattle = 0;
+                if (state == TURN_HUMAN_BATTLE) stepInBattle = 0;
                 sendBattleInit();
             } else if (stepInBattle == 0) {
                 timeAsk = 5;
@@ -1055,17 +1006,17 @@ public partial class TalbeVan : MonoBehaviour {
             // Finds the first living slot on each side, where health is below healthMax. -1 means
             // that side has none.
             nomSoldier = 0;
-            while (nomSoldier < 26) {
+            while (nomSoldier < maxSoldierBase) {
                 if (soldierBattle[nomSoldier].health < soldierBattle[nomSoldier].healthMax) break;
                 nomSoldier++;
             }
-            if (nomSoldier >= 26) nomSoldier = -1;
+            if (nomSoldier >= maxSoldierBase) nomSoldier = -1;
             nomSoldierAlien = 0;
-            while (nomSoldierAlien < 26) {
+            while (nomSoldierAlien < maxSoldierBase) {
                 if (soldierAlien[nomSoldierAlien].health < soldierAlien[nomSoldierAlien].healthMax) break;
                 nomSoldierAlien++;
             }
-            if (nomSoldierAlien >= 26) nomSoldierAlien = -1;
+            if (nomSoldierAlien >= maxSoldierBase) nomSoldierAlien = -1;
 
             // Menus are reset before the camera is moved, so only the battle menus chosen below
             // remain.
@@ -1088,7 +1039,7 @@ public partial class TalbeVan : MonoBehaviour {
                     // The acting unit's own obstacle is switched off so it does not block its own
                     // path. setObstacle is told whether the unit is infantry.
                     soldierBattle[nomSoldier].nMObstacle.enabled = false;
-                    setObstacle(((soldierBattle[nomSoldier].shield & 63) < 16));
+                    setObstacle(((soldierBattle[nomSoldier].shield & 63) < BASE_ROBOT_1));
 
                     // Rings sit at 0.03, just above ground height 0, under the acting unit.
                     rings.transform.position = new Vector3(soldierBattle[nomSoldier].GO.transform.position.x, 0.03f, soldierBattle[nomSoldier].GO.transform.position.z);
@@ -1102,7 +1053,7 @@ public partial class TalbeVan : MonoBehaviour {
                     rings.SetActive(false);
                     setArm(soldierAlien[nomSoldierAlien]);
                     soldierAlien[nomSoldierAlien].nMObstacle.enabled = false;
-                    setObstacle(((soldierAlien[nomSoldierAlien].shield & 63) < 16));
+                    setObstacle(((soldierAlien[nomSoldierAlien].shield & 63) < BASE_ROBOT_1));
                     // On the alien turn, the move count is cleared and a pause of 15 is set before
                     // the alien acts.
                     kolMove = 0;

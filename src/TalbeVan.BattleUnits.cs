@@ -91,40 +91,40 @@ public partial class TalbeVan : MonoBehaviour
     /// </summary>
     void setStep(int stepInBattle)
     {
-        bool f1;
+        bool obstacleOn;
 
         // && binds tighter than ||, so this reads as (step is not 1 and state bit 8 is clear) or
         // (step is 1 and bit 8 is set) or bit 64 is set; when bit 64 is set the blockers stay on.
-        if (stepInBattle != 1 && (state & 8) == 0 || (stepInBattle == 1 && (state & 8) != 0 || (state & 64) != 0))
+        if (stepInBattle != 1 && (state & TURN_HUMAN_BATTLE) == 0 || (stepInBattle == 1 && (state & TURN_HUMAN_BATTLE) != 0 || (state & TURN_ALIEN_BATTLE) != 0))
         {
-            f1 = true;
+            obstacleOn = true;
         }
         else
         {
-            f1 = false;
+            obstacleOn = false;
         }
 
         for (int i = 0; i < bases[nomBase].countBuildings2; ++i)
         {
             if (bases[nomBase].buildings2[i].tip == 21)
             {
-                bases[nomBase].buildings2[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = f1;
+                bases[nomBase].buildings2[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = obstacleOn;
             }
         }
     }
 
     /// <summary>
-    /// f1 chooses which blocker set is active: obstacleAll when true, obstacleTank when false;
+    /// infantry chooses which blocker set is active: obstacleAll when true, obstacleTank when false;
     /// exactly one of the two is active per building.
     /// </summary>
-    void setObstacle(bool f1)
+    void setObstacle(bool infantry)
     {
         int i = 0;
 
         for (; i < bases[nomBase].countBuildings; ++i)
         {
-            bases[nomBase].buildings[i].obstacleAll.SetActive(f1);
-            bases[nomBase].buildings[i].obstacleTank.SetActive(!f1);
+            bases[nomBase].buildings[i].obstacleAll.SetActive(infantry);
+            bases[nomBase].buildings[i].obstacleTank.SetActive(!infantry);
         }
 
         for (i = 0; i < bases[nomBase].countBuildings2; ++i)
@@ -132,49 +132,49 @@ public partial class TalbeVan : MonoBehaviour
             // Type 8 secondary buildings keep whichever obstacles they already have.
             if (bases[nomBase].buildings2[i].tip != 8)
             {
-                bases[nomBase].buildings2[i].obstacleAll.SetActive(f1);
-                bases[nomBase].buildings2[i].obstacleTank.SetActive(!f1);
+                bases[nomBase].buildings2[i].obstacleAll.SetActive(infantry);
+                bases[nomBase].buildings2[i].obstacleTank.SetActive(!infantry);
             }
         }
 
-        float f2;
+        float radius;
 
-        if (f1)
+        if (infantry)
         {
-            f2 = 0.4f;
+            radius = 0.4f;
         }
         else
         {
-            f2 = 1.2f;
+            radius = 1.2f;
         }
 
         // soldierBattle and soldierAlien both hold 26 slots and soldierNeutral 20; idBase 0 marks
         // an empty slot that is skipped.
-        for (i = 0; i < 26; ++i)
+        for (i = 0; i < maxSoldierBase; ++i)
         {
             if (soldierBattle[i].idBase != 0)
             {
                 // Shield values from 16 up are treated as vehicles, which get a radius 0.8 larger,
                 // e.g. 0.4 becomes 1.2 and 1.2 becomes 2.0.
-                if ((soldierBattle[i].shield & 63) < 16)
+                if ((soldierBattle[i].shield & 63) < BASE_ROBOT_1)
                 {
-                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2;
+                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
                 }
                 else
                 {
-                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2 + 0.8f;
+                    soldierBattle[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius + 0.8f;
                 }
             }
 
             if (soldierAlien[i].idBase != 0)
             {
-                if ((soldierAlien[i].shield & 63) < 16)
+                if ((soldierAlien[i].shield & 63) < BASE_ROBOT_1)
                 {
-                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2;
+                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
                 }
                 else
                 {
-                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2 + 0.8f;
+                    soldierAlien[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius + 0.8f;
                 }
             }
         }
@@ -183,7 +183,7 @@ public partial class TalbeVan : MonoBehaviour
         {
             if (soldierNeutral[i].idBase != 0)
             {
-                soldierNeutral[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = f2;
+                soldierNeutral[i].GO.GetComponent<UnityEngine.AI.NavMeshObstacle>().radius = radius;
             }
         }
     }
@@ -193,13 +193,13 @@ public partial class TalbeVan : MonoBehaviour
     /// and rotation are sent in hundredths, e.g. 1250 becomes 12.5. Bits 8 to 13 of arm hold the
     /// item code.
     /// </summary>
-    void addGround(int i1, bool f1)
+    void addGround(int i1, bool isNew)
     {
         Vector3 v3;
 
         ground[i1].posX = socketGet.getShort();
         ground[i1].posZ = socketGet.getShort();
-        float rotY = (float)socketGet.getShort() / 100f;
+        float rotY = socketGet.getShort() / 100f;
         ground[i1].arm = socketGet.getUShort();
 
         v3.x = ground[i1].posX / 100f;
@@ -210,7 +210,7 @@ public partial class TalbeVan : MonoBehaviour
             case 1:
             case 17:
             case 33:
-            // Weapon codes 1, 17, 33 and 51 share the low four bits, so they all map to the same
+            // Weapon codes 1, 17, 33 and 51 all map to the same
             // model, Arm1; the other groups below follow the same pattern.
             case 51:
                 v3.y = 0.5238315f;
@@ -317,13 +317,13 @@ public partial class TalbeVan : MonoBehaviour
             // Code 31 is a body on the ground rather than a weapon; its low 7 bits hold the
             // soldier id and bit 7 tells the side.
             case 31:
-                if (f1)
+                if (isNew)
                 {
                     // Bit 7 of the low byte is read against state bits 8|64, the same test
                     // setGround uses to decide whether the body belongs to the viewing player.
-                    if (((ground[i1].arm & 255) >= 128 && (state & 72) == 0) || ((ground[i1].arm & 255) < 128 && (state & 72) != 0))
+                    if (((ground[i1].arm & 255) >= 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0) || ((ground[i1].arm & 255) < 128 && (state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0))
                     {
-                        for (int q = 0; q < 26; ++q)
+                        for (int q = 0; q < maxSoldierBase; ++q)
                         {
                             if (soldierBattle[q].idBase != 0)
                             {
@@ -343,7 +343,7 @@ public partial class TalbeVan : MonoBehaviour
                         // loop finishes.
                         int q;
 
-                        for (q = 0; q < 26; ++q)
+                        for (q = 0; q < maxSoldierBase; ++q)
                         {
                             if (soldierAlien[q].idBase != 0)
                             {
@@ -359,7 +359,7 @@ public partial class TalbeVan : MonoBehaviour
 
                         // The alien loop never breaks, so q always ends at 26 and the neutral
                         // soldiers are always searched as well.
-                        if (q >= 26)
+                        if (q >= maxSoldierBase)
                         {
                             for (q = 0; q < 20; ++q)
                             {
@@ -388,7 +388,7 @@ public partial class TalbeVan : MonoBehaviour
     /// </summary>
     void setGround(Soldier soldier)
     {
-        if ((soldier.shield & 63) < 16)
+        if ((soldier.shield & 63) < BASE_ROBOT_1)
         {
             // Vehicles, with shield 16 or more, never get these menus and fall through to hide
             // both.
@@ -413,8 +413,8 @@ public partial class TalbeVan : MonoBehaviour
                     {
                         if ((ground[i].arm >> 8 & 63) == 31)
                         {
-                            if (((ground[i].arm & 255) < 128 && (this.state & 72) != 0) ||
-                                ((ground[i].arm & 255) >= 128 && (this.state & 72) == 0))
+                            if (((ground[i].arm & 255) < 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) ||
+                                ((ground[i].arm & 255) >= 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0))
                             {
                                 menuInBattleMedi.SetActive(true);
                                 return;
@@ -429,8 +429,8 @@ public partial class TalbeVan : MonoBehaviour
                                 Math.Pow(soldier.GO.transform.position.z - (ground[i].posZ / 100f), 2) < 2 &&
                                 (ground[i].arm >> 8 & 63) == 31)
                             {
-                                if (((ground[i].arm & 255) < 128 && (this.state & 72) != 0) ||
-                                    ((ground[i].arm & 255) >= 128 && (this.state & 72) == 0))
+                                if (((ground[i].arm & 255) < 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) ||
+                                    ((ground[i].arm & 255) >= 128 && (this.state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0))
                                 {
                                     menuInBattleMedi.SetActive(true);
                                     return;
@@ -489,11 +489,11 @@ public partial class TalbeVan : MonoBehaviour
             this.soldierBattle[this.nomSoldier].nMObstacle.enabled = true;
         }
 
-        for (int j = 0; j < 26; ++j)
+        for (int j = 0; j < maxSoldierBase; ++j)
         {
             this.nomSoldier++;
 
-            if (this.nomSoldier >= 26)
+            if (this.nomSoldier >= maxSoldierBase)
             {
                 this.nomSoldier = 0;
             }
@@ -503,7 +503,7 @@ public partial class TalbeVan : MonoBehaviour
                 this.soldierBattle[this.nomSoldier].nMObstacle.enabled = false;
                 // Pathing blockers are set according to whether the selected soldier is infantry
                 // (shield below 16) or a vehicle.
-                setObstacle((this.soldierBattle[this.nomSoldier].shield & 63) < 16);
+                setObstacle((this.soldierBattle[this.nomSoldier].shield & 63) < BASE_ROBOT_1);
                 rings.transform.position = new Vector3(this.soldierBattle[this.nomSoldier].GO.transform.position.x, 0.03f,
                     this.soldierBattle[this.nomSoldier].GO.transform.position.z);
                 rings.SetActive(true);
@@ -523,19 +523,19 @@ public partial class TalbeVan : MonoBehaviour
 
     /// <summary>
     /// Picks the selection ring and the active weapon index nomArm. Vehicles, with shield over 16,
-    /// use Ring1; infantry get Ring0, all seven weapon models hidden and then only the one matching
+    /// use Ring1; infantry get Ring0, all eight weapon models hidden and then only the one matching
     /// arm[0] shown.
     /// </summary>
     void setArm(Soldier soldier)
     {
         // Uses > 16 while the other methods use < 16, so shield exactly 16 takes the infantry
         // branch here but counts as a vehicle for obstacles and menus.
-        if ((soldier.shield & 63) > 16)
+        if ((soldier.shield & 63) > BASE_ROBOT_1)
         {
             rings.transform.Find("Ring0").gameObject.SetActive(false);
             rings.transform.Find("Ring1").gameObject.SetActive(true);
 
-            if ((soldier.shield & 63) == 25)
+            if ((soldier.shield & 63) == BASE_TANK_0_TRACK)
             {
                 this.nomArm = 3;
             }
@@ -627,7 +627,7 @@ public partial class TalbeVan : MonoBehaviour
     /// </summary>
     void setAnim(Soldier soldier, int state)
     {
-        if ((soldier.shield & 63) > 16)
+        if ((soldier.shield & 63) > BASE_ROBOT_1)
         {
             return;
         }

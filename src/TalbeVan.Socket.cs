@@ -32,10 +32,10 @@ public partial class TalbeVan : MonoBehaviour
 		socketPut.openSend(); // formPut open buffer
 		/// заголовок
 		socketPut.saveLong(keyGame);
-		socketPut.saveShort((short)8); // длина пакета
-		socketPut.saveInt((int)0); // checksum
+		socketPut.saveShort((short)8);
+		socketPut.saveInt(0); // длина пакета
 		socketPut.saveUInt(idClient);
-		socketPut.saveShort((short)0);// номер попытки запроса
+		socketPut.saveShort((short)0);// checksum
 		socketPut.saveByte((byte)unit); // юнит выбора
 		socketPut.saveByte((byte)command); // команда выбора
 		socketPut.saveByte((byte)(0)); // state storage (0-local,1-VK,2-OK,3-FB)
@@ -80,8 +80,8 @@ public partial class TalbeVan : MonoBehaviour
 				socketPut.saveShort(nomDismantleObject);
 				break;
 			default: // building
-				socketPut.saveShort((short)((float)(buildObject.transform.position.x)*100));
-				socketPut.saveShort((short)((float)(buildObject.transform.position.z)*100));
+				socketPut.saveShort((short)(buildObject.transform.position.x*100));
+				socketPut.saveShort((short)(buildObject.transform.position.z*100));
 				socketPut.saveByte((byte)(System.Math.Round(buildObject.transform.eulerAngles.y/5)));
 				break;
 			}
@@ -375,15 +375,15 @@ public partial class TalbeVan : MonoBehaviour
 				socketPut.saveUInt(s.idBase);
 				socketPut.saveUShort(s.idSoldier);
 				socketPut.saveShort(s.posRY);
-				socketPut.saveShort((short)(Math.Round((double)(s.GOArmX[nomArm].transform.position.x*100))));
-				socketPut.saveShort((short)(Math.Round((double)(s.GOArmX[nomArm].transform.position.y*100))));
-				socketPut.saveShort((short)(Math.Round((double)(s.GOArmX[nomArm].transform.position.z*100))));
+				socketPut.saveShort((short)(Math.Round(s.GOArmX[nomArm].transform.position.x*100)));
+				socketPut.saveShort((short)(Math.Round(s.GOArmX[nomArm].transform.position.y*100)));
+				socketPut.saveShort((short)(Math.Round(s.GOArmX[nomArm].transform.position.z*100)));
 				i2 = 0;
 				for(i=0;i<kolFire;i++)
 				{
 					if(bullet[i].tipRicochet!=0)
 					{ // есть рикошет
-						socketPut.saveShort((short)(Math.Round((double)(bullet[i].firstNapr*100)))); // первоначальное направление
+						socketPut.saveShort((short)(Math.Round(bullet[i].firstNapr*100))); // первоначальное направление
 						if(bullet[i].tipRicochet>=1000)
 						{
 							socketPut.saveByte((byte)(bullet[i].ricochet)); // индекс рикошета
@@ -396,7 +396,7 @@ public partial class TalbeVan : MonoBehaviour
 								socketPut.saveUInt(soldierAlien[bullet[i].tipRicochet-1100].idBase);
 								socketPut.saveUShort(soldierAlien[bullet[i].tipRicochet-1100].idSoldier);
 							}else
-							{ // боевой юнит
+							{ // нейтрал
 								socketPut.saveUInt(soldierNeutral[bullet[i].tipRicochet-1050].idBase);
 								socketPut.saveUShort(soldierNeutral[bullet[i].tipRicochet-1050].idSoldier);
 							}
@@ -407,7 +407,7 @@ public partial class TalbeVan : MonoBehaviour
 						}
 					}else
 					{ // нет рикошета
-						socketPut.saveShort((short)(Math.Round((double)(bullet[i].firstNapr*100)))); // первоначальное направление
+						socketPut.saveShort((short)(Math.Round(bullet[i].firstNapr*100))); // первоначальное направление
 						socketPut.saveByte((byte)(0)); // индекс рикошета
 					}
 				}
@@ -442,7 +442,7 @@ public partial class TalbeVan : MonoBehaviour
 								socketPut.saveUInt(soldierAlien[arrow[i].target-1100].idBase);
 								socketPut.saveUShort(soldierAlien[arrow[i].target-1100].idSoldier);
 							}else
-							{ // боевой юнит
+							{ // нейтрал
 								socketPut.saveUInt(soldierNeutral[arrow[i].target-1050].idBase);
 								socketPut.saveUShort(soldierNeutral[arrow[i].target-1050].idSoldier);
 							}
@@ -456,7 +456,7 @@ public partial class TalbeVan : MonoBehaviour
 			case 2: // ground/flash
 				socketPut.saveUInt(s.idBase);
 				socketPut.saveUShort(s.idSoldier);
-				if((stateMenu0&64)==0)
+				if((stateMenu0&P_EXPLOSION)==0)
 				{ // ground
 					socketPut.saveByte((byte)(0)); // ground
 					socketPut.saveShort(ground[countGround].posX);
@@ -491,7 +491,7 @@ public partial class TalbeVan : MonoBehaviour
 				socketPut.saveShort(s.posRY);
 				socketPut.saveByte(s.time);
 				socketPut.saveByte(s.energy);
-				if((stateMenu0&64)==0)
+				if((stateMenu0&P_EXPLOSION)==0)
 				{ // ground
 					socketPut.saveByte((byte)(0)); // ground
 				}else
@@ -521,11 +521,9 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveUInt(soldierBattle[nomDismantleObject-1000].idBase);
 						socketPut.saveUShort(soldierBattle[nomDismantleObject-1000].idSoldier);
 						soldierBattle[nomDismantleObject-1000].timeFlash = 1f;
-                        if((soldierBattle[nomDismantleObject-1000].shield&63)<16)
+                        if((soldierBattle[nomDismantleObject-1000].shield&63)<BASE_ROBOT_1)
 						{
-						Transform childTransform = soldierBattle[nomDismantleObject-1000].GO.transform.Find("Body");
-						GameObject child = childTransform.gameObject;
-						child.GetComponent<SkinnedMeshRenderer>().material =  matFlash2;
+						soldierBattle[nomDismantleObject-1000].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						}
 						else
 							soldierBattle[nomDismantleObject-1000].GO.GetComponent<MeshRenderer>().material = matFlash2;
@@ -536,11 +534,9 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveUInt(soldierAlien[nomDismantleObject-1100].idBase);
 						socketPut.saveUShort(soldierAlien[nomDismantleObject-1100].idSoldier);
 						soldierAlien[nomDismantleObject-1100].timeFlash = 1f;
-	                    if((soldierAlien[nomDismantleObject-1100].shield&63)<16)
+	                    if((soldierAlien[nomDismantleObject-1100].shield&63)<BASE_ROBOT_1)
 						{
-						Transform childTransform = soldierAlien[nomDismantleObject-1100].GO.transform.Find("Body");
-						GameObject child = childTransform.gameObject;
-						child.GetComponent<SkinnedMeshRenderer>().material =  matFlash2;
+						soldierAlien[nomDismantleObject-1100].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						}
 						else
 							soldierAlien[nomDismantleObject-1100].GO.GetComponent<MeshRenderer>().material = matFlash2;
@@ -551,13 +547,11 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveUInt(soldierNeutral[nomDismantleObject-1050].idBase);
 						socketPut.saveUShort(soldierNeutral[nomDismantleObject-1050].idSoldier);
 						soldierNeutral[nomDismantleObject-1050].timeFlash = 1f;
-						Transform childTransform = soldierNeutral[nomDismantleObject-1050].GO.transform.Find("Body");
-						GameObject child = childTransform.gameObject;
-						child.GetComponent<SkinnedMeshRenderer>().material =  matFlash2;
+						soldierNeutral[nomDismantleObject-1050].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 						soldierNeutral[nomDismantleObject-1050].groundFlash = Instantiate(proGroundFlash, new Vector3(soldierNeutral[nomDismantleObject-1050].GO.transform.position.x,0.05f,soldierNeutral[nomDismantleObject-1050].GO.transform.position.z), Quaternion.identity);
 						soldierNeutral[nomDismantleObject-1050].groundFlash.SetActive(true);
 					}
-					stateMenu0 |= 128;
+					stateMenu0 |= P_FLASH;
 					audio1.PlayOneShot(clip[0], 3f*xVolume[0]*volume/10);
 				}else
 				{
@@ -587,13 +581,13 @@ public partial class TalbeVan : MonoBehaviour
 			switch(command)
 			{
 			case 0: // battle
-				for(i1=0,i=0;i<26;i++)
+				for(i1=0,i=0;i<maxSoldierBase;i++)
 				{ // подсчёт боевых юнитов
 					if(soldierBattle[i].idBase==0) continue; // юнита нет
 					i1++; // кол-во боевых юнитов
 				}
 				socketPut.saveByte((byte)(i1));
-				for(i=0;i<26;i++)
+				for(i=0;i<maxSoldierBase;i++)
 				{
 					if(soldierBattle[i].idBase==0) continue; // юнита нет
 					socketPut.saveUInt(soldierBattle[i].idBase);
@@ -602,7 +596,7 @@ public partial class TalbeVan : MonoBehaviour
 					socketPut.saveShort(soldierBattle[i].posZ);
 					socketPut.saveShort(soldierBattle[i].posRY);
 				}
-				for(i1=0,i=0;i<26;i++)
+				for(i1=0,i=0;i<maxSoldierBase;i++)
 				{ // подсчёт пришельцев
 					if(soldierAlien[i].idBase==0) continue; // юнита нет
 					i1++; // кол-во
@@ -613,7 +607,7 @@ public partial class TalbeVan : MonoBehaviour
 					i1++; // кол-во
 				}
 				socketPut.saveByte((byte)(i1));
-				for(i=0;i<26;i++)
+				for(i=0;i<maxSoldierBase;i++)
 				{
 					if(soldierAlien[i].idBase==0) continue; // юнита нет
 					socketPut.saveUInt(soldierAlien[i].idBase);
@@ -643,7 +637,7 @@ public partial class TalbeVan : MonoBehaviour
 				case 16: // DarkLight
 					if(bases[nomBase].tip!=4)
 					{
-						for(i1=0,i=0;i<26;i++)
+						for(i1=0,i=0;i<maxSoldierBase;i++)
 						{ // подсчёт боевых юнитов
 							if(soldierBattle[i].idBase==0) continue; // юнита нет
 							if(Math.Abs(soldierBattle[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -655,7 +649,7 @@ public partial class TalbeVan : MonoBehaviour
 						socketPut.saveByte((byte)(i1));
 						if(i1 > 0)
 						{
-							for(i=0;i<26;i++)
+							for(i=0;i<maxSoldierBase;i++)
 							{ // подсчёт боевых юнитов
 								if(soldierBattle[i].idBase==0) continue; // юнита нет
 								if(Math.Abs(soldierBattle[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -671,7 +665,7 @@ public partial class TalbeVan : MonoBehaviour
 					}
 					break;
 				case 64: // battle alien
-					for(i1=0,i=0;i<26;i++)
+					for(i1=0,i=0;i<maxSoldierBase;i++)
 					{ // подсчёт пришельцев
 						if(soldierAlien[i].idBase==0) continue; // юнита нет
 						if(Math.Abs(soldierAlien[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -683,7 +677,7 @@ public partial class TalbeVan : MonoBehaviour
 					socketPut.saveByte((byte)(i1));
 					if(i1 > 0)
 					{
-						for(i=0;i<26;i++)
+						for(i=0;i<maxSoldierBase;i++)
 						{ // подсчёт пришельцев
 							if(soldierAlien[i].idBase==0) continue; // юнита нет
 							if(Math.Abs(soldierAlien[i].posX-bases[nomBase].buildings2[0].posX)>1500 ||
@@ -758,7 +752,7 @@ public partial class TalbeVan : MonoBehaviour
 			}
 			break;
 		}
-		crcIn = socketPut.countCRC(20,(int)(socketPut.nomIn-20));
+		crcIn = socketPut.countCRC(20,socketPut.nomIn-20);
 		socketPut.updateShort(crcIn,18);
 		if(idClient != 0)
 		{ // есть ID клиента
