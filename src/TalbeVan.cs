@@ -95,7 +95,7 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private bool isSetBattle;				// Кнопка установить, можно нажимать или нет 
 
-	private byte state;					// 0 - выбор базы, 1 - взлетай, 2 - в полете, 3 - посадка, 4 - результат
+	private byte state;					// Состояние боя от сервера: PREPARE_DEPLOYMENT, TURN_* и WIN_STEP
 	private int oldStateMenu;				// При шоке мы можем сохранить состояние у меню и отложить перевод
 	public UInt16 stateMenu0;				// В каком из меню
 	private byte fMessage;					// Код сообщенния Message 0 - результат игры, -1 - ошибка?
