@@ -10,7 +10,6 @@ using UnityEngine.Advertisements;
 
 public partial class TalbeVan : MonoBehaviour
 {
-// Content of TalbeVan class begins here
 
     private void showMenuChoose()
     {
@@ -1114,5 +1113,4 @@ public partial class TalbeVan : MonoBehaviour
         menuChooseScroll.verticalNormalizedPosition = 1;
         menuChoose.SetActive(true);
     }
-// Content of TalbeVan class ends here
 }
