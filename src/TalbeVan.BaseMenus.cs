@@ -252,7 +252,7 @@ public partial class TalbeVan : MonoBehaviour
                 // vehicle entries (shield 16 or more) get no row but still increase count.
                 if(soldiers[i].ready==0){
                     if((soldiers[i].shield&0x3f)<16){
-                        menuSoldiersSoldiers[count] = (GameObject)(Instantiate(menuSoldiersSoldier, Vector3.zero, Quaternion.identity));
+                        menuSoldiersSoldiers[count] = Instantiate(menuSoldiersSoldier, Vector3.zero, Quaternion.identity);
                         menuSoldiersSoldiers[count].SetActive(true);   
                         menuSoldiersSoldiers[count].transform.SetParent(menuSoldiersContent.transform, false);
                         GameObject t1= menuSoldiersSoldiers[count].transform.Find("MenuSoldiersButtonName").gameObject;
@@ -269,7 +269,7 @@ public partial class TalbeVan : MonoBehaviour
                     
                 }else{
                     
-                    menuSoldiersSoldiers[count] = (GameObject)(Instantiate(menuSoldiersWounded, Vector3.zero, Quaternion.identity));
+                    menuSoldiersSoldiers[count] = Instantiate(menuSoldiersWounded, Vector3.zero, Quaternion.identity);
                     menuSoldiersSoldiers[count].SetActive(true);   
                     menuSoldiersSoldiers[count].transform.SetParent(menuSoldiersContent.transform, false);   
                     menuSoldiersSoldiers[count].GetComponent<Text> ().text=names[soldiers[i].idSoldier>>8]+" "+familes[soldiers[i].idSoldier&0xff];
@@ -323,7 +323,7 @@ public partial class TalbeVan : MonoBehaviour
         for(i=0; i<104; i++){
             if(soldiers[i].idBase==bases[nomBase].idBase){
                 if(soldiers[i].ready==0){
-                    menuHelicopterSoldiers[count] = (GameObject)(Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity));
+                    menuHelicopterSoldiers[count] = Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);
                     // Entries with shield 16 or more are shown as vehicles, with mark
@@ -357,7 +357,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                  else{
                     
-                    menuHelicopterSoldiers[count] = (GameObject)(Instantiate(menuHelicopterWounded, Vector3.zero, Quaternion.identity));
+                    menuHelicopterSoldiers[count] = Instantiate(menuHelicopterWounded, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);   
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);   
                     menuHelicopterSoldiers[count].GetComponent<Text> ().text=names[soldiers[i].idSoldier>>8]+" "+familes[soldiers[i].idSoldier&0xff];
@@ -377,7 +377,7 @@ public partial class TalbeVan : MonoBehaviour
         case 46:
         case 57:
         case 58:
-        menuHelicopterSoldiers[count] = (GameObject)(Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity));
+        menuHelicopterSoldiers[count] = Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);
                         menuHelicopterSoldiers[count].transform.Find("MenuHelicopterNameText").gameObject.GetComponent<Text>().text=nameArm[(bases[nomBase].store[j].arm>>8)&0x3f]+" m"+((bases[nomBase].store[j].arm>>14)+1) +" (on store)";
@@ -452,7 +452,7 @@ public partial class TalbeVan : MonoBehaviour
         stateMenu = 16;
         buildObjectTriger=0;
         menuBuildButtonPut.GetComponent<RawImage>().color=Color.white;
-        buildObject = (GameObject)(Instantiate( proBuild[1,tipBuildObject], Vector3.zero, Quaternion.identity));
+        buildObject = Instantiate( proBuild[1,tipBuildObject], Vector3.zero, Quaternion.identity);
         // Types 9 to 14 start turned 45 degrees.
         if(tipBuildObject>=9 && tipBuildObject<=14) buildObject.transform.Rotate (0,45,0);
         buildObject.AddComponent<Rigidbody> ().isKinematic = true;

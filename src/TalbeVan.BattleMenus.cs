@@ -94,7 +94,7 @@ public partial class TalbeVan : MonoBehaviour
 							// Entries are packed from index 0 in display order. hiddenMenuSoldier
 							// destroys them, so this screen must be hidden before it is shown
 							// again, or the old objects remain in menuSoldierContent.
-							armRawImage[nomerTrue] = (GameObject)Instantiate(proArmRawImage, Vector3.zero, Quaternion.identity);
+							armRawImage[nomerTrue] = Instantiate(proArmRawImage, Vector3.zero, Quaternion.identity);
 							armRawImage[nomerTrue].transform.SetParent(menuSoldierContent.transform, false);
 							armRawImage[nomerTrue].name = "" + bases[nomBase].store[i].arm;
 							armRawImage[nomerTrue].GetComponent<RawImage>().uvRect = uvArm[bases[nomBase].store[i].arm >> 8 & 0x3F];
@@ -309,7 +309,7 @@ public partial class TalbeVan : MonoBehaviour
 		menuInBattleEnemy[0].SetActive(false);
 		for (int i = 1; i < 26; i++)
 		{
-			menuInBattleEnemy[i] = (GameObject)Instantiate(menuInBattleEnemy[0], Vector3.zero, Quaternion.identity);
+			menuInBattleEnemy[i] = Instantiate(menuInBattleEnemy[0], Vector3.zero, Quaternion.identity);
 			menuInBattleEnemy[i].transform.SetParent(GameObjectMom.transform, false);
 			menuInBattleEnemy[i].transform.Find("Text").gameObject.GetComponent<Text>().text = "" + (i + 1);
 			menuInBattleEnemy[i].name = "" + i;

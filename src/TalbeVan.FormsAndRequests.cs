@@ -604,7 +604,7 @@ public partial class TalbeVan : MonoBehaviour
 					
 					bases[nomBase].buildings2[nomDismantleObject].tip += 4;
 					
-					GameObject pro = Instantiate(proBuild[0, bases[nomBase].buildings2[nomDismantleObject].tip], Vector3.zero, Quaternion.identity) as GameObject;
+					GameObject pro = Instantiate(proBuild[0, bases[nomBase].buildings2[nomDismantleObject].tip], Vector3.zero, Quaternion.identity);
 					pro.name = "" + (nomDismantleObject + 100);
 					pro.transform.SetParent(pole.transform, false);
 					pro.transform.position = new Vector3(bases[nomBase].buildings2[nomDismantleObject].posX / 100.0f, 0, bases[nomBase].buildings2[nomDismantleObject].posZ / 100.0f);

@@ -496,7 +496,7 @@ public partial class TalbeVan : MonoBehaviour {
 		menu.SetActive (true);
 		stateMenu = 1;
 		if(timeGame > 0)
-			menuMainTimeText.text = strTime ((uint)timeGame/75);
+			menuMainTimeText.text = strTime (timeGame/75);
 	}
 	//************************
 	void hiddenMenuMain()
@@ -572,16 +572,16 @@ public partial class TalbeVan : MonoBehaviour {
 						// The icon is 32 px wide and 16 px from the tile centre at 192, and
 						// positions scale by 3.84 / 180; for example posX 9000 moves the icon left
 						// by 192 px, to the tile edge.
-						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)((float)bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)((float)bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels ((bases [n].buildings [n1].tip&0x7F) * 32, 0, 32, 32));
+						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)(bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)(bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels ((bases [n].buildings [n1].tip&0x7F) * 32, 0, 32, 32));
 					} else { //Развалины
 						// Ruins use a fixed icon; a live building picks a column from its 7-bit
 						// kind, 32 px each.
-						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)((float)bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)((float)bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels (320, 0, 32, 32));
+						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)(bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)(bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels (320, 0, 32, 32));
 					}
 				}
 				for (int n1 = 0; n1 < bases [n].countBuildings2; n1++) {
 					if (bases [n].buildings2 [n1].tip == 8) { //Блок
-						mapTexture.SetPixels (384 * (n % 2) + (192-32) - (int)((float)bases [n].buildings2 [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-32) - (int)((float)bases [n].buildings2 [n1].posZ * 3.84f / 180.0f), 64, 64, mapTextureFrom.GetPixels (256, 0, 64, 64));
+						mapTexture.SetPixels (384 * (n % 2) + (192-32) - (int)(bases [n].buildings2 [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-32) - (int)(bases [n].buildings2 [n1].posZ * 3.84f / 180.0f), 64, 64, mapTextureFrom.GetPixels (256, 0, 64, 64));
 					}
 				}
 				hiddenBasesIcon [n].SetActive (bases [n].fHidden != 0);

@@ -10,86 +10,86 @@ public partial class TalbeVan : MonoBehaviour {
 		// unit gives ceil(2.5) = 3.
 		switch(arm >> 8 & 63){
 			case 1:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 2:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			case 3:
-				return (ushort)Math.Ceiling((double)(count / 40f));
+				return (ushort)Math.Ceiling(count / 40f);
 			case 4:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			case 5:
-				return (ushort)Math.Ceiling((double)(count / 40f));
+				return (ushort)Math.Ceiling(count / 40f);
 			case 6:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			case 7:
 			case 39:
-				return (ushort)Math.Ceiling((double)(count / 20f));
+				return (ushort)Math.Ceiling(count / 20f);
 			case 8:
 			case 40:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 9:
 			case 41:
-				return (ushort)Math.Ceiling((double)(count / 9f));
+				return (ushort)Math.Ceiling(count / 9f);
 			case 10:
 			case 42:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 11:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 12:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 13:
-				return (ushort)Math.Ceiling((double)(count / 10f));
+				return (ushort)Math.Ceiling(count / 10f);
 			case 14:
-				return (ushort)Math.Ceiling((double)(count / 5f));
+				return (ushort)Math.Ceiling(count / 5f);
 			case 15:
 			case 43:
-				return (ushort)Math.Ceiling((double)(count / 7f));
+				return (ushort)Math.Ceiling(count / 7f);
 			case 16:
 			case 44:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 17:
 			case 33:
 			case 51:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 18:
 			case 34:
 			case 52:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 19:
 			case 35:
 			case 53:
-				return (ushort)Math.Ceiling((double)(count / 20f));
+				return (ushort)Math.Ceiling(count / 20f);
 			case 20:
 			case 36:
 			case 54:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 21:
 			case 37:
 			case 55:
-				return (ushort)Math.Ceiling((double)(count / 20f));
+				return (ushort)Math.Ceiling(count / 20f);
 			case 22:
 			case 38:
 			case 56:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 23:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 24:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			// These kinds take four units per item instead of sharing units, so 3 items occupy 12.
 			case 25:
 			case 45:
 			case 57:
-				return (ushort)Math.Ceiling((double)(count * 4f));
+				return (ushort)Math.Ceiling(count * 4f);
 			case 26:
 			case 46:
 			case 58:
-				return (ushort)Math.Ceiling((double)(count * 4f));
+				return (ushort)Math.Ceiling(count * 4f);
 			// Kind 31 takes one unit per item.
 			case 31:
 				return count;
 			case 32:
 			case 63:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			// Unlisted kinds occupy no store space.
 			default:
 				return 0;
@@ -163,7 +163,7 @@ public partial class TalbeVan : MonoBehaviour {
 			researchCount[i].text = "" + bases[nomBase].research[i].count;
 			// n is the remaining time. It can be negative when ready has passed, and that case
 			// falls into the first band.
-			n = (long)bases[nomBase].research[i].ready - (long)timeGame;
+			n = (long)bases[nomBase].research[i].ready - timeGame;
 			// The bands are 1800, 7200, 28800 and 115200, each four times the previous one except
 			// the first step. Each band picks a coarse progress text instead of showing an exact
 			// time.
@@ -233,10 +233,10 @@ public partial class TalbeVan : MonoBehaviour {
 			menuManufactureItem[i].gameObject.SetActive(true);
 			menuManufactureItem[i].text = countProduct[bases[nomBase].product[i].tip & 63] + "x " + nameArm[bases[nomBase].product[i].tip & 63] + " m" + (1 + (bases[nomBase].product[i].tip >> 6));
 			manufactureCount[i].text = "" + bases[nomBase].product[i].count;
-			n = (long)bases[nomBase].product[i].ready - (long)timeGame;
+			n = (long)bases[nomBase].product[i].ready - timeGame;
 			// The remaining time is shown in whole 1800-unit steps, rounded up. For example, n =
 			// 4000 shows 3. A finished item shows 0 or less.
-			manufactureProgress[i].text = "" + Math.Ceiling((double)(n / 1800f));
+			manufactureProgress[i].text = "" + Math.Ceiling(n / 1800f);
 			j += bases[nomBase].product[i].count;
 			if(bases[nomBase].product[i].dCount != 0){
 				flag = false;
@@ -379,7 +379,7 @@ public partial class TalbeVan : MonoBehaviour {
 			if((soldiers[i].shield & 63) >= 16){
 				continue;
 			}
-			showMenuSellStr(((int)soldiers[i].idSoldier).ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, 0);
+			showMenuSellStr(soldiers[i].idSoldier.ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, 0);
 			j++;
 		}
 		k = 0;
@@ -484,7 +484,7 @@ public partial class TalbeVan : MonoBehaviour {
 			if(soldiers[i].ready != 0){
 				continue;
 			}
-			showMenuTransferStr(((int)soldiers[i].idSoldier).ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, transferMan[0]);
+			showMenuTransferStr(soldiers[i].idSoldier.ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, transferMan[0]);
 			j++;
 		}
 		k = 0;
