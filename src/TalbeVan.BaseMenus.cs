@@ -517,8 +517,7 @@ public partial class TalbeVan : MonoBehaviour
                     break;
                     
                     case 3:
-                    int count=countingWounded();
-                        if(count>2*(bases[nomBase].countHospitals-1)){
+                        if(countingWounded()>2*(bases[nomBase].countHospitals-1)){
                         showMessage(nameOblect[bases[nomBase].buildings[nom].tip]+"\r\n\r\n"+constString[81],0,0);
                             return;
                         }

@@ -33,9 +33,7 @@ public partial class TalbeVan : MonoBehaviour
 		vertices[2] = new Vector3(to.x + width * vec3.z, to.y, to.z + width * vec3.x);
 		vertices[3] = new Vector3(to.x - width * vec3.z, to.y, to.z - width * vec3.x);
 		
-		GameObject go = createGameObject2D("Ray", vertices, 0, uvRay, m1);
-		
-		return go;
+		return createGameObject2D("Ray", vertices, 0, uvRay, m1);
 	}
 	
 	private void createMenuResult()

@@ -119,7 +119,6 @@ public partial class TalbeVan : MonoBehaviour {
 		// objects; the method then hides everything again once the references are cached.
 		menu.SetActive(true);
 		menuResearch = GameObject.Find("MenuResearch");
-		Text text1 = GameObject.Find("TextResearchAll1").GetComponent<Text>();
 		menuResearchTextResearchAll1 = GameObject.Find("TextResearchAll1").GetComponent<Text>();
 		menuResearchTextResearchAll2 = GameObject.Find("TextResearchAll2").GetComponent<Text>();
 		menuResearchTextResearchAll3 = GameObject.Find("TextResearchAll3").GetComponent<Text>();
