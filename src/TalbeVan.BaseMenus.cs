@@ -131,7 +131,7 @@ public partial class TalbeVan : MonoBehaviour
         // Counts soldiers on this base who are assigned to a helicopter (100 means none) and whose
         // shield low six bits are below 16. Entries at 16 or above are treated as vehicles
         // elsewhere in this file.
-        for(i=0; i<104;i++)
+        for(i=0; i<maxSoldiers;i++)
         if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].nomerHelicopter!=100 && ((soldiers[i].shield&0x3f)<16))count++;
         showDiag(count,bases[nomBase].countSoldiers,20,300,menuBaseInfoDiag0[0],menuBaseInfoDiag1[0]);
         menuBaseInfoText[0].text=""+count+":"+bases[nomBase].countSoldiers;
@@ -244,9 +244,9 @@ public partial class TalbeVan : MonoBehaviour
         fonMenu.SetActive (true);
         menu.SetActive (true);
         stateMenu = 7;
-        // 104 is the size of the soldiers array. The list may hold at most 26 rows, because
-        // hiddenMenuSoldiers clears only 26 slots.
-        for(int i=0;i<104;i++){
+        // maxSoldiers is the size of the soldiers array. The list may hold at most maxSoldierBase
+        // rows, because hiddenMenuSoldiers clears only that many slots.
+        for(int i=0;i<maxSoldiers;i++){
             if(soldiers[i].idBase==bases[nomBase].idBase){
                 // ready>0 marks a wounded soldier, who is shown with the wounded template. Healthy
                 // vehicle entries (shield 16 or more) get no row but still increase count.
@@ -284,7 +284,7 @@ public partial class TalbeVan : MonoBehaviour
     void hiddenMenuSoldiers(){   
         // Destroys the rows created by the show method, so showing the menu again does not
         // duplicate them.
-        for(int i=0; i<26;i++){
+        for(int i=0; i<maxSoldierBase;i++){
             if(menuSoldiersSoldiers[i]!=null){
                 Destroy(menuSoldiersSoldiers[i]);
                 menuSoldiersSoldiers[i]=null;
@@ -320,7 +320,7 @@ public partial class TalbeVan : MonoBehaviour
         menu.SetActive (true);
         stateMenu = 22;        
         menuHelicopterHeader.text=nameHelicopter[helicopters[nomBase].tip[nomHelicopter]>>14]+" "+(helicopters[nomBase].tip[nomHelicopter]&0x3fff);
-        for(i=0; i<104; i++){
+        for(i=0; i<maxSoldiers; i++){
             if(soldiers[i].idBase==bases[nomBase].idBase){
                 if(soldiers[i].ready==0){
                     menuHelicopterSoldiers[count] = Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity);
@@ -594,7 +594,7 @@ public partial class TalbeVan : MonoBehaviour
     short countingWounded(){
         short count=0;
         int i;
-        for(i=0; i<104;i++) if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].ready>0 && ((soldiers[i].shield&0x3f)<16))count++;
+        for(i=0; i<maxSoldiers;i++) if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].ready>0 && ((soldiers[i].shield&0x3f)<16))count++;
         return count;
     }   
     short countingResearch(){

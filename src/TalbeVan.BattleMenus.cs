@@ -307,7 +307,7 @@ public partial class TalbeVan : MonoBehaviour
 		// the 26 soldierAlien slots. Names are the index and the label is the index plus 1.
 		menuInBattleEnemy[0] = GameObjectMom.transform.Find("0").gameObject;
 		menuInBattleEnemy[0].SetActive(false);
-		for (int i = 1; i < 26; i++)
+		for (int i = 1; i < maxSoldierBase; i++)
 		{
 			menuInBattleEnemy[i] = Instantiate(menuInBattleEnemy[0], Vector3.zero, Quaternion.identity);
 			menuInBattleEnemy[i].transform.SetParent(GameObjectMom.transform, false);
@@ -419,7 +419,7 @@ public partial class TalbeVan : MonoBehaviour
 		}
 		menuInBattleEnemyScroll.verticalNormalizedPosition = 1f;
 		nomerTrue = 0;
-		for (i = 0; i < 26; i++)
+		for (i = 0; i < maxSoldierBase; i++)
 		{
 			// The return button shows only when no battle unit has spent any time this turn and
 			// bits 8 and 64 of state are clear.

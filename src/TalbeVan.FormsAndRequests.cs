@@ -427,7 +427,7 @@ public partial class TalbeVan : MonoBehaviour
 					int nom;
 					uint idBase = socketGet.getUInt();
 					uint idSoldier = socketGet.getUShort();
-					for(nom = 0; nom < 26; nom++)
+					for(nom = 0; nom < maxSoldierBase; nom++)
 					{
 						if(idBase == soldierBattle[nom].idBase && idSoldier == soldierBattle[nom].idSoldier)
 						{
@@ -459,9 +459,9 @@ public partial class TalbeVan : MonoBehaviour
 							break;
 						}
 					}
-					if(nom >= 26)
+					if(nom >= maxSoldierBase)
 					{
-						for(nom = 0; nom < 26; nom++)
+						for(nom = 0; nom < maxSoldierBase; nom++)
 						{
 							if(idBase == soldierAlien[nom].idBase && idSoldier == soldierAlien[nom].idSoldier)
 							{
@@ -684,7 +684,7 @@ public partial class TalbeVan : MonoBehaviour
 					int nom;
 					uint idBase = socketGet.getUInt();
 					uint idSoldier = socketGet.getUShort();
-					for(nom = 0; nom < 26; nom++)
+					for(nom = 0; nom < maxSoldierBase; nom++)
 					{
 						if(idBase == soldierBattle[nom].idBase && idSoldier == soldierBattle[nom].idSoldier)
 						{
@@ -714,9 +714,9 @@ public partial class TalbeVan : MonoBehaviour
 							break;
 						}
 					}
-					if(nom >= 26)
+					if(nom >= maxSoldierBase)
 					{
-						for(nom = 0; nom < 26; nom++)
+						for(nom = 0; nom < maxSoldierBase; nom++)
 						{
 							if(idBase == soldierAlien[nom].idBase && idSoldier == soldierAlien[nom].idSoldier)
 							{

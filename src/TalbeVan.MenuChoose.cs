@@ -76,7 +76,7 @@ public partial class TalbeVan : MonoBehaviour
                         int count1 = 0;
                         int count2 = 0;
 
-                        for (j = 0; j < 104; j++)
+                        for (j = 0; j < maxSoldiers; j++)
                         {
                             if (soldiers[j].idBase == bases[k].idBase && soldiers[j].nomerHelicopter == i)
                             {
@@ -463,7 +463,7 @@ public partial class TalbeVan : MonoBehaviour
                             if ((((ground[i].arm & 0xFF) < 128) && ((state & 0x48) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & 0x48) == 0)))
                             {
 
-                                for (j = 0; j < 26; j++)
+                                for (j = 0; j < maxSoldierBase; j++)
                                 {
                                     if ((soldierBattle[j].idSoldier & 0xFF) == (ground[i].arm & 0x7F))
                                     {
@@ -505,7 +505,7 @@ public partial class TalbeVan : MonoBehaviour
                                 int count1 = 0;
                                 int count2 = 0;
 
-                                for (j = 0; j < 104; j++)
+                                for (j = 0; j < maxSoldiers; j++)
                                 {
                                     if (soldiers[j].idBase == bases[k].idBase && soldiers[j].nomerHelicopter == i)
                                     {
@@ -941,7 +941,7 @@ public partial class TalbeVan : MonoBehaviour
                     menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
                     if ((((ground[i].arm & 0xFF) < 128) && ((state & 0x48) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & 0x48) == 0)))
                     {
-                        for (j = 0; j < 26; j++)
+                        for (j = 0; j < maxSoldierBase; j++)
                         {
                             if ((soldierBattle[j].idSoldier & 0xFF) == (ground[i].arm & 0x7F))
                             {

@@ -367,7 +367,7 @@ public partial class TalbeVan : MonoBehaviour {
 		for(i = 0; i < 89; i++){
 			sellCountSell[i] = 0;
 		}
-		for(i = 0; i < 104; i++){
+		for(i = 0; i < maxSoldiers; i++){
 			// The rows are named by id ranges that the handlers decode. A soldier id is below
 			// 65536, 65536 means scientists, 131072 means technicians, 196608 plus the slot means
 			// a helicopter, and 262144 plus the index means a store entry.
@@ -471,7 +471,7 @@ public partial class TalbeVan : MonoBehaviour {
 		for(i = 0; i < 89; i++){
 			transferCountTransfer[i] = 0;
 		}
-		for(i = 0; i < 104; i++){
+		for(i = 0; i < maxSoldiers; i++){
 			if(soldiers[i].idBase != bases[nomBase].idBase){
 				continue;
 			}
