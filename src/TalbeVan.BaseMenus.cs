@@ -132,7 +132,7 @@ public partial class TalbeVan : MonoBehaviour
         // shield low six bits are below 16. Entries at 16 or above are treated as vehicles
         // elsewhere in this file.
         for(i=0; i<maxSoldiers;i++)
-        if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].nomerHelicopter!=100 && ((soldiers[i].shield&0x3f)<16))count++;
+        if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].nomerHelicopter!=100 && ((soldiers[i].shield&0x3f)<BASE_ROBOT_1))count++;
         showDiag(count,bases[nomBase].countSoldiers,20,300,menuBaseInfoDiag0[0],menuBaseInfoDiag1[0]);
         menuBaseInfoText[0].text=""+count+":"+bases[nomBase].countSoldiers;
         
@@ -251,7 +251,7 @@ public partial class TalbeVan : MonoBehaviour
                 // ready>0 marks a wounded soldier, who is shown with the wounded template. Healthy
                 // vehicle entries (shield 16 or more) get no row but still increase count.
                 if(soldiers[i].ready==0){
-                    if((soldiers[i].shield&0x3f)<16){
+                    if((soldiers[i].shield&0x3f)<BASE_ROBOT_1){
                         menuSoldiersSoldiers[count] = Instantiate(menuSoldiersSoldier, Vector3.zero, Quaternion.identity);
                         menuSoldiersSoldiers[count].SetActive(true);   
                         menuSoldiersSoldiers[count].transform.SetParent(menuSoldiersContent.transform, false);
@@ -328,7 +328,7 @@ public partial class TalbeVan : MonoBehaviour
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);
                     // Entries with shield 16 or more are shown as vehicles, with mark
                     // (shield>>6)+1, and have no name button.
-                    if((soldiers[i].shield&0x3f)<16){
+                    if((soldiers[i].shield&0x3f)<BASE_ROBOT_1){
                         GameObject t1=menuHelicopterSoldiers[count].transform.Find("MenuHelicopterButtonName").gameObject;
                         t1.name=""+i;
                         menuHelicopterSoldiers[count].transform.Find("MenuHelicopterNameText").gameObject.SetActive(false);
@@ -349,7 +349,7 @@ public partial class TalbeVan : MonoBehaviour
                                         // c1 counts people and c2 counts vehicles already aboard
                                         // the selected helicopter.
                                         if(soldiers[i].nomerHelicopter==nomHelicopter){
-                                            if((soldiers[i].shield&0x3f)<16)c1++;
+                                            if((soldiers[i].shield&0x3f)<BASE_ROBOT_1)c1++;
                                             else c2++;
                                         }
                         
@@ -371,12 +371,12 @@ public partial class TalbeVan : MonoBehaviour
         // Only these equipment codes, taken from bits 8-13 of arm, are listed as store items that
         // can be loaded onto a helicopter.
         switch((bases[nomBase].store[j].arm>>8)&0x3f){
-        case 25:
-        case 26:
-        case 45:
-        case 46:
-        case 57:
-        case 58:
+        case BASE_TANK_0_TRACK:
+        case BASE_TANK_0_SIDE:
+        case BASE_TANK_2_TRACK:
+        case BASE_TANK_2_SIDE:
+        case BASE_TANK_4_TRACK:
+        case BASE_TANK_4_SIDE:
         menuHelicopterSoldiers[count] = Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);
@@ -594,7 +594,7 @@ public partial class TalbeVan : MonoBehaviour
     short countingWounded(){
         short count=0;
         int i;
-        for(i=0; i<maxSoldiers;i++) if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].ready>0 && ((soldiers[i].shield&0x3f)<16))count++;
+        for(i=0; i<maxSoldiers;i++) if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].ready>0 && ((soldiers[i].shield&0x3f)<BASE_ROBOT_1))count++;
         return count;
     }   
     short countingResearch(){

@@ -340,7 +340,7 @@ public partial class TalbeVan : MonoBehaviour
 			// Shield types of 16 or more mark a unit that is not an infantry soldier. It is
 			// labelled by item name, mark and the low byte of its id, and its icon depends on the
 			// type.
-			if ((soldierBattle[nomSoldier].shield & 0x3F) < 16)
+			if ((soldierBattle[nomSoldier].shield & 0x3F) < BASE_ROBOT_1)
 			{
 				menuInBattleHeaderText.text = names[soldierBattle[nomSoldier].idSoldier >> 8] + " " + familes[soldierBattle[nomSoldier].idSoldier & 0x00FF];
 			}
@@ -356,11 +356,11 @@ public partial class TalbeVan : MonoBehaviour
 			menuInBattleText[2].text = "" + rez;
 			i = soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F;
 			level = (soldierBattle[nomSoldier].arm[0] >> 14) + 1;
-			if ((soldierBattle[nomSoldier].shield & 0x3F) < 16)
+			if ((soldierBattle[nomSoldier].shield & 0x3F) < BASE_ROBOT_1)
 			{
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[i];
 			}
-			else if ((soldierBattle[nomSoldier].shield & 0x3F) == 25 || (soldierBattle[nomSoldier].shield & 0x3F) == 45 || (soldierBattle[nomSoldier].shield & 0x3F) == 57){
+			else if ((soldierBattle[nomSoldier].shield & 0x3F) == BASE_TANK_0_TRACK || (soldierBattle[nomSoldier].shield & 0x3F) == BASE_TANK_2_TRACK || (soldierBattle[nomSoldier].shield & 0x3F) == BASE_TANK_4_TRACK){
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[7];
 			} else{
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[9];

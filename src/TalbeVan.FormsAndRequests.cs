@@ -640,7 +640,7 @@ public partial class TalbeVan : MonoBehaviour
 				if(nomDismantleObject < 1050)
 				{
 					soldierBattle[nomDismantleObject - 1000].timeFlash = 1.0f;
-					if((soldierBattle[nomDismantleObject - 1000].shield & 63) < 16)
+					if((soldierBattle[nomDismantleObject - 1000].shield & 63) < BASE_ROBOT_1)
 					{
 						soldierBattle[nomDismantleObject - 1000].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 					}
@@ -654,7 +654,7 @@ public partial class TalbeVan : MonoBehaviour
 				else if(nomDismantleObject >= 1100)
 				{
 					soldierAlien[nomDismantleObject - 1100].timeFlash = 1.0f;
-					if((soldierAlien[nomDismantleObject - 1100].shield & 63) < 16)
+					if((soldierAlien[nomDismantleObject - 1100].shield & 63) < BASE_ROBOT_1)
 					{
 						soldierAlien[nomDismantleObject - 1100].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 					}

@@ -80,7 +80,7 @@ public partial class TalbeVan : MonoBehaviour
                         {
                             if (soldiers[j].idBase == bases[k].idBase && soldiers[j].nomerHelicopter == i)
                             {
-                                if ((soldiers[j].shield & 0x3F) < 16) count1++;
+                                if ((soldiers[j].shield & 0x3F) < BASE_ROBOT_1) count1++;
                                 else count2++;
                             }
                         }
@@ -509,7 +509,7 @@ public partial class TalbeVan : MonoBehaviour
                                 {
                                     if (soldiers[j].idBase == bases[k].idBase && soldiers[j].nomerHelicopter == i)
                                     {
-                                        if ((soldiers[j].shield & 0x3F) < 16) count1++;
+                                        if ((soldiers[j].shield & 0x3F) < BASE_ROBOT_1) count1++;
                                         else count2++;
                                     }
                                 }
@@ -839,7 +839,7 @@ public partial class TalbeVan : MonoBehaviour
                 {
                     if (technology[i - 1] != 0)
                     {
-                        if (countProduct[i] > 1 || (i == 25 && (technology[26] != 0 && technology[27] != 0)) || (i == 26 && (technology[28] != 0 && technology[29] != 0)) || (i == 45 && (technology[46] != 0 && technology[47] != 0)) || (i == 46 && (technology[48] != 0 && technology[49] != 0)) || (i == 57 && (technology[58] != 0 && technology[59] != 0)) || (i == 58 && (technology[60] != 0 && technology[61] != 0)))
+                        if (countProduct[i] > 1 || (i == BASE_TANK_0_TRACK && (technology[26] != 0 && technology[27] != 0)) || (i == BASE_TANK_0_SIDE && (technology[28] != 0 && technology[29] != 0)) || (i == BASE_TANK_2_TRACK && (technology[46] != 0 && technology[47] != 0)) || (i == BASE_TANK_2_SIDE && (technology[48] != 0 && technology[49] != 0)) || (i == BASE_TANK_4_TRACK && (technology[58] != 0 && technology[59] != 0)) || (i == BASE_TANK_4_SIDE && (technology[60] != 0 && technology[61] != 0)))
                         {
                             menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                             menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
@@ -972,7 +972,7 @@ public partial class TalbeVan : MonoBehaviour
 
                     if ((technology[i - 1] & l) != 0)
                     {
-                        if (countProduct[i] > 1 || (i == 25 && ((technology[26] & l) != 0 && (technology[27] & l) != 0)) || (i == 26 && ((technology[28] & l) != 0 && (technology[29] & l) != 0)) || (i == 45 && ((technology[46] & l) != 0 && (technology[47] & l) != 0)) || (i == 46 && ((technology[48] & l) != 0 && (technology[49] & l) != 0)) || (i == 57 && ((technology[58] & l) != 0 && (technology[59] & l) != 0)) || (i == 58 && ((technology[60] & l) != 0 && (technology[61] & l) != 0)))
+                        if (countProduct[i] > 1 || (i == BASE_TANK_0_TRACK && ((technology[26] & l) != 0 && (technology[27] & l) != 0)) || (i == BASE_TANK_0_SIDE && ((technology[28] & l) != 0 && (technology[29] & l) != 0)) || (i == BASE_TANK_2_TRACK && ((technology[46] & l) != 0 && (technology[47] & l) != 0)) || (i == BASE_TANK_2_SIDE && ((technology[48] & l) != 0 && (technology[49] & l) != 0)) || (i == BASE_TANK_4_TRACK && ((technology[58] & l) != 0 && (technology[59] & l) != 0)) || (i == BASE_TANK_4_SIDE && ((technology[60] & l) != 0 && (technology[61] & l) != 0)))
                         {
                             menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                             menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);

@@ -76,13 +76,13 @@ public partial class TalbeVan : MonoBehaviour {
 			case 24:
 				return (ushort)Math.Ceiling(count / 50f);
 			// These kinds take four units per item instead of sharing units, so 3 items occupy 12.
-			case 25:
-			case 45:
-			case 57:
+			case BASE_TANK_0_TRACK:
+			case BASE_TANK_2_TRACK:
+			case BASE_TANK_4_TRACK:
 				return (ushort)Math.Ceiling(count * 4f);
-			case 26:
-			case 46:
-			case 58:
+			case BASE_TANK_0_SIDE:
+			case BASE_TANK_2_SIDE:
+			case BASE_TANK_4_SIDE:
 				return (ushort)Math.Ceiling(count * 4f);
 			// Kind 31 takes one unit per item.
 			case 31:
@@ -375,7 +375,7 @@ public partial class TalbeVan : MonoBehaviour {
 				continue;
 			}
 			// Soldiers whose low 6 shield bits are 16 or more are left out of the list.
-			if((soldiers[i].shield & 63) >= 16){
+			if((soldiers[i].shield & 63) >= BASE_ROBOT_1){
 				continue;
 			}
 			showMenuSellStr(soldiers[i].idSoldier.ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, 0);
@@ -475,7 +475,7 @@ public partial class TalbeVan : MonoBehaviour {
 			if(soldiers[i].idBase != bases[nomBase].idBase){
 				continue;
 			}
-			if((soldiers[i].shield & 63) >= 16){
+			if((soldiers[i].shield & 63) >= BASE_ROBOT_1){
 				continue;
 			}
 			// Soldiers with a nonzero ready value cannot be transferred, even though they can be
