@@ -304,7 +304,7 @@ public partial class TalbeVan : MonoBehaviour
 		port = 8301;
 		flagWaitConnect = true;
 		
-		if( state == 0)
+		if( state == PREPARE_DEPLOYMENT)
 		{
 			sendSocket(4, 0);
 		}
@@ -415,7 +415,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleFire()
 	{
-		if( (state & 12) != 0 && stepInBattle == 0)
+		if( (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			int i, j;
 			
@@ -514,7 +514,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleThrow()
 	{
-		if((state & 12) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			if(kolFire == 0)
 			{
@@ -527,14 +527,14 @@ public partial class TalbeVan : MonoBehaviour
 				pos.z += ground[countGround].posZ / 100.0f - groundGO[countGround].transform.Find("Center").gameObject.transform.position.z;
 				groundGO[countGround].transform.position = pos;
 			}
-			else if((stateMenu0 & 64) == 0)
+			else if((stateMenu0 & P_EXPLOSION) == 0)
 			{
 				Destroy(groundGO[countGround]);
 				countGround--;
 				
 				nomFlash = socketGet.getShort();
 				
-				bases[nomBase].buildings2[nomFlash].tip = 22;
+				bases[nomBase].buildings2[nomFlash].tip = AIRPLANE_MOBILE_2;
 				bases[nomBase].buildings2[nomFlash].GO.GetComponent<NavMeshObstacle>().enabled = false;
 				bases[nomBase].buildings2[nomFlash].GO.GetComponent<CapsuleCollider>().enabled = false;
 			}
@@ -579,7 +579,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleHack()
 	{
-		if((state & 12) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			nomDismantleObject = socketGet.getShort();
 			if(nomDismantleObject >= 0)
@@ -631,7 +631,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleShocker()
 	{
-		if((state & 12) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			int i, j;
 			
@@ -672,7 +672,7 @@ public partial class TalbeVan : MonoBehaviour
 					soldierNeutral[nomDismantleObject - 1050].groundFlash = Instantiate(proGroundFlash, new Vector3(soldierNeutral[nomDismantleObject - 1050].GO.transform.position.x, 0.05f, soldierNeutral[nomDismantleObject - 1050].GO.transform.position.z), Quaternion.identity);
 					soldierNeutral[nomDismantleObject - 1050].groundFlash.SetActive(true);
 				}
-				stateMenu0 |= 128;
+				stateMenu0 |= P_FLASH;
 				audio1.PlayOneShot(clip[0], 3.0f * xVolume[0] * volume / 10.0f);
 			}
 			
