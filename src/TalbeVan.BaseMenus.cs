@@ -139,10 +139,10 @@ public partial class TalbeVan : MonoBehaviour
         count=countingResearch();
         showDiag(count,bases[nomBase].countScientists,100,300,menuBaseInfoDiag0[1],menuBaseInfoDiag1[1]);
         // Capacity is 10 researchers per laboratory. The figure in brackets counts buildings of
-        // that type with ready>0, which countBuindBuild counts as not yet finished.
+        // that type with ready>0, which countBuildBuild counts as not yet finished.
         showDiag(count,bases[nomBase].countLaboratories*10,150,300,menuBaseInfoDiag0[7],menuBaseInfoDiag1[7]);
         menuBaseInfoText[1].text=""+count+":"+bases[nomBase].countScientists;
-        i=countBuindBuild(5);
+        i=countBuildBuild(5);
         if(i==0)menuBaseInfoText[7].text=""+count+":"+bases[nomBase].countLaboratories*10;
         else menuBaseInfoText[7].text=""+count+":"+bases[nomBase].countLaboratories*10+" (+"+i*10+")";
 
@@ -150,7 +150,7 @@ public partial class TalbeVan : MonoBehaviour
         showDiag(count,bases[nomBase].countTechnicians,100,300,menuBaseInfoDiag0[2],menuBaseInfoDiag1[2]);
         menuBaseInfoText[2].text=""+count+":"+bases[nomBase].countTechnicians;
         showDiag(count,bases[nomBase].countWorks*10,100,300,menuBaseInfoDiag0[9],menuBaseInfoDiag1[9]);
-        i=countBuindBuild(7);
+        i=countBuildBuild(7);
         if(i==0)menuBaseInfoText[9].text=""+count+":"+bases[nomBase].countWorks*10;
         else menuBaseInfoText[9].text=""+count+":"+bases[nomBase].countWorks*10+" (+"+i*10+")";
 
@@ -158,32 +158,32 @@ public partial class TalbeVan : MonoBehaviour
         // The same head count is checked against living (4 each), dining (16 each) and shower (30
         // each) capacity.
         showDiag(count,bases[nomBase].countLivings*4,150,300,menuBaseInfoDiag0[3],menuBaseInfoDiag1[3]);
-        i=countBuindBuild(1);
+        i=countBuildBuild(1);
         if(i==0)menuBaseInfoText[3].text=""+count+":"+bases[nomBase].countLivings*4;
         else menuBaseInfoText[3].text=""+count+":"+bases[nomBase].countLivings*4+" (+"+i*4+")";
 
         showDiag(count,bases[nomBase].countDinings*16,150,300,menuBaseInfoDiag0[4],menuBaseInfoDiag1[4]);
-        i=countBuindBuild(2);
+        i=countBuildBuild(2);
         if(i==0)menuBaseInfoText[4].text=""+count+":"+bases[nomBase].countDinings*16;
         else menuBaseInfoText[4].text=""+count+":"+bases[nomBase].countDinings*16+" (+"+i*16+")";
 
         
         showDiag(count,bases[nomBase].countShowers*30,150,300,menuBaseInfoDiag0[6],menuBaseInfoDiag1[6]);
-        i=countBuindBuild(4);
+        i=countBuildBuild(4);
         if(i==0)menuBaseInfoText[6].text=""+count+":"+bases[nomBase].countShowers*30;
         else menuBaseInfoText[6].text=""+count+":"+bases[nomBase].countShowers*30+" (+"+i*30+")";
 
         
         count=countingWounded();
         showDiag(count,bases[nomBase].countHospitals*2,150,300,menuBaseInfoDiag0[5],menuBaseInfoDiag1[5]);
-        i=countBuindBuild(3);
+        i=countBuildBuild(3);
         if(i==0)menuBaseInfoText[5].text=""+count+":"+bases[nomBase].countHospitals*2;
         else menuBaseInfoText[5].text=""+count+":"+bases[nomBase].countHospitals*2+" (+"+i*2+")";
 
         // Empty arrays measure the store as it stands, with no trial additions.
         count=countingStore(new ushort[0], new ushort[0], nomBase);
         showDiag(count,bases[nomBase].countStores*64,256,300,menuBaseInfoDiag0[8],menuBaseInfoDiag1[8]);
-        i=countBuindBuild(6);
+        i=countBuildBuild(6);
         if(i==0)menuBaseInfoText[8].text=""+count+":"+bases[nomBase].countStores*64;
         else menuBaseInfoText[8].text=""+count+":"+bases[nomBase].countStores*64+" (+"+i*64+")";
 
@@ -208,7 +208,7 @@ public partial class TalbeVan : MonoBehaviour
     /// <summary>
     /// Counts buildings of the given type that are still under construction (ready&gt;0).
     /// </summary>
-    int countBuindBuild(int tip){
+    int countBuildBuild(int tip){
         int i;
         int count=0;
         for(i=0;i<bases[nomBase].countBuildings;i++){
