@@ -106,18 +106,18 @@ public partial class TalbeVan : MonoBehaviour
     void createMenuBaseInfo(){        
         menu.SetActive(true); 
         menuBaseInfo=GameObject.Find("MenuBaseInfo");
-        string[] nameOblects={ "TextSoldiers", "TextScientists", "TextTechnicians", "TextLiving", "TextDining", "TextHospital", "TextShowers","TextLaboratory","TextStores","TextWork","TextHelipad","TextBuildings","TextOtherObjects"};
+        string[] nameObjects={ "TextSoldiers", "TextScientists", "TextTechnicians", "TextLiving", "TextDining", "TextHospital", "TextShowers","TextLaboratory","TextStores","TextWork","TextHelipad","TextBuildings","TextOtherObjects"};
         GameObject m;
 
-        menuBaseInfoText=new Text[nameOblects.Length];
-        menuBaseInfoDiag0=new RawImage[nameOblects.Length];
-        menuBaseInfoDiag1=new RawImage[nameOblects.Length];
+        menuBaseInfoText=new Text[nameObjects.Length];
+        menuBaseInfoDiag0=new RawImage[nameObjects.Length];
+        menuBaseInfoDiag1=new RawImage[nameObjects.Length];
         
-        for(int mq=0;mq<nameOblects.Length;mq++){
-            m=GameObject.Find(nameOblects[mq]);
-           menuBaseInfoText[mq]=m.transform.Find("TextInfo").gameObject.GetComponent<Text>();
-           menuBaseInfoDiag0[mq]=m.transform.Find("Diag0").gameObject.GetComponent<RawImage>();
-           menuBaseInfoDiag1[mq]=menuBaseInfoDiag0[mq].transform.Find("Diag1").gameObject.GetComponent<RawImage>();
+        for(int i=0;i<nameObjects.Length;i++){
+            m=GameObject.Find(nameObjects[i]);
+           menuBaseInfoText[i]=m.transform.Find("TextInfo").gameObject.GetComponent<Text>();
+           menuBaseInfoDiag0[i]=m.transform.Find("Diag0").gameObject.GetComponent<RawImage>();
+           menuBaseInfoDiag1[i]=menuBaseInfoDiag0[i].transform.Find("Diag1").gameObject.GetComponent<RawImage>();
 
         }
         hiddenMenuBaseInfo();        

@@ -330,7 +330,7 @@ public partial class TalbeVan : MonoBehaviour
 	{
 		int i, j;
 		int nomerTrue;
-		int level;
+		int mark;
 
 		if (nomSoldier >= 0)
 		{
@@ -355,7 +355,7 @@ public partial class TalbeVan : MonoBehaviour
 			showDiag(rez, soldierBattle[nomSoldier].healthMax, 170, 250, menuInBattleDiag0[2], menuInBattleDiag1[2]);
 			menuInBattleText[2].text = "" + rez;
 			i = soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F;
-			level = (soldierBattle[nomSoldier].arm[0] >> 14) + 1;
+			mark = (soldierBattle[nomSoldier].arm[0] >> 14) + 1;
 			if ((soldierBattle[nomSoldier].shield & 0x3F) < BASE_ROBOT_1)
 			{
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[i];
@@ -367,7 +367,7 @@ public partial class TalbeVan : MonoBehaviour
 			}
 			if (i > 0)
 			{
-				menuInBattleArm.transform.Find("Text").gameObject.GetComponent<Text>().text = nameArm[i] + " m" + level;
+				menuInBattleArm.transform.Find("Text").gameObject.GetComponent<Text>().text = nameArm[i] + " m" + mark;
 				switch (i)
 				{
 					case 33:

@@ -11,7 +11,7 @@ public partial class TalbeVan : MonoBehaviour {
 		GameObject[] a1 = new GameObject[400];
 		GameObject[] a2 = new GameObject[403];
 		int n = 0, n1 = 0, n2 = 0;
-		Transform tBackBonus = null;
+		Transform tShadow = null;
 
 		// Once poleReady is set the field is not built again until dropPole clears it.
 		if (poleReady)
@@ -114,7 +114,7 @@ public partial class TalbeVan : MonoBehaviour {
 					// is not advanced, so the next a2 entry overwrites it.
 					if (np == 0) {
 						a2 [n2].GetComponent<MeshRenderer>().material.SetFloat ("_light", 0.24f);
-						tBackBonus = a2[n2].transform;
+						tShadow = a2[n2].transform;
 						n2++;
 					} else {
 						a2 [n2].GetComponent<MeshRenderer>().material.SetFloat ("_light", 0.0f);
@@ -133,7 +133,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a1 [n1].name = "" + (100 + i);
 					a1 [n1].transform.SetParent (pole.transform, false);
 					a1 [n1].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
-					tBackBonus = a1 [n1].transform.Find("ShadowAll");
+					tShadow = a1 [n1].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a1 [n1].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a1 [n1].transform.Find ("Tank").gameObject;
@@ -148,7 +148,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a2 [n2].name = "" + (100 + i);
 					a2 [n2].transform.SetParent (pole.transform, false);
 					a2 [n2].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
-					tBackBonus = a2[n2].transform.Find("ShadowAll");
+					tShadow = a2[n2].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a2[n2].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a2[n2].transform.Find ("Tank").gameObject;
@@ -175,7 +175,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a [n].transform.SetParent (pole.transform, false);
 					a [n].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
 					bases [nomBase].buildings2 [i].GO = a [n];
-					tBackBonus = a [n].transform.Find("ShadowAll");
+					tShadow = a [n].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a[n].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a[n].transform.Find ("Tank").gameObject;
@@ -187,7 +187,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a [n].name = "" + (100 + i);
 					a [n].transform.SetParent (pole.transform, false);
 					a [n].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
-					tBackBonus = a [n].transform.Find("ShadowAll");
+					tShadow = a [n].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a[n].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a[n].transform.Find ("Tank").gameObject;
@@ -197,9 +197,9 @@ public partial class TalbeVan : MonoBehaviour {
 				}
 				// Each object that has a ShadowAll child adds it to the shadow list once, and the
 				// variable is cleared so the next obstacle cannot add it again.
-				if (tBackBonus != null) {
-					GOShadow [kolGOShadow++] = tBackBonus.gameObject;
-					tBackBonus = null;
+				if (tShadow != null) {
+					GOShadow [kolGOShadow++] = tShadow.gameObject;
+					tShadow = null;
 				}
 			}
 

@@ -135,7 +135,7 @@ public partial class TalbeVan : MonoBehaviour {
 	void showMenuResearch(){
 		int i, j, g, k = 0;
 		long n;
-		bool flag = true;
+		bool noChange = true;
 		for(i = 0; i < bases[nomBase].countResearch; i++){
 			menuResearchItem[i].gameObject.SetActive(true);
 			// The low 6 bits of tip are the item kind and the bits above them are the model, shown
@@ -181,7 +181,7 @@ public partial class TalbeVan : MonoBehaviour {
 			// A nonzero dCount marks a pending change. It hides the New button and shows Confirm
 			// until the change is applied.
 			if(bases[nomBase].research[i].dCount != 0){
-				flag = false;
+				noChange = false;
 			}
 		}
 		// The screen has exactly four rows, so countResearch must not exceed 4, and the unused
@@ -194,8 +194,8 @@ public partial class TalbeVan : MonoBehaviour {
 		menuResearchTextResearchAll1.text = constString[107] + ": " + (bases[nomBase].countScientists - k);
 		menuResearchTextResearchAll2.text = constString[108] + ": " + k;
 		menuResearchTextResearchAll3.text = constString[109] + ": " + (bases[nomBase].countLaboratories*10 - k);
-		menuResearchNew.SetActive(bases[nomBase].countResearch < 4 & flag);
-		menuResearchConfirm.SetActive(!flag);
+		menuResearchNew.SetActive(bases[nomBase].countResearch < 4 & noChange);
+		menuResearchConfirm.SetActive(!noChange);
 		menuResearch.SetActive(true);
 		fonMenu.SetActive(true);
 		menu.SetActive(true);
@@ -227,7 +227,7 @@ public partial class TalbeVan : MonoBehaviour {
 		int i;
 		int j = 0;
 		long n;
-		bool flag = true;
+		bool noChange = true;
 		for(i = 0; i < bases[nomBase].countProduct; i++){
 			menuManufactureItem[i].gameObject.SetActive(true);
 			menuManufactureItem[i].text = countProduct[bases[nomBase].product[i].tip & 63] + "x " + nameArm[bases[nomBase].product[i].tip & 63] + " m" + (1 + (bases[nomBase].product[i].tip >> 6));
@@ -238,7 +238,7 @@ public partial class TalbeVan : MonoBehaviour {
 			manufactureProgress[i].text = "" + Math.Ceiling(n / 1800f);
 			j += bases[nomBase].product[i].count;
 			if(bases[nomBase].product[i].dCount != 0){
-				flag = false;
+				noChange = false;
 			}
 		}
 		for(; i < 4; i++){
@@ -248,8 +248,8 @@ public partial class TalbeVan : MonoBehaviour {
 		menuManufactureTextManufactureAll2.text = constString[111] + ": " + j;
 		// Workshop capacity is 10 per countWorks, minus the technicians already assigned.
 		menuManufactureTextManufactureAll3.text = constString[112] + ": " + (bases[nomBase].countWorks*10 - j);
-		menuManufactureNew.SetActive(bases[nomBase].countProduct < 4 & flag);
-		menuManufactureConfirm.SetActive(!flag);
+		menuManufactureNew.SetActive(bases[nomBase].countProduct < 4 & noChange);
+		menuManufactureConfirm.SetActive(!noChange);
 		menuManufacture.SetActive(true);
 		fonMenu.SetActive(true);
 		menu.SetActive(true);
