@@ -776,7 +776,8 @@ public partial class TalbeVan : MonoBehaviour
 		float steps = 1f;
 		// When max exceeds limit, the ratio is divided by 10 until it is at most 1, and steps
 		// records the same factor so the overlay uses that scale too. Example: max 300, limit 120
-		// gives 2.5, then 0.25 with steps 0.1; widthMax 250 makes the frame 63 + 2 = 65 wide.
+		// gives 2.5, then 0.25 with steps 0.1; widthMax 250 makes the frame 62 + 2 = 64 wide
+		// (Math.Round takes 62.5 to the even 62).
 		step = (float)max / limit;
 		while (step > 1f)
 		{

@@ -222,8 +222,8 @@ public partial class TalbeVan : MonoBehaviour {
 				// that case.
 				if (a1 [0] != null)
 					matA3 = a1 [0].GetComponent<MeshRenderer> ().material;
-				// a[0] is read after the merge; that is valid because combineObject removes only
-				// the renderer when fDestroy is false.
+				// a[0] is read after the merge; that still works because combineObject destroys
+				// its renderer, and Destroy takes effect only at the end of the frame.
 				matA4 = a [0].GetComponent<MeshRenderer> ().material;
 			}
 		} else { //Пещера
@@ -268,7 +268,7 @@ public partial class TalbeVan : MonoBehaviour {
 			// 65000 vertices, which keeps each combined mesh within the 16-bit index range of a
 			// default Mesh.
 			if (vertices + meshFilters [i].mesh.vertices.Length > 65000) {
-				// Only the start of the last flushed chunk is kept here; the tail after the loop
+				// Only the start of the chunk begun here is kept; the tail after the loop
 				// combines from this index to n, so the final chunk always gets its own object.
 				iOld1 = i;
 				GameObject targetGO = new GameObject ();
@@ -279,8 +279,8 @@ public partial class TalbeVan : MonoBehaviour {
 				MeshFilter filter = (MeshFilter)targetGO.GetComponent ("MeshFilter");
 
 				// Chunk size equals i - iOld, the number of meshes since the previous flush; it is
-				// never zero, because the check can only trip after at least one mesh has been
-				// added.
+				// zero only when the first mesh alone has more than 65000 vertices, since otherwise
+				// the check can only trip after at least one mesh has been added.
 				CombineInstance[] combine = new CombineInstance[i - iOld];
 				k = 0;
 				while (iOld < i) {

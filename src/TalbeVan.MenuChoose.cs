@@ -95,7 +95,7 @@ public partial class TalbeVan : MonoBehaviour
                     }
                 }
 
-                // Take from ground
+                // All soldiers
                 menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                 menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
                 menuChooseButtons[nomIndex].transform.Find("Text").gameObject.GetComponent<Text>().text = constString[93];
@@ -107,7 +107,7 @@ public partial class TalbeVan : MonoBehaviour
             case 2:// Choose arm for battle
                 menuChooseButtonBack2.SetActive(true);
 
-                // Minigun
+                // Weapon in hand
                 if (soldierBattle[nomSoldier].arm[0] != 0 && ((technology[(soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F) - 1] & (int)(Math.Pow(2, soldierBattle[nomSoldier].arm[0] >> 14))) != 0))
                 {
                     switch (soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F)
@@ -374,7 +374,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                 break;
 
-            case 4:// Change grenad in battle
+            case 4:// Take object in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 for (i = 0; i < countGround; i++)
@@ -887,7 +887,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 10:// Change granade in battle
+            case 10:// Choose medikit in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 for (i = 3; i < 12; i++)
@@ -905,7 +905,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 11:// Choose medikit in battle
+            case 11:// Choose medikit use in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 // Use medikit
@@ -925,7 +925,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 12:// Choose medikit in battle
+            case 12:// Choose patient for medikit in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 for (i = 0; i < countGround; i++)
@@ -961,7 +961,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 13:// Choose arm for set in battle
+            case 13:// Choose model of arm for production
                 menuChooseButtonBack1.SetActive(true);
 
                 l = 0x80;

@@ -163,9 +163,8 @@ public partial class TalbeVan : MonoBehaviour {
 			// n is the remaining time. It can be negative when ready has passed, and that case
 			// falls into the first band.
 			n = (long)bases[nomBase].research[i].ready - timeGame;
-			// The bands are 1800, 7200, 28800 and 115200, each four times the previous one except
-			// the first step. Each band picks a coarse progress text instead of showing an exact
-			// time.
+			// The bands are 1800, 7200, 28800 and 115200, each four times the previous one.
+			// Each band picks a coarse progress text instead of showing an exact time.
 			if(n < 1800){
 				researchProgress[i].text = constString[84];
 			}else if(n < 7200){
