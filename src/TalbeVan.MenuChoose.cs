@@ -919,7 +919,7 @@ public partial class TalbeVan : MonoBehaviour
                 // Take medikit
                 menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                 menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
-                menuChooseButtons[nomIndex].transform.Find("Text").gameObject.GetComponent<Text>().text = constString[159] + " ("+(soldierBattle[nomSoldier].arm[nomMediKit] & 0xFF)+"x+" +(((((soldierBattle[nomSoldier].arm[nomMediKit] >> 14)))+2)*5)+") [20]";
+                menuChooseButtons[nomIndex].transform.Find("Text").gameObject.GetComponent<Text>().text = constString[159] + " ("+(soldierBattle[nomSoldier].arm[nomMediKit] & 0xFF)+"x+" +(((soldierBattle[nomSoldier].arm[nomMediKit] >> 14) + 2) * 5)+") [20]";
                 menuChooseButtons[nomIndex].name = "1";
                 menuChooseButtons[nomIndex].SetActive(true);
 
