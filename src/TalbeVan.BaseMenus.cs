@@ -106,18 +106,18 @@ public partial class TalbeVan : MonoBehaviour
     void createMenuBaseInfo(){        
         menu.SetActive(true); 
         menuBaseInfo=GameObject.Find("MenuBaseInfo");
-        string[] nameOblects={ "TextSoldiers", "TextScientists", "TextTechnicians", "TextLiving", "TextDining", "TextHospital", "TextShowers","TextLaboratory","TextStores","TextWork","TextHelipad","TextBuildings","TextOtherObjects"};
+        string[] nameObjects={ "TextSoldiers", "TextScientists", "TextTechnicians", "TextLiving", "TextDining", "TextHospital", "TextShowers","TextLaboratory","TextStores","TextWork","TextHelipad","TextBuildings","TextOtherObjects"};
         GameObject m;
 
-        menuBaseInfoText=new Text[nameOblects.Length];
-        menuBaseInfoDiag0=new RawImage[nameOblects.Length];
-        menuBaseInfoDiag1=new RawImage[nameOblects.Length];
+        menuBaseInfoText=new Text[nameObjects.Length];
+        menuBaseInfoDiag0=new RawImage[nameObjects.Length];
+        menuBaseInfoDiag1=new RawImage[nameObjects.Length];
         
-        for(int mq=0;mq<nameOblects.Length;mq++){
-            m=GameObject.Find(nameOblects[mq]);
-           menuBaseInfoText[mq]=m.transform.Find("TextInfo").gameObject.GetComponent<Text>();
-           menuBaseInfoDiag0[mq]=m.transform.Find("Diag0").gameObject.GetComponent<RawImage>();
-           menuBaseInfoDiag1[mq]=menuBaseInfoDiag0[mq].transform.Find("Diag1").gameObject.GetComponent<RawImage>();
+        for(int i=0;i<nameObjects.Length;i++){
+            m=GameObject.Find(nameObjects[i]);
+           menuBaseInfoText[i]=m.transform.Find("TextInfo").gameObject.GetComponent<Text>();
+           menuBaseInfoDiag0[i]=m.transform.Find("Diag0").gameObject.GetComponent<RawImage>();
+           menuBaseInfoDiag1[i]=menuBaseInfoDiag0[i].transform.Find("Diag1").gameObject.GetComponent<RawImage>();
 
         }
         hiddenMenuBaseInfo();        
@@ -131,18 +131,18 @@ public partial class TalbeVan : MonoBehaviour
         // Counts soldiers on this base who are assigned to a helicopter (100 means none) and whose
         // shield low six bits are below 16. Entries at 16 or above are treated as vehicles
         // elsewhere in this file.
-        for(i=0; i<104;i++)
-        if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].nomerHelicopter!=100 && ((soldiers[i].shield&0x3f)<16))count++;
+        for(i=0; i<maxSoldiers;i++)
+        if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].nomerHelicopter!=100 && ((soldiers[i].shield&0x3f)<BASE_ROBOT_1))count++;
         showDiag(count,bases[nomBase].countSoldiers,20,300,menuBaseInfoDiag0[0],menuBaseInfoDiag1[0]);
         menuBaseInfoText[0].text=""+count+":"+bases[nomBase].countSoldiers;
         
         count=countingResearch();
         showDiag(count,bases[nomBase].countScientists,100,300,menuBaseInfoDiag0[1],menuBaseInfoDiag1[1]);
         // Capacity is 10 researchers per laboratory. The figure in brackets counts buildings of
-        // that type with ready>0, which countBuindBuild counts as not yet finished.
+        // that type with ready>0, which countBuildBuild counts as not yet finished.
         showDiag(count,bases[nomBase].countLaboratories*10,150,300,menuBaseInfoDiag0[7],menuBaseInfoDiag1[7]);
         menuBaseInfoText[1].text=""+count+":"+bases[nomBase].countScientists;
-        i=countBuindBuild(5);
+        i=countBuildBuild(5);
         if(i==0)menuBaseInfoText[7].text=""+count+":"+bases[nomBase].countLaboratories*10;
         else menuBaseInfoText[7].text=""+count+":"+bases[nomBase].countLaboratories*10+" (+"+i*10+")";
 
@@ -150,7 +150,7 @@ public partial class TalbeVan : MonoBehaviour
         showDiag(count,bases[nomBase].countTechnicians,100,300,menuBaseInfoDiag0[2],menuBaseInfoDiag1[2]);
         menuBaseInfoText[2].text=""+count+":"+bases[nomBase].countTechnicians;
         showDiag(count,bases[nomBase].countWorks*10,100,300,menuBaseInfoDiag0[9],menuBaseInfoDiag1[9]);
-        i=countBuindBuild(7);
+        i=countBuildBuild(7);
         if(i==0)menuBaseInfoText[9].text=""+count+":"+bases[nomBase].countWorks*10;
         else menuBaseInfoText[9].text=""+count+":"+bases[nomBase].countWorks*10+" (+"+i*10+")";
 
@@ -158,32 +158,32 @@ public partial class TalbeVan : MonoBehaviour
         // The same head count is checked against living (4 each), dining (16 each) and shower (30
         // each) capacity.
         showDiag(count,bases[nomBase].countLivings*4,150,300,menuBaseInfoDiag0[3],menuBaseInfoDiag1[3]);
-        i=countBuindBuild(1);
+        i=countBuildBuild(1);
         if(i==0)menuBaseInfoText[3].text=""+count+":"+bases[nomBase].countLivings*4;
         else menuBaseInfoText[3].text=""+count+":"+bases[nomBase].countLivings*4+" (+"+i*4+")";
 
         showDiag(count,bases[nomBase].countDinings*16,150,300,menuBaseInfoDiag0[4],menuBaseInfoDiag1[4]);
-        i=countBuindBuild(2);
+        i=countBuildBuild(2);
         if(i==0)menuBaseInfoText[4].text=""+count+":"+bases[nomBase].countDinings*16;
         else menuBaseInfoText[4].text=""+count+":"+bases[nomBase].countDinings*16+" (+"+i*16+")";
 
         
         showDiag(count,bases[nomBase].countShowers*30,150,300,menuBaseInfoDiag0[6],menuBaseInfoDiag1[6]);
-        i=countBuindBuild(4);
+        i=countBuildBuild(4);
         if(i==0)menuBaseInfoText[6].text=""+count+":"+bases[nomBase].countShowers*30;
         else menuBaseInfoText[6].text=""+count+":"+bases[nomBase].countShowers*30+" (+"+i*30+")";
 
         
         count=countingWounded();
         showDiag(count,bases[nomBase].countHospitals*2,150,300,menuBaseInfoDiag0[5],menuBaseInfoDiag1[5]);
-        i=countBuindBuild(3);
+        i=countBuildBuild(3);
         if(i==0)menuBaseInfoText[5].text=""+count+":"+bases[nomBase].countHospitals*2;
         else menuBaseInfoText[5].text=""+count+":"+bases[nomBase].countHospitals*2+" (+"+i*2+")";
 
         // Empty arrays measure the store as it stands, with no trial additions.
         count=countingStore(new ushort[0], new ushort[0], nomBase);
         showDiag(count,bases[nomBase].countStores*64,256,300,menuBaseInfoDiag0[8],menuBaseInfoDiag1[8]);
-        i=countBuindBuild(6);
+        i=countBuildBuild(6);
         if(i==0)menuBaseInfoText[8].text=""+count+":"+bases[nomBase].countStores*64;
         else menuBaseInfoText[8].text=""+count+":"+bases[nomBase].countStores*64+" (+"+i*64+")";
 
@@ -208,7 +208,7 @@ public partial class TalbeVan : MonoBehaviour
     /// <summary>
     /// Counts buildings of the given type that are still under construction (ready&gt;0).
     /// </summary>
-    int countBuindBuild(int tip){
+    int countBuildBuild(int tip){
         int i;
         int count=0;
         for(i=0;i<bases[nomBase].countBuildings;i++){
@@ -244,15 +244,15 @@ public partial class TalbeVan : MonoBehaviour
         fonMenu.SetActive (true);
         menu.SetActive (true);
         stateMenu = 7;
-        // 104 is the size of the soldiers array. The list may hold at most 26 rows, because
-        // hiddenMenuSoldiers clears only 26 slots.
-        for(int i=0;i<104;i++){
+        // maxSoldiers is the size of the soldiers array. The list may hold at most maxSoldierBase
+        // rows, because hiddenMenuSoldiers clears only that many slots.
+        for(int i=0;i<maxSoldiers;i++){
             if(soldiers[i].idBase==bases[nomBase].idBase){
                 // ready>0 marks a wounded soldier, who is shown with the wounded template. Healthy
                 // vehicle entries (shield 16 or more) get no row but still increase count.
                 if(soldiers[i].ready==0){
-                    if((soldiers[i].shield&0x3f)<16){
-                        menuSoldiersSoldiers[count] = (GameObject)(Instantiate(menuSoldiersSoldier, Vector3.zero, Quaternion.identity));
+                    if((soldiers[i].shield&0x3f)<BASE_ROBOT_1){
+                        menuSoldiersSoldiers[count] = Instantiate(menuSoldiersSoldier, Vector3.zero, Quaternion.identity);
                         menuSoldiersSoldiers[count].SetActive(true);   
                         menuSoldiersSoldiers[count].transform.SetParent(menuSoldiersContent.transform, false);
                         GameObject t1= menuSoldiersSoldiers[count].transform.Find("MenuSoldiersButtonName").gameObject;
@@ -269,7 +269,7 @@ public partial class TalbeVan : MonoBehaviour
                     
                 }else{
                     
-                    menuSoldiersSoldiers[count] = (GameObject)(Instantiate(menuSoldiersWounded, Vector3.zero, Quaternion.identity));
+                    menuSoldiersSoldiers[count] = Instantiate(menuSoldiersWounded, Vector3.zero, Quaternion.identity);
                     menuSoldiersSoldiers[count].SetActive(true);   
                     menuSoldiersSoldiers[count].transform.SetParent(menuSoldiersContent.transform, false);   
                     menuSoldiersSoldiers[count].GetComponent<Text> ().text=names[soldiers[i].idSoldier>>8]+" "+familes[soldiers[i].idSoldier&0xff];
@@ -284,7 +284,7 @@ public partial class TalbeVan : MonoBehaviour
     void hiddenMenuSoldiers(){   
         // Destroys the rows created by the show method, so showing the menu again does not
         // duplicate them.
-        for(int i=0; i<26;i++){
+        for(int i=0; i<maxSoldierBase;i++){
             if(menuSoldiersSoldiers[i]!=null){
                 Destroy(menuSoldiersSoldiers[i]);
                 menuSoldiersSoldiers[i]=null;
@@ -320,15 +320,15 @@ public partial class TalbeVan : MonoBehaviour
         menu.SetActive (true);
         stateMenu = 22;        
         menuHelicopterHeader.text=nameHelicopter[helicopters[nomBase].tip[nomHelicopter]>>14]+" "+(helicopters[nomBase].tip[nomHelicopter]&0x3fff);
-        for(i=0; i<104; i++){
+        for(i=0; i<maxSoldiers; i++){
             if(soldiers[i].idBase==bases[nomBase].idBase){
                 if(soldiers[i].ready==0){
-                    menuHelicopterSoldiers[count] = (GameObject)(Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity));
+                    menuHelicopterSoldiers[count] = Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);
                     // Entries with shield 16 or more are shown as vehicles, with mark
                     // (shield>>6)+1, and have no name button.
-                    if((soldiers[i].shield&0x3f)<16){
+                    if((soldiers[i].shield&0x3f)<BASE_ROBOT_1){
                         GameObject t1=menuHelicopterSoldiers[count].transform.Find("MenuHelicopterButtonName").gameObject;
                         t1.name=""+i;
                         menuHelicopterSoldiers[count].transform.Find("MenuHelicopterNameText").gameObject.SetActive(false);
@@ -349,7 +349,7 @@ public partial class TalbeVan : MonoBehaviour
                                         // c1 counts people and c2 counts vehicles already aboard
                                         // the selected helicopter.
                                         if(soldiers[i].nomerHelicopter==nomHelicopter){
-                                            if((soldiers[i].shield&0x3f)<16)c1++;
+                                            if((soldiers[i].shield&0x3f)<BASE_ROBOT_1)c1++;
                                             else c2++;
                                         }
                         
@@ -357,7 +357,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                  else{
                     
-                    menuHelicopterSoldiers[count] = (GameObject)(Instantiate(menuHelicopterWounded, Vector3.zero, Quaternion.identity));
+                    menuHelicopterSoldiers[count] = Instantiate(menuHelicopterWounded, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);   
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);   
                     menuHelicopterSoldiers[count].GetComponent<Text> ().text=names[soldiers[i].idSoldier>>8]+" "+familes[soldiers[i].idSoldier&0xff];
@@ -371,13 +371,13 @@ public partial class TalbeVan : MonoBehaviour
         // Only these equipment codes, taken from bits 8-13 of arm, are listed as store items that
         // can be loaded onto a helicopter.
         switch((bases[nomBase].store[j].arm>>8)&0x3f){
-        case 25:
-        case 26:
-        case 45:
-        case 46:
-        case 57:
-        case 58:
-        menuHelicopterSoldiers[count] = (GameObject)(Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity));
+        case BASE_TANK_0_TRACK:
+        case BASE_TANK_0_SIDE:
+        case BASE_TANK_2_TRACK:
+        case BASE_TANK_2_SIDE:
+        case BASE_TANK_4_TRACK:
+        case BASE_TANK_4_SIDE:
+        menuHelicopterSoldiers[count] = Instantiate(menuHelicopterSoldier, Vector3.zero, Quaternion.identity);
                     menuHelicopterSoldiers[count].SetActive(true);
                     menuHelicopterSoldiers[count].transform.SetParent(menuHelicopterContent.transform, false);
                         menuHelicopterSoldiers[count].transform.Find("MenuHelicopterNameText").gameObject.GetComponent<Text>().text=nameArm[(bases[nomBase].store[j].arm>>8)&0x3f]+" m"+((bases[nomBase].store[j].arm>>14)+1) +" (on store)";
@@ -452,7 +452,7 @@ public partial class TalbeVan : MonoBehaviour
         stateMenu = 16;
         buildObjectTriger=0;
         menuBuildButtonPut.GetComponent<RawImage>().color=Color.white;
-        buildObject = (GameObject)(Instantiate( proBuild[1,tipBuildObject], Vector3.zero, Quaternion.identity));
+        buildObject = Instantiate( proBuild[1,tipBuildObject], Vector3.zero, Quaternion.identity);
         // Types 9 to 14 start turned 45 degrees.
         if(tipBuildObject>=9 && tipBuildObject<=14) buildObject.transform.Rotate (0,45,0);
         buildObject.AddComponent<Rigidbody> ().isKinematic = true;
@@ -517,8 +517,7 @@ public partial class TalbeVan : MonoBehaviour
                     break;
                     
                     case 3:
-                    int count=countingWounded();
-                        if(count>2*(bases[nomBase].countHospitals-1)){
+                        if(countingWounded()>2*(bases[nomBase].countHospitals-1)){
                         showMessage(nameOblect[bases[nomBase].buildings[nom].tip]+"\r\n\r\n"+constString[81],0,0);
                             return;
                         }
@@ -595,7 +594,7 @@ public partial class TalbeVan : MonoBehaviour
     short countingWounded(){
         short count=0;
         int i;
-        for(i=0; i<104;i++) if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].ready>0 && ((soldiers[i].shield&0x3f)<16))count++;
+        for(i=0; i<maxSoldiers;i++) if(soldiers[i].idBase==bases[nomBase].idBase && soldiers[i].ready>0 && ((soldiers[i].shield&0x3f)<BASE_ROBOT_1))count++;
         return count;
     }   
     short countingResearch(){

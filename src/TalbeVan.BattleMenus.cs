@@ -94,7 +94,7 @@ public partial class TalbeVan : MonoBehaviour
 							// Entries are packed from index 0 in display order. hiddenMenuSoldier
 							// destroys them, so this screen must be hidden before it is shown
 							// again, or the old objects remain in menuSoldierContent.
-							armRawImage[nomerTrue] = (GameObject)Instantiate(proArmRawImage, Vector3.zero, Quaternion.identity);
+							armRawImage[nomerTrue] = Instantiate(proArmRawImage, Vector3.zero, Quaternion.identity);
 							armRawImage[nomerTrue].transform.SetParent(menuSoldierContent.transform, false);
 							armRawImage[nomerTrue].name = "" + bases[nomBase].store[i].arm;
 							armRawImage[nomerTrue].GetComponent<RawImage>().uvRect = uvArm[bases[nomBase].store[i].arm >> 8 & 0x3F];
@@ -259,7 +259,7 @@ public partial class TalbeVan : MonoBehaviour
 		menuSearch.SetActive(true);
 		// Bits 4 and 8 of state choose between the two headers. The back button is hidden while
 		// either bit is set.
-		if ((state & (4 + 8)) == 0){
+		if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0){
 			menuSearch.transform.Find("ButtonBack").gameObject.SetActive(true);
 			menuSearch.transform.Find("MenuSearchHeader").GetComponent<Text>().text = constString[91];
 		} else{
@@ -307,9 +307,9 @@ public partial class TalbeVan : MonoBehaviour
 		// the 26 soldierAlien slots. Names are the index and the label is the index plus 1.
 		menuInBattleEnemy[0] = GameObjectMom.transform.Find("0").gameObject;
 		menuInBattleEnemy[0].SetActive(false);
-		for (int i = 1; i < 26; i++)
+		for (int i = 1; i < maxSoldierBase; i++)
 		{
-			menuInBattleEnemy[i] = (GameObject)Instantiate(menuInBattleEnemy[0], Vector3.zero, Quaternion.identity);
+			menuInBattleEnemy[i] = Instantiate(menuInBattleEnemy[0], Vector3.zero, Quaternion.identity);
 			menuInBattleEnemy[i].transform.SetParent(GameObjectMom.transform, false);
 			menuInBattleEnemy[i].transform.Find("Text").gameObject.GetComponent<Text>().text = "" + (i + 1);
 			menuInBattleEnemy[i].name = "" + i;
@@ -330,7 +330,7 @@ public partial class TalbeVan : MonoBehaviour
 	{
 		int i, j;
 		int nomerTrue;
-		int level;
+		int mark;
 
 		if (nomSoldier >= 0)
 		{
@@ -340,7 +340,7 @@ public partial class TalbeVan : MonoBehaviour
 			// Shield types of 16 or more mark a unit that is not an infantry soldier. It is
 			// labelled by item name, mark and the low byte of its id, and its icon depends on the
 			// type.
-			if ((soldierBattle[nomSoldier].shield & 0x3F) < 16)
+			if ((soldierBattle[nomSoldier].shield & 0x3F) < BASE_ROBOT_1)
 			{
 				menuInBattleHeaderText.text = names[soldierBattle[nomSoldier].idSoldier >> 8] + " " + familes[soldierBattle[nomSoldier].idSoldier & 0x00FF];
 			}
@@ -355,19 +355,19 @@ public partial class TalbeVan : MonoBehaviour
 			showDiag(rez, soldierBattle[nomSoldier].healthMax, 170, 250, menuInBattleDiag0[2], menuInBattleDiag1[2]);
 			menuInBattleText[2].text = "" + rez;
 			i = soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F;
-			level = (soldierBattle[nomSoldier].arm[0] >> 14) + 1;
-			if ((soldierBattle[nomSoldier].shield & 0x3F) < 16)
+			mark = (soldierBattle[nomSoldier].arm[0] >> 14) + 1;
+			if ((soldierBattle[nomSoldier].shield & 0x3F) < BASE_ROBOT_1)
 			{
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[i];
 			}
-			else if ((soldierBattle[nomSoldier].shield & 0x3F) == 25 || (soldierBattle[nomSoldier].shield & 0x3F) == 45 || (soldierBattle[nomSoldier].shield & 0x3F) == 57){
+			else if ((soldierBattle[nomSoldier].shield & 0x3F) == BASE_TANK_0_TRACK || (soldierBattle[nomSoldier].shield & 0x3F) == BASE_TANK_2_TRACK || (soldierBattle[nomSoldier].shield & 0x3F) == BASE_TANK_4_TRACK){
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[7];
 			} else{
 				menuInBattleArm.GetComponent<RawImage>().uvRect = uvArm[9];
 			}
 			if (i > 0)
 			{
-				menuInBattleArm.transform.Find("Text").gameObject.GetComponent<Text>().text = nameArm[i] + " m" + level;
+				menuInBattleArm.transform.Find("Text").gameObject.GetComponent<Text>().text = nameArm[i] + " m" + mark;
 				switch (i)
 				{
 					case 33:
@@ -419,7 +419,7 @@ public partial class TalbeVan : MonoBehaviour
 		}
 		menuInBattleEnemyScroll.verticalNormalizedPosition = 1f;
 		nomerTrue = 0;
-		for (i = 0; i < 26; i++)
+		for (i = 0; i < maxSoldierBase; i++)
 		{
 			// The return button shows only when no battle unit has spent any time this turn and
 			// bits 8 and 64 of state are clear.
@@ -453,14 +453,14 @@ public partial class TalbeVan : MonoBehaviour
 			}
 		}
 
-		menuInBattleReturn.SetActive((nomerTrue == 0) && ((state & (8 + 64)) == 0) );
-		if (stepInBattle == 1 && (state & (4 + 8)) != 0){
+		menuInBattleReturn.SetActive((nomerTrue == 0) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) == 0) );
+		if (stepInBattle == 1 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0){
 			menuTimeText.transform.parent.gameObject.SetActive(true);
 		} else{
 			menuTimeText.transform.parent.gameObject.SetActive(false);
 		}
 		menuInBattle.SetActive(true);
-		stateMenu = 0;
+		stateMenu = MENU_CLOSE;
 
 		// While the tutorial is running, each showing moves it on one step, and some steps pop a
 		// hint. setHand then places the pointer for the new step.
@@ -776,7 +776,8 @@ public partial class TalbeVan : MonoBehaviour
 		float steps = 1f;
 		// When max exceeds limit, the ratio is divided by 10 until it is at most 1, and steps
 		// records the same factor so the overlay uses that scale too. Example: max 300, limit 120
-		// gives 2.5, then 0.25 with steps 0.1; widthMax 250 makes the frame 63 + 2 = 65 wide.
+		// gives 2.5, then 0.25 with steps 0.1; widthMax 250 makes the frame 62 + 2 = 64 wide
+		// (Math.Round takes 62.5 to the even 62).
 		step = (float)max / limit;
 		while (step > 1f)
 		{

@@ -33,9 +33,7 @@ public partial class TalbeVan : MonoBehaviour
 		vertices[2] = new Vector3(to.x + width * vec3.z, to.y, to.z + width * vec3.x);
 		vertices[3] = new Vector3(to.x - width * vec3.z, to.y, to.z - width * vec3.x);
 		
-		GameObject go = createGameObject2D("Ray", vertices, 0, uvRay, m1);
-		
-		return go;
+		return createGameObject2D("Ray", vertices, 0, uvRay, m1);
 	}
 	
 	private void createMenuResult()
@@ -306,7 +304,7 @@ public partial class TalbeVan : MonoBehaviour
 		port = 8301;
 		flagWaitConnect = true;
 		
-		if( state == 0)
+		if( state == PREPARE_DEPLOYMENT)
 		{
 			sendSocket(4, 0);
 		}
@@ -417,7 +415,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleFire()
 	{
-		if( (state & 12) != 0 && stepInBattle == 0)
+		if( (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			int i, j;
 			
@@ -429,7 +427,7 @@ public partial class TalbeVan : MonoBehaviour
 					int nom;
 					uint idBase = socketGet.getUInt();
 					uint idSoldier = socketGet.getUShort();
-					for(nom = 0; nom < 26; nom++)
+					for(nom = 0; nom < maxSoldierBase; nom++)
 					{
 						if(idBase == soldierBattle[nom].idBase && idSoldier == soldierBattle[nom].idSoldier)
 						{
@@ -461,9 +459,9 @@ public partial class TalbeVan : MonoBehaviour
 							break;
 						}
 					}
-					if(nom >= 26)
+					if(nom >= maxSoldierBase)
 					{
-						for(nom = 0; nom < 26; nom++)
+						for(nom = 0; nom < maxSoldierBase; nom++)
 						{
 							if(idBase == soldierAlien[nom].idBase && idSoldier == soldierAlien[nom].idSoldier)
 							{
@@ -516,7 +514,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleThrow()
 	{
-		if((state & 12) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			if(kolFire == 0)
 			{
@@ -529,14 +527,14 @@ public partial class TalbeVan : MonoBehaviour
 				pos.z += ground[countGround].posZ / 100.0f - groundGO[countGround].transform.Find("Center").gameObject.transform.position.z;
 				groundGO[countGround].transform.position = pos;
 			}
-			else if((stateMenu0 & 64) == 0)
+			else if((stateMenu0 & P_EXPLOSION) == 0)
 			{
 				Destroy(groundGO[countGround]);
 				countGround--;
 				
 				nomFlash = socketGet.getShort();
 				
-				bases[nomBase].buildings2[nomFlash].tip = 22;
+				bases[nomBase].buildings2[nomFlash].tip = AIRPLANE_MOBILE_2;
 				bases[nomBase].buildings2[nomFlash].GO.GetComponent<NavMeshObstacle>().enabled = false;
 				bases[nomBase].buildings2[nomFlash].GO.GetComponent<CapsuleCollider>().enabled = false;
 			}
@@ -581,7 +579,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleHack()
 	{
-		if((state & 12) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			nomDismantleObject = socketGet.getShort();
 			if(nomDismantleObject >= 0)
@@ -604,7 +602,7 @@ public partial class TalbeVan : MonoBehaviour
 					
 					bases[nomBase].buildings2[nomDismantleObject].tip += 4;
 					
-					GameObject pro = Instantiate(proBuild[0, bases[nomBase].buildings2[nomDismantleObject].tip], Vector3.zero, Quaternion.identity) as GameObject;
+					GameObject pro = Instantiate(proBuild[0, bases[nomBase].buildings2[nomDismantleObject].tip], Vector3.zero, Quaternion.identity);
 					pro.name = "" + (nomDismantleObject + 100);
 					pro.transform.SetParent(pole.transform, false);
 					pro.transform.position = new Vector3(bases[nomBase].buildings2[nomDismantleObject].posX / 100.0f, 0, bases[nomBase].buildings2[nomDismantleObject].posZ / 100.0f);
@@ -633,7 +631,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleShocker()
 	{
-		if((state & 12) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			int i, j;
 			
@@ -642,7 +640,7 @@ public partial class TalbeVan : MonoBehaviour
 				if(nomDismantleObject < 1050)
 				{
 					soldierBattle[nomDismantleObject - 1000].timeFlash = 1.0f;
-					if((soldierBattle[nomDismantleObject - 1000].shield & 63) < 16)
+					if((soldierBattle[nomDismantleObject - 1000].shield & 63) < BASE_ROBOT_1)
 					{
 						soldierBattle[nomDismantleObject - 1000].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 					}
@@ -656,7 +654,7 @@ public partial class TalbeVan : MonoBehaviour
 				else if(nomDismantleObject >= 1100)
 				{
 					soldierAlien[nomDismantleObject - 1100].timeFlash = 1.0f;
-					if((soldierAlien[nomDismantleObject - 1100].shield & 63) < 16)
+					if((soldierAlien[nomDismantleObject - 1100].shield & 63) < BASE_ROBOT_1)
 					{
 						soldierAlien[nomDismantleObject - 1100].GO.transform.Find("Body").gameObject.GetComponent<SkinnedMeshRenderer>().material = matFlash2;
 					}
@@ -674,7 +672,7 @@ public partial class TalbeVan : MonoBehaviour
 					soldierNeutral[nomDismantleObject - 1050].groundFlash = Instantiate(proGroundFlash, new Vector3(soldierNeutral[nomDismantleObject - 1050].GO.transform.position.x, 0.05f, soldierNeutral[nomDismantleObject - 1050].GO.transform.position.z), Quaternion.identity);
 					soldierNeutral[nomDismantleObject - 1050].groundFlash.SetActive(true);
 				}
-				stateMenu0 |= 128;
+				stateMenu0 |= P_FLASH;
 				audio1.PlayOneShot(clip[0], 3.0f * xVolume[0] * volume / 10.0f);
 			}
 			
@@ -686,7 +684,7 @@ public partial class TalbeVan : MonoBehaviour
 					int nom;
 					uint idBase = socketGet.getUInt();
 					uint idSoldier = socketGet.getUShort();
-					for(nom = 0; nom < 26; nom++)
+					for(nom = 0; nom < maxSoldierBase; nom++)
 					{
 						if(idBase == soldierBattle[nom].idBase && idSoldier == soldierBattle[nom].idSoldier)
 						{
@@ -716,9 +714,9 @@ public partial class TalbeVan : MonoBehaviour
 							break;
 						}
 					}
-					if(nom >= 26)
+					if(nom >= maxSoldierBase)
 					{
-						for(nom = 0; nom < 26; nom++)
+						for(nom = 0; nom < maxSoldierBase; nom++)
 						{
 							if(idBase == soldierAlien[nom].idBase && idSoldier == soldierAlien[nom].idSoldier)
 							{

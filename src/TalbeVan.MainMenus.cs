@@ -11,7 +11,7 @@ public partial class TalbeVan : MonoBehaviour {
 		GameObject[] a1 = new GameObject[400];
 		GameObject[] a2 = new GameObject[403];
 		int n = 0, n1 = 0, n2 = 0;
-		Transform tBackBonus = null;
+		Transform tShadow = null;
 
 		// Once poleReady is set the field is not built again until dropPole clears it.
 		if (poleReady)
@@ -114,7 +114,7 @@ public partial class TalbeVan : MonoBehaviour {
 					// is not advanced, so the next a2 entry overwrites it.
 					if (np == 0) {
 						a2 [n2].GetComponent<MeshRenderer>().material.SetFloat ("_light", 0.24f);
-						tBackBonus = a2[n2].transform;
+						tShadow = a2[n2].transform;
 						n2++;
 					} else {
 						a2 [n2].GetComponent<MeshRenderer>().material.SetFloat ("_light", 0.0f);
@@ -133,7 +133,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a1 [n1].name = "" + (100 + i);
 					a1 [n1].transform.SetParent (pole.transform, false);
 					a1 [n1].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
-					tBackBonus = a1 [n1].transform.Find("ShadowAll");
+					tShadow = a1 [n1].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a1 [n1].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a1 [n1].transform.Find ("Tank").gameObject;
@@ -148,7 +148,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a2 [n2].name = "" + (100 + i);
 					a2 [n2].transform.SetParent (pole.transform, false);
 					a2 [n2].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
-					tBackBonus = a2[n2].transform.Find("ShadowAll");
+					tShadow = a2[n2].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a2[n2].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a2[n2].transform.Find ("Tank").gameObject;
@@ -175,7 +175,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a [n].transform.SetParent (pole.transform, false);
 					a [n].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
 					bases [nomBase].buildings2 [i].GO = a [n];
-					tBackBonus = a [n].transform.Find("ShadowAll");
+					tShadow = a [n].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a[n].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a[n].transform.Find ("Tank").gameObject;
@@ -187,7 +187,7 @@ public partial class TalbeVan : MonoBehaviour {
 					a [n].name = "" + (100 + i);
 					a [n].transform.SetParent (pole.transform, false);
 					a [n].transform.position = new Vector3 (bases [nomBase].buildings2 [i].posX / 100.0f, 0, bases [nomBase].buildings2 [i].posZ / 100.0f);
-					tBackBonus = a [n].transform.Find("ShadowAll");
+					tShadow = a [n].transform.Find("ShadowAll");
 					if (np == 0) { //Только на первой сцене
 						bases [nomBase].buildings2 [i].obstacleAll = a[n].transform.Find ("All").gameObject;
 						bases [nomBase].buildings2 [i].obstacleTank = a[n].transform.Find ("Tank").gameObject;
@@ -197,9 +197,9 @@ public partial class TalbeVan : MonoBehaviour {
 				}
 				// Each object that has a ShadowAll child adds it to the shadow list once, and the
 				// variable is cleared so the next obstacle cannot add it again.
-				if (tBackBonus != null) {
-					GOShadow [kolGOShadow++] = tBackBonus.gameObject;
-					tBackBonus = null;
+				if (tShadow != null) {
+					GOShadow [kolGOShadow++] = tShadow.gameObject;
+					tShadow = null;
 				}
 			}
 
@@ -222,8 +222,8 @@ public partial class TalbeVan : MonoBehaviour {
 				// that case.
 				if (a1 [0] != null)
 					matA3 = a1 [0].GetComponent<MeshRenderer> ().material;
-				// a[0] is read after the merge; that is valid because combineObject removes only
-				// the renderer when fDestroy is false.
+				// a[0] is read after the merge; that still works because combineObject destroys
+				// its renderer, and Destroy takes effect only at the end of the frame.
 				matA4 = a [0].GetComponent<MeshRenderer> ().material;
 			}
 		} else { //Пещера
@@ -268,7 +268,7 @@ public partial class TalbeVan : MonoBehaviour {
 			// 65000 vertices, which keeps each combined mesh within the 16-bit index range of a
 			// default Mesh.
 			if (vertices + meshFilters [i].mesh.vertices.Length > 65000) {
-				// Only the start of the last flushed chunk is kept here; the tail after the loop
+				// Only the start of the chunk begun here is kept; the tail after the loop
 				// combines from this index to n, so the final chunk always gets its own object.
 				iOld1 = i;
 				GameObject targetGO = new GameObject ();
@@ -279,8 +279,8 @@ public partial class TalbeVan : MonoBehaviour {
 				MeshFilter filter = (MeshFilter)targetGO.GetComponent ("MeshFilter");
 
 				// Chunk size equals i - iOld, the number of meshes since the previous flush; it is
-				// never zero, because the check can only trip after at least one mesh has been
-				// added.
+				// zero only when the first mesh alone has more than 65000 vertices, since otherwise
+				// the check can only trip after at least one mesh has been added.
 				CombineInstance[] combine = new CombineInstance[i - iOld];
 				k = 0;
 				while (iOld < i) {
@@ -496,7 +496,7 @@ public partial class TalbeVan : MonoBehaviour {
 		menu.SetActive (true);
 		stateMenu = 1;
 		if(timeGame > 0)
-			menuMainTimeText.text = strTime ((uint)timeGame/75);
+			menuMainTimeText.text = strTime (timeGame/75);
 	}
 	//************************
 	void hiddenMenuMain()
@@ -572,16 +572,16 @@ public partial class TalbeVan : MonoBehaviour {
 						// The icon is 32 px wide and 16 px from the tile centre at 192, and
 						// positions scale by 3.84 / 180; for example posX 9000 moves the icon left
 						// by 192 px, to the tile edge.
-						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)((float)bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)((float)bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels ((bases [n].buildings [n1].tip&0x7F) * 32, 0, 32, 32));
+						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)(bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)(bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels ((bases [n].buildings [n1].tip&0x7F) * 32, 0, 32, 32));
 					} else { //Развалины
 						// Ruins use a fixed icon; a live building picks a column from its 7-bit
 						// kind, 32 px each.
-						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)((float)bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)((float)bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels (320, 0, 32, 32));
+						mapTexture.SetPixels (384 * (n % 2) + (192-16) - (int)(bases [n].buildings [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-16) - (int)(bases [n].buildings [n1].posZ * 3.84f / 180.0f), 32, 32, mapTextureFrom.GetPixels (320, 0, 32, 32));
 					}
 				}
 				for (int n1 = 0; n1 < bases [n].countBuildings2; n1++) {
 					if (bases [n].buildings2 [n1].tip == 8) { //Блок
-						mapTexture.SetPixels (384 * (n % 2) + (192-32) - (int)((float)bases [n].buildings2 [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-32) - (int)((float)bases [n].buildings2 [n1].posZ * 3.84f / 180.0f), 64, 64, mapTextureFrom.GetPixels (256, 0, 64, 64));
+						mapTexture.SetPixels (384 * (n % 2) + (192-32) - (int)(bases [n].buildings2 [n1].posX * 3.84f / 180.0f), 384 * (n / 2) + (192-32) - (int)(bases [n].buildings2 [n1].posZ * 3.84f / 180.0f), 64, 64, mapTextureFrom.GetPixels (256, 0, 64, 64));
 					}
 				}
 				hiddenBasesIcon [n].SetActive (bases [n].fHidden != 0);

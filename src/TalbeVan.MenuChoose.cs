@@ -10,7 +10,6 @@ using UnityEngine.Advertisements;
 
 public partial class TalbeVan : MonoBehaviour
 {
-// Content of TalbeVan class begins here
 
     private void showMenuChoose()
     {
@@ -77,11 +76,11 @@ public partial class TalbeVan : MonoBehaviour
                         int count1 = 0;
                         int count2 = 0;
 
-                        for (j = 0; j < 104; j++)
+                        for (j = 0; j < maxSoldiers; j++)
                         {
                             if (soldiers[j].idBase == bases[k].idBase && soldiers[j].nomerHelicopter == i)
                             {
-                                if ((soldiers[j].shield & 0x3F) < 16) count1++;
+                                if ((soldiers[j].shield & 0x3F) < BASE_ROBOT_1) count1++;
                                 else count2++;
                             }
                         }
@@ -96,7 +95,7 @@ public partial class TalbeVan : MonoBehaviour
                     }
                 }
 
-                // Take from ground
+                // All soldiers
                 menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                 menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
                 menuChooseButtons[nomIndex].transform.Find("Text").gameObject.GetComponent<Text>().text = constString[93];
@@ -108,7 +107,7 @@ public partial class TalbeVan : MonoBehaviour
             case 2:// Choose arm for battle
                 menuChooseButtonBack2.SetActive(true);
 
-                // Minigun
+                // Weapon in hand
                 if (soldierBattle[nomSoldier].arm[0] != 0 && ((technology[(soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F) - 1] & (int)(Math.Pow(2, soldierBattle[nomSoldier].arm[0] >> 14))) != 0))
                 {
                     switch (soldierBattle[nomSoldier].arm[0] >> 8 & 0x3F)
@@ -375,7 +374,7 @@ public partial class TalbeVan : MonoBehaviour
                 }
                 break;
 
-            case 4:// Change grenad in battle
+            case 4:// Take object in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 for (i = 0; i < countGround; i++)
@@ -461,10 +460,10 @@ public partial class TalbeVan : MonoBehaviour
                         case 31:// mininuke
                             menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                             menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
-                            if ((((ground[i].arm & 0xFF) < 128) && ((state & 0x48) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & 0x48) == 0)))
+                            if ((((ground[i].arm & 0xFF) < 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) == 0)))
                             {
 
-                                for (j = 0; j < 26; j++)
+                                for (j = 0; j < maxSoldierBase; j++)
                                 {
                                     if ((soldierBattle[j].idSoldier & 0xFF) == (ground[i].arm & 0x7F))
                                     {
@@ -506,11 +505,11 @@ public partial class TalbeVan : MonoBehaviour
                                 int count1 = 0;
                                 int count2 = 0;
 
-                                for (j = 0; j < 104; j++)
+                                for (j = 0; j < maxSoldiers; j++)
                                 {
                                     if (soldiers[j].idBase == bases[k].idBase && soldiers[j].nomerHelicopter == i)
                                     {
-                                        if ((soldiers[j].shield & 0x3F) < 16) count1++;
+                                        if ((soldiers[j].shield & 0x3F) < BASE_ROBOT_1) count1++;
                                         else count2++;
                                     }
                                 }
@@ -840,7 +839,7 @@ public partial class TalbeVan : MonoBehaviour
                 {
                     if (technology[i - 1] != 0)
                     {
-                        if (countProduct[i] > 1 || (i == 25 && (technology[26] != 0 && technology[27] != 0)) || (i == 26 && (technology[28] != 0 && technology[29] != 0)) || (i == 45 && (technology[46] != 0 && technology[47] != 0)) || (i == 46 && (technology[48] != 0 && technology[49] != 0)) || (i == 57 && (technology[58] != 0 && technology[59] != 0)) || (i == 58 && (technology[60] != 0 && technology[61] != 0)))
+                        if (countProduct[i] > 1 || (i == BASE_TANK_0_TRACK && (technology[26] != 0 && technology[27] != 0)) || (i == BASE_TANK_0_SIDE && (technology[28] != 0 && technology[29] != 0)) || (i == BASE_TANK_2_TRACK && (technology[46] != 0 && technology[47] != 0)) || (i == BASE_TANK_2_SIDE && (technology[48] != 0 && technology[49] != 0)) || (i == BASE_TANK_4_TRACK && (technology[58] != 0 && technology[59] != 0)) || (i == BASE_TANK_4_SIDE && (technology[60] != 0 && technology[61] != 0)))
                         {
                             menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                             menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
@@ -888,7 +887,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 10:// Change granade in battle
+            case 10:// Choose medikit in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 for (i = 3; i < 12; i++)
@@ -906,7 +905,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 11:// Choose medikit in battle
+            case 11:// Choose medikit use in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 // Use medikit
@@ -920,13 +919,13 @@ public partial class TalbeVan : MonoBehaviour
                 // Take medikit
                 menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                 menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
-                menuChooseButtons[nomIndex].transform.Find("Text").gameObject.GetComponent<Text>().text = constString[159] + " ("+(soldierBattle[nomSoldier].arm[nomMediKit] & 0xFF)+"x+" +(((((soldierBattle[nomSoldier].arm[nomMediKit] >> 14)))+2)*5)+") [20]";
+                menuChooseButtons[nomIndex].transform.Find("Text").gameObject.GetComponent<Text>().text = constString[159] + " ("+(soldierBattle[nomSoldier].arm[nomMediKit] & 0xFF)+"x+" +(((soldierBattle[nomSoldier].arm[nomMediKit] >> 14) + 2) * 5)+") [20]";
                 menuChooseButtons[nomIndex].name = "1";
                 menuChooseButtons[nomIndex].SetActive(true);
 
                 break;
 
-            case 12:// Choose medikit in battle
+            case 12:// Choose patient for medikit in battle
                 menuChooseButtonBack2.SetActive(true);
 
                 for (i = 0; i < countGround; i++)
@@ -940,9 +939,9 @@ public partial class TalbeVan : MonoBehaviour
 
                     menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                     menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
-                    if ((((ground[i].arm & 0xFF) < 128) && ((state & 0x48) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & 0x48) == 0)))
+                    if ((((ground[i].arm & 0xFF) < 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) == 0)))
                     {
-                        for (j = 0; j < 26; j++)
+                        for (j = 0; j < maxSoldierBase; j++)
                         {
                             if ((soldierBattle[j].idSoldier & 0xFF) == (ground[i].arm & 0x7F))
                             {
@@ -962,7 +961,7 @@ public partial class TalbeVan : MonoBehaviour
 
                 break;
 
-            case 13:// Choose arm for set in battle
+            case 13:// Choose model of arm for production
                 menuChooseButtonBack1.SetActive(true);
 
                 l = 0x80;
@@ -973,7 +972,7 @@ public partial class TalbeVan : MonoBehaviour
 
                     if ((technology[i - 1] & l) != 0)
                     {
-                        if (countProduct[i] > 1 || (i == 25 && ((technology[26] & l) != 0 && (technology[27] & l) != 0)) || (i == 26 && ((technology[28] & l) != 0 && (technology[29] & l) != 0)) || (i == 45 && ((technology[46] & l) != 0 && (technology[47] & l) != 0)) || (i == 46 && ((technology[48] & l) != 0 && (technology[49] & l) != 0)) || (i == 57 && ((technology[58] & l) != 0 && (technology[59] & l) != 0)) || (i == 58 && ((technology[60] & l) != 0 && (technology[61] & l) != 0)))
+                        if (countProduct[i] > 1 || (i == BASE_TANK_0_TRACK && ((technology[26] & l) != 0 && (technology[27] & l) != 0)) || (i == BASE_TANK_0_SIDE && ((technology[28] & l) != 0 && (technology[29] & l) != 0)) || (i == BASE_TANK_2_TRACK && ((technology[46] & l) != 0 && (technology[47] & l) != 0)) || (i == BASE_TANK_2_SIDE && ((technology[48] & l) != 0 && (technology[49] & l) != 0)) || (i == BASE_TANK_4_TRACK && ((technology[58] & l) != 0 && (technology[59] & l) != 0)) || (i == BASE_TANK_4_SIDE && ((technology[60] & l) != 0 && (technology[61] & l) != 0)))
                         {
                             menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                             menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
@@ -1114,5 +1113,4 @@ public partial class TalbeVan : MonoBehaviour
         menuChooseScroll.verticalNormalizedPosition = 1;
         menuChoose.SetActive(true);
     }
-// Content of TalbeVan class ends here
 }

@@ -10,86 +10,86 @@ public partial class TalbeVan : MonoBehaviour {
 		// unit gives ceil(2.5) = 3.
 		switch(arm >> 8 & 63){
 			case 1:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 2:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			case 3:
-				return (ushort)Math.Ceiling((double)(count / 40f));
+				return (ushort)Math.Ceiling(count / 40f);
 			case 4:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			case 5:
-				return (ushort)Math.Ceiling((double)(count / 40f));
+				return (ushort)Math.Ceiling(count / 40f);
 			case 6:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			case 7:
 			case 39:
-				return (ushort)Math.Ceiling((double)(count / 20f));
+				return (ushort)Math.Ceiling(count / 20f);
 			case 8:
 			case 40:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 9:
 			case 41:
-				return (ushort)Math.Ceiling((double)(count / 9f));
+				return (ushort)Math.Ceiling(count / 9f);
 			case 10:
 			case 42:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 11:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 12:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 13:
-				return (ushort)Math.Ceiling((double)(count / 10f));
+				return (ushort)Math.Ceiling(count / 10f);
 			case 14:
-				return (ushort)Math.Ceiling((double)(count / 5f));
+				return (ushort)Math.Ceiling(count / 5f);
 			case 15:
 			case 43:
-				return (ushort)Math.Ceiling((double)(count / 7f));
+				return (ushort)Math.Ceiling(count / 7f);
 			case 16:
 			case 44:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 17:
 			case 33:
 			case 51:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			case 18:
 			case 34:
 			case 52:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 19:
 			case 35:
 			case 53:
-				return (ushort)Math.Ceiling((double)(count / 20f));
+				return (ushort)Math.Ceiling(count / 20f);
 			case 20:
 			case 36:
 			case 54:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 21:
 			case 37:
 			case 55:
-				return (ushort)Math.Ceiling((double)(count / 20f));
+				return (ushort)Math.Ceiling(count / 20f);
 			case 22:
 			case 38:
 			case 56:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 23:
-				return (ushort)Math.Ceiling((double)(count / 100f));
+				return (ushort)Math.Ceiling(count / 100f);
 			case 24:
-				return (ushort)Math.Ceiling((double)(count / 50f));
+				return (ushort)Math.Ceiling(count / 50f);
 			// These kinds take four units per item instead of sharing units, so 3 items occupy 12.
-			case 25:
-			case 45:
-			case 57:
-				return (ushort)Math.Ceiling((double)(count * 4f));
-			case 26:
-			case 46:
-			case 58:
-				return (ushort)Math.Ceiling((double)(count * 4f));
+			case BASE_TANK_0_TRACK:
+			case BASE_TANK_2_TRACK:
+			case BASE_TANK_4_TRACK:
+				return (ushort)Math.Ceiling(count * 4f);
+			case BASE_TANK_0_SIDE:
+			case BASE_TANK_2_SIDE:
+			case BASE_TANK_4_SIDE:
+				return (ushort)Math.Ceiling(count * 4f);
 			// Kind 31 takes one unit per item.
 			case 31:
 				return count;
 			case 32:
 			case 63:
-				return (ushort)Math.Ceiling((double)(count / 200f));
+				return (ushort)Math.Ceiling(count / 200f);
 			// Unlisted kinds occupy no store space.
 			default:
 				return 0;
@@ -119,7 +119,6 @@ public partial class TalbeVan : MonoBehaviour {
 		// objects; the method then hides everything again once the references are cached.
 		menu.SetActive(true);
 		menuResearch = GameObject.Find("MenuResearch");
-		Text text1 = GameObject.Find("TextResearchAll1").GetComponent<Text>();
 		menuResearchTextResearchAll1 = GameObject.Find("TextResearchAll1").GetComponent<Text>();
 		menuResearchTextResearchAll2 = GameObject.Find("TextResearchAll2").GetComponent<Text>();
 		menuResearchTextResearchAll3 = GameObject.Find("TextResearchAll3").GetComponent<Text>();
@@ -136,7 +135,7 @@ public partial class TalbeVan : MonoBehaviour {
 	void showMenuResearch(){
 		int i, j, g, k = 0;
 		long n;
-		bool flag = true;
+		bool noChange = true;
 		for(i = 0; i < bases[nomBase].countResearch; i++){
 			menuResearchItem[i].gameObject.SetActive(true);
 			// The low 6 bits of tip are the item kind and the bits above them are the model, shown
@@ -163,10 +162,9 @@ public partial class TalbeVan : MonoBehaviour {
 			researchCount[i].text = "" + bases[nomBase].research[i].count;
 			// n is the remaining time. It can be negative when ready has passed, and that case
 			// falls into the first band.
-			n = (long)bases[nomBase].research[i].ready - (long)timeGame;
-			// The bands are 1800, 7200, 28800 and 115200, each four times the previous one except
-			// the first step. Each band picks a coarse progress text instead of showing an exact
-			// time.
+			n = (long)bases[nomBase].research[i].ready - timeGame;
+			// The bands are 1800, 7200, 28800 and 115200, each four times the previous one.
+			// Each band picks a coarse progress text instead of showing an exact time.
 			if(n < 1800){
 				researchProgress[i].text = constString[84];
 			}else if(n < 7200){
@@ -182,7 +180,7 @@ public partial class TalbeVan : MonoBehaviour {
 			// A nonzero dCount marks a pending change. It hides the New button and shows Confirm
 			// until the change is applied.
 			if(bases[nomBase].research[i].dCount != 0){
-				flag = false;
+				noChange = false;
 			}
 		}
 		// The screen has exactly four rows, so countResearch must not exceed 4, and the unused
@@ -195,8 +193,8 @@ public partial class TalbeVan : MonoBehaviour {
 		menuResearchTextResearchAll1.text = constString[107] + ": " + (bases[nomBase].countScientists - k);
 		menuResearchTextResearchAll2.text = constString[108] + ": " + k;
 		menuResearchTextResearchAll3.text = constString[109] + ": " + (bases[nomBase].countLaboratories*10 - k);
-		menuResearchNew.SetActive(bases[nomBase].countResearch < 4 & flag);
-		menuResearchConfirm.SetActive(!flag);
+		menuResearchNew.SetActive(bases[nomBase].countResearch < 4 & noChange);
+		menuResearchConfirm.SetActive(!noChange);
 		menuResearch.SetActive(true);
 		fonMenu.SetActive(true);
 		menu.SetActive(true);
@@ -228,18 +226,18 @@ public partial class TalbeVan : MonoBehaviour {
 		int i;
 		int j = 0;
 		long n;
-		bool flag = true;
+		bool noChange = true;
 		for(i = 0; i < bases[nomBase].countProduct; i++){
 			menuManufactureItem[i].gameObject.SetActive(true);
 			menuManufactureItem[i].text = countProduct[bases[nomBase].product[i].tip & 63] + "x " + nameArm[bases[nomBase].product[i].tip & 63] + " m" + (1 + (bases[nomBase].product[i].tip >> 6));
 			manufactureCount[i].text = "" + bases[nomBase].product[i].count;
-			n = (long)bases[nomBase].product[i].ready - (long)timeGame;
+			n = (long)bases[nomBase].product[i].ready - timeGame;
 			// The remaining time is shown in whole 1800-unit steps, rounded up. For example, n =
 			// 4000 shows 3. A finished item shows 0 or less.
-			manufactureProgress[i].text = "" + Math.Ceiling((double)(n / 1800f));
+			manufactureProgress[i].text = "" + Math.Ceiling(n / 1800f);
 			j += bases[nomBase].product[i].count;
 			if(bases[nomBase].product[i].dCount != 0){
-				flag = false;
+				noChange = false;
 			}
 		}
 		for(; i < 4; i++){
@@ -249,8 +247,8 @@ public partial class TalbeVan : MonoBehaviour {
 		menuManufactureTextManufactureAll2.text = constString[111] + ": " + j;
 		// Workshop capacity is 10 per countWorks, minus the technicians already assigned.
 		menuManufactureTextManufactureAll3.text = constString[112] + ": " + (bases[nomBase].countWorks*10 - j);
-		menuManufactureNew.SetActive(bases[nomBase].countProduct < 4 & flag);
-		menuManufactureConfirm.SetActive(!flag);
+		menuManufactureNew.SetActive(bases[nomBase].countProduct < 4 & noChange);
+		menuManufactureConfirm.SetActive(!noChange);
 		menuManufacture.SetActive(true);
 		fonMenu.SetActive(true);
 		menu.SetActive(true);
@@ -368,7 +366,7 @@ public partial class TalbeVan : MonoBehaviour {
 		for(i = 0; i < 89; i++){
 			sellCountSell[i] = 0;
 		}
-		for(i = 0; i < 104; i++){
+		for(i = 0; i < maxSoldiers; i++){
 			// The rows are named by id ranges that the handlers decode. A soldier id is below
 			// 65536, 65536 means scientists, 131072 means technicians, 196608 plus the slot means
 			// a helicopter, and 262144 plus the index means a store entry.
@@ -376,10 +374,10 @@ public partial class TalbeVan : MonoBehaviour {
 				continue;
 			}
 			// Soldiers whose low 6 shield bits are 16 or more are left out of the list.
-			if((soldiers[i].shield & 63) >= 16){
+			if((soldiers[i].shield & 63) >= BASE_ROBOT_1){
 				continue;
 			}
-			showMenuSellStr(((int)soldiers[i].idSoldier).ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, 0);
+			showMenuSellStr(soldiers[i].idSoldier.ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, 0);
 			j++;
 		}
 		k = 0;
@@ -472,11 +470,11 @@ public partial class TalbeVan : MonoBehaviour {
 		for(i = 0; i < 89; i++){
 			transferCountTransfer[i] = 0;
 		}
-		for(i = 0; i < 104; i++){
+		for(i = 0; i < maxSoldiers; i++){
 			if(soldiers[i].idBase != bases[nomBase].idBase){
 				continue;
 			}
-			if((soldiers[i].shield & 63) >= 16){
+			if((soldiers[i].shield & 63) >= BASE_ROBOT_1){
 				continue;
 			}
 			// Soldiers with a nonzero ready value cannot be transferred, even though they can be
@@ -484,7 +482,7 @@ public partial class TalbeVan : MonoBehaviour {
 			if(soldiers[i].ready != 0){
 				continue;
 			}
-			showMenuTransferStr(((int)soldiers[i].idSoldier).ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, transferMan[0]);
+			showMenuTransferStr(soldiers[i].idSoldier.ToString(), names[soldiers[i].idSoldier >> 8] + " " + familes[soldiers[i].idSoldier & 255], j, 1, transferMan[0]);
 			j++;
 		}
 		k = 0;
