@@ -259,7 +259,7 @@ public partial class TalbeVan : MonoBehaviour
 		menuSearch.SetActive(true);
 		// Bits 4 and 8 of state choose between the two headers. The back button is hidden while
 		// either bit is set.
-		if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0){
+		if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0){
 			menuSearch.transform.Find("ButtonBack").gameObject.SetActive(true);
 			menuSearch.transform.Find("MenuSearchHeader").GetComponent<Text>().text = constString[91];
 		} else{
@@ -453,8 +453,8 @@ public partial class TalbeVan : MonoBehaviour
 			}
 		}
 
-		menuInBattleReturn.SetActive((nomerTrue == 0) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) == 0) );
-		if (stepInBattle == 1 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0){
+		menuInBattleReturn.SetActive((nomerTrue == 0) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0) );
+		if (stepInBattle == 1 && (state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0){
 			menuTimeText.transform.parent.gameObject.SetActive(true);
 		} else{
 			menuTimeText.transform.parent.gameObject.SetActive(false);

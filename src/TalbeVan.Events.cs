@@ -157,7 +157,7 @@ public partial class TalbeVan : MonoBehaviour
         {
             // Bits 4 and 8 of state mark a battle with a player, whose end comes from the server;
             // only then is the state left untouched.
-            if ((state & 12) == 0)    // Если бой не закончен
+            if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0)    // Если бой не закончен
             {
                 state = 0;
                 nomBase = 0;
@@ -177,7 +177,7 @@ public partial class TalbeVan : MonoBehaviour
         }
         if (bRes)
         {
-            if ((state & 12) == 0)    // Если бой не закончен
+            if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0)    // Если бой не закончен
             {
                 state = 0;
                 nomBase = 0;

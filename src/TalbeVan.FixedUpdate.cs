@@ -91,7 +91,7 @@ public partial class TalbeVan : MonoBehaviour
                         }
                     }
                 } else
-                if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//Second steps in battle
+                if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//Second steps in battle
                     if (timeAsk > 0f) {
                         timeAsk -= Time.fixedDeltaTime;
                         if (timeAsk <= 0f) {//Getting connect
@@ -103,7 +103,7 @@ public partial class TalbeVan : MonoBehaviour
         }
 
 //for single process battle process renewal --
-        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 0 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0 && state != 0) {//in battle... and step of alian
+        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 0 && (state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0 && state != 0) {//in battle... and step of alian
             f2 = 1f;
             if (soldierAlienPause > 0) {
                 soldierAlienPause--;//Freeze between go on to next alien
@@ -284,7 +284,7 @@ public partial class TalbeVan : MonoBehaviour
 //-----------------------------------------------
 //for single process battle process renewal 2 -
 //neutral -------------------------------------
-        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 2 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0 && state == TURN_NEUTRAL) {//in battle... and step neautral
+        if (stateMenu == 0 && stateMenu0 == 0 && stepInBattle == 2 && (state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0 && state == TURN_NEUTRAL) {//in battle... and step neautral
             if (soldierNeutral[nomSoldierNeutral].time >= 10 && kolMove < 3) {//Soldier can move and not do FIRE and max kolMove is 2!!!
 //find point to move
                 f2 = rnd.Next(-180, 180);
@@ -323,7 +323,7 @@ public partial class TalbeVan : MonoBehaviour
 //-------------------------------------
 //for soldierBattle process needed response
         } else
-        if (stateMenu == 0 && stateMenu0 == 0 && (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//in battle
+        if (stateMenu == 0 && stateMenu0 == 0 && (state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//in battle
 //for process needed response
             if (soldierAlienPause > 0) {
                 soldierAlienPause--;
@@ -687,7 +687,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     break;
 
                                                 case 9://Second steps in battle or for waite of mysteriant
-                                                    if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0) break;
+                                                    if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0) break;
 //Calculating trace------------------------
                                                     messageOpt = socketGet.getByte();
                                                     Debug.Log("0/9/" + messageOpt);
@@ -770,10 +770,10 @@ public partial class TalbeVan : MonoBehaviour
                                                     switch (socketGet.getByte()) {
                                                         case 1://Запуск боя
                                                             Debug.Log("0/10/1");
-                                                            if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) == 0) break;
+                                                            if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0) break;
                                                             timeStep = 100f;
                                                             stepInBattle = socketGet.getByte();
-                                                            if ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);
+                                                            if ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);
                                                             Debug.Log("stepInBattle " + stepInBattle);
                                                             n = socketGet.getByte();
                                                             Debug.Log("k1 " + n);
@@ -900,7 +900,7 @@ public partial class TalbeVan : MonoBehaviour
                                                     break;
                                             }
                                             saveMessage();//For message.txt
-                                        } else if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//in battle... and step connect
+                                        } else if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {//in battle... and step connect
                                             timeAsk = 5f;//Для waite of mysteriant
                                         }
                                         break;
@@ -1149,7 +1149,7 @@ public partial class TalbeVan : MonoBehaviour
                                                         nomBase = 4;
                                                         bases[nomBase].idBase = socketGet.getUInt();
                                                         stepInBattle = socketGet.getByte();
-                                                        if ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);//Пасхалочка для ожидателей и наблюдателей
+                                                        if ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);//Пасхалочка для ожидателей и наблюдателей
                                                         timeStep = socketGet.getInt();
                                                         Debug.Log("timeStep " + timeStep);
                                                         menuTimeText.text = string.Empty + (int)Math.Round(timeStep);
@@ -1743,7 +1743,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 break;
                                             case 1:
                                                 stepInBattle = socketGet.getByte();
-                                                if ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);
+                                                if ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0) stepInBattle = (byte)(1 - stepInBattle);
                                                 timeStep = socketGet.getInt();
                                                 menuTimeText.text = string.Empty + (int)Math.Round(timeStep);
                                                 n = socketGet.getByte();
@@ -1826,7 +1826,7 @@ public partial class TalbeVan : MonoBehaviour
                                                         }
                                                     }
                                                 }
-                                                if ((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0) timeAsk = 5f;
+                                                if ((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0) timeAsk = 5f;
                                                 if ((state & TURN_ALIEN_BATTLE) != 0 && stepInBattle == 0) {//Opponents without ammo break the battle
                                                     for (i = 0; i < 20; i++) {
                                                         if (soldierAlien[i].idBase != 0 && soldierAlien[i].health < soldierAlien[i].healthMax) {

@@ -415,7 +415,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleFire()
 	{
-		if( (state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
+		if( (state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			int i, j;
 			
@@ -514,7 +514,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleThrow()
 	{
-		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			if(kolFire == 0)
 			{
@@ -579,7 +579,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleHack()
 	{
-		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			nomDismantleObject = socketGet.getShort();
 			if(nomDismantleObject >= 0)
@@ -631,7 +631,7 @@ public partial class TalbeVan : MonoBehaviour
 	
 	private void sendBattleShocker()
 	{
-		if((state & (TURN_HUMAN + TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
+		if((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0)
 		{
 			int i, j;
 			

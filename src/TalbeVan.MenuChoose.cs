@@ -460,7 +460,7 @@ public partial class TalbeVan : MonoBehaviour
                         case 31:// mininuke
                             menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                             menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
-                            if ((((ground[i].arm & 0xFF) < 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) == 0)))
+                            if ((((ground[i].arm & 0xFF) < 128) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0)))
                             {
 
                                 for (j = 0; j < maxSoldierBase; j++)
@@ -939,7 +939,7 @@ public partial class TalbeVan : MonoBehaviour
 
                     menuChooseButtons[nomIndex] = Instantiate(menuChooseButton, Vector3.zero, Quaternion.identity);
                     menuChooseButtons[nomIndex].transform.SetParent(menuChooseContent.transform, false);
-                    if ((((ground[i].arm & 0xFF) < 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & (TURN_HUMAN_BATTLE + TURN_ALIEN_BATTLE)) == 0)))
+                    if ((((ground[i].arm & 0xFF) < 128) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) != 0)) || (((ground[i].arm & 0xFF) >= 128) && ((state & (TURN_HUMAN_BATTLE | TURN_ALIEN_BATTLE)) == 0)))
                     {
                         for (j = 0; j < maxSoldierBase; j++)
                         {

@@ -135,7 +135,7 @@ public partial class TalbeVan : MonoBehaviour {
 
                         // In this branch the stored posX/posZ/posRY are reapplied instead of being
                         // read back from the transform, and no move is sent to the server.
-                        if((state & 12) != 0 && stepInBattle == 0) {
+                        if((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) != 0 && stepInBattle == 0) {
                             Debug.Log("stop 1");
 
                             setAnim(sld,STOP);
@@ -286,7 +286,7 @@ public partial class TalbeVan : MonoBehaviour {
                             timeFire = 6;
 
                             if(stepInBattle == 0) {
-                                if((state & 12) == 0) {
+                                if((state & (TURN_HUMAN | TURN_HUMAN_BATTLE)) == 0) {
                                     // The spread divisor is 100 × (9 / (-1 - timeGame / 2.16e6) +
                                     // 10). At timeGame 0 it is 100. At 2.16e6 it is 550, and it
                                     // approaches 1000, so aim scatter narrows as timeGame grows.
