@@ -450,7 +450,7 @@ public partial class TalbeVan : MonoBehaviour
         else
         menuBuildButtonRotate.SetActive(false);
         stateMenu = 16;
-        buildObjectTriger=0;
+        buildObjectTrigger=0;
         menuBuildButtonPut.GetComponent<RawImage>().color=Color.white;
         buildObject = Instantiate( proBuild[1,tipBuildObject], Vector3.zero, Quaternion.identity);
         // Types 9 to 14 start turned 45 degrees.

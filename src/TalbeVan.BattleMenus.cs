@@ -720,7 +720,7 @@ public partial class TalbeVan : MonoBehaviour
 			messageRawImage[i] = GameObject.Find("MessageRawImage" + i);
 			messageRawImage[i].SetActive(false);
 		}
-		messageButttonCancel = GameObject.Find("MessageButtonCancel");
+		messageButtonCancel = GameObject.Find("MessageButtonCancel");
 		hiddenMessage();
 	}
 
@@ -741,7 +741,7 @@ public partial class TalbeVan : MonoBehaviour
 				messageRawImage[i].SetActive(i == img);
 			}
 			// The cancel button shows only when act is positive.
-			messageButttonCancel.SetActive((act > 0));
+			messageButtonCancel.SetActive((act > 0));
 			message.SetActive(true);
 		}
 		else

@@ -583,7 +583,7 @@ public partial class TalbeVan : MonoBehaviour {
       }
       else {//World buildings and battle
          // Overlap count for placement; while above zero the place button stays red.
-         buildObjectTriger++;
+         buildObjectTrigger++;
          menuBuildButtonPut.GetComponent<RawImage>().color = Color.red;
       }
    }
@@ -605,8 +605,8 @@ public partial class TalbeVan : MonoBehaviour {
          catch (FormatException) { }
       }
       else {//World buildings and battle 
-         buildObjectTriger--;
-         if (buildObjectTriger <= 0) {
+         buildObjectTrigger--;
+         if (buildObjectTrigger <= 0) {
             menuBuildButtonPut.GetComponent<RawImage>().color = Color.white;
          }
       }

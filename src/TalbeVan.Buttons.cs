@@ -1783,9 +1783,9 @@ public partial class TalbeVan : MonoBehaviour
                 break;
 
             case 830: // OK
-                // Placement is accepted only when buildObjectTriger is not positive and the object
+                // Placement is accepted only when buildObjectTrigger is not positive and the object
                 // lies strictly inside ±baseSize on both axes.
-                if (buildObjectTriger <= 0)
+                if (buildObjectTrigger <= 0)
                 {
                     if (Math.Abs(buildObject.transform.position.x) < baseSize[bases[nomBase].tip - 1])
                     {

@@ -537,7 +537,7 @@ public partial class TalbeVan : MonoBehaviour
                     try {
                         if (sock.Poll(0, SelectMode.SelectRead)) {//Recieved data...
                             try {
-                                recieved = sock.Available;
+                                received = sock.Available;
                             } catch (Exception ex1) {
                                 badSocket = true; readySocket = false;
                                 sock.Close();
@@ -546,15 +546,15 @@ public partial class TalbeVan : MonoBehaviour
                                 Debug.Log("Socket4 Exception " + ex1);
                                 break;
                             }
-                            if (recieved > 0) {//
+                            if (received > 0) {//
                                 excep = 1; timeConnect = 0f;//Go
-                                recieved = sock.Receive(socketGet.buf, socketGet.kolGet, Math.Min(recieved, socketGet.buf.Length - socketGet.kolGet), 0);
-                                socketGet.kolGet += recieved;
-                                wasGet += recieved;
+                                received = sock.Receive(socketGet.buf, socketGet.kolGet, Math.Min(received, socketGet.buf.Length - socketGet.kolGet), 0);
+                                socketGet.kolGet += received;
+                                wasGet += received;
 
                             } else {//Connect ends... There something worng
                                 excep = 2;
-                                if (recieved > 0) {//kolGet==0 and isConnected==true!!!====
+                                if (received > 0) {//kolGet==0 and isConnected==true!!!====
                                     badSocket = true; readySocket = false;
                                     sock.Close();
                                     sock.Disconnect(true);
@@ -923,7 +923,7 @@ public partial class TalbeVan : MonoBehaviour
                                     case 3://Construction get
                                         if (f21 != 255) {//No confirmation
                                             funds = socketGet.getInt();
-                                            if (socketGet.getByte() == 1) {//information recieved
+                                            if (socketGet.getByte() == 1) {//information received
                                                 x = socketGet.getUInt();
                                                 for (i = 0; i < 4; i++) {
                                                     if (x == bases[i].idBase) break;
@@ -1283,7 +1283,7 @@ public partial class TalbeVan : MonoBehaviour
                                         break;
                                     case 6://selected one soldier or all
                                         if (f21 == 0) {//Info about soldier
-                                            if (socketGet.getByte() == 1) {//information recieved
+                                            if (socketGet.getByte() == 1) {//information received
                                                 funds = socketGet.getInt();
                                                 for (i = 0; i < 4; i++) {
                                                     helicopters[i].idBase = socketGet.getUInt();

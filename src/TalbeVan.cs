@@ -264,7 +264,7 @@ public partial class TalbeVan : MonoBehaviour {
 
 	private Text messageText;
 
-	private GameObject messageButttonCancel;
+	private GameObject messageButtonCancel;
 
 	private int messageAct;			// Дополнительный код для операций showAds 0 - состояние messageText, 1 - победные баннеры, после уничтожения базы противника, 
 												// 2 - баннер показывает, сколько еще осталось времени machControl и предупреждает, 3 - показывает баннер недовнесенных сумм sponsor.clientPayTime > 0
@@ -414,7 +414,7 @@ public partial class TalbeVan : MonoBehaviour {
 	/// <summary>
 	/// Above 0, the object snaps to the nearest portals instead of being placed freely.
 	/// </summary>
-	private int buildObjectTriger;				// Если больше 0 то вешается на порталы ближайшие (стена на дорогу не влезает, так чтобы не делать толстой и уменьшаем площадь ее соприкосновения с Землей) 
+	private int buildObjectTrigger;				// Если больше 0 то вешается на порталы ближайшие (стена на дорогу не влезает, так чтобы не делать толстой и уменьшаем площадь ее соприкосновения с Землей) 
 
 	private Dropdown fpsDropdown;
 	private Dropdown speedTraceDropdown;
@@ -460,7 +460,7 @@ public partial class TalbeVan : MonoBehaviour {
 
 	static private Boolean badSocket;
 
-	private int recieved;
+	private int received;
 
 	private long keyGet;
 
