@@ -3357,7 +3357,7 @@ public partial class TalbeVan : MonoBehaviour
                 if (nomSoldier < 1000 && nomHelicopter == soldiers[nomSoldier].nomerHelicopter)
                 {
                     soldierSetArm = 100;
-                    if ((soldiers[nomSoldier].shield & 0x3f) > 16)
+                    if ((soldiers[nomSoldier].shield & 0x3f) > BASE_ROBOT_1)
                     {
                         kol = countingStore(new ushort[] { (ushort)(soldiers[nomSoldier].shield << 8) }, new ushort[] { 1 }, nomBase);
                         if (kol > bases[nomBase].countStores * 64)

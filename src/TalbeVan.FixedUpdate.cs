@@ -1424,7 +1424,7 @@ public partial class TalbeVan : MonoBehaviour
                                                 }
                                                 if (j >= maxSoldiers) break;
                                                 soldiers[j].nomerHelicopter= socketGet.getByte();
-                                                if (soldiers[j].nomerHelicopter == 100 && (soldiers[j].shield & 63) > 16) {
+                                                if (soldiers[j].nomerHelicopter == 100 && (soldiers[j].shield & 63) > BASE_ROBOT_1) {
                                                     if (socketGet.getByte() == 1) {//Add to base
                                                         bases[i].countStore            = socketGet.getByte();
                                                         for (k = 0; k < bases[i].countStore; k++) {
